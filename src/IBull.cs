@@ -1,0 +1,7 @@
+/// <summary>
+/// Bull objects expose only Fly through this interface.
+/// </summary>
+public interface IBull
+{
+    void Fly();
+}

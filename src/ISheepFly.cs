@@ -1,0 +1,9 @@
+/// <summary>
+/// Flying sheep contract with three calls: Free, LandGround and StartFall.
+/// </summary>
+public interface ISheepFly
+{
+    void Free();
+    void LandGround();
+    void StartFall();
+}
