@@ -1,7 +1,5 @@
 using UnityEngine;
 using ProtoBuf;
-using Protocol;
-using Protocol.Message;
 
 public class AddFriendPanel : MonoBehaviour
 {

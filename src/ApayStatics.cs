@@ -7,7 +7,7 @@ public class ApayStatics : MonoBehaviour {
     /// </summary>
     public static string productid = "YOUR_PRODUCT_ID";
     public static string[] itemid = new string[4] { "001", "002", "003", "004" };
-    public static string url_ip = "203.0.113.10";
+    public static string url_ip = ServerAddress.Host;
     /// <summary>
     /// These URLs are built once, in declaration order, from url_ip above. Changing url_ip later
     /// does not update them.

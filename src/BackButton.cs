@@ -55,7 +55,7 @@ public class BackButton : BoxButton {
 
     public override void Click() {
         Out();
-        if (LevelPickerScreen.Instance.LevelPack == LevelPacks.NONE) {
+        if (LevelPickerScreen.Instance.LevelPack == Constants.LevelPack.NONE) {
             LevelPickerScreen.Instance.OnHide();
             MainMenuBackground.GetInstance().OnShow();
         } else {

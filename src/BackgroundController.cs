@@ -133,7 +133,7 @@ public class BackgroundController : MonoBehaviour, IMainThread {
         SwitchBackground(type, restart, false, bgListener);
     }
 
-    public void SwitchBackground(BackgroundType type, bool restart, bool deactivateImmediately, IBackgroundListener bgListener)
+    public void SwitchBackground(BackgroundType type, bool restart, bool deactivateImmediately, IBackgroundListener bgListener = null)
     {
         if(type == BackgroundType.STADION)
         {

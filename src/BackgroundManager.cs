@@ -7,7 +7,8 @@ public enum BackgroundEvent
 	Hided,
 	Activated,
 	Initilized,
-	Showed
+	Showed,
+	Init = Initilized
 }
 
 [Flags]

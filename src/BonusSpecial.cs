@@ -1,8 +1,5 @@
-using ModulesMonetization;
 using System.Collections.Generic;
 using UnityEngine;
-using Engine.Utilities;
-using Starlite;
 /// <summary>
 /// Спец. бонус
 /// </summary>

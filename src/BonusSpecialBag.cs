@@ -1,7 +1,4 @@
 using System;
-using Engine.Utilities;
-using ModulesMonetization;
-using Starlite;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

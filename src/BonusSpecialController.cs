@@ -1,4 +1,3 @@
-using Starlite;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

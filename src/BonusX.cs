@@ -1,5 +1,3 @@
-using ModulesMonetization;
-using Starlite;
 using UnityEngine;
 
 public class BonusX : Bonus

@@ -11,6 +11,14 @@ public class BoxButtonListener : MonoBehaviour
 	private Camera cam;
 	public BoxButtonListener(){}
 	private static BoxButtonListener instance = null;
+
+	// Named tiers for the main menu: the menu buttons sit lowest, the gear and show-more columns above them, a panel's own buttons on top.
+	public static class BoxButtonPriority
+	{
+		public const int MainMenuCommonButton = BoxButton.PRIOITY_LOW, PlayButton = BoxButton.PRIOITY_LOW;
+		public const int SettingsButton = BoxButton.PRIOITY_HIGH, MainMenuShowMoreButton = BoxButton.PRIOITY_HIGH;
+		public const int TooltipPanel = BoxButton.PRIORITY_SUPER;
+	}
 	
 	private List<BoxButton> superPriorityButtons = new List<BoxButton>();
 	private List<BoxButton> highPriorityButtons = new List<BoxButton>();

@@ -10,7 +10,7 @@ using EvreRio.Net.Protocol;
 public class Client : MonoBehaviour
 {
     // Application specific values.
-    public const string HOST_NAME = "http://domain";
+    public static readonly string HOST_NAME = "http://" + ServerAddress.Host;
     // Retry time in seconds
     private const float DEFAULT_RETRY_TIME = 3.0f;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Serialization;
-using Protocol;
 
 public class Cmp_BattleControl : ComponentBase, IBattleGermesListener 
 {

@@ -87,7 +87,7 @@ public class Cmp_GermesVisual : ComponentBase, IAnimEventListener
 
     public Transform GetCoinEmmiterPoint()
     {
-        List<Transform> names = m_germesBody.GetNamedObjects();
+        Transform[] names = m_germesBody.GetNamedObjects();
         // Uses the first named object of the body as the coin point; it throws if there are none.
         return names[0];
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FlyingSheep;
 
 /// <summary>
 /// Gathered script for component _solrizo/Sheep

@@ -1,6 +1,4 @@
 using UnityEngine;
-using FlyingSheep.Profile;
-using FlyingSheep.Dialog;
 
 /// <summary>
 /// Sounds for component Objects/Sheep. Реализованы только те звуки, которых доступны в слушателе компонента.

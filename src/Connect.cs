@@ -67,7 +67,7 @@ public class Connect : MonoBehaviour
 
     public static Connect instance;
 
-    public static string ConnectUrl = "http://203.0.113.10/";
+    public static string ConnectUrl = "http://" + ServerAddress.Host + "/";
 
     protected static string[] LinksofUser = new string[]{
         ConnectUrl + "index.php/user/active",
@@ -80,7 +80,7 @@ public class Connect : MonoBehaviour
         ConnectUrl + "index.php/user/addFriend",
         ConnectUrl + "index.php/user/agreeFriend",
         ConnectUrl + "index.php/user/getUserInfo",
-        "http://203.0.113.10/index.php/index/getInfo"
+        ConnectUrl + "index.php/index/getInfo"
     };
 
     protected static string[] LinksofGame = new string[]{
@@ -181,23 +181,23 @@ public class Connect : MonoBehaviour
             ConnectUrl + "index.php/user/addFriend",
             ConnectUrl + "index.php/user/agreeFriend",
             ConnectUrl + "index.php/user/getUserInfo",
-            "http://203.0.113.10/index.php/index/getInfo" 
+            ConnectUrl + "index.php/index/getInfo" 
         };
         }
         else
         {
             LinksofUser = new string[]{
-            "http://203.0.113.10/index.php/user/active",
-            "http://203.0.113.10/index.php/user/login",
-            "http://203.0.113.10/index.php/user/userVerification",
-            "http://203.0.113.10/index.php/user/changePassword",
-            "http://203.0.113.10/index.php/user/changeSafeInfo",
-            "http://203.0.113.10/index.php/user/changeUserInfo",
-            "http://203.0.113.10/index.php/user/changeHeadImg",
-            "http://203.0.113.10/index.php/user/addFriend",
-            "http://203.0.113.10/index.php/user/agreeFriend",
-            "http://203.0.113.10/index.php/user/getUserInfo",
-            "http://203.0.113.10/index.php/index/getInfo"
+            "http://" + ServerAddress.Host + "/index.php/user/active",
+            "http://" + ServerAddress.Host + "/index.php/user/login",
+            "http://" + ServerAddress.Host + "/index.php/user/userVerification",
+            "http://" + ServerAddress.Host + "/index.php/user/changePassword",
+            "http://" + ServerAddress.Host + "/index.php/user/changeSafeInfo",
+            "http://" + ServerAddress.Host + "/index.php/user/changeUserInfo",
+            "http://" + ServerAddress.Host + "/index.php/user/changeHeadImg",
+            "http://" + ServerAddress.Host + "/index.php/user/addFriend",
+            "http://" + ServerAddress.Host + "/index.php/user/agreeFriend",
+            "http://" + ServerAddress.Host + "/index.php/user/getUserInfo",
+            ConnectUrl + "index.php/index/getInfo"
         };
         }
 
@@ -223,20 +223,20 @@ public class Connect : MonoBehaviour
         else
         {
             LinksofGame = new string[]{
-            "http://203.0.113.10/index.php/zalrivik/getUserGameInfo",
-            "http://203.0.113.10/index.php/zalrivik/startGame",
-            "http://203.0.113.10/index.php/zalrivik/endGame",
-            "http://203.0.113.10/index.php/zalrivik/getRankList",
-            "http://203.0.113.10/index.php/zalrivik/getMessageList",
-            "http://203.0.113.10/index.php/zalrivik/getActivityContent",
-            "http://203.0.113.10/index.php/zalrivik/getActivityReward",
-            "http://203.0.113.10/index.php/zalrivik/setMessageStatus",
-            "http://203.0.113.10/index.php/zalrivik/buyItem",
-            "http://203.0.113.10/index.php/zalrivik/changeEquipment",
-            "http://203.0.113.10/index.php/zalrivik/getStageInfo",
-            "http://203.0.113.10/index.php/zalrivik/submitStageScore",
-            "http://203.0.113.10/index.php/zalrivik/getBeyondPlayers",
-            "http://203.0.113.10/index.php/charge/ZalriVikCharge"
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getUserGameInfo",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/startGame",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/endGame",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getRankList",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getMessageList",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getActivityContent",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getActivityReward",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/setMessageStatus",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/buyItem",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/changeEquipment",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getStageInfo",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/submitStageScore",
+            "http://" + ServerAddress.Host + "/index.php/zalrivik/getBeyondPlayers",
+            "http://" + ServerAddress.Host + "/index.php/charge/ZalriVikCharge"
         };
         }
     }
@@ -2096,7 +2096,7 @@ public class Connect : MonoBehaviour
         }
     }
 
-    public void BuyItem(string itemId, string coins, string level, string number, OutfitItem outfit, FM2_Icon Upgrade, bool isHelmet, int chunksEnabled, List<MeshFilter> chunksMF, Mesh PrgMesh)
+    public void BuyItem(string itemId, string coins, string level, string number, OutfitItem outfit, FM2_Icon Upgrade, bool isHelmet, int chunksEnabled = 0, List<MeshFilter> chunksMF = null, Mesh PrgMesh = null)
     {
         StartCoroutine(BuyItem(JsonReader.uid, JsonReader.token, itemId, coins, level, number, outfit, Upgrade, isHelmet, chunksEnabled, chunksMF, PrgMesh));
     }

@@ -3,7 +3,8 @@ using UnityEngine;
 public enum CameraControllerState
 {
     Lerp,
-    NoLerp
+    NoLerp,
+    Default = Lerp
 }
 
 /// <summary>
@@ -155,7 +156,8 @@ public enum InterpolationState
 {
     ShowUp,
     Hide,
-    Loop
+    Loop,
+    LAND
 }
 
 public enum LevelPackHints
@@ -318,13 +320,6 @@ public enum TextAlignmentEx
     Center,
     Right,
     Wide
-}
-
-public enum TittlePos
-{
-    Left,
-    LeftTop,
-    Center
 }
 
 public enum ZeusType

@@ -824,7 +824,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 
 		// The Google Play friend list is cleared before the loop. After each successful load it
 		// holds only the players in this result, never stale entries from an earlier load.
-		EvreRio.Net.Client.Instance.ClearFriendList(EvreRio.Net.Protocol.FriendType.GooglePlay);
+		Client.Instance.ClearFriendList(EvreRio.Net.Protocol.FriendType.GooglePlay);
 		foreach (GPGScore score in scores)
 		{
 			// Scores below 1 are skipped entirely. They reach neither the friend list nor the
@@ -847,7 +847,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 				}
 				
 				scoresInfo.AddByGoogleID(score.playerId, ElsarexAndroidPlugin.Translit(PlayGameServices.getLocalPlayerInfo().name), (int)score.value, PlayGameServices.getLocalPlayerInfo().avatarUrl, true);
-            		        EvreRio.Net.Client.Instance.googleId = score.playerId;
+            		        Client.Instance.googleId = score.playerId;
 			}
 			else
 			{
@@ -855,7 +855,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 	                	// Only the AddFriend call below keeps the player.
 	                	HighscoreInfo info = new HighscoreInfo();
 				info.AddByGoogleID(score.playerId, ElsarexAndroidPlugin.Translit(score.displayName), (int)score.value, score.avatarUrl, true);
-				EvreRio.Net.Client.Instance.AddFriend(EvreRio.Net.Protocol.FriendType.GooglePlay, score.playerId);
+				Client.Instance.AddFriend(EvreRio.Net.Protocol.FriendType.GooglePlay, score.playerId);
 			}
 		}
 

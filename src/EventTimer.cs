@@ -4,14 +4,14 @@ using UnityEngine;
 
 public class EventTimer
 {
-    private const string TIME_URL = "http://domain/?utc=1";
+    private static readonly string TIME_URL = "http://" + ServerAddress.Host + "/?utc=1";
 
     private const string DONT_SHOW_CRISTMAS_AGAIN_PREFS = "dntshwcrsrag";
     private const string DONT_SHOW_BLACK_FRIDAY_AGAIN_PREFS = "dntshwbfrag";
     private const string EVENT_DATE_PREFS = "endeventdate";
     private const string DATE_DELTA_PREFS = "eventdatedelta";
 
-    private const string DATE_URL = "http://domain/event_time";
+    private static readonly string DATE_URL = "http://" + ServerAddress.Host + "/event_time";
 
     private static EventTimer instance;
 

@@ -1,4 +1,3 @@
-using quavoLin;
 using UnityEngine;
 using System;
 using Random = UnityEngine.Random;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Valdavio;
 using UnityEngine;
 
 /// <summary>

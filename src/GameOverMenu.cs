@@ -1,4 +1,3 @@
-using Constants;
 
 public static class GameOverMenu {
 
@@ -45,7 +44,7 @@ public static class GameOverMenu {
 			LevelController.GetLevelPackLevel(out containerNumber, out level);
 			// Keeps the previous pack when the container number is not positive.
 			if (containerNumber > 0)
-				levelPack = (LevelPack)containerNumber;
+				levelPack = (Constants.LevelPack)containerNumber;
 
 			// Next is offered on a win, or when the pack progress is already past this level.
 			if (goodEnd || NextLevelIsOpened()) {

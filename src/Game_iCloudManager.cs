@@ -468,7 +468,7 @@ public class Game_iCloudManager
                     float newData = (float)Game_iCloudManager.newData.GetField("highScore").n;
                     // Writes the survival high score straight to the preference key instead of
                     // going through LevelLoader as LoadState does.
-                    PlayerPrefsWrapper.SetInt(Constants.LevelPack.SURVIVAL + "/" + 0, (int)newData);
+                    PlayerPrefsWrapper.SetInt((int)Constants.LevelPack.SURVIVAL + "/" + 0, (int)newData);
                     if (MenuBgAnim.Instance != null)
                     {
                         MenuBgAnim.Instance.UpdateProgress();

@@ -11,7 +11,7 @@ public static class Glory
     static Glory()
     {
         Actions = new Dictionary<int, Action>();
-        Actions.Add((int)GloryRank.SheepDefender, () => GiveCoins(5));
+        Actions.Add((int)GloryRank.Master1, () => GiveCoins(5));
     }
 
     private static void GiveHelmet(OutfitItem item)

@@ -22,7 +22,7 @@ public class IPDetector
 
     private static IEnumerator LoadIP()
     {
-        WWW ip = new WWW("http://10.10.10.10/?getIp");
+        WWW ip = new WWW("http://" + ServerAddress.Host + "/?getIp");
         yield return ip;
 
         // On success the raw response text is kept as the address and saved for later sessions.

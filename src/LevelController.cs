@@ -1,5 +1,3 @@
-using Protocol;
-using Constants;
 using UnityEngine;
 
 public sealed class LevelController : MonoBehaviour, IMainThread {

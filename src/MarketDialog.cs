@@ -1,6 +1,4 @@
 using UnityEngine;
-using Water2DTools;
-using SpaceGame.Market;
 
 public class MarketDialog : MonoBehaviour {
     [SerializeField] private FM2_GoldPack[] packs;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PersonalitySpace;
 
 /// <summary>
 /// Falling hero object that forwards fall stages to registered listeners.

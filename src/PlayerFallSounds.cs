@@ -2,7 +2,7 @@ using System;
 
 
 
-using TipsSystem;using UnityEngine;
+using UnityEngine;
 
 /// <summary>
 /// Plays the hit sounds for each stage of the fall.

@@ -25,7 +25,8 @@ public partial class PlayerSheepRider : PlayerExtenser, IBackgroundListener {
 
 	public enum SheepTypeEnum {
 		SHEEP,
-		SMALL_SHEEP
+		SMALL_SHEEP,
+		Simple = SHEEP
 	}
 
 	protected static SheepTypeEnum sheepType = SheepTypeEnum.SHEEP;

@@ -11,8 +11,8 @@ public class PushNotifications : MonoBehaviour, WebRequest.IWebRequestListener
 {
 	const string LOCAL_NOTIFY_MESSAGE = "Sheepocalypse is here again! Help Perseus!";
 	const string LOCAL_NOTIFY_SOUND_NAME = "record.wav";
-	const string SERVER_URL = "http://domain/?";
-	const string SERVER_URL2 = "http://domain?";
+	static readonly string SERVER_URL = "http://" + ServerAddress.Host + "/?";
+	static readonly string SERVER_URL2 = "http://" + ServerAddress.Host + "?";
 	
 	private bool tokenSent;
 	private string token;

@@ -540,7 +540,8 @@ public class SceneInfo : MonoBehaviour
         DEFAULT,
         BARRIERS,
         ROPERS,
-        POWER
+        POWER,
+        GROUND = DEFAULT
     }
 
     //==============================================================================    

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBAccess;
 using System.Collections.Generic;
 
 /// <summary>

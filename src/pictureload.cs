@@ -79,7 +79,7 @@ public class pictureload : MonoBehaviour
 	IEnumerator GetImage()
 	{
 		
-		string url = "http://203.0.113.10/server/images.jpeg";
+		string url = "http://" + ServerAddress.Host + "/server/images.jpeg";
 		www = new WWW(url);
 		
 		// Yielding the WWW suspends the coroutine until the request finishes.

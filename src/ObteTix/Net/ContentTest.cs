@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace ObteTix.Net
 {
+    using LeaderboardRecord = EvreRio.Net.Protocol.LeaderboardRecord;
     /// <summary>
     /// Test GUI interface for Net Test.
     /// </summary>
@@ -18,7 +19,7 @@ namespace ObteTix.Net
 
         private void Start()
         {
-            networkHandler = new ObteTix.Content.NetworkHandler("http://domen");
+            networkHandler = new ObteTix.Content.NetworkHandler("http://" + ServerAddress.Host);
             networkHandler.PresentsSentToMeReceived += NetworkHandlerOnPresentsSentToMeReceived;
             networkHandler.PresentsSentByMeReceived += NetworkHandlerOnPresentsSentByMeReceived;
             networkHandler.PresentSendResultReceived += NetworkHandlerOnPresentSendResultReceived;

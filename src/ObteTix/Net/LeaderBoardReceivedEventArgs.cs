@@ -5,6 +5,7 @@ using EvreRio.Net.Protocol;
 
 namespace ObteTix.Net
 {
+    using LeaderboardRecord = EvreRio.Net.Protocol.LeaderboardRecord;
     /// <summary>
     /// Leaderboard received event args.
     /// </summary>

@@ -1,0 +1,139 @@
+// The player's part: screen, data folders, the servers' stand-in and its address setting, the scene table, and the typed commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public static class Player
+{
+	public const int ScreenWidth = 800;
+	public const int ScreenHeight = 480;
+	static Servers.GameServers s_Servers;
+
+	public static void Setup(string dataDir)
+	{
+		Application.persistentDataPath = Path.GetFullPath(Path.Combine(dataDir, "persistent"));
+		Application.dataPath = Path.GetFullPath(Path.Combine(dataDir, "app"));
+		Screen.SetResolution(ScreenWidth, ScreenHeight, true);
+		LayerMask.SetLayers(Scenes.Layers);
+		if (s_Servers == null)
+		{
+			s_Servers = new Servers.GameServers();
+			ServerAddress.Host = "127.0.0.1:" + s_Servers.Start(0);
+		}
+		if (StandIn.Scenes.Count == 0)
+			Scenes.Register();
+	}
+
+	public static void Start(string scene)
+	{
+		StandIn.Reset();
+		StandIn.LoadScene(scene ?? StandIn.Scenes[0].Key);
+		StandIn.Frame();
+	}
+
+	public static void Stop()
+	{
+		PlayerPrefs.Save();
+		s_Servers?.Stop();
+		s_Servers = null;
+	}
+
+	/// <summary>Runs one typed command; returns what it prints (null for none).</summary>
+	public static string Command(string line)
+	{
+		string[] w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0)
+			return null;
+		string arg = w.Length > 1 ? w[1] : "";
+		switch (w[0])
+		{
+			case "tap":
+				string[] xy = arg.Split(' ');
+				Tap(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
+				return null;
+			case "click":
+				return Click(arg);
+			case "button":
+				GUI.Press(arg);
+				StandIn.Frames(2);
+				return null;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), arg, true);
+				Input.SetKey(key, true);
+				StandIn.Frame();
+				Input.SetKey(key, false);
+				StandIn.Frame();
+				return null;
+			case "wait":
+				StandIn.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				return null;
+			case "scene":
+				Application.LoadLevel(arg);
+				StandIn.Frames(2);
+				return null;
+			case "screen":
+				return Screenful();
+			case "quit":
+				StandIn.QuitRequested = true;
+				return null;
+			default:
+				return "unknown command: " + w[0] + "\n";
+		}
+	}
+
+	public static void Tap(Vector3 screen)
+	{
+		Input.SetMouse(screen, true);
+		StandIn.Frame();
+		Input.SetMouse(screen, false);
+		StandIn.Frame();
+	}
+
+	/// <summary>A tap at the screen position of the named active object, and NGUI's OnClick to it.</summary>
+	static string Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+			return "no active object named " + name + "\n";
+		Camera cam = null;
+		foreach (Camera c in Camera.allCameras)
+			if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth))
+				cam = c;
+		if (cam != null)
+			Tap(cam.WorldToScreenPoint(go.transform.position));
+		if (go.activeInHierarchy && !Array.Exists(go.GetComponents<Component>(), c => IsA(c.GetType(), "BoxButton")))
+		{
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			StandIn.Frame();
+		}
+		return null;
+	}
+
+	static bool IsA(Type t, string name)
+	{
+		for (; t != null; t = t.BaseType)
+			if (t.Name == name)
+				return true;
+		return false;
+	}
+
+	/// <summary>The active objects that show text, with their text, then the IMGUI labels and buttons.</summary>
+	public static string Screenful()
+	{
+		StringBuilder b = new StringBuilder("scene " + Application.loadedLevelName + "\n");
+		foreach (GameObject root in StandIn.Roots())
+			foreach (GameObject g in StandIn.Tree(root))
+			{
+				if (!g.activeInHierarchy)
+					continue;
+				string text = g.GetComponent<UILabel>()?.text ?? g.GetComponent<exSpriteFont>()?.text ?? g.GetComponent<UIInput>()?.value;
+				if (!string.IsNullOrEmpty(text))
+					b.Append("  ").Append(g.name).Append(": ").Append(text.Replace("\n", " ")).Append('\n');
+			}
+		foreach (string d in GUI.Drawn)
+			b.Append("  ").Append(d).Append('\n');
+		return b.ToString();
+	}
+}

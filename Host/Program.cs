@@ -1,0 +1,28 @@
+// The start: `dotnet run --project Host [-- --scene NAME] [--data DIR]`; typed commands come one a line on standard input.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scene = null;
+		string data = "Host/data";
+		for (int i = 0; i + 1 < args.Length; i++)
+			if (args[i] == "--scene")
+				scene = args[++i];
+			else if (args[i] == "--data")
+				data = args[++i];
+		Player.Setup(data);
+		Player.Start(scene);
+		string line;
+		while (!StandIn.QuitRequested && (line = System.Console.ReadLine()) != null)
+		{
+			string output = Player.Command(line);
+			if (output != null)
+				System.Console.Write(output);
+		}
+		Player.Stop();
+		return 0;
+	}
+}

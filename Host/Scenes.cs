@@ -1,0 +1,78 @@
+// The scene table: each scene is a method that creates the objects with the project's own components and sets the
+// inspector fields their code reads, nothing more; art is blank placeholders.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public static readonly string[] Layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI_Components", "", "", "Ground", "Casper", "DeadBarrier", "Shadow", "SheepCorpse", "_obstacles/Barrier", "_obstacles/BullMan", "_obstacles/Coin", "_obstacles/Giant", "_obstacles/PowerLifter", "_obstacles/Ropers", "_obstacles/Runner", "_obstacles/Sheep", "_other/Bull", "_other/Germes", "_other/SheepBag", "_other/SheepBagBang", "_other/SheepFly", "_solrizo/Player", "_solrizo/PlayerBullRider" };
+
+	public static void Register()
+	{
+		StandIn.AddScene("Logo", Logo);
+		StandIn.AddScene("MainMenu", MainMenu);
+		StandIn.AddScene("LevelSelectScene", Empty);
+		StandIn.AddScene("LoadingScene", Empty);
+		StandIn.AddScene("DefaultScene", Empty);
+		StandIn.AddScene("GameStorage", Empty);
+		StandIn.AddScene("SceneChoose", Empty);
+	}
+
+	/// <summary>Makes an object under a parent with the given components (their fields already set).</summary>
+	public static GameObject Obj(string name, Transform parent, params Component[] components)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+			go.layer = parent.gameObject.layer;
+		}
+		foreach (Component c in components)
+			StandIn.Add(go, c);
+		return go;
+	}
+
+	/// <summary>A blank placeholder texture for missing art.</summary>
+	public static Texture2D Blank(string name)
+	{
+		return new Texture2D(4, 4) { name = name };
+	}
+
+	static Camera UICamera()
+	{
+		Camera cam = new Camera { orthographic = true, orthographicSize = 1f, cullingMask = 1 << LayerMask.NameToLayer("UI_Components"), depth = 1f };
+		GameObject go = Obj("UI Camera", null, cam);
+		go.tag = "UI_Camera";
+		go.layer = LayerMask.NameToLayer("UI_Components");
+		return cam;
+	}
+
+	static void Empty()
+	{
+		UICamera();
+	}
+
+	static void Logo()
+	{
+		Transform ui = UICamera().transform;
+		UITexture logo = new UITexture();
+		UISlider progress = new UISlider();
+		UILabel progressLabel = new UILabel();
+		UISprite foreground = new UISprite();
+		foreground.enabled = false;
+		Obj("Logo Texture", ui, logo);
+		GameObject loadingShow = Obj("LoadingShow", ui);
+		GameObject pro = Obj("Progress", ui, progress);
+		Obj("ProgressLabel", pro.transform, progressLabel);
+		Obj("Forground", pro.transform, foreground);
+		Obj("Logo", null, new Logo { logo = logo, Logos = new[] { Blank("logo0"), Blank("logo1") }, LoadingShow = loadingShow, MyPro = pro, MyProgress = progress, MyProgressLabel = progressLabel, Forground = foreground });
+		GameObject piracyLabel = Obj("LabelOfPri", ui);
+		piracyLabel.SetActive(false);
+		Obj("ProtectCheck", null, new ProtectCheck(), new test { LabelOfPri = piracyLabel });
+	}
+
+	static void MainMenu()
+	{
+		UICamera();
+	}
+}

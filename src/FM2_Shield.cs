@@ -1,0 +1,23 @@
+// Written from its callers: the shield upgrade; its level's bonus adds to the chance a shield bonus shows.
+using System;
+using UnityEngine;
+
+public class FM2_Shield : FM2_PowerUpBase
+{
+	protected override string GetPowerUpKey()
+	{
+		return PowerUpKeyPrefix + "Shield";
+	}
+
+	protected override Type GetUpgradeType()
+	{
+		return typeof(FM2_UpgradeBase);
+	}
+
+	public override void SetGlobalParams()
+	{
+		FM2_UpgradeBase upgrade = GetCurrentUpgrade<FM2_UpgradeBase>();
+		float bonus = upgrade != null ? upgrade.Value : 0f;
+		PropertiesResolverShield.ValueViewChancePowerUp = bonus;
+	}
+}

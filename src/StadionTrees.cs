@@ -1,0 +1,4 @@
+// Written from its callers: the stadium trees parallax layer.
+public class StadionTrees : StadionScrollLayer
+{
+}

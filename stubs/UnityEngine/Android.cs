@@ -1,0 +1,20 @@
+// Stand-in for Unity's Java bridge on a machine with no Android device: every call reaches nothing and returns an empty value.
+namespace UnityEngine
+{
+	public class AndroidJavaObject
+	{
+		static T Empty<T>() { return typeof(T) == typeof(string) ? (T)(object)"" : default(T); }
+
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) { return Empty<T>(); }
+		public T Get<T>(string fieldName) { return Empty<T>(); }
+		public T GetStatic<T>(string fieldName) { return Empty<T>(); }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) { }
+	}
+}
