@@ -13,16 +13,16 @@ public static class Program
 				scene = args[++i];
 			else if (args[i] == "--data")
 				data = args[++i];
-		Player.Setup(data);
-		Player.Start(scene);
+		HeadlessPlayer.Setup(data);
+		HeadlessPlayer.Start(scene);
 		string line;
 		while (!StandIn.QuitRequested && (line = System.Console.ReadLine()) != null)
 		{
-			string output = Player.Command(line);
+			string output = HeadlessPlayer.Command(line);
 			if (output != null)
 				System.Console.Write(output);
 		}
-		Player.Stop();
+		HeadlessPlayer.Stop();
 		return 0;
 	}
 }

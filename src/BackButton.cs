@@ -5,6 +5,7 @@ public class BackButton : BoxButton {
     private const string PUSHED_NAME = "map_back_pushed";
     private const float ANIMATION_TIME = 0.4f;
     private exSprite sprite;
+    private bool running;
     private float time;
     [SerializeField]
     private exSprite plate;

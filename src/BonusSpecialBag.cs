@@ -29,7 +29,7 @@ public class BonusSpecialBag : MonoBehaviour, IMainThread
         }
 
         // The timer shows unless the game is in the Talk state with neither pause menu open.
-        bool enabled = RSManager.curState != RSManager.eState.Talk || InGamePauseMenu.GetInstance().Paused || LevelInGameMenu.GetInstance().Paused;
+        bool enabled = RSManager.curState != ResultScreenState.ShowMissions || InGamePauseMenu.GetInstance().Paused || LevelInGameMenu.GetInstance().Paused;
         if (timer.enabled != enabled)
         {
             timerHead.enabled = timer.enabled = enabled;

@@ -145,7 +145,7 @@ public class Cmp_BattleBonus : ComponentBase, IInterpolationListener, IMainThrea
 			this.chanceArray[4] = this.chanceHelmet * PropertiesResolverHermes.ValueHelmetsChanceCoefTotal;
 			// The cape can only drop if the player lost one and has not already collected it on
 			// the level.
-			if (PlayerCloakLife.CloakLost && Cmp_BonusCloak.CurrentState != Cmp_BonusCloak.State.Collected)
+			if (PlayerCloakLife.CloakLost && Cmp_BonusCloak.CurrentState != Cmp_BonusCloak.CloakState.PURSUIT)
 			{
 				this.chanceArray[5] = this.chanceCloak;
 			}

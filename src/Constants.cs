@@ -20,7 +20,8 @@ public enum ComicsPicture
     Pullers,
     Bullman,
     Hermes,
-    Final
+    Final,
+    None
 }
 
 public enum DialogType
@@ -34,7 +35,9 @@ public enum DifType
 {
     Up,
     Down,
-    NoDif
+    NoDif,
+    Less = Up,
+    More = Down
 }
 
 /// <summary>
@@ -67,7 +70,8 @@ public enum GameTutorialType
     JumpOn,
     Market,
     Battle,
-    Hide
+    Hide,
+    Count
 }
 
 /// <summary>
@@ -311,7 +315,8 @@ public enum SkyState
     Evening,
     Night,
     Sunrise,
-    Day
+    Day,
+    BeforeNight = Evening
 }
 
 public enum TextAlignmentEx

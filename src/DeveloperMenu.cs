@@ -378,7 +378,7 @@ public class DeveloperMenu : MonoBehaviour, IMainThread
 			{
 				// The battle starts only after at least one run, while the battle state is Idle
 				// and the player is not tagged "PlayerFall". Otherwise the click does nothing.
-				if ( GameInfo.GetInstance().GetRun() < 1 || Cmp_BattleGermesGame.Instance.curState != Cmp_BattleGermesGame.States.Idle ||
+				if ( GameInfo.GetInstance().GetRun() < 1 || Cmp_BattleGermesGame.Instance.curState != Cmp_BattleGermesGame.BattleEvent.NONE ||
 				     GameInfo.GetInstance().Player.tag == "PlayerFall" )
 				{
 				}

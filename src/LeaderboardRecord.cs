@@ -245,7 +245,7 @@ public class LeaderboardRecord : MonoBehaviour {
 		foreach(exSprite sp in shine.GetComponentsInChildren<exSprite>())
 			sp.enabled = isCurrentPlayer;
 		
-		if (isCurrentPlayer && RSManager.curState != RSManager.State.None)
+		if (isCurrentPlayer && RSManager.curState != ResultScreenState.Hide)
 		{
 			Vector2 arrowScale = arrow.scale;
 			

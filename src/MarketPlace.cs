@@ -580,7 +580,7 @@ public class MarketPlace : MonoBehaviour, MarketVisualModel.MarketPlaceBadge
         {
             // A tap skips the count to the real total, unless a revival is running or the game is
             // heading to the end.
-            if (RevivalTimer321.Instance != null && !RevivalTimer321.Instance.IsResurrect() && RSManager.curState != RSManager.RSState.ToTheEnd)
+            if (RevivalTimer321.Instance != null && !RevivalTimer321.Instance.IsResurrect() && RSManager.curState != ResultScreenState.ShowLeaderBoard)
             {
                 this.coinsTo = GameInfo.TotalCoin;
                 this.coins = this.coinsTo;

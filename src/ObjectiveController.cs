@@ -394,7 +394,7 @@ public class ObjectiveController : MonoBehaviour, IMainThread
 		}
 	}
 
-	public void ChangeProgressByGroup(string objectiveGroup, float deltaProgress, bool force = false) {
+	public void ChangeProgressByGroup(string objectiveGroup, float deltaProgress = 1f, bool force = false) {
 		if (!force) {
 			if (!GameInfo.GetInstance().IsSurvival || !MainThread.GetInstance().IsLevelPlaying) {
 				return;

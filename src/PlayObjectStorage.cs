@@ -156,6 +156,11 @@ public class PlayObjectStorage : MonoBehaviour, IBackgroundListener
 		return value != null && value.Count != 0;
 	}
 
+	public PlayObject CreatePlayObjectByName(string keyName, Vector3 position)
+	{
+		return CreatePlayObjectByName(keyName, position, Quaternion.identity);
+	}
+
 	public PlayObject CreatePlayObjectByName(string keyName, Vector3 position, Quaternion rotation, Transform parent = null, bool forceCreate = false)
 	{
 		PlayObject playObject = null;

@@ -154,7 +154,7 @@ public class Player : PlayerExtenser, IBackgroundListener{
 			}
 		}
 
-		public void FallInHole(bool inHole) {
+		public void FallInHole(bool inHole = true) {
 			Vector3 vel = body.velocity;
 			// No-op on repeated calls; entering a hole is also refused while rising faster than
 			// 0.5, so a jump over a hole is not cut short.

@@ -35,7 +35,7 @@ public class PlayerCloakController : MonoBehaviour, IMainThread {
 					bonusCloak = null;
 			}
 			else{
-				if(Cmp_BattleGermesGame.Instance != null && Cmp_BattleGermesGame.Instance.curState == Cmp_BattleGermesGame.BattleState.PLAY){
+				if(Cmp_BattleGermesGame.Instance != null && Cmp_BattleGermesGame.Instance.curState == Cmp_BattleGermesGame.BattleEvent.Fight){
 					time -= Time.deltaTime;
 					if(time <= 0){
 						if(PlayerCloakLife.CloakLost){

@@ -76,7 +76,7 @@ public class RSCoinResult : MonoBehaviour, IInterpolationListener {
         // -2 marks the shared index as not looked up yet, so the lookup runs once for all
         // instances.
         if (soundSuperCoinTake == -2) {
-            soundSuperCoinTake = player.GetPeldetraIndex(SOUNDS_SUPERCOIN_TAKE);
+            soundSuperCoinTake = player.GetFoldexIndex(SOUNDS_SUPERCOIN_TAKE);
         }
     }
 

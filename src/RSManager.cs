@@ -106,7 +106,7 @@ public static class RSManager {
         curState = state;
     }
 
-    public static void MissionAnimationEnd(bool showed)
+    public static void MissionAnimationEnd(bool showed = false)
     {
         ActivateSideButton();
         if(showed == true)

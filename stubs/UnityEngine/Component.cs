@@ -42,6 +42,7 @@ namespace UnityEngine
 		public AudioSource audio { get { return m_GameObject.audio; } }
 		public Animation animation { get { return m_GameObject.animation; } }
 		public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
+		public GUIText guiText { get { return m_GameObject.GetComponent<GUIText>(); } }
 	}
 
 	public class Behaviour : Component

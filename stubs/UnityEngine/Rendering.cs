@@ -653,3 +653,14 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine
+{
+	public class GUIText : Behaviour
+	{
+		public string text { get; set; } = "";
+		public Material material { get; set; } = new Material((Shader)null);
+		public int fontSize { get; set; }
+		public float lineSpacing { get; set; } = 1f;
+	}
+}

@@ -194,6 +194,11 @@ namespace UnityEngine
 			{
 				s_Deferred = false;
 			}
+			foreach (GameObject root in Roots())
+				foreach (GameObject g in Tree(root))
+					if (g.activeInHierarchy)
+						foreach (Component c in g.m_Components.ToArray())
+							Loaded(c);
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (!mb.m_Awoken && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
 					Wake(mb);
@@ -282,12 +287,25 @@ namespace UnityEngine
 
 		internal static void Created(Component c)
 		{
+			if (!s_Deferred && !c.gameObject.m_IsAsset && c.gameObject.activeInHierarchy)
+				Loaded(c);
 			if (c is MonoBehaviour mb && !c.gameObject.m_IsAsset)
 			{
 				s_Behaviours.Add(mb);
 				if (!s_Deferred && c.gameObject.activeInHierarchy)
 					Wake(mb);
 			}
+		}
+
+		// Play on awake, as Unity does for audio, particles and animations when their object loads.
+		static void Loaded(Component c)
+		{
+			if (c is AudioSource a)
+				a.OnLoaded();
+			else if (c is ParticleSystem p)
+				p.OnLoaded();
+			else if (c is Animation an)
+				an.OnLoaded();
 		}
 
 		static void Wake(MonoBehaviour mb)

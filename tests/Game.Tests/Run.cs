@@ -11,8 +11,8 @@ public static class Run
 	public static void From(string scene)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Player.Setup(data);
-		Player.Start(scene);
+		HeadlessPlayer.Setup(data);
+		HeadlessPlayer.Start(scene);
 	}
 
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }

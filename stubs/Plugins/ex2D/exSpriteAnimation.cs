@@ -119,12 +119,7 @@ public class exSpriteAnimation : MonoBehaviour
 		if (initialized)
 			return;
 		initialized = true;
-		sprite = GetComponent<exSprite>();
-		if (sprite != null)
-		{
-			defaultAtlas = sprite.atlas;
-			defaultIndex = sprite.index;
-		}
+		FindSprite();
 		nameToState = new Dictionary<string, exSpriteAnimState>();
 		if (defaultAnimation != null)
 			nameToState[defaultAnimation.name] = new exSpriteAnimState(defaultAnimation);
@@ -133,11 +128,36 @@ public class exSpriteAnimation : MonoBehaviour
 				nameToState[clip.name] = new exSpriteAnimState(clip);
 	}
 
+	// The sprite's image when it is first found is the one DefaultSprite goes back to.
+	exSprite FindSprite()
+	{
+		if (sprite == null)
+		{
+			sprite = GetComponent<exSprite>();
+			if (sprite != null)
+			{
+				defaultAtlas = sprite.atlas;
+				defaultIndex = sprite.index;
+			}
+		}
+		return sprite;
+	}
+
 	public exSpriteAnimState GetAnimation(string _name)
 	{
 		Init();
 		exSpriteAnimState state;
-		return _name != null && nameToState.TryGetValue(_name, out state) ? state : null;
+		if (_name == null)
+			return null;
+		if (nameToState.TryGetValue(_name, out state))
+			return state;
+		// Clips added to the lists after Awake (as scenes built in code do) get their state on first use.
+		if (defaultAnimation != null && defaultAnimation.name == _name)
+			return nameToState[_name] = new exSpriteAnimState(defaultAnimation);
+		foreach (exSpriteAnimClip clip in animations)
+			if (clip != null && clip.name == _name)
+				return nameToState[_name] = new exSpriteAnimState(clip);
+		return null;
 	}
 
 	public exSpriteAnimState GetCurrentAnimation()
@@ -212,7 +232,7 @@ public class exSpriteAnimation : MonoBehaviour
 	public void SetFrame(string _name, int _index)
 	{
 		exSpriteAnimState state = GetAnimation(_name);
-		if (state == null || _index < 0 || _index >= state.clip.frameInfos.Count || sprite == null)
+		if (state == null || _index < 0 || _index >= state.clip.frameInfos.Count || FindSprite() == null)
 			return;
 		exSpriteAnimClip.FrameInfo fi = state.clip.frameInfos[_index];
 		sprite.SetSprite(fi.atlas, fi.index);
@@ -241,7 +261,7 @@ public class exSpriteAnimation : MonoBehaviour
 
 	void ShowFrame(exSpriteAnimState state)
 	{
-		if (sprite == null || state.frameTimes.Count == 0)
+		if (FindSprite() == null || state.frameTimes.Count == 0)
 			return;
 		float t = exClipTime.Wrap(state.time, state.length, state.wrapMode);
 		int i = 0;

@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-public static class Player
+public static class HeadlessPlayer
 {
 	public const int ScreenWidth = 800;
 	public const int ScreenHeight = 480;
