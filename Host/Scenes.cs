@@ -11,11 +11,59 @@ public static partial class Scenes
 	{
 		StandIn.AddScene("Logo", Logo);
 		StandIn.AddScene("MainMenu", MainMenu);
-		StandIn.AddScene("LevelSelectScene", Empty);
-		StandIn.AddScene("LoadingScene", Empty);
-		StandIn.AddScene("DefaultScene", Empty);
-		StandIn.AddScene("GameStorage", Empty);
-		StandIn.AddScene("SceneChoose", Empty);
+		StandIn.AddScene("LevelSelectScene", LevelSelectScene);
+		StandIn.AddScene("LoadingScene", LoadingScene);
+		StandIn.AddScene("DefaultScene", DefaultScene);
+		StandIn.AddScene("GameStorage", GameStorage);
+		StandIn.AddScene("SceneChoose", SceneChoose);
+		RunPrefabs();
+		MenuPrefabs();
+		MarketPrefabs();
+	}
+
+	// Each area builds its part of a scene in its own file (ScenesMenus.cs, ScenesRun.cs, ScenesMarket.cs,
+	// ScenesOnline.cs, ScenesPlatform.cs).
+	static partial void RunPrefabs();
+	static partial void MenuPrefabs();
+	static partial void MarketPrefabs();
+	static partial void MainMenuObjects(Transform ui);
+	static partial void MainMenuMarket(Transform ui);
+	static partial void MainMenuAccount(Transform ui);
+	static partial void MainMenuPlatform(Transform ui);
+	static partial void LevelSelectObjects(Transform ui);
+	static partial void LoadingObjects(Transform ui);
+	static partial void RunObjects(Transform ui);
+	static partial void RunMenus(Transform ui);
+	static partial void RunMarket(Transform ui);
+	static partial void GameStorageObjects(Transform ui);
+	static partial void DebugScreens(Transform ui);
+
+	static void LevelSelectScene()
+	{
+		LevelSelectObjects(UICamera().transform);
+	}
+
+	static void LoadingScene()
+	{
+		LoadingObjects(UICamera().transform);
+	}
+
+	static void DefaultScene()
+	{
+		Transform ui = UICamera().transform;
+		RunObjects(ui);
+		RunMenus(ui);
+		RunMarket(ui);
+	}
+
+	static void GameStorage()
+	{
+		GameStorageObjects(UICamera().transform);
+	}
+
+	static void SceneChoose()
+	{
+		DebugScreens(UICamera().transform);
 	}
 
 	/// <summary>Makes an object under a parent with the given components (their fields already set).</summary>
@@ -38,18 +86,13 @@ public static partial class Scenes
 		return new Texture2D(4, 4) { name = name };
 	}
 
-	static Camera UICamera()
+	public static Camera UICamera()
 	{
 		Camera cam = new Camera { orthographic = true, orthographicSize = 1f, cullingMask = 1 << LayerMask.NameToLayer("UI_Components"), depth = 1f };
 		GameObject go = Obj("UI Camera", null, cam);
 		go.tag = "UI_Camera";
 		go.layer = LayerMask.NameToLayer("UI_Components");
 		return cam;
-	}
-
-	static void Empty()
-	{
-		UICamera();
 	}
 
 	static void Logo()
@@ -73,6 +116,10 @@ public static partial class Scenes
 
 	static void MainMenu()
 	{
-		UICamera();
+		Transform ui = UICamera().transform;
+		MainMenuObjects(ui);
+		MainMenuMarket(ui);
+		MainMenuAccount(ui);
+		MainMenuPlatform(ui);
 	}
 }
