@@ -11,6 +11,9 @@ public static class HeadlessPlayer
 	public const int ScreenHeight = 480;
 	static Servers.GameServers s_Servers;
 
+	/// <summary>The servers' stand-in this player talks to.</summary>
+	public static Servers.GameServers GameServers { get { return s_Servers; } }
+
 	public static void Setup(string dataDir)
 	{
 		Application.persistentDataPath = Path.GetFullPath(Path.Combine(dataDir, "persistent"));

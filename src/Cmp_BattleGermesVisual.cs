@@ -29,6 +29,13 @@ public class Cmp_BattleGermesVisual : MonoBehaviour, IAnimEventListener
 	private void Awake()
 	{
 		baseLocal = transform.localPosition;
+		if (model != null)
+		{
+			foreach (ModelSheme.EventTime e in model.eventTimes)
+			{
+				model.AddEvent(e.eventName, e.animName, this);
+			}
+		}
 	}
 
 	public void AddListener(IAnimEventListener listener)

@@ -78,7 +78,7 @@ namespace Servers
 			return Ok(d);
 		}
 
-		// Closes the round: coins move by getCoins - useCoins, a better score becomes the best score
+		// Closes a signed round: coins move by getCoins - useCoins, a better score becomes the best score
 		// and friends it passes get a notice (when they take score notices).
 		private Reply EndGame(Request req)
 		{
@@ -86,6 +86,10 @@ namespace Servers
 			if (p == null)
 			{
 				return Fail(BadToken, "登录已失效");
+			}
+			if (req["sign"] != EndGameSign(req))
+			{
+				return Fail("10006", "签名错误");
 			}
 			string owner;
 			if (!rounds.TryGetValue(req["roundId"], out owner) || owner != p.Uid)
@@ -113,6 +117,13 @@ namespace Servers
 				}
 			}
 			return Ok(null);
+		}
+
+		// The game signs a round's result: MD5 of the key and uid, roundId, useCoins, score, getCoins, in hex.
+		private static string EndGameSign(Request req)
+		{
+			string source = "key=SIGN_KEY_PLACEHOLDER&uid=" + req["uid"] + "&roundId=" + req["roundId"] + "&useCoins=" + req["useCoins"] + "&score=" + req["score"] + "&getCoins=" + req["getCoins"];
+			return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(source))).ToLowerInvariant();
 		}
 
 		// type 1: the player and friends, type 2: everyone; pages of ten, best first.

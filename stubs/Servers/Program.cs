@@ -18,9 +18,9 @@ namespace Servers
 			}
 			GameServers servers = new GameServers();
 			servers.Start(port);
-			Console.WriteLine("Game servers stand-in listening on http://127.0.0.1:" + servers.Port + "/");
+			System.Console.WriteLine("Game servers stand-in listening on http://127.0.0.1:" + servers.Port + "/");
 			ManualResetEvent quit = new ManualResetEvent(false);
-			Console.CancelKeyPress += delegate(object sender, ConsoleCancelEventArgs e)
+			System.Console.CancelKeyPress += delegate(object sender, ConsoleCancelEventArgs e)
 			{
 				e.Cancel = true;
 				quit.Set();

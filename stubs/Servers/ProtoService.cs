@@ -10,6 +10,8 @@ using ProtoBuf.Meta;
 
 namespace Servers
 {
+	using LeaderboardRecord = EvreRio.Net.Protocol.LeaderboardRecord;
+
 	public static class ProtoService
 	{
 		private class Player

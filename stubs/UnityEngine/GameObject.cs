@@ -72,6 +72,9 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (r.m_Type0 != null && GetComponent(r.m_Type0) == null)
+					AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			AttachComponent(c);
 			StandIn.Created(c);

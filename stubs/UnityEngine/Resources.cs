@@ -18,8 +18,12 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (path != null && s_Assets.TryGetValue(path, out Object o) && o && systemTypeInstance.IsInstanceOfType(o))
+			Object o = null;
+			if (path != null && s_Assets.TryGetValue(path, out o) && o && systemTypeInstance.IsInstanceOfType(o))
 				return o;
+			// A component type gives that component of the prefab's root, as Unity does.
+			if (o is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance))
+				return g.GetComponent(systemTypeInstance);
 			return null;
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }

@@ -20,6 +20,7 @@ namespace UnityEngine
 
 		readonly string m_Url;
 		volatile bool m_Done;
+		Task m_Task;
 		byte[] m_Bytes;
 		string m_Error;
 
@@ -30,7 +31,7 @@ namespace UnityEngine
 		WWW(string url, HttpContent content)
 		{
 			m_Url = url;
-			Task.Run(() => Fetch(content));
+			m_Task = Task.Run(() => Fetch(content));
 		}
 
 		async Task Fetch(HttpContent content)
@@ -60,7 +61,8 @@ namespace UnityEngine
 		// Unity caches bundles; here it is a plain download of the address.
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public bool isDone { get { return m_Done; } }
+		// Frames run on simulated time, not the wall clock: asking isDone waits for the request, so it ends by the frame that asks.
+		public bool isDone { get { m_Task.Wait(); return m_Done; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? System.Text.Encoding.UTF8.GetString(m_Bytes) : ""; } }

@@ -1,0 +1,80 @@
+// The main menu's platform objects: the Android plug-in bridge, Kongregate, the cloud menu with its buttons, the cloud conflict dialog and the menu's cloud button.
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void MainMenuPlatform(Transform ui)
+	{
+		Obj("ElsarexAndroidPlugin", null, new ElsarexAndroidPlugin());
+		Obj("KongregateSDK", null, new KongregateSDK());
+		if (BoxButtonListener.GetInstance() == null)
+			Obj("BoxButtonListener", null, new BoxButtonListener());
+		// The store whose presence lets the cloud save carry the power-up levels (not the gold packs), in the market's order.
+		if (UnityEngine.Object.FindObjectOfType(typeof(FM_Store)) == null)
+		{
+			System.Collections.Generic.List<FM2_PowerUpBase> levels = new System.Collections.Generic.List<FM2_PowerUpBase>();
+			foreach (FM2_PowerUpBase p in UnityEngine.Object.FindObjectsOfType(typeof(FM2_PowerUpBase)))
+				if (!(p is FM2_GoldPack))
+					levels.Add(p);
+			Obj("FM_Store", null, new FM_Store(), PlatformField(new FM2_iCloudUpgrades(), "upgrades", levels.ToArray()));
+		}
+
+		// The cloud menu starts hidden: its plates are off until the menu's cloud button shows it.
+		GameObject menu = Obj("iCloudMenu", ui, new exSprite());
+		iCloudEnablerButton enabler = CloudButton<iCloudEnablerButton>("iCloudEnabler", menu.transform);
+		iCloudResetButton reset = CloudButton<iCloudResetButton>("iCloudReset", menu.transform);
+		iCloudCancelButton cancel = CloudButton<iCloudCancelButton>("iCloudCancel", menu.transform);
+		iCloudPushButton push = CloudButton<iCloudPushButton>("iCloudPush", menu.transform);
+		exSpriteFont head = Obj("HeadText", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		exSpriteFont text = Obj("Text", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		foreach (exPlane plane in menu.GetComponentsInChildren<exPlane>())
+			plane.enabled = false;
+		StandIn.Add(menu, PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(new iCloudMenu(), "enablerButton", enabler), "resetButton", reset), "cancelButton", cancel), "pushButton", push), "headText", head), "text", text));
+
+		// The dialog asking whether the device or the cloud copy is kept; it hides itself in Awake.
+		GameObject question = Obj("iCloudQuestion", ui, new exSprite());
+		iCloudDeviceButton device = CloudButton<iCloudDeviceButton>("iCloudDevice", question.transform);
+		iCloudiCloudButton cloud = CloudButton<iCloudiCloudButton>("iCloudCloud", question.transform);
+		iCloudOffButton off = CloudButton<iCloudOffButton>("iCloudOff", question.transform);
+		LBButtonPlate plate = Obj("Plate", question.transform, new exSprite(), new LBButtonPlate()).GetComponent<LBButtonPlate>();
+		exSpriteFont qHead = Obj("HeadText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		exSpriteFont cloudText = Obj("iCloudText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		exSpriteFont deviceText = Obj("DeviceText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		StandIn.Add(question, PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(new iCloudQuestion(), "deviceButton", device), "icloudButton", cloud), "offerButton", off), "plateButton", plate), "headText", qHead), "iCloudText", cloudText), "deviceText", deviceText));
+
+		// The menu's cloud button: its sprite shows "icloud" while cloud saving is on, "icloud_pushed" while off.
+		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
+		atlas.elements = new[] { new exAtlas.Element { name = "icloud", trimRect = new Rect(0f, 0f, 64f, 64f) }, new exAtlas.Element { name = "icloud_pushed", trimRect = new Rect(0f, 0f, 64f, 64f) } };
+		exSprite icon = PlatformField(new exSprite(), "atlas_", atlas);
+		GameObject button = Obj("MainMenuIcloudButton", ui, icon);
+		exSprite platePart = Obj("Plate", button.transform, new exSprite()).GetComponent<exSprite>();
+		exSprite alarm = Obj("Alarm", button.transform, new exSprite(), new iCloudAlarm()).GetComponent<exSprite>();
+		StandIn.Add(button, PlatformField(PlatformField(new MainMenuIcloudButton(), "plate", platePart), "alarm", alarm));
+	}
+
+	// A cloud menu button: its centre sprite, the left and right caps and the label.
+	static T CloudButton<T>(string name, Transform parent) where T : iCloudButton, new()
+	{
+		GameObject go = Obj(name, parent, new exSprite());
+		exSprite left = Obj("Left", go.transform, new exSprite()).GetComponent<exSprite>();
+		exSprite right = Obj("Right", go.transform, new exSprite()).GetComponent<exSprite>();
+		exSpriteFont text = Obj("Text", go.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		return StandIn.Add(go, PlatformField(PlatformField(PlatformField(new T(), "left", left), "right", right), "text", text));
+	}
+
+	// Sets an inspector field the component keeps private, as the scene file would.
+	static T PlatformField<T>(T component, string name, object value)
+	{
+		for (System.Type t = component.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				f.SetValue(component, value);
+				return component;
+			}
+		}
+		throw new System.MissingFieldException(component.GetType().Name, name);
+	}
+}

@@ -1,0 +1,102 @@
+// Story, mission, Hermes battle and stadium-event parts of the run's scene: builders the story tests (and, once wired, DefaultScene) use.
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>Sets a component's inspector fields (private serialized ones too) by name, as the scene file would.</summary>
+	public static T Fields<T>(T c, params object[] nameValues) where T : Component
+	{
+		for (int i = 0; i < nameValues.Length; i += 2)
+		{
+			FieldInfo f = null;
+			for (System.Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+				f = t.GetField((string)nameValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			f.SetValue(c, nameValues[i + 1]);
+		}
+		return c;
+	}
+
+	/// <summary>The Santa event over the stadium: the sleigh with its sheep, and the presents that fall beside it.</summary>
+	public static Santa SantaEvent(Transform parent)
+	{
+		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
+		atlas.elements = new[] { new exAtlas.Element { name = "Pizda_sante_santa" }, new exAtlas.Element { name = "Pizda_sante_santa_pizda" } };
+		GameObject root = Obj("SantaEvent", parent);
+		Transform start = Obj("SantaStart", root.transform).transform;
+		start.position = new Vector3(-20f, 12f, 5f);
+		Transform fight = Obj("SantaFight", root.transform).transform;
+		fight.position = new Vector3(0f, 8f, 5f);
+		Transform down = Obj("SantaDown", root.transform).transform;
+		down.position = new Vector3(10f, -5f, 5f);
+		exSprite sleigh = new exSprite();
+		sleigh.SetSprite(atlas, 0);
+		GameObject santa = Obj("Santa", root.transform);
+		Obj("SantaSprite", santa.transform, sleigh);
+		Transform[] sheeps = new Transform[2];
+		for (int i = 0; i < sheeps.Length; i++)
+		{
+			sheeps[i] = Obj("SantaSheep" + i, santa.transform, new exSprite()).transform;
+			sheeps[i].position = new Vector3(-1f - i, 0f, 0f);
+		}
+		Transform[] presents = new Transform[4];
+		GameObject bag = Obj("SantaPresents", root.transform, new exSprite());
+		for (int i = 0; i < presents.Length; i++)
+			presents[i] = Obj("Present" + i, bag.transform, new exSprite()).transform;
+		StandIn.Add(bag, Fields(new SantaPresents(), "startPos", fight, "downPos", down, "presents", presents));
+		return StandIn.Add(santa, Fields(new Santa(), "startPos", start, "fightPos", fight, "downPos", down, "santaSprite", sleigh, "sheeps", sheeps));
+	}
+
+	static object StoryNested(System.Type owner, string type, params object[] nameValues)
+	{
+		object o = System.Activator.CreateInstance(owner.GetNestedType(type, BindingFlags.NonPublic | BindingFlags.Public), true);
+		for (int i = 0; i < nameValues.Length; i += 2)
+			o.GetType().GetField((string)nameValues[i]).SetValue(o, nameValues[i + 1]);
+		return o;
+	}
+
+	static System.Array StoryArray(System.Type owner, string type, params object[] items)
+	{
+		System.Array a = System.Array.CreateInstance(owner.GetNestedType(type, BindingFlags.NonPublic | BindingFlags.Public), items.Length);
+		for (int i = 0; i < items.Length; i++)
+			a.SetValue(items[i], i);
+		return a;
+	}
+
+	static ModelSheme.EventTime StoryEvent(string anim, string name, float time)
+	{
+		return new ModelSheme.EventTime { animName = anim, eventName = name, time = time };
+	}
+
+	/// <summary>The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar) and the devil sheep it throws.</summary>
+	public static void HermesBattlePrefabs()
+	{
+		Resources.Register("_minigame/BattleGermes", StandIn.Asset(() =>
+		{
+			GameObject go = Obj("BattleGermes", null, Fields(new BattleGermes(), "m_bufferSize", 1));
+			ModelSheme model = new ModelSheme { eventTimes = new[] { StoryEvent("winSequence1", "sequenceHit", 0.3f), StoryEvent("winSequence1", "finalHit", 0.8f), StoryEvent("loseSequence1", "sequenceKick", 0.3f), StoryEvent("loseSequence1", "finalHit", 0.8f) } };
+			GameObject visual = Obj("BattleHermes", go.transform, model);
+			visual.transform.localPosition = new Vector3(4f, 1f, 0f);
+			Cmp_BattleGermesVisual hermes = StandIn.Add(visual, Fields(new Cmp_BattleGermesVisual(), "model", model, "coinsEffect", Obj("fxCoins", visual.transform, new ParticleSystem()).GetComponent<ParticleSystem>()));
+			Cmp_BattleLifeBar lifeBar = Obj("LifeBar", go.transform, new Cmp_BattleLifeBar()).GetComponent<Cmp_BattleLifeBar>();
+			Cmp_BattleControl control = Obj("BattleControl", go.transform, Fields(new Cmp_BattleControl(), "maxFlyHeight", 4f, "flySpeedMin", 2f, "flySpeedMax", 6f), new Cmp_RunMetersCounter()).GetComponent<Cmp_BattleControl>();
+			Cmp_BattleCameraSticker sticker = Obj("BattleCamera", go.transform, new Cmp_BattleCameraSticker { offset = new Vector3(3f, 2f, 0f), interpolation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)) }).GetComponent<Cmp_BattleCameraSticker>();
+			System.Type game = typeof(Cmp_BattleGermesGame);
+			object[] sheeps = new object[3];
+			Vector2[] starts = { new Vector2(0.8f, 0.8f), new Vector2(0.65f, 0.5f), new Vector2(0.8f, 0.2f) };
+			for (int i = 0; i < sheeps.Length; i++)
+				sheeps[i] = StoryNested(game, "SheepParameters", "pathGuides", new[] { Obj("PathGuide" + i, go.transform, new PathGuideBase()).GetComponent<PathGuideBase>() }, "startPosition", starts[i]);
+			object level = StoryNested(game, "BattleLevel", "sheeps", StoryArray(game, "SheepParameters", sheeps));
+			StandIn.Add(go, Fields(new Cmp_BattleGermesGame(), "m_battle_visual", hermes, "m_lifeBar", lifeBar, "m_battle_control", control, "cameraStriker", sticker,
+				"battleLevels", StoryArray(game, "BattleLevel", level), "startGameDelay", 2f, "regionMaxChangeInterval", 0.5f, "firstTapInterval", 3f, "maxTapInterval", 2f,
+				"minTapInterval", 1f, "tapDivider", 1f, "globalMinTapInterval", 0.5f, "maxCointPerTap", 10, "cointFactor", 2, "finalHitSeqWin", 1, "finalHitSeqLose", 1, "TapDelay", 0.3f));
+			return go;
+		}));
+		Resources.Register("_minigame/DevilSheep", StandIn.Asset(() =>
+		{
+			GameObject go = Obj("DevilSheep", null, new BoxCollider { size = new Vector3(1.5f, 1.5f, 1f) }, new DevilSheep());
+			Obj("DevilSheepModel", go.transform, new ModelSheme());
+			return go;
+		}));
+	}
+}
