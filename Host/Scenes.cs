@@ -117,9 +117,9 @@ public static partial class Scenes
 	static void MainMenu()
 	{
 		Transform ui = UICamera().transform;
+		MainMenuPlatform(ui);
 		MainMenuObjects(ui);
 		MainMenuMarket(ui);
 		MainMenuAccount(ui);
-		MainMenuPlatform(ui);
 	}
 }

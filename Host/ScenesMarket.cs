@@ -241,9 +241,18 @@ public static partial class Scenes
 			Obj("Sounds", null, new SoundsPlayer(), new UISourcesStorage());
 		Market(ui, false);
 		CoinPlate(ui);
-		GameObject go = Obj("MainMenuMarketButton", ui, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, MarketFields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0));
+		// The button sits on the menu background, which shows it (Show sets its tap area) and hides it with the other buttons.
+		GameObject bg = GameObject.Find("MainMenuBackground");
+		GameObject go = Obj("MainMenuMarketButton", bg != null ? bg.transform : ui, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, MarketFields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0));
+		go.transform.localPosition = new Vector3(-1.2f, 0.7f, -1f);
 		MarketSprite("MainMenuMarketIcon", go.transform);
-		StandIn.Add(go, MarketFields(new MainMenuMarketButton(), "mdButtonHand", s_Hand, "badgeMaterial", Mat(), "badgeFontMaterial", Mat()));
+		MainMenuMarketButton button = StandIn.Add(go, MarketFields(new MainMenuMarketButton(), "mdButtonHand", s_Hand, "badgeMaterial", Mat(), "badgeFontMaterial", Mat(),
+			"offset_x", -0.2f, "offset_y", -0.2f, "width", 0.4f, "height", 0.4f));
+		if (bg != null)
+		{
+			MarketFields(bg.GetComponent<MainMenuBackground>(), "marketButton", button);
+			go.SetActiveRecursively(false);
+		}
 	}
 
 	static partial void RunMarket(Transform ui)

@@ -79,7 +79,8 @@ public static partial class Scenes
 	static void MenuCommon()
 	{
 		Obj("BoxButtonListener", null, new BoxButtonListener());
-		Obj("Sounds", null, new SoundsPlayer(), new UISourcesStorage(), new MusicPlayer(), new MusicStarter());
+		Obj("Sounds", null, new SoundsPlayer(), new UISourcesStorage());
+		Obj("Music", null, new MusicPlayer(), new MusicStarter());
 	}
 
 	static partial void MainMenuObjects(Transform ui)

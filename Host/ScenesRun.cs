@@ -194,11 +194,16 @@ public static partial class Scenes
 	{
 		StandIn.Add(ui.gameObject, new UIComponentCamera());
 		RunHud(ui);
+		// The pause button the level start shows (its menu is built with the run's menus).
+		GameObject pause = Obj("InGamePauseButton", ui, RunSet(RunSet(RunSet(RunSet(new InGamePauseButton(), "offset_x", -0.1f), "offset_y", -0.1f), "width", 0.2f), "height", 0.2f));
+		pause.transform.localPosition = new Vector3(1.5f, 0.85f, 0f);
+		RunSprite("PauseSprite", pause.transform);
 		Camera cam = new Camera { orthographic = true, orthographicSize = 7f, depth = 0f };
 		GameObject camGo = Obj("Main Camera", null, cam);
 		camGo.tag = "MainCamera";
 		StandIn.Add(camGo, RunSet(new CameraControllerNew(), "cam", cam));
 		Obj("MainThread", null, new MainThread());
+		Obj("ElsarexAndroidPlugin", null, new ElsarexAndroidPlugin());
 		GameObject ground = Obj("Ground", null);
 		ground.layer = LayerMask.NameToLayer("Ground");
 		for (int i = 0; i < 4; i++)
@@ -227,6 +232,7 @@ public static partial class Scenes
 		Obj("LevelGenerator", null, generator);
 		Obj("LevelController", null, RunSet(new LevelController(), "levelGenerator", generator));
 		Obj("PlayerSpawner", null, new PlayerSpawner());
+		Obj("StadionFinish", null, new MeshFilter(), new MeshRenderer(), new StadionFinish());
 		Obj("SurvivalStartAnimation", null, new SurvivalStartAnimation());
 		RunRivals(ui);
 		// The Hermes battle's prefab joins the pool once the story part registers it.
