@@ -52,8 +52,8 @@ public static partial class Scenes
 	{
 		Transform ui = UICamera().transform;
 		RunObjects(ui);
-		RunMenus(ui);
 		RunMarket(ui);
+		RunMenus(ui);
 	}
 
 	static void GameStorage()

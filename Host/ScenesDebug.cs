@@ -8,5 +8,6 @@ public static partial class Scenes
 		Obj("ContentTest", null, new ObteTix.Net.ContentTest());
 		Obj("MultiplierGUI", null, new MultiplierGUI());
 		Obj("ResourcesList", null, new ResourcesList());
+		Obj("ICloudWindow", null, new ICloudWindow());
 	}
 }

@@ -1,5 +1,6 @@
-// The market's part of the scenes: the market (MarketVisualModel with its categories, pages and cells), the helmets,
-// the power-ups with their upgrade levels, the gold packs, the coin plate and the market buttons; blank art.
+// The market's part of the scenes: the market (MarketVisualModel with its categories, pages and cells, restore button),
+// the helmets, the power-ups with their upgrade levels, the gold packs, the coin plate, the market buttons, the pay panel,
+// the level-start board's icons and the gift popups; blank art.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -11,23 +12,33 @@ public static partial class Scenes
 	static MarketGUI_GoldPackInfo s_GoldInfo;
 	static EffectItem s_HelmetFx;
 	static Mesh s_Quad;
+	static readonly System.Collections.Generic.Dictionary<Type, FM2_Icon> s_PowerUpIcons = new System.Collections.Generic.Dictionary<Type, FM2_Icon>();
 	static Font s_Font;
 	static exAtlas s_MarketAtlas;
 
-	// The helmets: name, save path, coin price (0: owned from the start).
+	// The helmets: name, save path (as the server's item ids map to them), coin price (0: owned from the start), and
+	// whether a special gift (event) can also give it.
 	static readonly object[][] Helmets =
 	{
-		new object[] { "斯巴达头盔", "_outfit/HELMET/Sparta", 0f },
-		new object[] { "寻宝头盔", "_outfit/HELMET/Treasure", 50000f },
-		new object[] { "磁力头盔", "_outfit/HELMET/Magnet", 100000f },
+		new object[] { "斯巴达头盔", "_outfit/HELMET/!default", 0f, false },
+		new object[] { "寻宝头盔", "_outfit/HELMET/Antique", 50000f, false },
+		new object[] { "磁力头盔", "_outfit/HELMET/Magnet", 100000f, false },
+		new object[] { "金色飞贼", "_outfit/HELMET/GoldenWing", 140000f, true },
 	};
 
-	// The upgradable power-ups: type, name, coin cost of each level (level 0 is the start).
+	// The upgradable power-ups, in the market's order: type, upgrade type, name, coin cost of each level (level 0 is the
+	// start), and the upgrade's own field with its value at each level.
 	static readonly object[][] PowerUps =
 	{
-		new object[] { typeof(FM2_Magnet), "金币吸铁石", new[] { 0, 1000, 3000, 8000, 20000 } },
-		new object[] { typeof(FM2_Shield), "盾牌", new[] { 0, 2000, 6000, 15000 } },
-		new object[] { typeof(FM2_Cloak), "披风", new[] { 0, 1500, 4000, 10000, 25000 } },
+		new object[] { typeof(FM2_Magnet), typeof(FM2_UpgradeBase), "金币吸铁石", new[] { 0, 1000, 3000, 8000, 20000 }, null, null },
+		new object[] { typeof(FM2_Shield), typeof(FM2_UpgradeBase), "盾牌", new[] { 0, 2000, 6000, 15000 }, null, null },
+		new object[] { typeof(FM2_Cloak), typeof(FM2_UpgradeBase), "披风", new[] { 0, 1500, 4000, 10000, 25000 }, null, null },
+		new object[] { typeof(FM2_Gliding), typeof(FM2_UpgradeBase), "降落伞达人", new[] { 0, 1500, 4000, 10000 }, null, null },
+		new object[] { typeof(FM2_FastBull), typeof(FM2_UpgradeBase), "奶牛巴士", new[] { 0, 2000, 5000, 12000 }, null, null },
+		new object[] { typeof(FM2_Hermes), typeof(FM2_UpgradeBase), "攻击力", new[] { 0, 1000, 3000, 9000 }, null, null },
+		new object[] { typeof(FM2_HeroDefense), typeof(FM2_UpgradeBase), "防御力", new[] { 0, 1000, 3000, 9000 }, null, null },
+		new object[] { typeof(FM2_QuickStart), typeof(FM2_QuickStartUpgrade), "联邦快递", new[] { 0, 3000, 8000 }, "distance", new object[] { 500f, 1000f, 2000f } },
+		new object[] { typeof(FM2_BonusLife), typeof(FM2_BonusLifeUpgrade), "不死小强", new[] { 0, 2000, 6000 }, "maxLifes", new object[] { 1, 2, 3 } },
 	};
 
 	/// <summary>Sets serialized fields (private ones too) by name, as the scene file does.</summary>
@@ -87,7 +98,7 @@ public static partial class Scenes
 
 	static partial void MarketPrefabs()
 	{
-		s_MarketAtlas = new exAtlas { elements = new[] { new exAtlas.Element { name = "market" }, new exAtlas.Element { name = "matket_pushed" }, new exAtlas.Element { name = "locked" } } };
+		s_MarketAtlas = new exAtlas { elements = new[] { new exAtlas.Element { name = "market" }, new exAtlas.Element { name = "matket_pushed" }, new exAtlas.Element { name = "locked" }, new exAtlas.Element { name = "restore_2" }, new exAtlas.Element { name = "restore_3" } } };
 		if (Resources.Load("SoundsManager") == null)
 			Resources.Register("SoundsManager", StandIn.Asset(() => Obj("SoundsManager", null, new SoundsManager())));
 		StandIn.Asset(() =>
@@ -104,9 +115,9 @@ public static partial class Scenes
 			s_Info = info.transform;
 			GameObject gold = Obj("Gold Pack Info", null);
 			Transform coin = Obj("Coin", gold.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
-			FontDrawer desc = Text("Description", gold.transform);
+			FontDrawer desc0 = Text("Description0", gold.transform), desc1 = Text("Description1", gold.transform);
 			s_GoldInfo = MarketFields(StandIn.Add(gold, new MarketGUI_GoldPackInfo()), "coinSprite", coin, "textCoins", Text("Coins", gold.transform), "textPersent", Text("Persent", gold.transform),
-				"withPersent", new Renderer[0], "withoutPersent", new Renderer[] { desc.renderer });
+				"withPersent", new Renderer[0], "withoutPersent", new Renderer[] { desc0.renderer, desc1.renderer });
 			s_SuperHelmet = Obj("Super Helmet", null).transform;
 			s_Kreds = Obj("Kreds", null).transform;
 			s_BadgeNew = Obj("Badge New", null).transform;
@@ -122,10 +133,11 @@ public static partial class Scenes
 			MarketFields(new FM2_Icon(), "powerup", powerUp))).GetComponent<FM2_Icon>();
 	}
 
-	static OutfitItem Helmet(Transform parent, string name, string path, float price)
+	static OutfitItem Helmet(Transform parent, string name, string path, float price, bool gift)
 	{
 		OutfitItem item = new OutfitItem { outfitName = name, outfitPath = path, outfitType = OutfitType.HELMET, outfitDescList = new[] { name },
-			outfitAchiveType = new[] { OutfitItemAchieveType.GOLD }, outfitAchiveData = new[] { price } };
+			outfitAchiveType = gift ? new[] { OutfitItemAchieveType.GOLD, OutfitItemAchieveType.EVENT } : new[] { OutfitItemAchieveType.GOLD },
+			outfitAchiveData = gift ? new[] { price, 0f } : new[] { price } };
 		GameObject go = StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }, item));
 		return item;
 	}
@@ -136,36 +148,31 @@ public static partial class Scenes
 		upgradeIcons = new FM2_Icon[PowerUps.Length];
 		for (int i = 0; i < PowerUps.Length; i++)
 		{
-			FM2_PowerUpBase p = MarketFields((FM2_PowerUpBase)Activator.CreateInstance((Type)PowerUps[i][0]), "displayName", PowerUps[i][1]);
-			GameObject go = Obj(((Type)PowerUps[i][0]).Name, root);
-			int[] costs = (int[])PowerUps[i][2];
+			object[] row = PowerUps[i];
+			FM2_PowerUpBase p = MarketFields((FM2_PowerUpBase)Activator.CreateInstance((Type)row[0]), "displayName", row[2], "cost", 300);
+			GameObject go = Obj(((Type)row[0]).Name, root);
+			int[] costs = (int[])row[3];
 			for (int l = 0; l < costs.Length; l++)
-				Obj("Level " + l, go.transform, MarketFields(new FM2_UpgradeBase(), "displayName", PowerUps[i][1], "cost", costs[l], "descriptionLines", new[] { PowerUps[i][1] + " " + l }, "value", (float)l));
+			{
+				FM2_UpgradeBase up = MarketFields((FM2_UpgradeBase)Activator.CreateInstance((Type)row[1]), "displayName", row[2], "cost", costs[l], "descriptionLines", new[] { row[2] + " " + l }, "value", (float)l);
+				Obj("Level " + l, go.transform, row[4] == null ? up : MarketFields(up, (string)row[4], ((object[])row[5])[l]));
+			}
 			StandIn.Add(go, p);
-			upgradeIcons[i] = Icon((string)PowerUps[i][1], p);
+			upgradeIcons[i] = s_PowerUpIcons[(Type)row[0]] = Icon((string)row[2], p);
 		}
-		int[] coins = { 5000, 30000, 100000 };
-		string[] prices = { "6", "30", "98" };
+		// The coin packs as the pay panel sells them (item 00N is product coinspack0N).
+		int[] coins = { 2500, 5000, 10000, 26250, 55000, 90000, 135000, 255000 };
+		string[] prices = { "3", "6", "12", "30", "68", "98", "128", "198" };
 		packs = new FM2_GoldPack[coins.Length];
 		goldIcons = new FM2_Icon[coins.Length];
 		for (int i = 0; i < coins.Length; i++)
 		{
 			GameObject go = Obj("GoldPack" + i, root);
-			AppStoreItem store = StandIn.Add(go, MarketFields(new AppStoreItem { formattedPrice = prices[i], currencyCode = "CNY" }, "id", "goldpack" + i));
+			AppStoreItem store = StandIn.Add(go, MarketFields(new AppStoreItem { formattedPrice = prices[i], currencyCode = "CNY" }, "id", "com.elsarex.sh.coinspack0" + (i + 1)));
 			Obj("Level 0", go.transform, MarketFields(new FM2_GoldPackUpgrade(), "displayName", coins[i] + " 金币", "cost", 0, "coins", coins[i]));
 			packs[i] = StandIn.Add(go, MarketFields(new FM2_GoldPack(), "displayName", coins[i] + " 金币", "uniqueName", i.ToString(), "appStore", store));
 			goldIcons[i] = Icon("GoldPack" + i, packs[i]);
 		}
-		FM2_QuickStart quick = MarketFields(new FM2_QuickStart(), "displayName", "联邦快递", "cost", 500);
-		GameObject q = Obj("FM2_QuickStart", root);
-		for (int l = 0; l < 3; l++)
-			Obj("Level " + l, q.transform, MarketFields(new FM2_QuickStartUpgrade(), "displayName", "联邦快递", "cost", 500 * (l + 1)));
-		StandIn.Add(q, quick);
-		FM2_BonusLife life = MarketFields(new FM2_BonusLife(), "displayName", "不死小强", "cost", 300);
-		GameObject b = Obj("FM2_BonusLife", root);
-		for (int l = 0; l < 3; l++)
-			Obj("Level " + l, b.transform, MarketFields(new FM2_BonusLifeUpgrade(), "displayName", "不死小强", "cost", 300 * (l + 1)));
-		StandIn.Add(b, life);
 	}
 
 	/// <summary>The market with everything it reads: categories, pages, cells, helmets, power-ups, gold packs.</summary>
@@ -174,25 +181,36 @@ public static partial class Scenes
 		GameObject manager = Obj("OutfitManager", null);
 		OutfitItem[] helmets = new OutfitItem[Helmets.Length];
 		for (int i = 0; i < Helmets.Length; i++)
-			helmets[i] = Helmet(manager.transform, (string)Helmets[i][0], (string)Helmets[i][1], (float)Helmets[i][2]);
+			helmets[i] = Helmet(manager.transform, (string)Helmets[i][0], (string)Helmets[i][1], (float)Helmets[i][2], (bool)Helmets[i][3]);
 		StandIn.Add(manager, MarketFields(new OutfitManager(), "outfitItems", helmets));
 
 		GameObject powerUps = Obj("PowerUps", null);
 		PowerUpObjects(powerUps.transform, out FM2_Icon[] upgradeIcons, out FM2_Icon[] goldIcons, out FM2_GoldPack[] packs);
+		// The store, whose cloud part saves the power-ups' levels in the market's order (not the gold packs).
+		Obj("FM_Store", powerUps.transform, new FM_Store(), MarketFields(new FM2_iCloudUpgrades(), "upgrades", Array.ConvertAll(upgradeIcons, i => i.PowerUp)));
+		AnimationCurve one = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
 		Obj("MarketDialog", ui, MarketFields(new MarketDialog(), "packs", packs));
 		Obj("MarketSounds", ui, new MarketGUI_Sounds());
-		AnimationCurve one = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
 		Obj("ShineController", ui, MarketFields(new MarketGUI_ShineController(), "scaleCurve", one, "pulseCurve", one));
 
 		GameObject market = Obj("Market", ui);
 		market.transform.localPosition = new Vector3(0f, 0f, 5f);
 		ModelSheme germes = Model("Germes", market.transform, 10);
+		// Where Hermes holds things: 0 the back button, 1-3 the heart, helmet and gold categories, 4 his head, 5-6 the
+		// item columns, 7 the restore button.
+		float[] nodes = { -1.2f, -0.7f, -0.6f, 0.75f, 0f, 0.75f, 0.6f, 0.75f, 0f, 0.4f, -0.5f, 0f, 0.5f, 0f, 1.3f, 0.75f, 0f, 0f, 0f, 0f };
+		for (int i = 0; i < 10; i++)
+			germes.namedObjects[i].localPosition = new Vector3(nodes[2 * i], nodes[2 * i + 1], 0f);
 		ModelSheme head = Model("GermesHead", market.transform, 0);
 		ModelSheme heart = Model("Heart", market.transform, 1, new MarketItemAnimation { weight = Obj("heart weight", market.transform).transform });
 		ModelSheme helmet = Model("Helmet", market.transform, 1, new MarketItemAnimation { weight = Obj("helmet weight", market.transform).transform });
 		ModelSheme gold = Model("Gold", market.transform, 1, new MarketItemAnimation { weight = Obj("gold weight", market.transform).transform });
 		ModelSheme back = Model("Back", market.transform, 1);
 		ModelSheme restore = Model("Restore", market.transform, 0);
+		// Restore purchases: a tap in its box asks the store for what was paid.
+		GameObject restoreButton = Obj("RestoreButton", restore.transform, new MarketUI_Sounds());
+		StandIn.Add(restoreButton, MarketFields(new MarketUI_RestoreButton(), "icon", MarketSprite("RestoreIcon", restoreButton.transform), "rect", new Rect(-0.2f, -0.2f, 0.4f, 0.4f),
+			"CameraUI", ui.GetComponent<Camera>(), "startScale", Vector3.one, "animationCurve", one, "sounds", restoreButton.GetComponent<MarketUI_Sounds>()));
 		if (arch)
 			Obj("Arch", market.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform.localPosition = new Vector3(-0.5f, 0f, 0f);
 		MarketGUI_Scroll scroll = Obj("Scroll", market.transform, new MarketGUI_Scroll()).GetComponent<MarketGUI_Scroll>();
@@ -255,9 +273,69 @@ public static partial class Scenes
 		}
 	}
 
+	// The account menu's pay tab: a toggle per coin pack (Pay3 ... Pay198), the coins text, and the Alipay and SMS buttons.
+	// It needs Connect (its Awake reads the channel), so it is built on the account menu's "PayPanel" once that exists.
+	public static PanelOfPay PayPanel(Transform pay)
+	{
+		string[] tiers = { "Pay3", "Pay6", "Pay12", "Pay30", "Pay68", "Pay98", "Pay128", "Pay198" };
+		GameObject go = Obj("PanelOfPay", pay);
+		UIToggle[] toggles = new UIToggle[tiers.Length];
+		for (int i = 0; i < tiers.Length; i++)
+		{
+			toggles[i] = new UIToggle { group = 9 };
+			Obj(tiers[i], go.transform, toggles[i], new UIButtonMessage { target = go, functionName = tiers[i] }, new BoxCollider());
+		}
+		UIButton apay = new UIButton(), sms = new UIButton();
+		Obj("PayAlipay", go.transform, apay, new UIButtonMessage { target = go, functionName = "PayOfAPay" }, new BoxCollider());
+		Obj("PaySMS", go.transform, sms, new UIButtonMessage { target = go, functionName = "PayOfSMS" }, new BoxCollider());
+		UILabel text = new UILabel();
+		Obj("PayCoins", go.transform, text);
+		return StandIn.Add(go, new PanelOfPay { ButtonApay = apay, ButtonSMS = sms, AllToggleBtn = toggles, PayText = text });
+	}
+
+	// The popups' manager with its gift popup, and the gift manager (first gift a helmet, later ones coin packs by chance).
+	static void GiftPopups()
+	{
+		GameObject gift = StandIn.Asset(() =>
+		{
+			TextGenerator text = Obj("PopupTextGenerator", null, MarketFields(new TextGenerator(), "material", Mat())).GetComponent<TextGenerator>();
+			GameObject go = Obj("PopupGift", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
+			go.layer = LayerMask.NameToLayer("UI_Components");
+			Transform textParent = Obj("Text", go.transform).transform;
+			Transform rays = Obj("Rays", go.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
+			StandIn.Add(go, MarketFields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f)));
+			return go;
+		});
+		Obj("PopupManager", null, MarketFields(new PopupManager(), "prefabPopupGift", gift));
+		GameObject coin = StandIn.Asset(() => Obj("GiftCoin", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }));
+		Type giftType = typeof(PopupGiftManager).GetNestedType("CoinsGift", BindingFlags.NonPublic);
+		int[][] packs = { new[] { 1000, 60 }, new[] { 3000, 30 }, new[] { 10000, 10 } };
+		Array chances = Array.CreateInstance(giftType, packs.Length);
+		for (int i = 0; i < packs.Length; i++)
+			chances.SetValue(MarketFields(Activator.CreateInstance(giftType), "coinsCount", packs[i][0], "chance", packs[i][1]), i);
+		Obj("PopupGiftManager", null, MarketFields(new PopupGiftManager(), "giftCoinPrefab", coin, "coinPacksChances", chances));
+	}
+
 	static partial void RunMarket(Transform ui)
 	{
 		Market(ui, false);
 		CoinPlate(ui);
+		GiftPopups();
+		// The level-start board offers the market's own extra life and quick start (their levels are children there).
+		FM2_LevelStartMarket start = UnityEngine.Object.FindObjectOfType(typeof(FM2_LevelStartMarket)) as FM2_LevelStartMarket;
+		if (start != null)
+		{
+			// The board holds the quick start (anchor 0) and the life (anchor 1) apart, farther than an icon's tap radius.
+			ModelSheme board = StandIn.Asset(() =>
+			{
+				GameObject go = Obj("StartBonusBoard", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
+				Transform quick = Obj("QuickStartAnchor", go.transform).transform, life = Obj("LifeAnchor", go.transform).transform;
+				quick.localPosition = new Vector3(1.2f, 0f, 0f);
+				life.localPosition = new Vector3(-1.2f, 0f, 0f);
+				StandIn.Add(go, new ModelSheme { namedObjects = new[] { quick, life } });
+				return go;
+			}).GetComponent<ModelSheme>();
+			MarketFields(start, "lifeIconPrefab", s_PowerUpIcons[typeof(FM2_BonusLife)], "quickStartIconPrefab", s_PowerUpIcons[typeof(FM2_QuickStart)], "startBonusPrefab", board);
+		}
 	}
 }

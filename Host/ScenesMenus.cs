@@ -1,6 +1,7 @@
 // The menus' part of the scenes: the main menu's buttons and info panel, the level select, the loading screen, and the
 // pause menu and result screens of "DefaultScene"; blank art. UI camera: orthographic size 1, so the view is x -1.67..1.67, y -1..1.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -63,8 +64,39 @@ public static partial class Scenes
 	{
 		string[] names = { "music_gold", "music_gold_pushed", "sound_gold", "sound_gold_pushed", "sound_on", "sound_off", "info", "info_pushed", "gdyx", "gdyx2",
 			"full_screen", "full_screen_pushed", "statue_jin", "statue_yin", "statue_tong", "statue_stone", "star_jin", "star_yin", "star_tong",
-			"statueSurvivalUnlock", "statueSurvivalLock", "levelpic0", "levelpic1", "levelpic2", "levelpic3", "levelpic4", "levelpic5" };
+			"statueSurvivalUnlock", "statueSurvivalLock", "music_on", "music_off",
+			"menu", "menu_pushed", "shared_sreen", "shared_sreen_pushed", "retry", "retry_pushed", "gameover_next_lvl", "gameover_next_lvl_pushed", "gameover_retry", "gameover_retry_pushed",
+			"endless_button", "endless_button_pushed", "leaderboard_on", "leaderboard_off", "big_star", "big_starGray", "mk", "unlink", "a0pixel",
+			"button_animation_1", "button_animation_2", "button_animation_3", "button_animation_4", "button_animation_5", "levelpic0", "levelpic1", "levelpic2", "levelpic3", "levelpic4", "levelpic5" };
 		s_MenuAtlas = new exAtlas { elements = Array.ConvertAll(names, n => new exAtlas.Element { name = n }) };
+		string[] picker = { "survival_lvl_pack", "runner_lvl_pack", "barrier_lvl_pack", "sheep_lvl_pack", "powerlifter_lvl_pack", "sheeppullers_lvl_pack", "cowthrower_lvl_pack_new",
+			"germes_lvl_pack", "lvl_pack_bunner_active", "lvl_pack_bunner-normal", "lvl_pack_bunner_active_leg", "lvl_pack_bunner_leg", "lvl_pack_bunner_conner", "corner", "lvl", "lvl_locked",
+			"extreme_lvl", "extreme_locked", "lvl_grm", "lvl_grm_opened", "movie_pushed", "0_red", "1_red", "2_red", "3_red", "4_red", "5_red", "6_red", "7_red", "8_red", "9_red" };
+		s_PickerAtlas = new exAtlas { elements = Array.ConvertAll(picker, n => new exAtlas.Element { name = n, trimRect = new Rect(0f, 0f, 100f, 100f), coords = new Rect(0f, 0f, 1f, 1f) }) };
+		// The comics, one model each with its one animation.
+		foreach (string path in new[] { "_comics/1_intro", "_comics/2_cant_stop", "_comics/3_barrier", "_comics/4_sheep", "_comics/5_powerlifter", "_comics/6_sheep_pullers", "_comics/7_cow_thrower", "_comics/8_hermes", "_comics/9_final" })
+			Resources.Register(path, StandIn.Asset(() => Obj(path.Substring(8), null, new ModelSheme { clips = new[] { new AnimationClip { name = "comics", length = 3f } } })));
+		// The level packs' level lists (the missions each level plays), unless the run has them.
+		int[] sizes = { 1, 5, 5, 5, 7, 7, 7, 7 };
+		for (int i = 0; i < sizes.Length; i++)
+		{
+			string pack = ((Constants.LevelPack)i).ToString();
+			if (Resources.Load(LevelPack.RootPath + pack) == null)
+			{
+				string[] levels = new string[sizes[i]];
+				for (int j = 0; j < levels.Length; j++)
+				{
+					string level = levels[j] = pack + "_" + (j + 1);
+					// Each level is a mission scene: a row of coins to collect.
+					if (i > 0 && Resources.Load("_scenes/_missions/" + level) == null)
+						Resources.Register("_scenes/_missions/" + level, StandIn.Asset(() => Obj(level, null, MenuSet(new SceneInfo(), "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(11f, 1f) },
+							"preprocessedTrg", new[] { 0f, 0f, 0f }, "preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Coin" }, "preprocessedSpd", new[] { 0f, 0f, 0f },
+							"preprocessedFrz", new[] { false, false, false }, "xOffsetRight", 30f, "priority", 1))));
+				}
+				int type = i;
+				Resources.Register(LevelPack.RootPath + pack, StandIn.Asset(() => Obj(pack, null, MenuSet(new LevelPack(), "levels", levels, "levelPackType", type))));
+			}
+		}
 		// The menu theme and the click sound, added to the sounds prefab the run registers.
 		SoundsManager sounds = (Resources.Load("SoundsManager") as GameObject)?.GetComponent<SoundsManager>();
 		if (sounds != null)
@@ -186,12 +218,294 @@ public static partial class Scenes
 		LoadingSheep sheep = MenuSet(new LoadingSheep { loading = loadingGo, tap = tapGo },
 			"wheel", MenuModel("Wheel", sheepGo.transform, 0), "sheep", MenuModel("Sheep", sheepGo.transform, 0), "loadingText", MenuText("SheepText", sheepGo.transform, Vector3.zero));
 		StandIn.Add(sheepGo, sheep);
-		StandIn.Add(hints, MenuSet(new LoadingHints(), "loadingText", MenuText("LoadingText", hints.transform, Vector3.zero), "lSheep", sheep));
+		// The hint pictures: one per level pack, and the four lessons (copied onto the screen when chosen).
+		object[] fields = { "loadingText", MenuText("LoadingText", hints.transform, Vector3.zero), "lSheep", sheep };
+		foreach (string hint in new[] { "runner", "barrier", "sheep", "powerlifter", "ropers", "bullman", "hermes", "tutor1", "tutor2", "tutor3", "tutor4" })
+		{
+			GameObject picture = MenuSprite("Hint_" + hint, hints.transform, new Vector3(0f, 0f, 1f), 2f, 1.5f);
+			picture.GetComponent<exSprite>().enabled = false;
+			fields = fields.Concat(new object[] { hint, picture }).ToArray();
+		}
+		StandIn.Add(hints, MenuSet(new LoadingHints(), fields));
+	}
+
+	// A slide-in for the in-game menus: linear, quick.
+	static Interpolator MenuSlide()
+	{
+		return MenuSet(new Interpolator(), "curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)), "speed", 3f);
+	}
+
+	// A tooltip panel's parts: top, middle, bottom and paper sprites, the header plate with its text, the sheep with
+	// its wing (its rotation point a child) and the main text.
+	static void MenuTooltipParts(GameObject panel, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text)
+	{
+		Transform t = panel.transform;
+		top = MenuSprite(panel.name + "Top", t, new Vector3(0f, 0.6f, 0f), 1.6f, 0.2f).GetComponent<exSprite>();
+		middle = MenuSprite(panel.name + "Middle", t, Vector3.zero, 1.6f, 1f).GetComponent<exSprite>();
+		bottom = MenuSprite(panel.name + "Bottom", t, new Vector3(0f, -0.6f, 0f), 1.6f, 0.2f).GetComponent<exSprite>();
+		paper = MenuSprite(panel.name + "Paper", t, new Vector3(0f, 0f, -0.1f), 1.4f, 0.9f).GetComponent<exSprite>();
+		GameObject head = MenuSprite(panel.name + "Head", t, new Vector3(0f, 0.75f, -0.1f), 0.8f, 0.2f, new InGameToolTipHead());
+		MenuText(panel.name + "HeadText", head.transform, new Vector3(0f, 0f, -0.1f));
+		sheeps = Obj(panel.name + "Sheeps", t).transform;
+		GameObject wing = MenuSprite(panel.name + "Wing", sheeps, new Vector3(0.7f, 0.7f, -0.1f), 0.2f, 0.2f);
+		StandIn.Add(wing, MenuSet(new SheepWingsTooltip(), "rotationPoint", Obj(panel.name + "WingPoint", wing.transform).transform));
+		text = MenuText(panel.name + "Text", t, new Vector3(0f, 0.4f, -0.1f));
+	}
+
+	// The pause menu of a run: the toner, its buttons (slide in from the left) and the tooltip panel with hints or missions.
+	static void PauseMenu(Transform ui)
+	{
+		MenuSprite("InGamePauseMenu", ui, new Vector3(0f, 0f, -3f), 3.4f, 2f, new InGamePauseMenu());
+		MenuButton("InGameResume", ui, new Vector3(-1.2f, 0.4f, -4f), 0.5f, 0.3f, new InGameResume(), MenuSlide());
+		MenuButton("InGameRetry", ui, new Vector3(-1.2f, 0f, -4f), 0.5f, 0.3f, new InGameRetry(), MenuSlide());
+		MenuButton("InGameQuit", ui, new Vector3(-1.2f, -0.4f, -4f), 0.5f, 0.3f, new InGameQuit(), MenuSlide());
+		MenuButton("InGameMusic", ui, new Vector3(-1.4f, -0.8f, -4f), 0.3f, 0.3f, new InGameMusic(), MenuSlide());
+		MenuButton("InGameSound", ui, new Vector3(-1f, -0.8f, -4f), 0.3f, 0.3f, new InGameSound(), MenuSlide());
+		Obj("Hints", ui, new Hints());
+		GameObject tip = Obj("InGameTooltip", ui, MenuSlide());
+		tip.transform.localPosition = new Vector3(0.5f, 0f, -4f);
+		MenuTooltipParts(tip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
+		Transform t = tip.transform;
+		StandIn.Add(tip, MenuSet(new InGameTooltip(), "paper", paper, "scrolls", new[] { MenuScroll("InGameScroll0", t, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("InGameScroll1", t, new Vector3(0f, 0f, -0.2f)), MenuScroll("InGameScroll2", t, new Vector3(0f, -0.3f, -0.2f)) }, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
+	}
+
+	// A mission scroll bound to an objective slot: icon with its stars, progress bar, text, back button, stamp and title.
+	static inGameScroll MenuScroll(string name, Transform parent, Vector3 pos)
+	{
+		GameObject go = MenuSprite(name, parent, pos, 1.2f, 0.3f, MenuSlide());
+		Transform t = go.transform;
+		GameObject icon = MenuSprite(name + "Icon", t, new Vector3(-0.5f, 0f, -0.1f), 0.2f, 0.2f);
+		exSprite[] stars = new exSprite[3];
+		for (int i = 0; i < 3; i++)
+			stars[i] = MenuSprite("Star" + (i + 1), icon.transform, new Vector3(-0.05f + 0.05f * i, -0.1f, -0.1f), 0.05f, 0.05f).GetComponent<exSprite>();
+		StandIn.Add(icon, new IconController());
+		GameObject bar = Obj(name + "Progress", t);
+		StandIn.Add(bar, MenuSet(new InGameScrollProgressBar(), "fill", MenuSprite(name + "ProgressFill", bar.transform, new Vector3(0f, -0.1f, -0.1f), 0.8f, 0.05f).GetComponent<exSprite>()));
+		MenuButton(name + "Back", t, new Vector3(0.5f, 0f, -0.1f), 0.15f, 0.15f, new InGameScrollBackButton());
+		GameObject title = Obj(name + "Tittle", t);
+		InGameScrollTittle tittle = StandIn.Add(title, MenuSet(new InGameScrollTittle(), "icon", MenuSprite(name + "TittleIcon", title.transform, new Vector3(0.4f, 0.15f, -0.1f), 0.1f, 0.1f).GetComponent<exSprite>(),
+			"text", MenuText(name + "TittleText", title.transform, new Vector3(0.5f, 0.15f, -0.1f))));
+		return StandIn.Add(go, MenuSet(new inGameScroll(), "icon", icon.GetComponent<IconController>(), "progressBar", bar.GetComponent<InGameScrollProgressBar>(), "text", MenuText(name + "Text", t, new Vector3(0f, 0f, -0.1f)),
+			"backButton", t.Find(name + "Back").GetComponent<InGameScrollBackButton>(), "starsArray", stars, "wellDoneSprite", MenuSprite(name + "WellDone", t, new Vector3(0.4f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>(), "tittle", tittle));
+	}
+
+	// A result-screen button: its sprite with the plate under it (child 0), sliding in, and the glow that runs over it when asked.
+	static T MenuResultButton<T>(string name, Transform parent, Vector3 pos, T button, bool glow) where T : BoxButton
+	{
+		MenuButton(name, parent, pos, 0.4f, 0.3f, button, MenuSlide());
+		if (glow)
+			MenuSprite(name + "Glow", button.transform, new Vector3(0f, 0f, -0.1f), 0.4f, 0.3f, new ButtonAnimation());
+		return button;
+	}
+
+	// The account button of the run's top bar, which the result screen shows and hides with its badge.
+	static void MenuAccountButton(Transform ui)
+	{
+		GameObject mk = MenuSprite("MK", ui, new Vector3(-1.4f, 0.85f, -1f), 0.25f, 0.25f);
+		GameObject badge = Obj("MKBadge", mk.transform);
+		MenuSprite("MKBadgeSprite", badge.transform, new Vector3(0.1f, 0.1f, -0.1f), 0.1f, 0.1f);
+		exSpriteFont badgeText = MenuText("MKBadgeText", badge.transform, new Vector3(0.1f, 0.1f, -0.2f));
+		exSprite plate = MenuSprite("MKPlate", mk.transform, Vector3.zero, 0.25f, 0.25f).GetComponent<exSprite>();
+		StandIn.Add(mk, MenuSet(new MainMenuMKButton { badge = badge, badgeText = badgeText }, "plate", plate, "CameraUI", ui.GetComponent<Camera>()));
+	}
+
+	// The leaderboard panel: its tooltip plate, the scroll of records, the empty screen, the plate and the close button.
+	static void MenuLeaderboard(Transform ui)
+	{
+		GameObject lb = Obj("Leaderboard", ui, MenuSlide());
+		lb.transform.localPosition = new Vector3(0f, 0f, -6f);
+		GameObject tooltip = MenuSprite("LeaderboardTooltip", lb.transform, Vector3.zero, 2.4f, 1.6f);
+		GameObject scroll = Obj("LeaderboardScroll", lb.transform);
+		StandIn.Add(scroll, MenuSet(new LBScrollManager(), "recordsWorldParent", Obj("RecordsWorld", scroll.transform).transform, "recordsFriendParent", Obj("RecordsFriend", scroll.transform).transform,
+			"recordsWorld", new LeaderboardRecord[0], "recordsFriend", new LeaderboardRecord[0]));
+		MenuSprite("LeaderboardEmpty", lb.transform, new Vector3(0f, 0f, -0.1f), 2f, 1f, new LBEmptyScreen());
+		MenuButton("LeaderboardPlate", lb.transform, new Vector3(0f, -0.9f, -0.1f), 1f, 0.2f, new LBButtonPlate());
+		MenuButton("LeaderboardClose", lb.transform, new Vector3(1.1f, 0.7f, -0.1f), 0.2f, 0.2f, new LBCloseButton());
+		StandIn.Add(lb, MenuSet(new LeaderboardManager(), "tooltip", tooltip.transform));
+	}
+
+	// A star of the level-end screen: the star sprite with its eyes, happy and sad faces and two wings.
+	static GameOverStar MenuStar(Transform parent, int i)
+	{
+		GameObject go = MenuSprite("GameOverStar" + i, parent, new Vector3(-0.5f + 0.5f * i, 0.5f, 0f), 0.3f, 0.3f, MenuSlide());
+		Transform t = go.transform;
+		exSprite[] wings = { MenuSprite("GameOverStar" + i + "WingL", t, new Vector3(-0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>(),
+			MenuSprite("GameOverStar" + i + "WingR", t, new Vector3(0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>() };
+		return StandIn.Add(go, MenuSet(new GameOverStar(), "Eyes", new[] { Obj("GameOverStar" + i + "Eyes", t).transform },
+			"sadExSprites", new[] { MenuSprite("GameOverStar" + i + "Sad", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() },
+			"happeExSprites", new[] { MenuSprite("GameOverStar" + i + "Happy", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() }, "wings", wings));
+	}
+
+	// A row of digits on the run's digit atlas.
+	static Digit[] MenuDigits(string name, Transform parent, int count, float y)
+	{
+		Digit[] digits = new Digit[count];
+		for (int i = 0; i < count; i++)
+		{
+			digits[i] = new Digit();
+			RunSprite(name + i, parent, digits[i]).transform.localPosition = new Vector3(0.3f - 0.1f * i, y, -0.1f);
+		}
+		return digits;
+	}
+
+	// The level-end screens: the story and pack levels' stars, coins, tricks and buttons, and the survival result screen
+	// (missions, leaderboard switch, quit, share, replay, next).
+	static void ResultScreens(Transform ui)
+	{
+		MenuAccountButton(ui);
+		MenuLeaderboard(ui);
+		GameObject levelMenu = Obj("LevelInGameMenu", ui);
+		StandIn.Add(levelMenu, MenuSet(new LevelInGameMenu(), "pauseText", MenuText("LevelPauseText", levelMenu.transform, new Vector3(0f, 0.8f, -4f))));
+		GameObject levelTip = Obj("LevelInGameTooltip", ui, MenuSlide());
+		levelTip.transform.localPosition = new Vector3(0.5f, 0f, -4f);
+		MenuTooltipParts(levelTip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
+		StandIn.Add(levelTip, MenuSet(new LevelInGameTooltip { headText = levelTip.transform.Find("LevelInGameTooltipHead/LevelInGameTooltipHeadText").GetComponent<exSpriteFont>() },
+			"paper", paper, "scrolls", new LevelInGameScroll[0], "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
+		// Pack levels' end: stars, coins, the tricks picture and the buttons.
+		GameObject stars = Obj("GameOverStars", ui);
+		stars.transform.localPosition = new Vector3(0f, 0f, -4f);
+		StandIn.Add(stars, MenuSet(new GameOverStars(), "starsSprites", new[] { MenuStar(stars.transform, 0), MenuStar(stars.transform, 1), MenuStar(stars.transform, 2) }));
+		GameObject coins = Obj("GameOverCoins", ui);
+		coins.transform.localPosition = new Vector3(0f, 0.1f, -4f);
+		StandIn.Add(coins, MenuSet(new GameOverCoins(), "digits", MenuDigits("GameOverCoin", coins.transform, 5, 0f), "amountDigits", MenuDigits("GameOverCoinAmount", coins.transform, 5, -0.15f),
+			"coin", RunSprite("GameOverCoinIcon", coins.transform, new CoinIco()).GetComponent<CoinIco>()));
+		GameObject tricks = Obj("GameOverTricks", ui, MenuSlide());
+		tricks.transform.localPosition = new Vector3(0.5f, 0f, -4f);
+		MenuTooltipParts(tricks, out top, out middle, out bottom, out paper, out sheeps, out text);
+		StandIn.Add(tricks, MenuSet(new GameOverTricks(), "text", text, "tricks", Obj("GameOverTricksPicture", tricks.transform, new MeshFilter(), new MeshRenderer()),
+			"headText", MenuText("GameOverTricksHeadText", tricks.transform, new Vector3(0f, 0.75f, -0.2f))));
+		MenuResultButton("GameOverRetryButton", ui, new Vector3(1f, -0.4f, -4f), new GameOverRetryButton(), true);
+		MenuSet(GameObject.Find("GameOverRetryButton").GetComponent<GameOverRetryButton>(), "plate", GameObject.Find("GameOverRetryButtonIcon").GetComponent<exSprite>());
+		MenuResultButton("GameOverNextButton", ui, new Vector3(1f, -0.8f, -4f), new GameOverNextButton(), true);
+		MenuResultButton("GameOverSurvival", ui, new Vector3(1f, 0f, -4f), new GameOverSurvival(), true);
+		MenuResultButton("GameOverLeaderboard", ui, new Vector3(-1f, -0.8f, -4f), new GameOverLeaderboard(), false);
+		// The survival result screen.
+		MenuResultButton("RSQuitButton", ui, new Vector3(1.3f, 0.6f, -4f), new RSQuitButton(), false);
+		exSprite Plate(string name) { return GameObject.Find(name + "Icon").GetComponent<exSprite>(); }
+		MenuSet(MenuResultButton("RSShareButton", ui, new Vector3(1.3f, 0.2f, -4f), new RSShareButton(), false), "plate", Plate("RSShareButton"));
+		MenuSet(MenuResultButton("RSReplayButton", ui, new Vector3(1.3f, -0.6f, -4f), new RSReplayButton(), true), "plate", Plate("RSReplayButton"));
+		MenuSet(MenuResultButton("LevelNextButton", ui, new Vector3(1.3f, -0.6f, -4f), new LevelNextButton(), true), "plate", Plate("LevelNextButton"));
+		MenuButton("RSSideButton", ui, new Vector3(-1.5f, 0f, -4f), 0.2f, 0.6f, new RSSideButton());
+		RSIconController[] icons = new RSIconController[3];
+		GameObject iconsGo = Obj("RSMissionIcons", ui);
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject icon = MenuSprite("RSMissionIcon" + i, iconsGo.transform, new Vector3(0f, 0.3f - 0.3f * i, -4f), 0.2f, 0.2f);
+			for (int j = 0; j < 3; j++)
+				MenuSprite("Star" + (j + 1), icon.transform, new Vector3(-0.05f + 0.05f * j, -0.1f, -0.1f), 0.05f, 0.05f);
+			icons[i] = StandIn.Add(icon, MenuSet(new RSIconController(), "compleateSprite", MenuSprite("RSMissionIcon" + i + "Done", icon.transform, new Vector3(0f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>()));
+		}
+		StandIn.Add(iconsGo, MenuSet(new RSMissionIconManager(), "icons", icons));
+		Obj("RSAvatars", ui, MenuSet(new RSAvatarsManager(), "avatars", new RSAvatar[0]));
+		GameObject rsTip = Obj("RSTooltip", ui, MenuSlide());
+		rsTip.transform.localPosition = new Vector3(0f, 0f, -4f);
+		MenuTooltipParts(rsTip, out top, out middle, out bottom, out paper, out sheeps, out text);
+		GameObject rsPlate = Obj("RSTooltipPlate", rsTip.transform, MenuSlide());
+		inGameScroll[] rsScrolls = { MenuScroll("RSScroll0", rsTip.transform, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("RSScroll1", rsTip.transform, new Vector3(0f, 0f, -0.2f)), MenuScroll("RSScroll2", rsTip.transform, new Vector3(0f, -0.3f, -0.2f)) };
+		StandIn.Add(rsTip, MenuSet(new RSTooltip { MK = GameObject.Find("MK") }, "coinsResult", new RSCoinResult[0], "scrolls", rsScrolls, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text, "plate", rsPlate.transform));
+		// Last: its Awake hides every part of the level-end screens, so they must all be there.
+		GameObject tip = Obj("GameOverToolTip", ui, MenuSlide());
+		tip.transform.localPosition = new Vector3(0f, 0.2f, -4f);
+		MenuTooltipParts(tip, out top, out middle, out bottom, out paper, out sheeps, out text);
+		StandIn.Add(tip, MenuSet(new GameOverToolTip(), "font", text, "headText", MenuText("GameOverToolTipHeadText", tip.transform, new Vector3(0f, 0.75f, -0.2f))));
+	}
+
+	static exAtlas s_PickerAtlas;
+
+	// A sprite on the level picker's atlas, whose elements are 100 x 100 pixel blanks (the picker sizes its parts from them).
+	static exSprite PickerSprite(string name, Transform parent, Vector3 pos, params Component[] more)
+	{
+		exSprite sprite = MenuSet(new exSprite { width = 100f, height = 100f }, "atlas_", s_PickerAtlas, "index_", 0);
+		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
+		go.transform.localPosition = pos;
+		foreach (Component c in more)
+			StandIn.Add(go, c);
+		return sprite;
+	}
+
+	static exSpriteFont PickerText(string name, Transform parent)
+	{
+		return MenuText(name, parent, new Vector3(0f, 0f, -0.1f));
+	}
+
+	// A level pack's banner: its border (child 0) with two legs, shadow, picture plate, progress, number on its plank, lock.
+	static LevelPackButton PickerPack(Transform parent, int i)
+	{
+		GameObject go = PickerSprite("LevelPack" + i, parent, new Vector3(0f, 0f, -1f)).gameObject;
+		Transform t = go.transform;
+		Transform border = PickerSprite("LevelPack" + i + "Border", t, new Vector3(0f, 0f, 0.1f)).transform;
+		PickerSprite("LevelPack" + i + "Leg1", border, Vector3.zero);
+		PickerSprite("LevelPack" + i + "Leg2", border, Vector3.zero);
+		return StandIn.Add(go, MenuSet(new LevelPackButton(), "border", border, "shadow", PickerSprite("LevelPack" + i + "Shadow", t, Vector3.zero).transform,
+			"plate", PickerSprite("LevelPack" + i + "Plate", t, Vector3.zero), "progressText", PickerText("LevelPack" + i + "Progress", t), "numberText", PickerText("LevelPack" + i + "Number", t),
+			"numberPlank", PickerSprite("LevelPack" + i + "Plank", t, Vector3.zero), "locked", PickerSprite("LevelPack" + i + "Lock", t, new Vector3(0f, 0f, -0.2f))));
+	}
+
+	// The level picker: the banners of the seven mission packs, the numbered levels of the chosen pack under its banner (with the
+	// buttons to the next and previous pack), the Hermes plate, the comics shown before a pack's first level, and the comics
+	// replay button with its index buttons. Nothing in the game shows this screen (its MenuScreen is never asked for), so
+	// tests join it to the stand-in.
+	public static LevelPickerScreen LevelPicker(Transform ui)
+	{
+		// Built inactive and woken at the end, the screen first, as a scene wakes its objects.
+		GameObject root = Obj("LevelPicker", ui);
+		root.SetActive(false);
+		LevelPackButton[] packs = new LevelPackButton[7];
+		for (int i = 0; i < packs.Length; i++)
+			packs[i] = PickerPack(root.transform, i + 1);
+		GameObject star = StandIn.Asset(() => PickerSprite("LevelStar", null, Vector3.zero).gameObject);
+		LevelButton[] levels = new LevelButton[10];
+		for (int i = 0; i < levels.Length; i++)
+		{
+			GameObject go = PickerSprite("LevelButton" + i, root.transform, new Vector3(0f, 0f, -1f)).gameObject;
+			PickerSprite("LevelButton" + i + "Number", go.transform, new Vector3(0f, 0f, -0.1f));
+			levels[i] = StandIn.Add(go, MenuSet(new LevelButton(), "star", star));
+		}
+		GameObject packGo = PickerSprite("LevelPackSprite", root.transform, new Vector3(0f, 0f, -1f)).gameObject;
+		Transform pt = packGo.transform;
+		Transform border = PickerSprite("LevelPackSpriteBorder", pt, new Vector3(0f, 0f, 0.1f)).transform;
+		Transform[] legs = { PickerSprite("LevelPackSpriteLeg1", border, Vector3.zero).transform, PickerSprite("LevelPackSpriteLeg2", border, Vector3.zero).transform };
+		NextLevelPackButton left = StandIn.Add(PickerSprite("PrevLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, MenuSet(new NextLevelPackButton(), "count", -1));
+		NextLevelPackButton right = StandIn.Add(PickerSprite("NextLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, MenuSet(new NextLevelPackButton(), "count", 1));
+		LevelPackSprite packSprite = StandIn.Add(packGo, MenuSet(new LevelPackSprite(), "leftButton", left, "rightButton", right, "progressText", PickerText("LevelPackSpriteProgress", pt),
+			"shadow", PickerSprite("LevelPackSpriteShadow", pt, Vector3.zero), "legs", legs, "numberText", PickerText("LevelPackSpriteNumber", pt), "numberPlank", PickerSprite("LevelPackSpritePlank", pt, Vector3.zero)));
+		GameObject hermes = PickerSprite("HermesSprite", root.transform, new Vector3(1.3f, 0.6f, -1f)).gameObject;
+		StandIn.Add(hermes, MenuSet(new HermesSprite(), "text", PickerText("HermesSpriteText", hermes.transform)));
+		// The comics: a full-screen plate that shows the pack's comics model and takes the taps that skip and close it.
+		GameObject comics = Obj("Comics", ui, new MeshFilter(), new MeshRenderer());
+		comics.transform.localPosition = new Vector3(0f, 0f, -8f);
+		StandIn.Add(comics, new Comics());
+		// The replay button of the comics and its index buttons (a prefab it copies once per comics).
+		ComicsButtonIndex index = null;
+		StandIn.Asset(() =>
+		{
+			GameObject go = PickerSprite("ComicsButtonIndex", null, Vector3.zero, MenuSlide()).gameObject;
+			index = StandIn.Add(go, MenuSet(new ComicsButtonIndex(), "comicsIndexBitmap", PickerText("ComicsIndexText", go.transform), "comicsLockIcon", PickerSprite("ComicsIndexLock", go.transform, Vector3.zero),
+				"width", 0.3f, "height", 0.3f));
+			return go;
+		});
+		ComicsButtonReplay replay = null;
+		StandIn.Asset(() =>
+		{
+			GameObject go = Obj("ComicsButtonReplay", null);
+			PickerSprite("Shadow", go.transform, Vector3.zero);
+			replay = StandIn.Add(go, MenuSet(new ComicsButtonReplay(), "comicsButtonIndexPref", index, "sprite", PickerSprite("ComicsMovie", go.transform, Vector3.zero, MenuSlide()), "width", 0.4f, "height", 0.3f));
+			return go;
+		});
+		Obj("ComicsButtonManager", root.transform, MenuSet(new ComicsButtonManager(), "comicsButtonReplayPref", replay));
+		LevelPickerScreen screen = StandIn.Add(root, MenuSet(new LevelPickerScreen(), "packButtons", packs, "levelButtons", levels, "packSprite", packSprite));
+		root.SetActive(true);
+		return screen;
 	}
 
 	static partial void RunMenus(Transform ui)
 	{
 		if (BoxButtonListener.GetInstance() == null)
 			Obj("BoxButtonListener", null, new BoxButtonListener());
+		// The run keeps the music player the menus had; the pause menu halves its volume.
+		if (GameObject.Find("Music") == null)
+			Obj("Music", null, new MusicPlayer());
+		PauseMenu(ui);
+		ResultScreens(ui);
 	}
 }

@@ -102,7 +102,7 @@ public static partial class Scenes
 
 		MainmenuMethods methods = new MainmenuMethods { NGUICam = nguiCam };
 		AllTweens tweens = new AllTweens { NGUICam = nguiCam };
-		GameObject menu = Obj("AccountMenu", ui, new UIPanel(), methods, tweens);
+		GameObject menu = Obj("TweensAndMethods", ui, new UIPanel(), methods, tweens);
 		Transform m = menu.transform;
 		methods.MainMenu = menu;
 		methods.TweenMethods = tweens;
@@ -157,6 +157,7 @@ public static partial class Scenes
 		GameObject pay = Obj("PayPanel", m, new UIPanel());
 		tweens.PayTrans = StandIn.Add(pay, new TweenTransform());
 		tweens.PayAlpha = OnlineFade(pay);
+		PayPanel(pay.transform);
 
 		// User info: id, name, e-mail and phone, their inputs, edit and submit.
 		UserInfoPanel info = new UserInfoPanel { MyMethods = methods };
@@ -276,6 +277,7 @@ public static partial class Scenes
 		levelUser.BackAndCloseBtn = OnlineButton("LevelUserClose", levelUserGo.transform, levelUser, "CloseOnce");
 		friendInGame.transform.parent = levelUserGo.transform;
 		levelUser.PanelOfStoreHint.transform.parent = levelUserGo.transform;
+		Obj("StoreHintGold", levelUser.PanelOfStoreHint.transform, new UIButtonMessage { target = levelUserGo, functionName = "GoToGoldMarket" }, new BoxCollider());
 		StandIn.Add(levelUserGo, levelUser);
 
 		// The no-connection overlay: its title, text and the panels for each place it warns.

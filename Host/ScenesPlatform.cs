@@ -10,15 +10,6 @@ public static partial class Scenes
 		Obj("KongregateSDK", null, new KongregateSDK());
 		if (BoxButtonListener.GetInstance() == null)
 			Obj("BoxButtonListener", null, new BoxButtonListener());
-		// The store whose presence lets the cloud save carry the power-up levels (not the gold packs), in the market's order.
-		if (UnityEngine.Object.FindObjectOfType(typeof(FM_Store)) == null)
-		{
-			System.Collections.Generic.List<FM2_PowerUpBase> levels = new System.Collections.Generic.List<FM2_PowerUpBase>();
-			foreach (FM2_PowerUpBase p in UnityEngine.Object.FindObjectsOfType(typeof(FM2_PowerUpBase)))
-				if (!(p is FM2_GoldPack))
-					levels.Add(p);
-			Obj("FM_Store", null, new FM_Store(), PlatformField(new FM2_iCloudUpgrades(), "upgrades", levels.ToArray()));
-		}
 
 		// The cloud menu starts hidden: its plates are off until the menu's cloud button shows it.
 		GameObject menu = Obj("iCloudMenu", ui, new exSprite());
@@ -51,6 +42,17 @@ public static partial class Scenes
 		exSprite platePart = Obj("Plate", button.transform, new exSprite()).GetComponent<exSprite>();
 		exSprite alarm = Obj("Alarm", button.transform, new exSprite(), new iCloudAlarm()).GetComponent<exSprite>();
 		StandIn.Add(button, PlatformField(PlatformField(new MainMenuIcloudButton(), "plate", platePart), "alarm", alarm));
+	}
+
+	// The run's debug screens, as a debug build of the run scene holds them (built into the loaded run before it
+	// starts): the developer menu, the outfit store and the power-up shop on the run's power-ups.
+	public static void RunDebugScreens()
+	{
+		Obj("DeveloperMenu", null, new DeveloperMenu());
+		Obj("OutfitGUIMarket", null, new OutfitGUIMarket());
+		FM2_PowerUpBase[] powerUps = System.Array.FindAll(UnityEngine.Object.FindObjectsOfType<FM2_PowerUpBase>(), p => !(p is FM2_GoldPack));
+		AnimationCurve curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+		Obj("FM2_Test_GUI", null, PlatformField(PlatformField(new FM2_Test_GUI(), "powerUps", powerUps), "animCurve", curve));
 	}
 
 	// A cloud menu button: its centre sprite, the left and right caps and the label.

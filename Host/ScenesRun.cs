@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes" };
 
 	// Sets a field the inspector would (private [SerializeField] ones too) and hands the component back.
 	static T RunSet<T>(T target, string field, object value)
@@ -59,17 +59,26 @@ public static partial class Scenes
 
 	static partial void RunPrefabs()
 	{
+		// The Hermes battle the survival run pools (built with the story part).
+		HermesBattlePrefabs();
 		if (Resources.Load("SoundsManager") == null)
 			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, RunSet(RunSet(RunSet(RunSet(RunSet(new SoundsManager(), "names", new string[0]), "folders", new string[0]), "foldersFileCount", new int[0]), "folderOffset", new int[0]), "foldersSounds", new AudioClip[0])));
 		RunPrefab("PrefabsManager", () => Obj("PrefabsManager", null, new PrefabsManager()));
-		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, RunSet(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1" })));
+		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, RunSet(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2" })));
 		s_RunnerHead = StandIn.Asset(() => Obj("RunnerHead", null, new exSpriteFont(), new Cmp_Follower()));
 		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, RunSet(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
 		// Hermes as the survival run keeps him: far ahead until the run reaches his start distance.
 		Cmp_GermesControl germesControl = null;
 		StandIn.Asset(() =>
 		{
-			germesControl = RunSet(new Cmp_GermesControl(), "startDistance", 100000);
+			germesControl = new Cmp_GermesControl();
+			// Three teases before the catch, at the runner's speed; the first far ahead.
+			RunSet(germesControl, "startDistance", 100000);
+			RunSet(germesControl, "teaserNumber", 3);
+			RunSet(germesControl, "speedCoefTeaser", 1f);
+			RunSet(germesControl, "speedCoefCatch", 1f);
+			RunSet(germesControl, "teaserFlyAwayMaxDistance", 30f);
+			RunSet(germesControl, "flyHeight", 4f);
 			return Obj("GermesControl", null, germesControl, new Cmp_CoinEmitter());
 		});
 		RunPrefab("_other/Germes", () =>
@@ -111,27 +120,123 @@ public static partial class Scenes
 		});
 		RunPrefab("_solrizo/Player", () =>
 		{
-			Player player = RunPooled(new Player(), 1);
-			GameObject go = Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds());
+			Player player = RunSet(RunPooled(new Player(), 1), "m_curveHelmet", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+			GameObject go = Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds(), new Cmp_RunMetersCounter());
 			RunPlayerVisual(go.transform, player, head);
+			Obj("camera", go.transform, RunSet(RunSet(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO), "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 			return go;
 		});
-		RunPrefab("_solrizo/PlayerFall", () => Obj("PlayerFall", null, new Rigidbody(), new BoxCollider(), RunPooled(new PlayerFall(), 1)));
+		// The fall after death: its clip's events (first phase end, hitting the ground, second phase end) drive the
+		// revive window.
+		RunPrefab("_solrizo/PlayerFall", () =>
+		{
+			AnimationCurve zero = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f));
+			AnimationCurve fall = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			GameObject go = Obj("PlayerFall", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider { size = new Vector3(1f, 2f, 1f) }, RunPooled(new PlayerFall(), 1), new Cmp_PlayerFallCollision());
+			Animation clip = new Animation();
+			clip.AddClip(new AnimationClip { name = "fallStart", length = 2f }, "fallStart");
+			Obj("boomFall", go.transform, clip);
+			GameObject boom = Obj("boom", go.transform);
+			ModelSheme model = new ModelSheme
+			{
+				clips = new[] { new AnimationClip { name = "fallStart", length = 2f }, new AnimationClip { name = "ups", length = 0.5f } },
+				eventTimes = new[] { RunEvent("fallStart", "phaseOneEnd", 0.5f), RunEvent("fallStart", "hitGround", 1f), RunEvent("fallStart", "phaseTwoEnd", 2f) },
+			};
+			Obj("model", boom.transform, model);
+			Obj("camera", go.transform, RunSet(RunSet(new Cmp_PlayerFallCameraSticker(), "m_curveX", zero), "m_curveY", zero));
+			Cmp_PlayerFallAnimationPlayer player = new Cmp_PlayerFallAnimationPlayer();
+			foreach (string curve in new[] { "m_curveStabilization", "m_curveVelocity", "m_curveDrag", "m_curveScaleX", "m_curveScaleY" })
+				RunSet(player, curve, fall);
+			StandIn.Add(go, player);
+			return go;
+		});
+		// The devil sheep that comes for the fallen hero while Save Me is offered, its burst when the hero is
+		// saved, and the revival: lightning, smoke and the hero jumping back up.
+		RunPrefab("_minigame/SacrificeDevilSheep", () =>
+		{
+			GameObject go = Obj("SacrificeDevilSheep", null);
+			ModelSheme anim = new ModelSheme { clips = new[] { new AnimationClip { name = "idle", length = 1f }, new AnimationClip { name = "hit", length = 1f }, new AnimationClip { name = "aimIdle", length = 1f } } };
+			GameObject model = Obj("devilSheep", go.transform, anim);
+			anim.namedObjects = new[] { Obj("arrow", model.transform).transform };
+			StandIn.Add(go, RunSet(RunPooled(new SacrificeDevilSheepAnim(), 1), "devilSheepAnim", anim));
+			return go;
+		});
+		RunPrefab("_minigame/DevilSheepBoom", () => Obj("DevilSheepBoom", null, RunPooled(new DevilSheepBoom(), 1)));
+		RunPrefab("revivalLightning", () =>
+		{
+			GameObject go = Obj("revivalLightning", null);
+			Transform bolt = Obj("lightning", go.transform, new MeshFilter(), new MeshRenderer()).transform;
+			StandIn.Add(go, RunSet(RunPooled(new RevivalLightningAnim(), 1), "lightingTransform", bolt));
+			return go;
+		});
+		RunPrefab("_solrizo/StartRevival", () =>
+		{
+			GameObject go = Obj("StartRevival", null);
+			ModelSheme anim = new ModelSheme { clips = new[] { new AnimationClip { name = "jump", length = 1f } } };
+			Obj("solrizoRevival", go.transform, anim);
+			StandIn.Add(go, RunSet(RunPooled(new PlayerRevivalAnimation(), 1), "solrizoRevivalAnim", anim));
+			return go;
+		});
+		RunPrefab("revivalSmoke", () =>
+		{
+			GameObject go = Obj("revivalSmoke", null);
+			ModelSheme anim = new ModelSheme();
+			Obj("smoke", go.transform, anim);
+			StandIn.Add(go, RunSet(RunPooled(new RevivalSmokeAnim(), 1), "smokeAnim", anim));
+			return go;
+		});
+		s_RevivalCoin = StandIn.Asset(() => Obj("RevivalCoin", null, new CoinControl())).GetComponent<CoinControl>();
+		// The best distance's statue that falls in when a run beats it, and then opens the game over.
+		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, RunSet(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));
 		RunPrefab("_obstacles/Coin", () => Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision()));
 		RunPrefab("_obstacles/Barrier", () => RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, RunSet(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"));
-		RunPrefab("_scenes/_survival/scene1", () =>
+		// The cloak that flies off when a hit takes it, and comes back after the player as a bonus.
+		GameObject wingFx = StandIn.Asset(() =>
 		{
-			SceneInfo info = new SceneInfo();
-			RunSet(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(20f, 0.5f) });
-			RunSet(info, "preprocessedTrg", new[] { 0f, 0f, 0f });
-			RunSet(info, "preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" });
-			RunSet(info, "preprocessedSpd", new[] { 0f, 0f, 0f });
-			RunSet(info, "preprocessedFrz", new[] { false, false, false });
-			RunSet(info, "xOffsetRight", 30f);
-			RunSet(info, "priority", 1);
-			return Obj("scene1", null, info);
+			exSprite sprite = new exSprite();
+			return Obj("WingFX", null, sprite, RunSet(new Cmp_BonusWingFX(), "selfSprite", sprite));
 		});
+		RunPrefab("_obstacles/bonusCloak", () =>
+		{
+			BoxCollider trigger = new BoxCollider { isTrigger = true };
+			GameObject go = Obj("bonusCloak", null, trigger);
+			BonusWing left = new BonusWing(), right = new BonusWing();
+			Obj("LeftWing", go.transform, left);
+			Obj("RightWing", go.transform, right);
+			AnimationCurve line = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			Cmp_BonusCloak cloak = RunPooled(new Cmp_BonusCloak(), 1);
+			RunSet(cloak, "fxPrefab", wingFx);
+			RunSet(cloak, "leftWing", left);
+			RunSet(cloak, "rightWing", right);
+			RunSet(cloak, "selfCollider", trigger);
+			RunSet(cloak, "curvePositionX", line);
+			RunSet(cloak, "curvePositionY", line);
+			RunSet(cloak, "curveAngle", line);
+			RunSet(cloak, "weights", new Cmp_CloakWeight[0]);
+			RunSet(cloak, "wings", new[] { left, right });
+			StandIn.Add(go, cloak);
+			return go;
+		});
+		// Two survival scenes, 30 m each: coins then a barrier; the second is the line run without the cloak.
+		for (int n = 1; n <= 2; n++)
+		{
+			bool sheepLine = n == 2;
+			RunPrefab("_scenes/_survival/scene" + n, () =>
+			{
+				SceneInfo info = new SceneInfo();
+				RunSet(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) });
+				RunSet(info, "preprocessedTrg", new[] { 0f, 0f, 0f });
+				RunSet(info, "preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" });
+				RunSet(info, "preprocessedSpd", new[] { 0f, 0f, 0f });
+				RunSet(info, "preprocessedFrz", new[] { false, false, false });
+				RunSet(info, "size", new Vector3(30f, 10f, 1f));
+				RunSet(info, "solrizoSpeed2", 10000f);
+				RunSet(info, "priority", 1);
+				RunSet(info, "sheepRider", sheepLine);
+				return Obj(sheepLine ? "sheepLine" : "ground", null, info);
+			});
+		}
 	}
 
 	// A blank sprite on the run's atlas (digits, coin icon), with the mesh its code updates.
@@ -151,7 +256,7 @@ public static partial class Scenes
 	{
 		if (s_RunAtlas == null)
 		{
-			string[] names = Enumerable.Range(0, 10).Select(i => i + "_red").Concat(Enumerable.Range(0, 10).Select(i => i + "_gold")).Concat(new[] { "coin" }).ToArray();
+			string[] names = Enumerable.Range(0, 10).Select(i => i + "_red").Concat(Enumerable.Range(0, 10).Select(i => i + "_gold")).Concat(new[] { "coin", "megastar_for_icons", "star_for_icons", "runner_icon", "barrier_icon", "sheep_icons", "sheeppullers_icon", "powerlifter_icon", "cow_thrower_icon", "combo_icon", "cloak_icon", "coin_icon", "death_icon", "hermes_fight_icon", "hermes_icon", "no_coin_icon", "off_ground_icon", "sheep_combo_icon", "sheeprider_icon", "flaglan", "flaghong", "flagbai", "flaglan_shine", "flaghong_shine", "flagbai_shine" }).ToArray();
 			s_RunAtlas = new exAtlas { elements = names.Select(n => new exAtlas.Element { name = n }).ToArray() };
 		}
 		GameObject panel = Obj("InfoPanel", ui);
@@ -174,6 +279,22 @@ public static partial class Scenes
 		RunSet(info, "coinsRoot", coinsRoot);
 		RunSet(info, "distanceRootAnimation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
 		StandIn.Add(panel, info);
+
+		// The three objective slots: an icon with its stars and the completed mark.
+		GameObject objectives = Obj("ObjectivesUI", ui);
+		ObjectiveSlotUI[] slots = new ObjectiveSlotUI[ObjectiveController.MAX_ACTIVE];
+		for (int i = 0; i < slots.Length; i++)
+		{
+			GameObject slot = Obj("ObjectiveSlot" + i, objectives.transform);
+			slot.transform.localPosition = new Vector3(-0.4f + 0.4f * i, 0.8f, 0f);
+			exSprite iconSprite = RunSprite("Icon", slot.transform);
+			for (int k = 1; k <= 4; k++)
+				RunSprite("Star" + k, iconSprite.transform);
+			StandIn.Add(iconSprite.gameObject, new IconController());
+			exSprite complete = RunSprite("Complete", slot.transform);
+			slots[i] = StandIn.Add(slot, RunSet(RunSet(new ObjectiveSlotUI(), "icon", iconSprite.GetComponent<IconController>()), "completSprite", complete));
+		}
+		StandIn.Add(objectives, RunSet(new ObjectivesUI(), "objectivesSlot", slots));
 	}
 
 	// The rivals: the avatar that announces a friend's record ahead and the manager that sends ghost runners.
@@ -186,24 +307,155 @@ public static partial class Scenes
 		RunSet(avatar, "placeText", Obj("AvatarPlace", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>());
 		StandIn.Add(avatarGo, avatar);
 		Obj("HighscoreManager", null, RunSet(RunSet(new HighscoreManager(), "avatar", avatar), "runnerHead", s_RunnerHead));
+
+		// The flags of the players the server names as beyond this one, along the start of the track.
+		GameObject flags = Obj("FlagStatics", null);
+		FlagPlayer[] ten = new FlagPlayer[8];
+		for (int i = 0; i < ten.Length; i++)
+		{
+			exSprite bg = RunSprite("Flag" + i, flags.transform);
+			GameObject flag = bg.gameObject;
+			MeshRenderer face = new MeshRenderer();
+			Obj("Avatar", flag.transform, new MeshFilter(), face);
+			StandIn.Add(flag, new BoxCollider());
+			ten[i] = StandIn.Add(flag, new FlagPlayer { FlagBg = bg, Avatar = face });
+		}
+		StandIn.Add(flags, new FlagStatics { TenFlag = ten });
 	}
 
 	static GameObject s_RunnerHead;
+	static CoinControl s_RevivalCoin;
+
+	static ModelSheme.EventTime RunEvent(string anim, string name, float time)
+	{
+		return new ModelSheme.EventTime { animName = anim, eventName = name, time = time };
+	}
+
+	// The revive window: Save Me with its price, Skip, the 5-4-3 countdown; and the sled the revived hero starts on.
+	static void RunRevive(Transform ui)
+	{
+		GameObject menu = Obj("SaveMeMenu", ui);
+		exSpriteFont countDown = Obj("CountDown", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		StandIn.Add(menu, new SaveMeMenu { countDownNum = countDown });
+		Obj("RevivalTimer321", menu.transform, new RevivalTimer321 { countDownNum = countDown });
+		GameObject skip = Obj("SkipButton", menu.transform, RunSet(RunSet(RunSet(RunSet(new SkipButton(), "offset_x", -0.3f), "offset_y", -0.15f), "width", 0.6f), "height", 0.3f));
+		skip.transform.localPosition = new Vector3(0.6f, -0.5f, 0f);
+		GameObject save = Obj("SaveMeButton", menu.transform);
+		save.transform.localPosition = new Vector3(0f, 0f, 0f);
+		GameObject animGo = Obj("ResurrectButton", save.transform);
+		ModelSheme model = new ModelSheme();
+		Transform[] nodes = new Transform[8];
+		for (int i = 0; i < nodes.Length; i++)
+			nodes[i] = Obj("node" + i, animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer()).transform;
+		model.namedObjects = nodes;
+		StandIn.Add(animGo, model);
+		Func<string, FontDrawer> text = name => Obj(name, animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), new FontDrawer()).GetComponent<FontDrawer>();
+		ResurrectButtonAnim anim = new ResurrectButtonAnim();
+		RunSet(anim, "resurrectButtonAnim", model);
+		RunSet(anim, "Price", text("Price"));
+		RunSet(anim, "PriceShadow", text("PriceShadow"));
+		RunSet(anim, "Label", text("Label"));
+		RunSet(anim, "LabelShadow", text("LabelShadow"));
+		RunSet(anim, "Coin", Obj("Coin", animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer()).transform);
+		StandIn.Add(animGo, anim);
+		StandIn.Add(save, new GlowWaveObject());
+		StandIn.Add(save, RunSet(RunSet(RunSet(RunSet(RunSet(new SaveMeButton(), "resurrectButtonAnim", anim), "offset_x", -0.3f), "offset_y", -0.2f), "width", 0.6f), "height", 0.4f));
+		Transform sled = Obj("Sled", null).transform;
+		Obj("PlayerRevival", null, RunSet(RunSet(new PlayerRevival(), "Sled", sled), "coinGermesPrefab", s_RevivalCoin));
+	}
+
+	// The board of power-up icons the survival start shows (extra life, quick start), the extra-life hearts and the
+	// market controller with the icons' shake curve. The icons read their power-ups' levels from the prefs.
+	static void RunStartMarket(Transform ui, Camera uiCamera)
+	{
+		FM2_BonusLife life = StandIn.Asset(() => Obj("FM2_BonusLife", null, RunSet(new FM2_BonusLife(), "cost", 300))).GetComponent<FM2_BonusLife>();
+		FM2_QuickStart quick = StandIn.Asset(() => Obj("FM2_QuickStart", null, RunSet(new FM2_QuickStart(), "cost", 500))).GetComponent<FM2_QuickStart>();
+		Func<string, FM2_PowerUpBase, FM2_Icon> icon = (name, p) => StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), RunSet(new FM2_Icon(), "powerup", p))).GetComponent<FM2_Icon>();
+		ModelSheme board = StandIn.Asset(() =>
+		{
+			ModelSheme m = new ModelSheme();
+			GameObject go = Obj("StartBonus", null, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer());
+			m.namedObjects = new[] { Obj("QuickStartAnchor", go.transform).transform, Obj("LifeAnchor", go.transform).transform };
+			StandIn.Add(go, m);
+			return go;
+		}).GetComponent<ModelSheme>();
+		Transform priceCoin = StandIn.Asset(() => Obj("PriceCoin", null, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer())).transform;
+		FM2_LevelStartMarket market = new FM2_LevelStartMarket();
+		RunSet(market, "lifeIconPrefab", icon("LifeIcon", life));
+		RunSet(market, "quickStartIconPrefab", icon("QuickStartIcon", quick));
+		RunSet(market, "iconsMaterial", new Material(Shader.Find("Custom/Atlas/Flat")));
+		RunSet(market, "priceTextMaterial", new Material(Shader.Find("Custom/Atlas/Flat")));
+		RunSet(market, "marketMaterial", new Material(Shader.Find("Custom/Atlas/Flat")));
+		RunSet(market, "CameraUI", uiCamera);
+		RunSet(market, "startBonusPrefab", board);
+		RunSet(market, "startMarketPriceCoin", priceCoin);
+		Obj("FM2_LevelStartMarket", ui, market);
+		Obj("FM_Controller", null, RunSet(new FM_Controller(), "shakeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f))));
+		MeshFilter[] hearts = new MeshFilter[3];
+		Renderer[] heartRenderers = new Renderer[3];
+		GameObject lifes = Obj("AdditionalLifes", ui);
+		for (int i = 0; i < hearts.Length; i++)
+		{
+			GameObject h = Obj("Heart" + i, lifes.transform, hearts[i] = new MeshFilter(), heartRenderers[i] = new MeshRenderer());
+			h.transform.localPosition = new Vector3(-1.5f + 0.2f * i, 0.85f, 0f);
+		}
+		FM2_AdditionalLifesController controller = new FM2_AdditionalLifesController();
+		RunSet(controller, "sprites", hearts);
+		RunSet(controller, "spritesRnd", heartRenderers);
+		RunSet(controller, "enabledMesh", new Mesh { name = "heart" });
+		RunSet(controller, "disabledMesh", new Mesh { name = "heartEmpty" });
+		RunSet(controller, "lifesAnimCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+		RunSet(controller, "heartDestruction", StandIn.Asset(() => Obj("HeartDestruction", null)).transform);
+		StandIn.Add(lifes, controller);
+	}
+
+	// The titles that announce events in the run ("cloak lost" ...), two at each place.
+	static void RunTittles(Transform ui, Camera uiCamera)
+	{
+		Func<string, Tittle[]> make = place =>
+		{
+			Tittle[] list = new Tittle[2];
+			for (int i = 0; i < list.Length; i++)
+			{
+				exSprite center = RunSprite("Tittle" + place + i, ui);
+				GameObject go = center.gameObject;
+				exSpriteFont text = new exSpriteFont();
+				Obj("Text", go.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), text);
+				exSprite left = RunSprite("Left", go.transform), right = RunSprite("Right", go.transform);
+				Interpolator show = StandIn.Add(go, new Interpolator()), hide = StandIn.Add(go, new Interpolator());
+				list[i] = StandIn.Add(go, RunSet(RunSet(RunSet(RunSet(RunSet(RunSet(new Tittle(), "showInter", show), "hideInter", hide), "textSprite", text), "left", left), "right", right), "thisCamera", uiCamera));
+			}
+			return list;
+		};
+		Obj("TittleManager", ui, RunSet(RunSet(RunSet(new TittleManager(), "leftTittles", make("Left")), "leftTopTittles", make("LeftTop")), "centerTittles", make("Center")));
+	}
 
 	static partial void RunObjects(Transform ui)
 	{
-		StandIn.Add(ui.gameObject, new UIComponentCamera());
-		RunHud(ui);
-		// The pause button the level start shows (its menu is built with the run's menus).
-		GameObject pause = Obj("InGamePauseButton", ui, RunSet(RunSet(RunSet(RunSet(new InGamePauseButton(), "offset_x", -0.1f), "offset_y", -0.1f), "width", 0.2f), "height", 0.2f));
-		pause.transform.localPosition = new Vector3(1.5f, 0.85f, 0f);
-		RunSprite("PauseSprite", pause.transform);
+		Obj("MainThread", null, new MainThread());
 		Camera cam = new Camera { orthographic = true, orthographicSize = 7f, depth = 0f };
 		GameObject camGo = Obj("Main Camera", null, cam);
 		camGo.tag = "MainCamera";
 		StandIn.Add(camGo, RunSet(new CameraControllerNew(), "cam", cam));
-		Obj("MainThread", null, new MainThread());
+		StandIn.Add(ui.gameObject, new UIComponentCamera());
 		Obj("ElsarexAndroidPlugin", null, new ElsarexAndroidPlugin());
+		RunHud(ui);
+		RunStartMarket(ui, ui.GetComponent<Camera>());
+		RunTittles(ui, ui.GetComponent<Camera>());
+		// The pause button the level start shows (its menu is built with the run's menus).
+		GameObject pause = Obj("InGamePauseButton", ui, RunSet(RunSet(RunSet(RunSet(new InGamePauseButton(), "offset_x", -0.1f), "offset_y", -0.1f), "width", 0.2f), "height", 0.2f));
+		pause.transform.localPosition = new Vector3(1.5f, 0.85f, 0f);
+		RunSprite("PauseSprite", pause.transform);
+		// The in-level tutorial cards, each with its OK button.
+		GameObject[] cards = new GameObject[4];
+		for (int i = 0; i < cards.Length; i++)
+			cards[i] = StandIn.Asset(() =>
+			{
+				GameObject card = Obj("Tutorial" + i, null, new exSprite());
+				Obj("_Button", card.transform, new exSprite());
+				return card;
+			});
+		Obj("GameTutorial", ui, RunSet(RunSet(RunSet(RunSet(new GameTutorial(), "tutorialOne", cards[0]), "tutorialTwo", cards[1]), "tutorialThree", cards[2]), "tutorialFour", cards[3]));
 		GameObject ground = Obj("Ground", null);
 		ground.layer = LayerMask.NameToLayer("Ground");
 		for (int i = 0; i < 4; i++)
@@ -226,17 +478,19 @@ public static partial class Scenes
 		Obj("SheepocabraOnHeadController", null, new SheepocabraOnHeadController());
 		Obj("TimeCounter", null, new TimeCounter());
 		Obj("DropBonus", null, new DropBonus());
-		Obj("PlayerRevival", null, new PlayerRevival());
+		Obj("EffectManager", null, new EffectManager());
+		Obj("LusterManager", null, RunSet(RunSet(new LusterManager(), "matToChangeStadion", new Material(Shader.Find("Custom/Atlas/Flat"))), "matToChangeInfernal", new Material(Shader.Find("Custom/Atlas/Flat"))));
+		RunRevive(ui);
 		Obj("Sounds", null, new SoundsPlayer(), new ObjectsSourcesStorage(), new PlayerSourcesStorage(), new UISourcesStorage(), new HermesSourcesStorage());
 		LevelGenerator generator = new LevelGenerator();
 		Obj("LevelGenerator", null, generator);
 		Obj("LevelController", null, RunSet(new LevelController(), "levelGenerator", generator));
+		// The falling statue tells this scene's generator to open the game over.
+		RunSet(((GameObject)Resources.Load("_obstacles/HighScoreStatueFall")).GetComponent<StatueFall>(), "levelGenerator", generator);
 		Obj("PlayerSpawner", null, new PlayerSpawner());
 		Obj("StadionFinish", null, new MeshFilter(), new MeshRenderer(), new StadionFinish());
-		Obj("SurvivalStartAnimation", null, new SurvivalStartAnimation());
+		Obj("SurvivalStartAnimation", null, RunSet(new SurvivalStartAnimation(), "fmController", FM_Controller.Instance));
 		RunRivals(ui);
-		// The Hermes battle's prefab joins the pool once the story part registers it.
-		string[] bind = Resources.Load("_minigame/BattleGermes") != null ? RunBindArray.Concat(new[] { "_minigame/BattleGermes" }).ToArray() : RunBindArray;
-		Obj("PlayObjectStorage", null, RunSet(new PlayObjectStorage(), "m_bindArray", bind));
+		Obj("PlayObjectStorage", null, RunSet(new PlayObjectStorage(), "m_bindArray", RunBindArray));
 	}
 }

@@ -1,4 +1,5 @@
 // Story, mission, Hermes battle and stadium-event parts of the run's scene: builders the story tests (and, once wired, DefaultScene) use.
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -98,5 +99,70 @@ public static partial class Scenes
 			Obj("DevilSheepModel", go.transform, new ModelSheme());
 			return go;
 		}));
+	}
+
+	// A scene segment of the given width with coins along it (those past the first reach float out of reach), under "_scenes/" + name.
+	static void StoryScene(string name, float width, int coins, int reach, params object[] nameValues)
+	{
+		Resources.Register("_scenes/" + name, StandIn.Asset(() =>
+		{
+			SceneInfo info = new SceneInfo();
+			Vector2[] pos = new Vector2[coins];
+			for (int i = 0; i < coins; i++)
+				pos[i] = new Vector2(width * (i + 1) / (coins + 1), i < reach ? 1f : 30f);
+			Fields(info, "preprocessedPos", pos, "preprocessedTrg", new float[coins], "preprocessedIDs", Enumerable.Repeat("_obstacles/Coin", coins).ToArray(),
+				"preprocessedSpd", new float[coins], "preprocessedFrz", new bool[coins], "size", new Vector3(width, 10f, 1f), "coinCount", coins);
+			Fields(info, nameValues);
+			return Obj(name.Substring(name.LastIndexOf('/') + 1), null, info);
+		}));
+	}
+
+	/// <summary>The story levels' fixed scenes ("_survival/story0".., listed in the scenes' manager; a survival run never picks them, they start at
+	/// 1000 km) and the level packs' missions ("_levelsPacks/HERMES" with "_missions/hermes1" to "hermes3": 60 m, ten coins of which all, six or five can be taken).</summary>
+	public static void StoryPrefabs()
+	{
+		string[] story = new string[72];
+		for (int n = 0; n < story.Length; n++)
+		{
+			story[n] = "_survival/story" + n;
+			StoryScene(story[n], 30f, 2, 2, "solrizoSpeed", 0.001f, "solrizoSpeed2", 10000f, "createFromDistance", 1000000f, "priority", 1);
+		}
+		ScenesManager scenes = ((GameObject)Resources.Load("ScenesManager")).GetComponent<ScenesManager>();
+		string[] names = (string[])typeof(ResourcesManager).GetField("resourcesNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scenes);
+		Fields(scenes, "resourcesNames", names.Where(n => !n.StartsWith("_survival/story")).Concat(story).ToArray());
+		string[] missions = { "hermes1", "hermes2", "hermes3" };
+		// Hermes' pack: its levels fly the survival run's Hermes (a mission of another pack finds no Hermes control, see the report).
+		Resources.Register("_levelsPacks/HERMES", StandIn.Asset(() => Obj("HERMES", null, Fields(new LevelPack(), "levels", missions, "levelPackType", (int)Constants.LevelPack.HERMES))));
+		Cmp_GermesControlSet germes = ((GameObject)Resources.Load("_other/Germes")).GetComponent<Cmp_GermesControlSet>();
+		Fields(germes, "germesLevel", new[] { (Cmp_GermesControl)typeof(Cmp_GermesControlSet).GetField("germesSurvival", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(germes) });
+		for (int m = 0; m < missions.Length; m++)
+			StoryScene("_missions/" + missions[m], 60f, 10, new[] { 10, 6, 5 }[m], "sceneType", (int)SceneInfo.SceneType.MISSION, "center", new Vector3(30f, 0f, 0f), "solrizoSpeed", 100f, "solrizoSpeed2", 100f);
+	}
+
+	/// <summary>DefaultScene's story parts: the mission generator beside the survival one, and the story levels' tutorial panel (hidden
+	/// above the screen until a level stops the run on it) with its pictures, texts and the tap-anywhere button that goes on.</summary>
+	public static void StoryObjects(Transform ui)
+	{
+		Fields(Object.FindObjectOfType<LevelController>(), "missionGenerator", Obj("MissionGenerator", null, new MissionGenerator()).GetComponent<MissionGenerator>());
+		GameObject panel = Obj("tutorial", ui);
+		Obj("tutorialText", panel.transform, new exSpriteFont());
+		Obj("tutorialText1", panel.transform, new exSpriteFont());
+		Obj("ButtonMid", panel.transform, Fields(new ButtonMid(), "offset_x", -1.7f, "offset_y", -1f, "width", 3.4f, "height", 2f));
+		panel.transform.localPosition = new Vector3(0f, 100f, 1f);
+		foreach (string picture in new[] { "JumpOverObstacle", "JumpOver", "GlidingMan", "ComboMan", "BeatHermes", "RideSheep" })
+			Obj(picture, ui, new exSprite()).transform.localPosition = new Vector3(0f, 100f, 1f);
+	}
+
+	/// <summary>Until DefaultScene calls StoryObjects itself: the story prefabs, and DefaultScene built with its story parts.</summary>
+	public static void StoryScenes()
+	{
+		StoryPrefabs();
+		int i = StandIn.SceneIndex("DefaultScene");
+		if (StandIn.Scenes[i].Value.Method.Name == "DefaultScene")
+			StandIn.Scenes[i] = new System.Collections.Generic.KeyValuePair<string, System.Action>("DefaultScene", () =>
+			{
+				DefaultScene();
+				StoryObjects(GameObject.FindWithTag("UI_Camera").transform);
+			});
 	}
 }

@@ -18,7 +18,7 @@ public static class HighscoresStorage
 		get { return scores; }
 	}
 
-	// Lowest score first.
+	// Highest score first (the run's rivals and the result screen walk it from the end, the lowest).
 	public static HighscoreInfo[] FriendsScores
 	{
 		get
@@ -55,6 +55,7 @@ public static class HighscoresStorage
 	{
 		sorted = new HighscoreInfo[scores.Count];
 		scores.Values.CopyTo(sorted, 0);
+		System.Array.Reverse(sorted);
 		RefresSelfRecord();
 	}
 

@@ -1,54 +1,19 @@
 // Written from its callers: the pause menu's resume button; a click closes the pause menu and the run goes on.
 using UnityEngine;
 
-public class InGameResume : BoxButton
+public class InGameResume : InGameMenuButton
 {
 	private static InGameResume instance;
-
-	private Interpolator inter;
-	private Vector3 normalPos;
 
 	public static InGameResume GetInstance()
 	{
 		return instance;
 	}
 
-	// Slides in from 8 units left of its place, as the other pause-menu buttons do.
-	public void Show()
-	{
-		BoxButtonListener.GetInstance().AddButton(this, 1);
-		SetSprites(true);
-		inter.SetTo(normalPos);
-		transform.localPosition = normalPos - new Vector3(8f, 0f, 0f);
-		inter.SetFrom(transform.localPosition);
-		inter.SetState(InterpolationState.ShowUp);
-		inter.Play();
-	}
-
-	public void Hide()
-	{
-		BoxButtonListener listener = BoxButtonListener.GetInstance();
-		if (listener != null)
-		{
-			listener.RemoveButton(this);
-		}
-		SetSprites(false);
-	}
-
-	public override void Down()
-	{
-		transform.localScale = Vector3.one * 1.1f;
-	}
-
 	public override void Click()
 	{
 		Out();
 		InGamePauseMenu.HideAnyMenu();
-	}
-
-	public override void Out()
-	{
-		transform.localScale = Vector3.one;
 	}
 
 	// The result-screen and game-over buttons take this curve for their own slide-in.
@@ -58,19 +23,9 @@ public class InGameResume : BoxButton
 		set { inter.Curve = value; }
 	}
 
-	private void SetSprites(bool on)
-	{
-		foreach (exSprite sprite in GetComponentsInChildren<exSprite>())
-		{
-			sprite.enabled = on;
-		}
-	}
-
-	private void Awake()
+	protected override void Awake()
 	{
 		instance = this;
-		inter = GetComponent<Interpolator>();
-		normalPos = transform.localPosition;
-		Hide();
+		base.Awake();
 	}
 }

@@ -139,7 +139,7 @@ public class Interpolator : MonoBehaviour
 		{
 			return;
 		}
-		float step = Time.deltaTime * speed;
+		float step = (Time.timeScale != 0f ? Time.deltaTime : Time.fixedDeltaTime) * speed;
 		bool done;
 		if (state == InterpolationState.Hide)
 		{

@@ -55,7 +55,7 @@ public class LevelPickerScreen : MenuScreen
 		LevelPack = Constants.LevelPack.NONE;
 	}
 
-	// The banners stand in two rows of four across the screen, survival first.
+	// The banners stand in two rows of four across the screen, the first pack first.
 	public void ShowLevelPacks()
 	{
 		HideLevels();
@@ -123,12 +123,13 @@ public class LevelPickerScreen : MenuScreen
 		cam = GameObject.FindGameObjectWithTag("UI_Camera").camera;
 	}
 
-	// The banners know their pack by their place in the list; the chosen pack's banner and the Hermes plate take the banners' scale.
+	// The banners know their pack by their place in the list, from the first mission pack on (a pack opens by the progress in the pack
+	// before it, which survival has not); the chosen pack's banner and the Hermes plate take the banners' scale.
 	private void Start()
 	{
 		for (int i = 0; i < packButtons.Length; i++)
 		{
-			packButtons[i].SetLevelPack((Constants.LevelPack)i);
+			packButtons[i].SetLevelPack(Constants.LevelPack.RUNNER + i);
 		}
 		float scale = packButtons[packButtons.Length - 1].Scale;
 		packSprite.SetScale(scale);

@@ -5,103 +5,27 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
-public class JSONObject
+public class JSONObject : JsonTree<JSONObject>
 {
-	public enum Type
-	{
-		NULL,
-		STRING,
-		NUMBER,
-		OBJECT,
-		ARRAY,
-		BOOL
-	}
-
-	public Type type = Type.NULL;
-	public List<JSONObject> list;
-	public List<string> keys;
-	public string str;
 	public float n;
-	public bool b;
 
 	public JSONObject()
 	{
 	}
 
-	// Text that is not JSON gives a NULL object.
 	public JSONObject(string text)
 	{
-		if (string.IsNullOrEmpty(text))
-		{
-			return;
-		}
-		try
-		{
-			using (JsonDocument doc = JsonDocument.Parse(text))
-			{
-				Fill(doc.RootElement);
-			}
-		}
-		catch (JsonException)
-		{
-			type = Type.NULL;
-			list = null;
-			keys = null;
-		}
+		Parse(text);
 	}
 
-	private JSONObject(JsonElement element)
+	protected override string Text(JsonElement element)
 	{
-		Fill(element);
+		return element.GetString();
 	}
 
-	private void Fill(JsonElement element)
+	protected override void SetNumber(double value)
 	{
-		switch (element.ValueKind)
-		{
-			case JsonValueKind.Object:
-				type = Type.OBJECT;
-				list = new List<JSONObject>();
-				keys = new List<string>();
-				foreach (JsonProperty property in element.EnumerateObject())
-				{
-					keys.Add(property.Name);
-					list.Add(new JSONObject(property.Value));
-				}
-				break;
-			case JsonValueKind.Array:
-				type = Type.ARRAY;
-				list = new List<JSONObject>();
-				foreach (JsonElement item in element.EnumerateArray())
-				{
-					list.Add(new JSONObject(item));
-				}
-				break;
-			case JsonValueKind.String:
-				type = Type.STRING;
-				str = element.GetString();
-				break;
-			case JsonValueKind.Number:
-				type = Type.NUMBER;
-				n = (float)element.GetDouble();
-				break;
-			case JsonValueKind.True:
-			case JsonValueKind.False:
-				type = Type.BOOL;
-				b = element.GetBoolean();
-				break;
-			default:
-				type = Type.NULL;
-				break;
-		}
-	}
-
-	public JSONObject this[int index]
-	{
-		get
-		{
-			return list[index];
-		}
+		n = (float)value;
 	}
 
 	public void Add(JSONObject obj)

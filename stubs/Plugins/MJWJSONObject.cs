@@ -2,95 +2,31 @@
 using System.Collections.Generic;
 using System.Text.Json;
 
-public class MJWJSONObject
+public class MJWJSONObject : JsonTree<MJWJSONObject>
 {
-	public enum Type
-	{
-		NULL,
-		STRING,
-		NUMBER,
-		OBJECT,
-		ARRAY,
-		BOOL
-	}
-
 	public delegate void GetFieldResponse(MJWJSONObject obj);
 
-	public Type type = Type.NULL;
-	public List<MJWJSONObject> list;
-	public List<string> keys;
-	// A string value's text between its quotes, escapes left as they are; null for other types.
-	public string str;
 	public double n;
-	public bool b;
 
-	// Text that is not JSON gives a NULL object.
+	public MJWJSONObject()
+	{
+	}
+
 	public MJWJSONObject(string text)
 	{
-		if (string.IsNullOrEmpty(text))
-		{
-			return;
-		}
-		try
-		{
-			using (JsonDocument doc = JsonDocument.Parse(text))
-			{
-				Fill(doc.RootElement);
-			}
-		}
-		catch (JsonException)
-		{
-			type = Type.NULL;
-			list = null;
-			keys = null;
-		}
+		Parse(text);
 	}
 
-	private MJWJSONObject(JsonElement element)
+	// A string value's text between its quotes, escapes left as they are.
+	protected override string Text(JsonElement element)
 	{
-		Fill(element);
+		string raw = element.GetRawText();
+		return raw.Substring(1, raw.Length - 2);
 	}
 
-	private void Fill(JsonElement element)
+	protected override void SetNumber(double value)
 	{
-		switch (element.ValueKind)
-		{
-			case JsonValueKind.Object:
-				type = Type.OBJECT;
-				list = new List<MJWJSONObject>();
-				keys = new List<string>();
-				foreach (JsonProperty property in element.EnumerateObject())
-				{
-					keys.Add(property.Name);
-					list.Add(new MJWJSONObject(property.Value));
-				}
-				break;
-			case JsonValueKind.Array:
-				type = Type.ARRAY;
-				list = new List<MJWJSONObject>();
-				foreach (JsonElement item in element.EnumerateArray())
-				{
-					list.Add(new MJWJSONObject(item));
-				}
-				break;
-			case JsonValueKind.String:
-				type = Type.STRING;
-				string raw = element.GetRawText();
-				str = raw.Substring(1, raw.Length - 2);
-				break;
-			case JsonValueKind.Number:
-				type = Type.NUMBER;
-				n = element.GetDouble();
-				break;
-			case JsonValueKind.True:
-			case JsonValueKind.False:
-				type = Type.BOOL;
-				b = element.GetBoolean();
-				break;
-			default:
-				type = Type.NULL;
-				break;
-		}
+		n = value;
 	}
 
 	public float f
@@ -107,14 +43,6 @@ public class MJWJSONObject
 		get
 		{
 			return list == null ? 0 : list.Count;
-		}
-	}
-
-	public MJWJSONObject this[int index]
-	{
-		get
-		{
-			return list[index];
 		}
 	}
 

@@ -368,7 +368,7 @@ namespace UnityEngine
 				if (r.useGravity)
 					v += gravity * dt;
 				v *= Mathf.Max(0f, 1f - r.drag * dt);
-				r.velocity = Freeze(v, r.constraints, 1);
+				r.velocity = Freeze(v, r.constraints, 2);
 				r.transform.position += r.velocity * dt;
 				Vector3 w = Freeze(r.angularVelocity, r.constraints, 16);
 				if (w != Vector3.zero)

@@ -81,6 +81,7 @@ namespace UnityEngine
 			s_PendingOp = null;
 			QuitRequested = false;
 			Time.Reset();
+			Random.seed = 0;
 		}
 
 		// ---- the frame loop ----

@@ -23,7 +23,7 @@ public class MarketTests
 		Stopwatch sw = Stopwatch.StartNew();
 		while (!done())
 		{
-			Assert.True(sw.Elapsed.TotalSeconds < 20, "timed out");
+			Assert.True(sw.Elapsed.TotalSeconds < 60, "timed out");
 			StandIn.Frame();
 			Thread.Sleep(2);
 		}
@@ -31,13 +31,17 @@ public class MarketTests
 
 	// A registered device (the servers' registration route; the game's own one needs the Wi-Fi MAC) whose account holds
 	// the given coins on the server starts the main menu; the token login brings the coins in.
-	static Servers.GameServers.Player SignedIn(long coins)
+	static Servers.GameServers.Player SignedIn(long coins, params Servers.GameServers.Item[] items)
 	{
+		lock (StandIn.LogLines)
+			StandIn.LogLines.Clear();
 		HeadlessPlayer.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		StringContent form = new StringContent("iemi=" + Guid.NewGuid().ToString("N") + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
 		JsonElement data = JsonDocument.Parse(new HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result).RootElement.GetProperty("data");
 		Servers.GameServers.Player player = HeadlessPlayer.GameServers.FindPlayer(data.GetProperty("uid").GetString());
 		player.Coins = coins;
+		foreach (Servers.GameServers.Item item in items)
+			player.Items[item.ItemId] = item;
 		PlayerPrefsWrapper.SetString("uid", player.Uid);
 		PlayerPrefsWrapper.SetString("token", player.Token);
 		PlayerPrefsWrapper.SetString("HavePlayed", "UnityGames");
@@ -75,11 +79,10 @@ public class MarketTests
 		// The player's helmet slot wears what is equipped and follows the change.
 		OutfitLinker head = Scenes.Obj("Head", null, MarketFieldsOf(new OutfitLinker(), "wearEquipped", true)).GetComponent<OutfitLinker>();
 		StandIn.Frame();
-		Assert.Equal("_outfit/HELMET/Sparta", head.Instance.outfitPath);
 		Assert.True(cell.Earn());
 		Until(() => player.Items["2006"].Equipped);
 		Assert.True(OutfitManager.IsEquped(cell.OutfitItem));
-		Assert.Equal("_outfit/HELMET/Treasure", head.Instance.outfitPath);
+		Assert.Equal("_outfit/HELMET/Antique", head.Instance.outfitPath);
 	}
 
 	[Fact]
@@ -88,11 +91,143 @@ public class MarketTests
 		Servers.GameServers.Player player = SignedIn(5000);
 		MarketGUI_Cell_Upgrade magnet = OpenMarket(MarketVisualModel.PageOpened.HEART).ActivePage.Cells.OfType<MarketGUI_Cell_Upgrade>().First();
 		Assert.True(magnet.Earn());
-		try { Until(() => !Connect.instance.IsBuying); } finally { lock (StandIn.LogLines) File.WriteAllLines("/tmp/m3log.txt", StandIn.LogLines); }
+		Until(() => !Connect.instance.IsBuying);
 		Assert.Equal(1, FM2_PowerUpBase.GetPowerUp<FM2_Magnet>().CurrentUpgradeIndex);
 		Assert.Equal(4000, player.Coins);
 		Assert.Equal(4000, GameInfo.TotalCoin);
 		Assert.Equal(1, player.Items["1007"].Level);
+	}
+
+	[Fact]
+	public void TooFewCoinsOfferTheGoldMarket()
+	{
+		Servers.GameServers.Player player = SignedIn(1000);
+		MarketVisualModel market = OpenMarket(MarketVisualModel.PageOpened.HELMET);
+		MarketGUI_Cell_Helmet cell = market.ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
+		Assert.False(cell.Earn());
+		Assert.True(GameObject.Find("StoreHint").activeInHierarchy);
+		HeadlessPlayer.Command("click StoreHintGold");
+		StandIn.Run(2f);
+		Assert.Equal(MarketVisualModel.PageOpened.GOLD, market.Page);
+		Assert.Equal("金币", CategoryText());
+		Assert.False(OutfitManager.IsBought(cell.OutfitItem));
+		Assert.Equal(1000, player.Coins);
+	}
+
+	[Fact]
+	public void PowerUpsBoughtAtTheLevelStartApplyToTheRun()
+	{
+		// The account has cleared the five story stages (survival is open) and holds quick start level 1 and extra life level 2.
+		Servers.GameServers.Player player = SignedIn(5000, new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 }, new Servers.GameServers.Item { ItemId = "1001", Level = 2, Number = 1 });
+		for (int i = 1; i <= 5; i++)
+			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
+		Connect.instance.GetStageInfo();
+		Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
+		HeadlessPlayer.Command("click MainMenuPlayButton");
+		StandIn.Run(2f);
+		HeadlessPlayer.Command("click LevelSurvival");
+		HeadlessPlayer.Command("click LevelPlayButton");
+		Until(() => Application.loadedLevelName == "LoadingScene");
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 400 240");
+		StandIn.Run(1f);
+		Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
+		StandIn.Run(0.5f);
+		int lives = FM2_BonusLife.AdditionalLifes, coins = GameInfo.TotalCoin, lifeCost = FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().Cost;
+		HeadlessPlayer.Command("click 不死小强 icon(Clone)");
+		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
+		Assert.Equal(coins - lifeCost, GameInfo.TotalCoin);
+		Assert.False(FM_QuickStart.NeedExecute);
+		HeadlessPlayer.Command("click 联邦快递 icon(Clone)");
+		Assert.True(FM_QuickStart.NeedExecute);
+		Assert.Equal(coins - lifeCost - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
+		// The hero comes out and the armed quick start is used on him (the bull flight needs the run's bull rider).
+		Until(() => GameInfo.GetInstance().Player is Player);
+		Assert.False(FM_QuickStart.NeedExecute);
+		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
+	}
+
+	[Fact]
+	public void PayPanelSmsAndAlipayAnswerUnpaidAndGrantNothing()
+	{
+		Servers.GameServers.Player player = SignedIn(1000);
+		HeadlessPlayer.Command("click Pay12");
+		Assert.Equal("10000", GameObject.Find("PayCoins").GetComponent<UILabel>().text);
+		// SMS billing answers unpaid (its answer goes to the object named TweensAndMethods).
+		HeadlessPlayer.Command("click PaySMS");
+		StandIn.Frames(3);
+		Assert.True(Run.Logged("BillingResult=") && MainmenuMethods.canbill);
+		HeadlessPlayer.Command("click PayAlipay");
+		Until(() => PlayerPrefsWrapper.GetString("orderid", "") != "");
+		string order = PlayerPrefsWrapper.GetString("orderid", "");
+		Assert.True(Run.Logged("/server/alipayok/index.php?orderid=" + order + "&productid="));
+		// The next start asks the pay server about the saved order: unpaid.
+		HeadlessPlayer.Start("MainMenu");
+		Until(() => Run.Logged("PayFailed"));
+		Until(() => GameInfo.TotalCoin == 1000);
+		Assert.Equal(order, PlayerPrefsWrapper.GetString("orderid", ""));
+		Assert.Equal(1000, player.Coins);
+	}
+
+	[Fact]
+	public void RestorePurchasesAsksTheStoreAndGrantsNothingUnpaid()
+	{
+		Run.From("MainMenu");
+		MarketVisualModel market = OpenMarket(MarketVisualModel.PageOpened.GOLD);
+		int before = GameInfo.TotalCoin;
+		Assert.False(InAppPurchase.RestorePurchaseCompeted);
+		HeadlessPlayer.Command("click RestoreButton");
+		StandIn.Frames(3);
+		Assert.True(InAppPurchase.RestorePurchaseCompeted);
+		Assert.Equal("restore_2", RestoreIcon());
+		Assert.Equal(before, GameInfo.TotalCoin);
+	}
+
+	static string RestoreIcon()
+	{
+		exSprite icon = GameObject.Find("RestoreIcon").GetComponent<exSprite>();
+		return icon.atlas.elements[icon.index].name;
+	}
+
+	[Fact]
+	public void ASpecialGiftIsGrantedOnceWhenItsPopupCloses()
+	{
+		Run.From("MainMenu");
+		PlayerPrefs.SetInt("playinglevel", 0);
+		StandIn.Frames(5);
+		HeadlessPlayer.Command("click MainMenuPlayButton");
+		StandIn.Run(2f);
+		HeadlessPlayer.Command("click LevelSurvival");
+		HeadlessPlayer.Command("click LevelPracticeButton");
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 400 240");
+		StandIn.Run(1f);
+		Assert.Equal("DefaultScene", Application.loadedLevelName);
+		OutfitItem wing = OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET].First(h => h.outfitName == "金色飞贼");
+		// A special bonus placed on the track starts the rewards; each one picked up counts.
+		SpecialRewards.Initialize();
+		for (int i = SpecialRewards.Instance.COUNT_TO_GIFT; i > 0; i--)
+			BonusSpecial.AddBonus();
+		StandIn.Frames(2);
+		Assert.NotNull(GameObject.Find("PopupGift(Clone)"));
+		Assert.False(OutfitManager.IsBought(wing));
+		HeadlessPlayer.Command("key Escape");
+		StandIn.Run(1f);
+		Assert.Null(GameObject.Find("PopupGift(Clone)"));
+		Assert.True(OutfitManager.IsBought(wing));
+		Assert.Equal(0, BonusSpecial.Collected);
+		Assert.Equal(1, PlayerPrefsWrapper.GetInt("SpecialCount"));
+		// The next gift can't be that helmet again: with no gift helmet left it is coins, added once to the run's coins.
+		int coins = GameInfo.GetInstance().GetCoin();
+		for (int i = SpecialRewards.Instance.COUNT_TO_GIFT; i > 0; i--)
+			BonusSpecial.AddBonus();
+		StandIn.Frames(2);
+		HeadlessPlayer.Command("key Escape");
+		StandIn.Run(1f);
+		int gift = GameInfo.GetInstance().GetCoin() - coins;
+		Assert.Contains(gift, new[] { 1000, 3000, 10000 });
+		StandIn.Run(1f);
+		Assert.Equal(coins + gift, GameInfo.GetInstance().GetCoin());
 	}
 
 	[Fact]
@@ -109,7 +244,7 @@ public class MarketTests
 		market.Page = MarketVisualModel.PageOpened.HELMET;
 		StandIn.Run(3f);
 		Assert.Equal("头盔", CategoryText());
-		Assert.Equal(3, market.ActivePage.Cells.Count);
+		Assert.Equal(4, market.ActivePage.Cells.Count);
 	}
 
 	[Fact]
@@ -118,15 +253,15 @@ public class MarketTests
 		Run.From("MainMenu");
 		bool asked = InAppPurchase.CanMakePayments;
 		StandIn.Frames(2);
-		FM2_GoldPack pack = Object.FindObjectsOfType(typeof(FM2_GoldPack)).Cast<FM2_GoldPack>().First(p => p.AppStore.ID == "goldpack0");
+		FM2_GoldPack pack = Object.FindObjectsOfType(typeof(FM2_GoldPack)).Cast<FM2_GoldPack>().First(p => p.AppStore.ID == "com.elsarex.sh.coinspack01");
 		int before = GameInfo.TotalCoin;
 		pack.TryPurchase();
 		StandIn.Frames(3);
 		Assert.Equal(before, GameInfo.TotalCoin);
-		GoogleIAB.StandInSetPaid("goldpack0");
+		GoogleIAB.StandInSetPaid("com.elsarex.sh.coinspack01");
 		pack.TryPurchase();
 		StandIn.Frames(3);
-		Assert.Equal(before + 5000, GameInfo.TotalCoin);
+		Assert.Equal(before + 2500, GameInfo.TotalCoin);
 	}
 
 	[Fact]

@@ -98,4 +98,118 @@ public class MenuTests
 		Click("Level1");
 		Assert.Equal("第 3 关", title.text);
 	}
+
+	// From the main menu to a survival run as the game goes there (survival unlocked by "playinglevel" 0).
+	static void ToSurvivalRun()
+	{
+		Run.From("MainMenu");
+		PlayerPrefs.SetInt("playinglevel", 0);
+		StandIn.Frames(5);
+		Click("MainMenuPlayButton");
+		StandIn.Run(2f);
+		Click("LevelSurvival");
+		Click("LevelPracticeButton");
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 400 240");
+		StandIn.Run(1f);
+	}
+
+	// The pause button is offered once the run's start (start animation, power-up offer) is over and the hero runs; a lesson that stops the run
+	// goes at a tap, as a player would tap it away.
+	static void WaitForPauseButton()
+	{
+		BoxButtonListener listener = BoxButtonListener.GetInstance();
+		for (int i = 0; i < 40 && !(listener.enabled && Time.timeScale > 0f && !(GameInfo.GetInstance().Player is SolrizoStart) && listener.ContaintsButton(InGamePauseButton.GetInstance())); i++)
+		{
+			if (GameTutorial.Instance != null && GameTutorial.Instance.enabled)
+				HeadlessPlayer.Tap(new Vector3(100f, 400f, 0f));
+			StandIn.Run(0.5f);
+		}
+	}
+
+	[Fact]
+	public void PauseStopsTheRunAndResumesRetriesOrQuits()
+	{
+		ToSurvivalRun();
+		Assert.Equal("T_Jump", PlayerPrefs.GetString("LastTutor")); // the loading screen's lesson, chosen by TutorialChooser
+		WaitForPauseButton();
+		Click("InGamePauseButton");
+		Assert.True(InGamePauseMenu.GetInstance().Paused);
+		Assert.Equal(0f, Time.timeScale);
+		float run = GameInfo.GetInstance().GetRun();
+		StandIn.Run(1f);
+		Assert.Equal(run, GameInfo.GetInstance().GetRun());
+		Assert.Equal("暂停", GameObject.Find("InGameTooltipText").GetComponent<exSpriteFont>().text);
+		Click("InGameResume");
+		Assert.False(InGamePauseMenu.GetInstance().Paused);
+		Assert.Equal(1f, Time.timeScale);
+		Click("InGamePauseButton");
+		Click("InGameRetry");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(GameInfo.GetInstance().GetRun() < run);
+		StandIn.Run(1f);
+		WaitForPauseButton();
+		Click("InGamePauseButton");
+		Click("InGameQuit");
+		StandIn.Run(3f);
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void RunEndShowsTheResultScreenWhoseButtonsShareAndReplay()
+	{
+		ToSurvivalRun();
+		MainThread.GetInstance().EndLevel();
+		StandIn.Run(1f);
+		Assert.True(GameOverMenu.Showed);
+		Assert.Equal("任务", GameObject.Find("RSTooltipHeadText").GetComponent<exSpriteFont>().text);
+		Assert.Equal("爬起来再跑!", GameObject.Find("RSTooltipText").GetComponent<exSpriteFont>().text);
+		Click("RSShareButton");
+		StandIn.Frames(2);
+		Assert.Single(System.IO.Directory.GetFiles(Application.persistentDataPath, "SHSS*.png"));
+		Click("RSReplayButton");
+		Assert.False(Sprite("RSReplayButton").enabled);
+		Assert.False(Sprite("RSShareButton").enabled);
+	}
+
+	static string SpriteName(string name)
+	{
+		return Sprite(name).atlas.elements[Sprite(name).index].name;
+	}
+
+	// Nothing in the game shows the level picker (its menu screen is never asked for), so it is joined to the main menu.
+	[Fact]
+	public void LevelPacksShowTheirLevelsAndAFirstLevelPlaysItsComicsBeforeLoading()
+	{
+		Run.From("MainMenu");
+		StandIn.Frames(5);
+		LevelPickerScreen picker = Scenes.LevelPicker(GameObject.Find("UI Camera").transform);
+		StandIn.Frame();
+		picker.OnShow();
+		Assert.Equal("0/5", GameObject.Find("LevelPack1Progress").GetComponent<exSpriteFont>().text);
+		Assert.True(Sprite("LevelPack2Lock").enabled);
+		Click("LevelPack2");
+		Assert.Equal(Constants.LevelPack.NONE, picker.LevelPack);
+		Click("LevelPack1");
+		Assert.Equal(Constants.LevelPack.RUNNER, picker.LevelPack);
+		Assert.Equal("lvl", SpriteName("LevelButton0"));
+		Assert.Equal("lvl_locked", SpriteName("LevelButton1"));
+		Assert.Equal("extreme_locked", SpriteName("LevelButton4"));
+		Assert.Null(GameObject.Find("LevelButton5"));
+		Assert.False(Sprite("NextLevelPackButton").enabled);
+		GameObject.Find("ComicsButtonManager").GetComponent<ComicsButtonManager>().Show();
+		Click("ComicsButtonReplay(Clone)");
+		Assert.Equal(Comics.COMICS_QUANTITY, Object.FindObjectsOfType<ComicsButtonIndex>().Length);
+		Click("ComicsButtonReplay(Clone)");
+		Click("LevelButton0");
+		Assert.True(Comics.Instance.Showed);
+		Assert.True(Comics.IsComicsShowed((int)ComicsPicture.Runner));
+		Click("Comics");
+		Click("Comics");
+		Assert.Equal("LoadingScene", Application.loadedLevelName);
+		Assert.Equal("1_0", PlayerPrefs.GetString("MissionName"));
+		StandIn.Run(3f);
+		Assert.Equal("DefaultScene", Application.loadedLevelName);
+	}
 }
+

@@ -1,6 +1,9 @@
 // Test helpers: one headless player per test, started behind the scene that test needs, with a fresh data folder.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +11,42 @@ using Xunit;
 
 public static class Run
 {
+	static List<KeyValuePair<FieldInfo, object>> s_Statics;
+
 	public static void From(string scene)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		HeadlessPlayer.Setup(data);
+		FreshProcess();
 		HeadlessPlayer.Start(scene);
+	}
+
+	// Every test is a new start of the game: the game's and the plug-ins' static fields go back to the values they had
+	// when the first test began (types with a static constructor of their own are left as they are).
+	static void FreshProcess()
+	{
+		if (s_Statics == null)
+		{
+			s_Statics = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Assembly a in new[] { typeof(GameInfo).Assembly, typeof(UILabel).Assembly })
+				foreach (Type t in a.GetTypes())
+					if (!t.ContainsGenericParameters && (t.TypeInitializer == null || (t.Attributes & TypeAttributes.BeforeFieldInit) != 0))
+						foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (!f.IsLiteral && !f.IsInitOnly)
+								s_Statics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			return;
+		}
+		foreach (KeyValuePair<FieldInfo, object> s in s_Statics)
+			s.Key.SetValue(null, Copy(s.Value));
+	}
+
+	static object Copy(object v)
+	{
+		if (v is Array a)
+			return a.Clone();
+		if (v is ICollection && v.GetType().IsGenericType)
+			return Activator.CreateInstance(v.GetType(), v);
+		return v;
 	}
 
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }

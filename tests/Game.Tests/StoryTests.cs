@@ -62,7 +62,9 @@ public class StoryTests
 		Cmp_BattleGermesGame battle = Cmp_BattleGermesGame.Instance;
 		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Ready, battle.curState);
 		StandIn.Run(4f);
-		int coins = 0;
+		// GameInfo outlives a test (the game's singleton), so coins are counted from here on.
+		int coins = GameInfo.GetInstance().HermesCoinCount;
+		int runCoins = GameInfo.GetInstance().GetCoin() - coins;
 		for (int hit = 1; hit <= 9; hit++)
 		{
 			StandIn.Run(1.2f);
@@ -76,7 +78,7 @@ public class StoryTests
 		Assert.Equal(1, Cmp_BattleGermesGame.StatTotalWinCount);
 		StandIn.Run(0.5f);
 		Assert.Equal(coins + 10, GameInfo.GetInstance().HermesCoinCount);
-		Assert.Equal(coins + 10, GameInfo.GetInstance().GetCoin());
+		Assert.Equal(runCoins + coins + 10, GameInfo.GetInstance().GetCoin());
 	}
 
 	[Fact]
@@ -92,5 +94,82 @@ public class StoryTests
 		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Final, battle.curState);
 		Assert.Equal(0, Cmp_BattleGermesGame.StatTotalWinCount);
 		Assert.Equal(coins, GameInfo.GetInstance().HermesCoinCount);
+	}
+
+	// Story level 1 as the level screen offers it: its fixed scenes, its tutorial stops (a tap goes on), the finish line at 399 m.
+	[Fact]
+	public void StoryLevelOneStopsForItsTutorialsEndsAtTheFinishLineWithStarsAndUnlocksTheNextLevel()
+	{
+		Run.From("MainMenu");
+		Scenes.StoryScenes();
+		StandIn.Run(2f);
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		Assert.Null(HeadlessPlayer.Command("click Level1"));
+		Assert.Null(HeadlessPlayer.Command("click LevelPracticeButton"));
+		StandIn.Run(8f);
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		int stops = 0;
+		while (MainThread.GetInstance().IsLevelPlaying && Time.time < 60f)
+		{
+			StandIn.Frame();
+			if (Time.timeScale == 0f && GameObject.Find("tutorial").transform.localPosition.y == 0f)
+			{
+				stops++;
+				HeadlessPlayer.Command("tap 400 240");
+			}
+		}
+		Assert.Equal(4, stops);
+		Assert.True(GameInfo.GetInstance().GetRun() > 399f && GameInfo.GetInstance().GetCoin() > 20);
+		Assert.True(GameOverMenu.Showed);
+		Assert.Equal(3, PlayerPrefs.GetInt("levelstars1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("playinglevel"));
+		Assert.True(Run.Logged("onEvent(LevelPassed, 过关到：1)"));
+	}
+
+	// A level-pack mission as the pack's level button opens it (60 m, ten coins on the way), run to its end.
+	static void PlayMission(int level)
+	{
+		LevelControl.isParctice = false;
+		LevelLoader.Instance.OpenLevel(Constants.LevelPack.HERMES, level);
+		StandIn.Run(3f);
+		Assert.Equal("7_" + level, PlayerPrefs.GetString("MissionName"));
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		if (GameTutorial.Instance.enabled)
+			HeadlessPlayer.Command("tap 200 400");
+		HeadlessPlayer.Command("wait 3");
+		Assert.False(MainThread.GetInstance().IsLevelPlaying);
+	}
+
+	[Fact]
+	public void MissionGivesStarsByItsShareOfCoinsSavesThemAndGoesOnToTheNextLevel()
+	{
+		Run.From("MainMenu");
+		Scenes.StoryScenes();
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		PlayMission(0);
+		Assert.Equal(10, GameInfo.GetInstance().GetCoin());
+		Assert.Equal(3, MissionGenerator.Instance.Stars);
+		Assert.Equal(3, LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.HERMES, 0));
+		Assert.True(LevelLoader.Instance.NextLevel());
+		Assert.Equal("7_1", PlayerPrefs.GetString("MissionName"));
+	}
+
+	// Stars by the share of the mission's coins: 60 % or more two, under 60 % one (all of them three, above).
+	[Fact]
+	public void MissionStarsFollowTheShareOfCoinsTaken()
+	{
+		Run.From("MainMenu");
+		Scenes.StoryScenes();
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		int[] stars = new int[2];
+		for (int level = 1; level <= 2; level++)
+		{
+			PlayMission(level);
+			Assert.Equal(level == 1 ? 6 : 5, GameInfo.GetInstance().GetCoin());
+			stars[level - 1] = LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.HERMES, level);
+		}
+		Assert.Equal(new[] { 2, 1 }, stars);
 	}
 }

@@ -1,0 +1,264 @@
+// Platform services in the main menu: cloud save and its conflict choice, push reminders, Play Games, Facebook, Kongregate, Keen, the anti-piracy check and the debug screens.
+using UnityEngine;
+using Xunit;
+
+public class PlatformTests : System.IDisposable
+{
+	// What outlives a test here: the developer menu's flag (it keeps best distances from being saved) and the cloud slot.
+	public void Dispose()
+	{
+		DeveloperMenu.Activated = false;
+		PlayGameServices.setStateData(null, 0);
+	}
+
+	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	static string Cloud { get { return PlayGameServices.stateDataForKey(0); } }
+
+	// A fresh main menu with an empty cloud slot, signed in to Play Games with cloud saving on.
+	static Game_iCloudManager SignedIn()
+	{
+		Run.From("MainMenu");
+		PlayGameServices.setStateData(null, 0);
+		PlayGameServices.authenticate();
+		StandIn.Frames(2);
+		return Game_iCloudManager.GetInstance();
+	}
+
+	[Fact]
+	public void CloudSaveTurnsOffSignsInSavesToSlotZeroAndResetKeepsFirstPlayDateAndGamesPlayed()
+	{
+		Run.From("MainMenu");
+		PlayGameServices.setStateData(null, 0);
+		PlayerPrefsWrapper.SetString("firstplaydate", "2015-01-02 03:04:05");
+		PlayerPrefsWrapper.SetInt("games_played", 7);
+		GameInfo.SetTotalCoin(250);
+		iCloudEnablerButton enabler = Find<iCloudEnablerButton>();
+		exSpriteFont label = enabler.transform.Find("Text").GetComponent<exSpriteFont>();
+
+		enabler.Click();
+		Assert.Equal(0, PlayerPrefsWrapper.GetInt("iCLoudActivated", 1));
+		Assert.Equal("启用Cloud: 关", label.text);
+
+		// Turning it on asks to use Play Games; the player says Yes and signs in (the plug-in's own network check
+		// asks the device bridge, which has no device, so the sign-in is the player's own here).
+		enabler.Click();
+		EtceteraAndroidManager.StandInClickAlertButton("Yes");
+		PlayGameServices.authenticate();
+		StandIn.Frames(2);
+		Assert.Equal("启用Cloud: 开", label.text);
+
+		Assert.True(Game_iCloudManager.GetInstance().SaveState());
+		JSONObject saved = new JSONObject(Cloud);
+		Assert.Equal(250, (int)saved.GetField("coins").n);
+		Assert.Equal("2015-01-02 03:04:05", saved.GetField("firstplaydate").str);
+		Assert.Matches(@"^1\|[0-9]+\|(0\|){9}$", saved.GetField("powerups_2").str);
+
+		Find<iCloudResetButton>().Click();
+		EtceteraAndroidManager.StandInClickAlertButton("Yes");
+		EtceteraAndroidManager.StandInClickAlertButton("Yes");
+		StandIn.Frames(3);
+		Assert.NotEqual(250, GameInfo.GetTotalCoin());
+		Assert.Equal("2015-01-02 03:04:05", PlayerPrefsWrapper.GetString("firstplaydate", ""));
+		Assert.Equal(7, PlayerPrefsWrapper.GetInt("games_played", 0));
+		Assert.Equal(GameInfo.GetTotalCoin(), (int)new JSONObject(Cloud).GetField("coins").n);
+	}
+
+	[Fact]
+	public void ConflictAsksDeviceOrCloudAndAppliesTheChoiceOrTurnsCloudOff()
+	{
+		Game_iCloudManager cloud = SignedIn();
+		GameInfo.SetTotalCoin(100);
+		Assert.True(cloud.SaveState());
+
+		// Cloud: the cloud copy (coins and power-up levels) replaces the device's.
+		FM2_PowerUpBase magnet = Find<FM2_Magnet>();
+		magnet.SetUpgrade(2);
+		GameInfo.SetTotalCoin(500);
+		Assert.False(cloud.LoadState());
+		Assert.True(iCloudQuestion.Instance.Showed);
+		Assert.Contains("金币: 100", GameObject.Find("iCloudText").GetComponent<exSpriteFont>().text);
+		Assert.Contains("金币: 500", GameObject.Find("DeviceText").GetComponent<exSpriteFont>().text);
+		Assert.False(cloud.SaveState());
+		Find<iCloudiCloudButton>().Click();
+		Assert.False(iCloudQuestion.Instance.Showed);
+		Assert.Equal(100, GameInfo.GetTotalCoin());
+		Assert.Equal(0, magnet.CurrentUpgradeIndex);
+
+		// Device: the device copy stays and is saved over the cloud's a little later.
+		GameInfo.SetTotalCoin(700);
+		Assert.False(cloud.LoadState());
+		Find<iCloudDeviceButton>().Click();
+		Assert.Equal(700, GameInfo.GetTotalCoin());
+		StandIn.Run(3.5f);
+		Assert.Equal(700, (int)new JSONObject(Cloud).GetField("coins").n);
+
+		// Disable cloud: nothing is applied and saving stops.
+		GameInfo.SetTotalCoin(900);
+		Assert.False(cloud.LoadState());
+		Find<iCloudOffButton>().Click();
+		Assert.False(cloud.IsActivated);
+		Assert.Equal(900, GameInfo.GetTotalCoin());
+		Assert.False(cloud.SaveState());
+		Assert.Equal(700, (int)new JSONObject(Cloud).GetField("coins").n);
+	}
+
+	[Fact]
+	public void PushReminderTogglesAndTurningCloudOffFetchesThePlayerIdFromTheServers()
+	{
+		Run.From("MainMenu");
+		iCloudPushButton push = Find<iCloudPushButton>();
+		push.Click();
+		Assert.Equal(0, PlayerPrefsWrapper.GetInt("notify", 1));
+		Assert.Equal("提醒: 关", push.transform.Find("Text").GetComponent<exSpriteFont>().text);
+
+		Find<iCloudEnablerButton>().Click();
+		for (int i = 0; i < 300 && PlayerPrefsWrapper.GetString("playerid", "") == ""; i++)
+		{
+			StandIn.Frame();
+			System.Threading.Thread.Sleep(10);
+		}
+		Assert.Matches("^[0-9]+$", PlayerPrefsWrapper.GetString("playerid", ""));
+		Assert.Equal(PlayerPrefsWrapper.GetString("playerid", ""), PushNotifications.PlayerID);
+	}
+
+	[Fact]
+	public void PlayGamesSignInSetsThePlayerAndTurnsCloudOnAndScoresGoUpWithTheSwap()
+	{
+		Run.From("MainMenu");
+		PlayGameServices.StandInSubmittedScores.Clear();
+		PlayGameServices.authenticate();
+		StandIn.Frames(2);
+		Assert.True(Run.Logged("authenticationSucceededEvent: local-player"));
+		Assert.Equal("local-player", ElsarexAndroidPlugin.scoresInfo.userId);
+		Assert.True(Game_iCloudManager.GetInstance().IsActivated);
+
+		ElsarexAndroidPlugin.Instance.PostScore(62823);
+		StandIn.Frames(2);
+		Assert.Equal(123L, PlayGameServices.StandInSubmittedScores[""]);
+		ElsarexAndroidPlugin.Instance.PostScore(5000);
+		StandIn.Frames(2);
+		Assert.Equal(5000L, PlayGameServices.StandInSubmittedScores[""]);
+	}
+
+	[Fact]
+	public void FacebookWaitsForItsPrefKongregateStartsAndSharesGoToKeen()
+	{
+		KongregateAPI.Calls.Clear();
+		Run.From("MainMenu");
+		Assert.Contains("Initialize(0, YOUR_KONGREGATE_GAME_KEY)", KongregateAPI.Calls);
+
+		FacebookListener.Init();
+		Assert.False(FacebookAndroid.StandInLoginPending);
+		PlayerPrefsWrapper.SetInt("FacebookEnable", 1);
+		FacebookListener.Init();
+		Assert.True(FacebookAndroid.StandInLoginPending);
+		FacebookAndroid.StandInFailLogin("cancelled");
+		Assert.False(FacebookListener.IsLoggedIn);
+
+		PlayerPrefsWrapper.DeleteKey("firstplaydate");
+		ShareListener.ShareComplete("weixin");
+		Assert.NotEqual("", PlayerPrefsWrapper.GetString("firstplaydate", ""));
+	}
+
+	[Fact]
+	public void AntiPiracyCheckNeverFindsAGenuineCopy()
+	{
+		Run.From(null);
+		StandIn.Frames(3);
+		ProtectCheck check = ProtectCheck.instance;
+		System.Func<string>[] reads = { () => check.checkNativeFunction(), () => check.checkSignatureCodeFunction(), () => check.checkSignatureHashFunction() };
+		string[] genuine = { ProtectSettings.nativeCode, ProtectSettings.signatureCode, ProtectSettings.signatureHash };
+		for (int i = 0; i < reads.Length; i++)
+		{
+			string value = null;
+			try
+			{
+				value = reads[i]();
+			}
+			catch (System.NullReferenceException)
+			{
+			}
+			Assert.NotEqual(genuine[i], value);
+		}
+		Assert.True(Run.Logged("NullReferenceException"));
+	}
+
+	static bool Drawn(string text) { return GUI.Drawn.Contains(text); }
+
+	[Fact]
+	public void RunDebugScreensAddCoinsGrantHelmetsBuyUpgradesOpenTheOutfitStoreAndWipePrefs()
+	{
+		Run.From("MainMenu");
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
+		StandIn.Run(3f);
+		Scenes.RunDebugScreens();
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		HeadlessPlayer.Command("tap 780 20");
+		HeadlessPlayer.Command("wait 1");
+
+		HeadlessPlayer.Command("button DevMode");
+		Assert.Equal(0f, Time.timeScale);
+		int coins = GameInfo.TotalCoin;
+		HeadlessPlayer.Command("button Get Coins");
+		Assert.Equal(coins + 100000, GameInfo.TotalCoin);
+		OutfitItem wing = System.Array.Find(OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET], h => h.outfitPath == "_outfit/HELMET/GoldenWing");
+		Assert.False(OutfitManager.IsBought(wing));
+		HeadlessPlayer.Command("button Buy Event Helmets");
+		Assert.True(OutfitManager.IsBought(wing));
+
+		FM2_PowerUpBase magnet = Find<FM2_Magnet>();
+		HeadlessPlayer.Command("button Show Market");
+		HeadlessPlayer.Command("button " + magnet.DisplayName);
+		HeadlessPlayer.Command("button Cost: 1000");
+		Assert.Equal(1, magnet.CurrentUpgradeIndex);
+		Assert.Equal(coins + 99000, GameInfo.TotalCoin);
+
+		HeadlessPlayer.Command("button open outfit store");
+		Assert.True(Drawn("label: 金色飞贼") && Drawn("label: BUY") && Drawn("button: close"));
+
+		HeadlessPlayer.Command("button Reset Game");
+		Assert.False(OutfitManager.IsBought(wing));
+		Assert.Equal(0, GameInfo.TotalCoin);
+		Assert.Equal("DefaultScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SceneChooseScreensShowTheMultiplierListResourcesAndSaveToTheCloud()
+	{
+		Run.From("SceneChoose");
+		PlayGameServices.setStateData(null, 0);
+		PlayGameServices.authenticate();
+		GameInfo.SetTotalCoin(321);
+		StandIn.Frames(2);
+		Assert.True(Drawn("box: x" + MultiplierManager.LocalMultiplier) && Drawn("box: rank: " + (Glory.CurrentRankIndex + 1)));
+
+		HeadlessPlayer.Command("button Show Tex list");
+		Assert.True(Run.Logged("Textures list: "));
+
+		Find<ICloudWindow>().Visible = true;
+		HeadlessPlayer.Command("button Save");
+		Assert.Equal(321, (int)new JSONObject(Cloud).GetField("coins").n);
+		HeadlessPlayer.Command("button Cancel");
+		Assert.DoesNotContain(GUI.Drawn, d => d.StartsWith("window: "));
+	}
+
+	[Fact]
+	public void AchievementsGoToPlayGamesOnlyWithTheSurvivalLevelChosenUnlockingOrAddingSteps()
+	{
+		Run.From("MainMenu");
+		PlayGameServices.StandInAchievementSteps.Clear();
+		PlayGameServices.StandInUnlockedAchievements.Clear();
+		PlayGameServices.authenticate();
+		StandIn.Frames(2);
+		Assert.False(AchievementsListener.AddProgress(AchNames.COIN_CHASER, 25.0));
+
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		Assert.True(AchievementsListener.AddProgress(AchNames.COIN_CHASER, 25.0));
+		Assert.True(AchievementsListener.AddProgress(AchNames.HERMES_HUNTER, 100.0));
+		Assert.Equal(250, PlayGameServices.StandInAchievementSteps[AchNames.COIN_CHASER]);
+		Assert.Equal(new[] { AchNames.HERMES_HUNTER }, PlayGameServices.StandInUnlockedAchievements);
+	}
+}

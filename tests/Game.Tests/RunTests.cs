@@ -1,0 +1,183 @@
+// The run: a survival run from the loading tap to the game over, revive for coins, objectives, and the rules they rest on.
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	// The way the level screen starts a survival run: the loading scene, then a tap on it; the first run's tutorial
+	// card goes with a tap where no button is (taps there also make the hero jump).
+	static void StartSurvival(int coins = 0)
+	{
+		Run.From("MainMenu");
+		if (coins > 0)
+			GameInfo.TotalCoin = coins;
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		// As the level screen's play button (not practice) opens the survival level.
+		LevelControl.isParctice = false;
+		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
+		StandIn.Run(3f);
+		Assert.Equal("DefaultScene", Application.loadedLevelName);
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		if (GameTutorial.Instance.enabled)
+			HeadlessPlayer.Command("tap 200 400");
+	}
+
+	// Runs into the barriers until the hero falls: the first hit takes the cloak, the second the first run's free
+	// life, the third kills; a jump after each hit clears the barrier the hero stands at.
+	static void RunToDeath()
+	{
+		HeadlessPlayer.Command("wait " + (14f - Time.time));
+		HeadlessPlayer.Command("tap 200 400");
+		HeadlessPlayer.Command("wait 8");
+		HeadlessPlayer.Command("tap 200 400");
+		HeadlessPlayer.Command("wait 6");
+		Assert.IsType<PlayerFall>(GameInfo.GetInstance().Player);
+	}
+
+	static bool Shows(string text)
+	{
+		return HeadlessPlayer.Command("screen").Contains(text);
+	}
+
+	[Fact]
+	public void SurvivalRunsCollectsCoinsLosesTheCloakThenDiesAndSavesTheBestDistance()
+	{
+		StartSurvival();
+		HeadlessPlayer.Command("wait 7");
+		Assert.True(MainThread.GetInstance().IsLevelPlaying);
+		Assert.IsType<Player>(GameInfo.GetInstance().Player);
+		Assert.True(GameInfo.GetInstance().GetRun() > 30f, "run " + GameInfo.GetInstance().GetRun() + " at " + Time.time);
+		HeadlessPlayer.Command("wait 4");
+		Assert.Equal(2, GameInfo.GetInstance().GetCoin());
+		Assert.True(Shows("失去披风"));
+		Assert.True(PlayerCloakLife.CloakLost);
+
+		RunToDeath();
+		HeadlessPlayer.Command("wait 3");
+		Assert.True(Shows("CountDown: "));
+		HeadlessPlayer.Command("wait 11");
+		Assert.False(MainThread.GetInstance().IsLevelPlaying);
+		Assert.True(GameOverMenu.Showed);
+		int run = (int)GameInfo.GetInstance().GetRun();
+		Assert.True(run > 60, "run " + run);
+		Assert.Equal(run, LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
+		Assert.Equal(run, PlayerPrefs.GetInt("0/0"));
+	}
+
+	[Fact]
+	public void SaveMeForCoinsPaysTheReviveCostAndTheHeroRunsOn()
+	{
+		StartSurvival(5000);
+		RunToDeath();
+		HeadlessPlayer.Command("wait 3");
+		int before = GameInfo.TotalCoin;
+		int cost = PlayerRevival.Instance.GetResurrectCost();
+		string clicked = HeadlessPlayer.Command("click SaveMeButton");
+		HeadlessPlayer.Command("wait 4");
+		Assert.True(before - cost == GameInfo.TotalCoin, clicked + " listener " + BoxButtonListener.GetInstance().enabled + " market " + MarketVisualModel.Instance.Showed + " ts " + Time.timeScale + " player " + GameInfo.GetInstance().Player);
+		Assert.IsType<Player>(GameInfo.GetInstance().Player);
+		Assert.True(MainThread.GetInstance().IsLevelPlaying);
+		Assert.Equal(1, PlayerRevival.Instance.ResurrectCount);
+	}
+
+	[Fact]
+	public void ObjectivesFillThreeSlotsCountInTheRunPayAtGameOverAndCanBeBoughtOut()
+	{
+		StartSurvival(1000);
+		HeadlessPlayer.Command("wait 3");
+		Objective[] slots = ObjectiveController.Instance.Slots;
+		Assert.Equal(3, slots.Length);
+		Assert.All(slots, s => Assert.False(s.Comleated));
+
+		// The first slot completes through its own group's progress, as the run's events report it.
+		Objective first = slots[0];
+		ObjectiveController.Instance.ChangeProgressByGroup(first.GroupID, first.ProgressMaxValue);
+		Assert.True(first.Comleated);
+
+		// The second is bought out for its ransom.
+		Objective second = slots[1];
+		int coins = GameInfo.TotalCoin;
+		Assert.True(ObjectiveController.Instance.BuyObjectiveSlot(1));
+		Assert.True(second.Comleated);
+		Assert.Equal(coins - second.Ransom, GameInfo.TotalCoin);
+
+		// Both awards are paid when the game over shows.
+		coins = GameInfo.TotalCoin;
+		RunToDeath();
+		HeadlessPlayer.Command("wait 14");
+		Assert.True(GameOverMenu.Showed);
+		Assert.True(GameInfo.TotalCoin >= coins + first.Award + second.Award);
+	}
+
+	[Fact]
+	public void FriendsRecordsAheadShowTheNextRivalDuringTheRun()
+	{
+		// The records as the friends' scores answer adds them.
+		HighscoresStorage.Clear();
+		new HighscoreInfo().AddByFacebookID("f1", "Rival", 400, true);
+		new HighscoreInfo().AddByFacebookID("f2", "Leader", 900, true);
+		StartSurvival();
+		HeadlessPlayer.Command("wait 5");
+		Assert.True(Avatar.Instance.Showed, "pause " + HighscoreManager.Instance.Pause + " count " + HighscoresStorage.Count + " level " + LevelControl.Instance.currentLevel + " q " + QualityEnabler.EnableAvatar + " run " + GameInfo.GetInstance().GetRun() + " playing " + MainThread.GetInstance().IsLevelPlaying);
+		Assert.Equal(400, Avatar.Instance.CurrentScore);
+		Assert.True(Shows("AvatarName: Rival"));
+		Assert.True(Shows("AvatarScore: 400 m"));
+		HighscoresStorage.Clear();
+	}
+
+	[Fact]
+	public void ReviveCostGrowsWithDistanceAndWithEachRevival()
+	{
+		StartSurvival();
+		PlayerRevival revival = PlayerRevival.Instance;
+		Assert.Equal(200, revival.GetResurrectCost());
+		GameInfo.GetInstance().AddRun(3000f - GameInfo.GetInstance().GetRun());
+		// 190 + (3000 / 30) ^ 1.1 = 348.5, rounded up to the next hundred.
+		Assert.Equal(400, revival.GetResurrectCost());
+	}
+
+	[Fact]
+	public void BestDistanceIsKeptOnlyWhenHigher()
+	{
+		StartSurvival();
+		LevelLoader loader = LevelLoader.Instance;
+		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 300);
+		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 200);
+		Assert.Equal(300, loader.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
+		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 450);
+		Assert.Equal(450, loader.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
+	}
+
+	[Fact]
+	public void DeathIsAbsorbedByExtraLivesThenTheCloakThenTheBonusLife()
+	{
+		StartSurvival();
+		HeadlessPlayer.Command("wait 3");
+		Player player = (Player)GameInfo.GetInstance().Player;
+		GameInfo.GetInstance().AdditionalLifes = 1;
+		FM2_BonusLife.AdditionalLifes = 1;
+
+		player.SetInvulnerableTime(-1f);
+		player.Die();
+		Assert.Equal(0, GameInfo.GetInstance().AdditionalLifes);
+		Assert.False(PlayerCloakLife.CloakLost);
+
+		player.SetInvulnerableTime(-1f);
+		player.Die();
+		Assert.True(PlayerCloakLife.CloakLost);
+
+		player.SetInvulnerableTime(-1f);
+		player.Die();
+		Assert.Equal(0, FM2_BonusLife.AdditionalLifes);
+		Assert.Same(player, GameInfo.GetInstance().Player);
+
+		// While invulnerable (the shield of a fresh hit) a hit takes nothing.
+		player.Die();
+		Assert.Same(player, GameInfo.GetInstance().Player);
+
+		player.SetInvulnerableTime(-1f);
+		player.Die();
+		Assert.IsType<PlayerFall>(GameInfo.GetInstance().Player);
+	}
+}
