@@ -20,7 +20,7 @@ public static class HeadlessPlayer
 		Application.dataPath = Path.GetFullPath(Path.Combine(dataDir, "app"));
 		Screen.SetResolution(ScreenWidth, ScreenHeight, true);
 		LayerMask.SetLayers(Scenes.Layers);
-		if (s_Servers == null)
+		if (s_Servers == null && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_HOST")))
 		{
 			s_Servers = new Servers.GameServers();
 			ServerAddress.Host = "127.0.0.1:" + s_Servers.Start(0);

@@ -17,6 +17,7 @@ public static partial class Scenes
 		StandIn.AddScene("GameStorage", GameStorage);
 		StandIn.AddScene("SceneChoose", SceneChoose);
 		RunPrefabs();
+		StoryPrefabs();
 		MenuPrefabs();
 		MarketPrefabs();
 	}
@@ -52,6 +53,7 @@ public static partial class Scenes
 	{
 		Transform ui = UICamera().transform;
 		RunObjects(ui);
+		StoryObjects(ui);
 		RunMarket(ui);
 		RunMenus(ui);
 	}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Sets a component's inspector fields (private serialized ones too) by name, as the scene file would.</summary>
+	// Sets a component's inspector fields (private serialized ones too) by name, as the scene file would.
 	public static T Fields<T>(T c, params object[] nameValues) where T : Component
 	{
 		for (int i = 0; i < nameValues.Length; i += 2)
@@ -18,7 +18,7 @@ public static partial class Scenes
 		return c;
 	}
 
-	/// <summary>The Santa event over the stadium: the sleigh with its sheep, and the presents that fall beside it.</summary>
+	// The Santa event over the stadium: the sleigh with its sheep, and the presents that fall beside it.
 	public static Santa SantaEvent(Transform parent)
 	{
 		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
@@ -69,7 +69,7 @@ public static partial class Scenes
 		return new ModelSheme.EventTime { animName = anim, eventName = name, time = time };
 	}
 
-	/// <summary>The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar) and the devil sheep it throws.</summary>
+	// The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar) and the devil sheep it throws.
 	public static void HermesBattlePrefabs()
 	{
 		Resources.Register("_minigame/BattleGermes", StandIn.Asset(() =>
@@ -117,8 +117,8 @@ public static partial class Scenes
 		}));
 	}
 
-	/// <summary>The story levels' fixed scenes ("_survival/story0".., listed in the scenes' manager; a survival run never picks them, they start at
-	/// 1000 km) and the level packs' missions ("_levelsPacks/HERMES" with "_missions/hermes1" to "hermes3": 60 m, ten coins of which all, six or five can be taken).</summary>
+	// The story levels' fixed scenes ("_survival/story0".., listed in the scenes' manager; a survival run never picks them, they start at
+	// 1000 km) and the level packs' missions ("_levelsPacks/HERMES" with "_missions/hermes1" to "hermes3": 60 m, ten coins of which all, six or five can be taken).
 	public static void StoryPrefabs()
 	{
 		string[] story = new string[72];
@@ -139,8 +139,8 @@ public static partial class Scenes
 			StoryScene("_missions/" + missions[m], 60f, 10, new[] { 10, 6, 5 }[m], "sceneType", (int)SceneInfo.SceneType.MISSION, "center", new Vector3(30f, 0f, 0f), "solrizoSpeed", 100f, "solrizoSpeed2", 100f);
 	}
 
-	/// <summary>DefaultScene's story parts: the mission generator beside the survival one, and the story levels' tutorial panel (hidden
-	/// above the screen until a level stops the run on it) with its pictures, texts and the tap-anywhere button that goes on.</summary>
+	// DefaultScene's story parts: the mission generator beside the survival one, and the story levels' tutorial panel (hidden
+	// above the screen until a level stops the run on it) with its pictures, texts and the tap-anywhere button that goes on.
 	public static void StoryObjects(Transform ui)
 	{
 		Fields(Object.FindObjectOfType<LevelController>(), "missionGenerator", Obj("MissionGenerator", null, new MissionGenerator()).GetComponent<MissionGenerator>());
@@ -151,18 +151,5 @@ public static partial class Scenes
 		panel.transform.localPosition = new Vector3(0f, 100f, 1f);
 		foreach (string picture in new[] { "JumpOverObstacle", "JumpOver", "GlidingMan", "ComboMan", "BeatHermes", "RideSheep" })
 			Obj(picture, ui, new exSprite()).transform.localPosition = new Vector3(0f, 100f, 1f);
-	}
-
-	/// <summary>Until DefaultScene calls StoryObjects itself: the story prefabs, and DefaultScene built with its story parts.</summary>
-	public static void StoryScenes()
-	{
-		StoryPrefabs();
-		int i = StandIn.SceneIndex("DefaultScene");
-		if (StandIn.Scenes[i].Value.Method.Name == "DefaultScene")
-			StandIn.Scenes[i] = new System.Collections.Generic.KeyValuePair<string, System.Action>("DefaultScene", () =>
-			{
-				DefaultScene();
-				StoryObjects(GameObject.FindWithTag("UI_Camera").transform);
-			});
 	}
 }

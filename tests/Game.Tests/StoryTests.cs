@@ -101,7 +101,6 @@ public class StoryTests
 	public void StoryLevelOneStopsForItsTutorialsEndsAtTheFinishLineWithStarsAndUnlocksTheNextLevel()
 	{
 		Run.From("MainMenu");
-		Scenes.StoryScenes();
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Assert.Null(HeadlessPlayer.Command("click Level1"));
@@ -118,6 +117,8 @@ public class StoryTests
 				stops++;
 				HeadlessPlayer.Command("tap 400 240");
 			}
+			// The next level opens only when this one is won.
+			Assert.True(MainThread.GetInstance().IsLevelPlaying ? PlayerPrefs.GetInt("playinglevel", -1) == -1 : PlayerPrefs.GetInt("playinglevel") == 1);
 		}
 		Assert.Equal(4, stops);
 		Assert.True(GameInfo.GetInstance().GetRun() > 399f && GameInfo.GetInstance().GetCoin() > 20);
@@ -146,7 +147,6 @@ public class StoryTests
 	public void MissionGivesStarsByItsShareOfCoinsSavesThemAndGoesOnToTheNextLevel()
 	{
 		Run.From("MainMenu");
-		Scenes.StoryScenes();
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		PlayMission(0);
 		Assert.Equal(10, GameInfo.GetInstance().GetCoin());
@@ -161,7 +161,6 @@ public class StoryTests
 	public void MissionStarsFollowTheShareOfCoinsTaken()
 	{
 		Run.From("MainMenu");
-		Scenes.StoryScenes();
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		int[] stars = new int[2];
 		for (int level = 1; level <= 2; level++)
