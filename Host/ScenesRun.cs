@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot" };
 
 	// Sets a field the inspector would (private [SerializeField] ones too) and hands the component back.
 	static T RunSet<T>(T target, string field, object value)
@@ -124,6 +124,45 @@ public static partial class Scenes
 			GameObject go = Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds(), new Cmp_RunMetersCounter());
 			RunPlayerVisual(go.transform, player, head);
 			Obj("camera", go.transform, RunSet(RunSet(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO), "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
+			return go;
+		});
+		// The hero on the bull (quick start's flight): rider and bull models with the head and cloak on the rider's
+		// nodes; and the bull left running on the ground when the ride ends.
+		RunPrefab("_solrizo/PlayerBullRider", () =>
+		{
+			PlayerBullRider rider = RunPooled(new PlayerBullRider(), 1);
+			AnimationCurve line = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			GameObject go = RunTagged(Obj("PlayerBullRider", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, rider, RunSet(new Cmp_PlayerBullRiderMoveLogic(), "yCurve", line), new PlayerBullRiderCollision(), new PlayerBullRiderSounds()), "PlayerBullRider");
+			GameObject visual = Obj("visual", go.transform);
+			ModelSheme body = new ModelSheme { clips = new[] { new AnimationClip { name = "fly", length = 1f } } };
+			GameObject bodyGo = Obj("body", visual.transform, body);
+			body.namedObjects = new[] { Obj("neck", bodyGo.transform).transform, Obj("back", bodyGo.transform).transform };
+			Obj("mdlBull", visual.transform, new ModelSheme { clips = new[] { new AnimationClip { name = "fly", length = 1f } } });
+			Obj("exCloak", visual.transform, new exSpriteAnimation());
+			ModelSheme rotator = new ModelSheme();
+			GameObject rotatorGo = Obj("headRotator", visual.transform, rotator);
+			rotator.namedObjects = new[] { Obj("headNode", rotatorGo.transform).transform };
+			Cmp_PlayerBullRiderHead vhead = RunSet(RunSet(RunSet(new Cmp_PlayerBullRiderHead(), "bullRider", rider), "mHead", head), "cmp_HeadRotator", rotator);
+			Obj("head", visual.transform, vhead);
+			StandIn.Add(visual, RunSet(RunSet(new Cmp_PlayerBullRiderVisual(), "m_modelBullRider", body), "m_modelHead", vhead));
+			Obj("camera", go.transform, RunSet(RunSet(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO), "interpolation", line));
+			return go;
+		});
+		RunPrefab("_other/BullFalled", () => Obj("BullFalled", null, RunPooled(new BullFalled(), 1)));
+		// The ghost runner a friend's record sends ahead of the hero: a bot runner with the fake run that takes it to
+		// the record's place; its model has the head and face nodes the crazy face moves.
+		RunPrefab("_obstacles/RunnerBot", () =>
+		{
+			ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "run", length = 1f }, new AnimationClip { name = "jump", length = 1f }, new AnimationClip { name = "fall", length = 1f } } };
+			Cmp_RunnerVisual visual = new Cmp_RunnerVisual();
+			Cmp_SplashEffect splash = new Cmp_SplashEffect();
+			Runner runner = RunSet(RunSet(RunSet(RunSet(RunSet(RunPooled(new Runner(), 1), "isBot", true), "modelSheme", model), "visual", visual), "splashEffect", splash), "splitLine", 0.5f);
+			GameObject go = RunTagged(Obj("RunnerBot", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, runner, new Cmp_FakeRun(), new Cmp_RunnerMoveLogic(), new RunnerCollision(), splash), "Runner");
+			GameObject visualGo = Obj("visual", go.transform, visual);
+			GameObject modelGo = Obj("runner", visualGo.transform, model);
+			Transform head = Obj("head", modelGo.transform).transform;
+			model.namedObjects = new[] { head, Obj("body", modelGo.transform).transform, Obj("face", head).transform };
+			Obj("headPoint", go.transform, new SphereCollider { isTrigger = true, radius = 0.1f });
 			return go;
 		});
 		// The fall after death: its clip's events (first phase end, hitting the ground, second phase end) drive the

@@ -151,5 +151,67 @@ public static partial class Scenes
 		panel.transform.localPosition = new Vector3(0f, 100f, 1f);
 		foreach (string picture in new[] { "JumpOverObstacle", "JumpOver", "GlidingMan", "ComboMan", "BeatHermes", "RideSheep" })
 			Obj(picture, ui, new exSprite()).transform.localPosition = new Vector3(0f, 100f, 1f);
+		Stadium();
+	}
+
+	// A blank sprite of the stadium's ground atlas (road and cracked road), 20 wide.
+	static GameObject StadiumSprite(string name, Transform parent, float x)
+	{
+		exAtlas atlas = new exAtlas { elements = new[] { new exAtlas.Element { name = "ground_1", trimRect = new Rect(0f, 0f, 20f, 2f) }, new exAtlas.Element { name = "cracked_ground_1", trimRect = new Rect(0f, 0f, 20f, 2f) } } };
+		GameObject go = Obj(name, parent, new MeshFilter(), new MeshRenderer(), new exSprite());
+		go.GetComponent<exSprite>().SetSprite(atlas, 0);
+		go.transform.localPosition = new Vector3(x, 0f, 0f);
+		return go;
+	}
+
+	// The run's first backdrop, the stadium: its scroll layers, the buildings behind it and its props (each a blank object to show or hide),
+	// put first in the background switcher (in place of the blank one), where a fall into a hole switches to it. Sky phases: first evening after 20 m (later ones 300), night 15 m on, sunrise 300 m after that, one-second fades.
+	static void Stadium()
+	{
+		GameObject go = Obj("BackgroundSTADION", null);
+		Transform t = go.transform;
+		GameObject road = Obj("StadionForwardRoad", t);
+		for (int i = 0; i < 3; i++)
+			StadiumSprite("Sand" + i, road.transform, 20f * i).tag = "StadionSand";
+		StadionForwardRoad forward = StandIn.Add(road, new StadionForwardRoad());
+		GameObject back = Obj("StadionBackRoad", t);
+		StadiumSprite("BackRoad0", back.transform, 0f);
+		GameObject seating = Obj("StadionSeatingPlace", t);
+		GameObject[] columns = { Obj("Column", seating.transform) };
+		GameObject[] arches = { Obj("Arch", seating.transform) };
+		GameObject buildings = Obj("BuildingManagers", t);
+		Obj("BuildingScene", buildings.transform, Fields(new BuildingScene(), "leftBorder", -5f, "rightBorder", 5f));
+		StadionBackground background = new StadionBackground { forwardRoad = forward, backRoad = StandIn.Add(back, new StadionBackRoad()), seatingPlace = StandIn.Add(seating, Fields(new StadionSeatingPlace(), "columns", columns, "arches", arches)),
+			trees = Obj("StadionTrees", t, new StadionTrees()).GetComponent<StadionTrees>(), sky = Obj("StadionSky", t, new StadionSky()).GetComponent<StadionSky>(), buildingManager = StandIn.Add(buildings, new BuildingManagers()) };
+		GameObject sky = Obj("Sky", t);
+		Obj("SkySprite", sky.transform, new exSprite());
+		StandIn.Add(sky, new Sky());
+		GameObject zeus = Obj("Zeus", t);
+		StandIn.Add(zeus, Fields(new Zeus(), "casual", Obj("ZeusCasual", zeus.transform), "angry", Obj("ZeusAngry", zeus.transform), "lightning", Obj("ZeusLightning", zeus.transform), "aphine", Obj("ZeusAphine", zeus.transform), "battleLightning", Obj("ZeusBattleLightning", zeus.transform)));
+		GameObject haron = Obj("Haron", t);
+		StandIn.Add(haron, Fields(new Haron(), "body", Obj("HaronBody", haron.transform), "zombies", Obj("HaronZombies", haron.transform)));
+		GameObject terminator = Obj("Terminator", t);
+		StandIn.Add(terminator, Fields(new Terminator(), "body", Obj("TerminatorBody", terminator.transform), "laser", Obj("TerminatorLaser", terminator.transform)));
+		GameObject volcano = Obj("VolcanoBig", t);
+		StandIn.Add(volcano, Fields(new VolcanoBig(), "body", Obj("VolcanoBigBody", volcano.transform)));
+		GameObject volcanoes = Obj("SmallVolcanoManager", t);
+		StandIn.Add(volcanoes, Fields(new SmallVolcanoManager(), "volcanoes", new[] { Obj("SmallVolcano0", volcanoes.transform), Obj("SmallVolcano1", volcanoes.transform), Obj("SmallVolcano2", volcanoes.transform) }));
+		GameObject left = Obj("LeftMountain", t);
+		StandIn.Add(left, Fields(new LeftMountain(), "body", Obj("LeftMountainBody", left.transform), "eruption", Obj("LeftMountainEruption", left.transform), "fire", Obj("LeftMountainFire", left.transform)));
+		GameObject right = Obj("RightMountain", t);
+		StandIn.Add(right, Fields(new RightMountain(), "body", Obj("RightMountainBody", right.transform), "headHand", Obj("RightMountainHeadHand", right.transform)));
+		GameObject meteor = StandIn.Asset(() => Obj("Meteor", null, new exSprite()));
+		Obj("Meteorits", t, Fields(new Meteorits(), "meteorPrefab", meteor));
+		Obj("Ikar", t, new Ikar());
+		Obj("Sun", t, new SunLogic());
+		StadionManager stadium = new StadionManager { bgType = BackgroundType.STADION };
+		StandIn.Add(go, Fields(new MaterialColorController(), "matArray", new[] { new Material(Shader.Find("Custom/Atlas/Flat")) { name = "StadionAtlas" } }));
+		StandIn.Add(go, new StateCheckOpertator());
+		StandIn.Add(go, background);
+		StandIn.Add(go, Fields(stadium, "nychEveningFirst", 20, "nychEveningRandom", new[] { 300 }, "nychEveningMin", 300, "nychNigth", 15, "nychSunrise", 300, "nychDay", 200, "changeTimeNych", new[] { 1f, 1f, 1f, 1f }));
+		BackgroundController controller = Object.FindObjectOfType<BackgroundController>();
+		BgBase[] backgrounds = (BgBase[])typeof(BackgroundController).GetField("backgroundArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
+		backgrounds[0] = stadium;
+		Fields(controller, "RunnerMaterial", new Material(Shader.Find("Custom/Atlas/Flat")), "runner", Blank("runner"), "zombie", Blank("zombie"));
 	}
 }

@@ -4,7 +4,7 @@ public sealed class LevelController : MonoBehaviour, IMainThread {
     public enum GENERATOR_MODE { MISSION, SURVIVAL, OFF};
 
     private const string LEVEL_MODE_KEY = "MissionName";
-    private const string LEVELS_OFF = "Mission_Off";
+    private const string LEVELS_OFF = LevelLoader.MISSIONOFF_NAME;
     private const string SURVIVAL_MODE = "Survival";
 
     static LevelController lcInstance = null;

@@ -20,7 +20,7 @@ public class MissionStats : MonoBehaviour
 
     public bool IsSurvival()
     {
-        return PlayerPrefsWrapper.GetString("Mission_Name", "Survival") == "Survival";
+        return PlayerPrefsWrapper.GetString(LevelLoader.MISSION_PARAMETR, "Survival") == "Survival";
     }
 
     public void MissionStart(float speedValue, bool freezeSpeed = true)
@@ -66,9 +66,9 @@ public class MissionStats : MonoBehaviour
             catch (System.Exception)
             { }
         }
-        string missionName = PlayerPrefsWrapper.GetString("Mission_Name", "Survival");
+        string missionName = PlayerPrefsWrapper.GetString(LevelLoader.MISSION_PARAMETR, "Survival");
         // Survival and missions that are off never hold the speed fixed.
-        if (missionName == "Mission_Off" || missionName == "Survival")
+        if (missionName == LevelLoader.MISSIONOFF_NAME || missionName == "Survival")
         {
             freezeSpeed = false;
         }

@@ -141,8 +141,8 @@ public class MarketTests
 		HeadlessPlayer.Command("click 联邦快递 icon(Clone)");
 		Assert.True(FM_QuickStart.NeedExecute);
 		Assert.Equal(coins - lifeCost - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
-		// The hero comes out and the armed quick start is used on him (the bull flight needs the run's bull rider).
-		Until(() => GameInfo.GetInstance().Player is Player);
+		// The hero comes out and the armed quick start puts him on the bull for its flight.
+		Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		Assert.False(FM_QuickStart.NeedExecute);
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 	}

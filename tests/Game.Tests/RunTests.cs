@@ -1,4 +1,5 @@
 // The run: a survival run from the loading tap to the game over, revive for coins, objectives, and the rules they rest on.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -117,12 +118,17 @@ public class RunTests
 		HighscoresStorage.Clear();
 		new HighscoreInfo().AddByFacebookID("f1", "Rival", 400, true);
 		new HighscoreInfo().AddByFacebookID("f2", "Leader", 900, true);
+		new HighscoreInfo().AddByFacebookID("f3", "Ghost", 190, true);
 		StartSurvival();
 		HeadlessPlayer.Command("wait 5");
 		Assert.True(Avatar.Instance.Showed, "pause " + HighscoreManager.Instance.Pause + " count " + HighscoresStorage.Count + " level " + LevelControl.Instance.currentLevel + " q " + QualityEnabler.EnableAvatar + " run " + GameInfo.GetInstance().GetRun() + " playing " + MainThread.GetInstance().IsLevelPlaying);
 		Assert.Equal(400, Avatar.Instance.CurrentScore);
 		Assert.True(Shows("AvatarName: Rival"));
 		Assert.True(Shows("AvatarScore: 400 m"));
+		// The record 190 m ahead at the start runs as a ghost runner with its name over its head, ahead of the hero.
+		Runner ghost = Object.FindObjectsOfType(typeof(Runner)).Cast<Runner>().Single(r => r.AnotherPlayer);
+		Assert.Equal("Ghost", ghost.Avatar.GetComponent<exSpriteFont>().text);
+		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);
 		HighscoresStorage.Clear();
 	}
 

@@ -171,4 +171,39 @@ public class StoryTests
 		}
 		Assert.Equal(new[] { 2, 1 }, stars);
 	}
+
+	// In a survival run a fall into a hole switches to the stadium, by day; 20 m on the sky turns to evening and the sun sets, 15 m later night falls.
+	[Fact]
+	public void HoleSwitchesTheRunToTheStadiumByDayAndEveningThenNightFollowByDistance()
+	{
+		Run.From("MainMenu");
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		LevelControl.isParctice = false;
+		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		if (GameTutorial.Instance.enabled)
+			HeadlessPlayer.Command("tap 200 400");
+		HeadlessPlayer.Command("wait 4");
+		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
+		float start = GameInfo.GetInstance().GetRun();
+		Vector3 sun = SunLogic.Instance.transform.localPosition;
+		((Player)GameInfo.GetInstance().Player).FallInHole();
+		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
+		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
+		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
+		HeadlessPlayer.Command("wait 1.5");
+		Assert.False(((Player)GameInfo.GetInstance().Player).IsInHole);
+		while (BackgroundController.Instance.CurrentNychthemeron() == SkyState.Day && Time.time < 60f)
+			StandIn.Frame();
+		Assert.Equal(SkyState.Evening, BackgroundController.Instance.CurrentNychthemeron());
+		Assert.Equal(SkyState.Evening, Sky.Instance.State);
+		Assert.True(GameInfo.GetInstance().GetRun() >= start + 20f);
+		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
+		while (BackgroundController.Instance.CurrentNychthemeron() == SkyState.Evening && Time.time < 60f)
+			StandIn.Frame();
+		Assert.Equal(SkyState.Night, BackgroundController.Instance.CurrentNychthemeron());
+		Assert.True(GameInfo.GetInstance().GetRun() >= start + 35f);
+	}
 }
