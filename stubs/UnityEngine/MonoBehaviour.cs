@@ -18,7 +18,6 @@ namespace UnityEngine
 			object r = StandIn.Call(this, methodName, value, out bool found);
 			return r is IEnumerator e ? StartCoroutine(e) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { StandIn.StopCoroutines(this, c => c.m_MethodName == methodName); }
 		public void StopCoroutine(IEnumerator routine) { StandIn.StopCoroutines(this, c => c.m_Routine == routine); }
 		public void StopCoroutine(Coroutine routine) { StandIn.StopCoroutines(this, c => c == routine); }

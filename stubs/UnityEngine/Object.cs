@@ -51,8 +51,6 @@ namespace UnityEngine
 		}
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) StandIn.DestroyNow(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -73,7 +71,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) { return StandIn.FindAll(type, false).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return StandIn.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
-		public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
 	}
 
 	public class YieldInstruction

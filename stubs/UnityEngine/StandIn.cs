@@ -679,12 +679,5 @@ namespace UnityEngine
 			PlayerPrefs.Flush();
 			QuitRequested = true;
 		}
-
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-				if (mb.m_Awoken && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
-					Call(mb, "OnApplicationPause", paused, out bool found);
-		}
 	}
 }
