@@ -32,12 +32,25 @@ public static class Run
 				foreach (Type t in a.GetTypes())
 					if (!t.ContainsGenericParameters && (t.TypeInitializer == null || (t.Attributes & TypeAttributes.BeforeFieldInit) != 0))
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if (!f.IsLiteral && !f.IsInitOnly)
+							if (!f.IsLiteral && (!f.IsInitOnly || typeof(IList).IsAssignableFrom(f.FieldType) || typeof(IDictionary).IsAssignableFrom(f.FieldType)))
 								s_Statics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
 			return;
 		}
 		foreach (KeyValuePair<FieldInfo, object> s in s_Statics)
-			s.Key.SetValue(null, Copy(s.Value));
+			if (!s.Key.IsInitOnly)
+				s.Key.SetValue(null, Copy(s.Value));
+			else if (s.Key.GetValue(null) is IList list && !list.IsFixedSize)
+			{
+				list.Clear();
+				foreach (object item in (IList)s.Value)
+					list.Add(item);
+			}
+			else if (s.Key.GetValue(null) is IDictionary map)
+			{
+				map.Clear();
+				foreach (DictionaryEntry e in (IDictionary)s.Value)
+					map.Add(e.Key, e.Value);
+			}
 	}
 
 	static object Copy(object v)

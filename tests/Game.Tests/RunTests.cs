@@ -7,9 +7,10 @@ public class RunTests
 {
 	// The way the level screen starts a survival run: the loading scene, then a tap on it; the first run's tutorial
 	// card goes with a tap where no button is (taps there also make the hero jump).
-	static void StartSurvival(int coins = 0)
+	static void StartSurvival(int coins = 0, System.Action before = null)
 	{
 		Run.From("MainMenu");
+		before?.Invoke();
 		if (coins > 0)
 			GameInfo.TotalCoin = coins;
 		HeadlessPlayer.Command("scene LevelSelectScene");
@@ -115,11 +116,12 @@ public class RunTests
 	public void FriendsRecordsAheadShowTheNextRivalDuringTheRun()
 	{
 		// The records as the friends' scores answer adds them.
-		HighscoresStorage.Clear();
-		new HighscoreInfo().AddByFacebookID("f1", "Rival", 400, true);
-		new HighscoreInfo().AddByFacebookID("f2", "Leader", 900, true);
-		new HighscoreInfo().AddByFacebookID("f3", "Ghost", 190, true);
-		StartSurvival();
+		StartSurvival(0, () =>
+		{
+			new HighscoreInfo().AddByFacebookID("f1", "Rival", 400, true);
+			new HighscoreInfo().AddByFacebookID("f2", "Leader", 900, true);
+			new HighscoreInfo().AddByFacebookID("f3", "Ghost", 190, true);
+		});
 		HeadlessPlayer.Command("wait 5");
 		Assert.True(Avatar.Instance.Showed, "pause " + HighscoreManager.Instance.Pause + " count " + HighscoresStorage.Count + " level " + LevelControl.Instance.currentLevel + " q " + QualityEnabler.EnableAvatar + " run " + GameInfo.GetInstance().GetRun() + " playing " + MainThread.GetInstance().IsLevelPlaying);
 		Assert.Equal(400, Avatar.Instance.CurrentScore);
@@ -129,7 +131,6 @@ public class RunTests
 		Runner ghost = Object.FindObjectsOfType(typeof(Runner)).Cast<Runner>().Single(r => r.AnotherPlayer);
 		Assert.Equal("Ghost", ghost.Avatar.GetComponent<exSpriteFont>().text);
 		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);
-		HighscoresStorage.Clear();
 	}
 
 	[Fact]
