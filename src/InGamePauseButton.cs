@@ -1,34 +1,13 @@
 // Written from its callers: the pause button of a run; a click stops the run and opens the pause menu (the survival one on level 0, the story-level one otherwise).
 using UnityEngine;
 
-public class InGamePauseButton : BoxButton
+public class InGamePauseButton : InGameButton
 {
 	private static InGamePauseButton instance;
 
 	public static InGamePauseButton GetInstance()
 	{
 		return instance;
-	}
-
-	public void Show()
-	{
-		BoxButtonListener.GetInstance().AddButton(this, 1);
-		SetSprites(true);
-	}
-
-	public void Hide()
-	{
-		BoxButtonListener listener = BoxButtonListener.GetInstance();
-		if (listener != null)
-		{
-			listener.RemoveButton(this);
-		}
-		SetSprites(false);
-	}
-
-	public override void Down()
-	{
-		transform.localScale = Vector3.one * 1.1f;
 	}
 
 	// Also called directly by the back key and on return from background; the menus show the button again when they close.
@@ -43,19 +22,6 @@ public class InGamePauseButton : BoxButton
 		else
 		{
 			LevelInGameMenu.GetInstance().ShowMenu();
-		}
-	}
-
-	public override void Out()
-	{
-		transform.localScale = Vector3.one;
-	}
-
-	private void SetSprites(bool on)
-	{
-		foreach (exSprite sprite in GetComponentsInChildren<exSprite>())
-		{
-			sprite.enabled = on;
 		}
 	}
 
