@@ -10,6 +10,7 @@ public static class HeadlessPlayer
 	public const int ScreenWidth = 800;
 	public const int ScreenHeight = 480;
 	static Servers.GameServers s_Servers;
+	static int s_Port;
 
 	/// <summary>The servers' stand-in this player talks to.</summary>
 	public static Servers.GameServers GameServers { get { return s_Servers; } }
@@ -22,8 +23,10 @@ public static class HeadlessPlayer
 		LayerMask.SetLayers(Scenes.Layers);
 		if (s_Servers == null && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_HOST")))
 		{
+			// A restart keeps the address the game already holds.
 			s_Servers = new Servers.GameServers();
-			ServerAddress.Host = "127.0.0.1:" + s_Servers.Start(0);
+			s_Port = s_Servers.Start(s_Port);
+			ServerAddress.Host = "127.0.0.1:" + s_Port;
 		}
 		if (StandIn.Scenes.Count == 0)
 			Scenes.Register();

@@ -2469,7 +2469,7 @@ public class Connect : MonoBehaviour
             Debug.Log ("ym1");
             LevelControl.fromConnect = false;
             FlagStatics.instance.FlagsAreDone = false;
-            if (Time.time + 5 > MyTime)
+            if (Time.time > MyTime + 5)
             {
                 NotLoadPeople = true;
             }
@@ -2480,7 +2480,7 @@ public class Connect : MonoBehaviour
             Debug.Log ("ym2");
             LevelControl.fromConnect = false;
             FlagStatics.instance.FlagsAreDone = false;
-            if (Time.time + 5 > MyTime)
+            if (Time.time > MyTime + 5)
             {
                 NotLoadPeople = true;
             }

@@ -1,9 +1,15 @@
-// Stand-in for Unity's Java bridge on a machine with no Android device: every call reaches nothing and returns an empty value.
+// Stand-in for Unity's Java bridge on a machine with no Android device: every call reaches nothing and returns an empty value
+// (an object handle that itself reaches nothing, "", 0, false, null).
 namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		static T Empty<T>() { return typeof(T) == typeof(string) ? (T)(object)"" : default(T); }
+		static T Empty<T>()
+		{
+			if (typeof(T) == typeof(string)) return (T)(object)"";
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject();
+			return default(T);
+		}
 
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }

@@ -17,20 +17,8 @@ public class MarketTests
 		return Object.FindObjectsOfType(typeof(FontDrawer)).Cast<FontDrawer>().First(f => f.name == "Category Text").Text;
 	}
 
-	// Replies come in wall-clock time: frames run until the awaited result shows.
-	static void Until(Func<bool> done)
-	{
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!done())
-		{
-			Assert.True(sw.Elapsed.TotalSeconds < 60, "timed out");
-			StandIn.Frame();
-			Thread.Sleep(2);
-		}
-	}
-
-	// A registered device (the servers' registration route; the game's own one needs the Wi-Fi MAC) whose account holds
-	// the given coins on the server starts the main menu; the token login brings the coins in.
+	// A device registered through the servers' route, as its first start does, whose account holds the given coins on
+	// the server starts the main menu; the token login brings the coins in.
 	static Servers.GameServers.Player SignedIn(long coins, params Servers.GameServers.Item[] items)
 	{
 		lock (StandIn.LogLines)
@@ -46,7 +34,7 @@ public class MarketTests
 		PlayerPrefsWrapper.SetString("token", player.Token);
 		PlayerPrefsWrapper.SetString("HavePlayed", "UnityGames");
 		HeadlessPlayer.Start("MainMenu");
-		Until(() => GameInfo.TotalCoin == coins);
+		Run.Until(() => GameInfo.TotalCoin == coins);
 		return player;
 	}
 
@@ -72,7 +60,7 @@ public class MarketTests
 		Servers.GameServers.Player player = SignedIn(60000);
 		MarketGUI_Cell_Helmet cell = OpenMarket(MarketVisualModel.PageOpened.HELMET).ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
 		Assert.True(cell.Earn());
-		Until(() => OutfitManager.IsBought(cell.OutfitItem));
+		Run.Until(() => OutfitManager.IsBought(cell.OutfitItem));
 		Assert.Equal(10000, player.Coins);
 		Assert.Equal(10000, GameInfo.TotalCoin);
 		Assert.Equal(1, player.Items["2006"].Number);
@@ -80,7 +68,7 @@ public class MarketTests
 		OutfitLinker head = Scenes.Obj("Head", null, MarketFieldsOf(new OutfitLinker(), "wearEquipped", true)).GetComponent<OutfitLinker>();
 		StandIn.Frame();
 		Assert.True(cell.Earn());
-		Until(() => player.Items["2006"].Equipped);
+		Run.Until(() => player.Items["2006"].Equipped);
 		Assert.True(OutfitManager.IsEquped(cell.OutfitItem));
 		Assert.Equal("_outfit/HELMET/Antique", head.Instance.outfitPath);
 	}
@@ -91,7 +79,7 @@ public class MarketTests
 		Servers.GameServers.Player player = SignedIn(5000);
 		MarketGUI_Cell_Upgrade magnet = OpenMarket(MarketVisualModel.PageOpened.HEART).ActivePage.Cells.OfType<MarketGUI_Cell_Upgrade>().First();
 		Assert.True(magnet.Earn());
-		Until(() => !Connect.instance.IsBuying);
+		Run.Until(() => !Connect.instance.IsBuying);
 		Assert.Equal(1, FM2_PowerUpBase.GetPowerUp<FM2_Magnet>().CurrentUpgradeIndex);
 		Assert.Equal(4000, player.Coins);
 		Assert.Equal(4000, GameInfo.TotalCoin);
@@ -122,16 +110,16 @@ public class MarketTests
 		for (int i = 1; i <= 5; i++)
 			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
 		Connect.instance.GetStageInfo();
-		Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
+		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
 		HeadlessPlayer.Command("click MainMenuPlayButton");
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("click LevelSurvival");
 		HeadlessPlayer.Command("click LevelPlayButton");
-		Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.Until(() => Application.loadedLevelName == "LoadingScene");
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);
-		Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
+		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
 		int lives = FM2_BonusLife.AdditionalLifes, coins = GameInfo.TotalCoin, lifeCost = FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().Cost;
 		HeadlessPlayer.Command("click 不死小强 icon(Clone)");
@@ -142,7 +130,7 @@ public class MarketTests
 		Assert.True(FM_QuickStart.NeedExecute);
 		Assert.Equal(coins - lifeCost - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
 		// The hero comes out and the armed quick start puts him on the bull for its flight.
-		Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
+		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		Assert.False(FM_QuickStart.NeedExecute);
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 	}
@@ -158,13 +146,13 @@ public class MarketTests
 		StandIn.Frames(3);
 		Assert.True(Run.Logged("BillingResult=") && MainmenuMethods.canbill);
 		HeadlessPlayer.Command("click PayAlipay");
-		Until(() => PlayerPrefsWrapper.GetString("orderid", "") != "");
+		Run.Until(() => PlayerPrefsWrapper.GetString("orderid", "") != "");
 		string order = PlayerPrefsWrapper.GetString("orderid", "");
 		Assert.True(Run.Logged("/server/alipayok/index.php?orderid=" + order + "&productid="));
 		// The next start asks the pay server about the saved order: unpaid.
 		HeadlessPlayer.Start("MainMenu");
-		Until(() => Run.Logged("PayFailed"));
-		Until(() => GameInfo.TotalCoin == 1000);
+		Run.Until(() => Run.Logged("PayFailed"));
+		Run.Until(() => GameInfo.TotalCoin == 1000);
 		Assert.Equal(order, PlayerPrefsWrapper.GetString("orderid", ""));
 		Assert.Equal(1000, player.Coins);
 	}
@@ -198,7 +186,8 @@ public class MarketTests
 		HeadlessPlayer.Command("click MainMenuPlayButton");
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("click LevelSurvival");
-		HeadlessPlayer.Command("click LevelPracticeButton");
+		HeadlessPlayer.Command("click LevelPlayButton");
+		Run.Until(() => Application.loadedLevelName == "LoadingScene");
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);

@@ -53,8 +53,9 @@ public class MenuTests
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 		Click("Level1");
 		Assert.Equal("第 1 关", GameObject.Find("LevelInfoTitle").GetComponent<exSpriteFont>().text);
-		Click("LevelPracticeButton");
-		Assert.Equal("LoadingScene", Application.loadedLevelName);
+		// Play asks the server for the rivals first (up to five seconds), then loads.
+		Click("LevelPlayButton");
+		Run.Until(() => Application.loadedLevelName == "LoadingScene");
 		StandIn.Run(3f);
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
 		Assert.Equal("Survival", PlayerPrefs.GetString("MissionName"));
@@ -108,7 +109,8 @@ public class MenuTests
 		Click("MainMenuPlayButton");
 		StandIn.Run(2f);
 		Click("LevelSurvival");
-		Click("LevelPracticeButton");
+		Click("LevelPlayButton");
+		Run.Until(() => Application.loadedLevelName == "LoadingScene");
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);

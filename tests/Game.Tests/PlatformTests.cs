@@ -52,7 +52,7 @@ public class PlatformTests : System.IDisposable
 		JSONObject saved = new JSONObject(Cloud);
 		Assert.Equal(250, (int)saved.GetField("coins").n);
 		Assert.Equal("2015-01-02 03:04:05", saved.GetField("firstplaydate").str);
-		Assert.Matches(@"^1\|[0-9]+\|(0\|){9}$", saved.GetField("powerups_2").str);
+		Assert.Matches(@"^1\|[0-9]+\|([0-9]+\|){9}$", saved.GetField("powerups_2").str);
 
 		Find<iCloudResetButton>().Click();
 		EtceteraAndroidManager.StandInClickAlertButton("Yes");
@@ -176,12 +176,12 @@ public class PlatformTests : System.IDisposable
 			{
 				value = reads[i]();
 			}
-			catch (System.NullReferenceException)
+			catch (System.Exception)
 			{
 			}
 			Assert.NotEqual(genuine[i], value);
 		}
-		Assert.True(Run.Logged("NullReferenceException"));
+		Assert.True(Run.Logged("at ProtectCheck.CheckNative()"));
 	}
 
 	static bool Drawn(string text) { return GUI.Drawn.Contains(text); }

@@ -16,9 +16,16 @@ public static class Run
 	public static void From(string scene)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		// The servers start afresh too: every test's machine registers the same guest device.
+		HeadlessPlayer.Stop();
 		HeadlessPlayer.Setup(data);
 		FreshProcess();
+		lock (StandIn.LogLines)
+			StandIn.LogLines.Clear();
 		HeadlessPlayer.Start(scene);
+		// The main menu signs the machine's guest in; the menu is used once its account, game and stage info are in.
+		if (scene == "MainMenu")
+			Until(() => Logged("StageInfo:"));
 	}
 
 	// Every test is a new start of the game: the game's and the plug-ins' static fields go back to the values they had
@@ -60,6 +67,18 @@ public static class Run
 		if (v is ICollection && v.GetType().IsGenericType)
 			return Activator.CreateInstance(v.GetType(), v);
 		return v;
+	}
+
+	// Replies arrive in wall-clock time, so frames run until the game shows the awaited result.
+	public static void Until(Func<bool> done)
+	{
+		System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
+		while (!done())
+		{
+			Assert.True(sw.Elapsed.TotalSeconds < 60, "timed out");
+			StandIn.Frame();
+			System.Threading.Thread.Sleep(2);
+		}
 	}
 
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }

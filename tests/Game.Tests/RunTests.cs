@@ -65,6 +65,7 @@ public class RunTests
 		Assert.True(run > 60, "run " + run);
 		Assert.Equal(run, LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
 		Assert.Equal(run, PlayerPrefs.GetInt("0/0"));
+		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).BestScore == run);
 	}
 
 	[Fact]
@@ -112,18 +113,35 @@ public class RunTests
 		Assert.True(GameInfo.TotalCoin >= coins + first.Award + second.Award);
 	}
 
+	// Rivals come from the server: the players whose best distance is ahead of this one's run on the track.
 	[Fact]
-	public void FriendsRecordsAheadShowTheNextRivalDuringTheRun()
+	public void RivalsAheadFromTheServerShowTheNextOneAndRunAsGhosts()
 	{
-		// The records as the friends' scores answer adds them.
-		StartSurvival(0, () =>
+		Run.From("MainMenu");
+		string[] names = { "Rival", "Leader", "Ghost" };
+		int[] scores = { 400, 900, 190 };
+		for (int i = 0; i < names.Length; i++)
 		{
-			new HighscoreInfo().AddByFacebookID("f1", "Rival", 400, true);
-			new HighscoreInfo().AddByFacebookID("f2", "Leader", 900, true);
-			new HighscoreInfo().AddByFacebookID("f3", "Ghost", 190, true);
-		});
+			System.Net.Http.StringContent form = new System.Net.Http.StringContent("iemi=rival" + i + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
+			string reply = new System.Net.Http.HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result;
+			Servers.GameServers.Player rival = HeadlessPlayer.GameServers.FindPlayer(System.Text.Json.JsonDocument.Parse(reply).RootElement.GetProperty("data").GetProperty("uid").GetString());
+			rival.Username = names[i];
+			rival.BestScore = scores[i];
+		}
+		PlayerPrefs.SetInt("playinglevel", 0);
+		HeadlessPlayer.Command("click MainMenuPlayButton");
+		HeadlessPlayer.Command("wait 2");
+		HeadlessPlayer.Command("click LevelSurvival");
+		HeadlessPlayer.Command("click LevelPlayButton");
+		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		HeadlessPlayer.Command("wait 3");
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		if (GameTutorial.Instance.enabled)
+			HeadlessPlayer.Command("tap 200 400");
+		Assert.Equal(3, HighscoresStorage.Count);
 		HeadlessPlayer.Command("wait 5");
-		Assert.True(Avatar.Instance.Showed, "pause " + HighscoreManager.Instance.Pause + " count " + HighscoresStorage.Count + " level " + LevelControl.Instance.currentLevel + " q " + QualityEnabler.EnableAvatar + " run " + GameInfo.GetInstance().GetRun() + " playing " + MainThread.GetInstance().IsLevelPlaying);
+		Assert.True(Avatar.Instance.Showed);
 		Assert.Equal(400, Avatar.Instance.CurrentScore);
 		Assert.True(Shows("AvatarName: Rival"));
 		Assert.True(Shows("AvatarScore: 400 m"));

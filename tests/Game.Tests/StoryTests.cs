@@ -104,7 +104,8 @@ public class StoryTests
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Assert.Null(HeadlessPlayer.Command("click Level1"));
-		Assert.Null(HeadlessPlayer.Command("click LevelPracticeButton"));
+		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
+		Run.Until(() => Application.loadedLevelName == "LoadingScene");
 		StandIn.Run(8f);
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");
@@ -126,6 +127,7 @@ public class StoryTests
 		Assert.Equal(3, PlayerPrefs.GetInt("levelstars1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("playinglevel"));
 		Assert.True(Run.Logged("onEvent(LevelPassed, 过关到：1)"));
+		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).Stages.ContainsKey(1));
 	}
 
 	// A level-pack mission as the pack's level button opens it (60 m, ten coins on the way), run to its end.
