@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
 
 	// Sets a field the inspector would (private [SerializeField] ones too) and hands the component back.
 	static T RunSet<T>(T target, string field, object value)
@@ -59,6 +59,7 @@ public static partial class Scenes
 
 	static partial void RunPrefabs()
 	{
+		SheepPrefabs();
 		// The Hermes battle the survival run pools (built with the story part).
 		HermesBattlePrefabs();
 		if (Resources.Load("SoundsManager") == null)
@@ -72,11 +73,13 @@ public static partial class Scenes
 		StandIn.Asset(() =>
 		{
 			germesControl = new Cmp_GermesControl();
-			// Three teases before the catch, at the runner's speed; the first far ahead.
+			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first far ahead.
 			RunSet(germesControl, "startDistance", 100000);
 			RunSet(germesControl, "teaserNumber", 3);
-			RunSet(germesControl, "speedCoefTeaser", 1f);
-			RunSet(germesControl, "speedCoefCatch", 1f);
+			RunSet(germesControl, "speedCoefTeaser", 0.5f);
+			RunSet(germesControl, "speedCoefCatch", 0.5f);
+			RunSet(germesControl, "speedAway", 10f);
+			RunSet(germesControl, "speedFlyAway", 10f);
 			RunSet(germesControl, "teaserFlyAwayMaxDistance", 30f);
 			RunSet(germesControl, "flyHeight", 4f);
 			return Obj("GermesControl", null, germesControl, new Cmp_CoinEmitter());
@@ -91,7 +94,21 @@ public static partial class Scenes
 			ModelSheme puk = new ModelSheme();
 			Obj("puk", visual.transform, puk);
 			StandIn.Add(visual, RunSet(RunSet(new Cmp_GermesVisual(), "m_germesBody", body), "m_puk", puk));
-			StandIn.Add(go, RunSet(RunPooled(new Germes(), 1), "funGermesAllText", Array.CreateInstance(typeof(Germes).GetNestedType("FunGermesTextLines", BindingFlags.NonPublic), 0)));
+			// The teasing Hermes on the HUD (his tap spot, named object 1, at the screen's lower right) and the coin a tap on him pays; one set of lines, no text.
+			Type linesType = typeof(Germes).GetNestedType("FunGermesTextLines", BindingFlags.NonPublic);
+			Array lines = Array.CreateInstance(linesType, 1);
+			lines.SetValue(RunSet(Activator.CreateInstance(linesType, true), "lines", new string[0]), 0);
+			ModelSheme tease = StandIn.Asset(() =>
+			{
+				GameObject t = Obj("GermesTease", null, new ModelSheme());
+				t.layer = LayerMask.NameToLayer("UI_Components");
+				Obj("fxBeat", t.transform, new ParticleSystem());
+				t.GetComponent<ModelSheme>().namedObjects = new[] { Obj("GermesTeaseBody", t.transform).transform, Obj("GermesTap", t.transform).transform };
+				t.transform.Find("GermesTap").localPosition = new Vector3(0.1f, -12f, 0f);
+				return t;
+			}).GetComponent<ModelSheme>();
+			CoinControl coin = StandIn.Asset(() => Obj("GermesCoin", null, new CoinControl())).GetComponent<CoinControl>();
+			StandIn.Add(go, RunSet(RunSet(RunSet(RunPooled(new Germes(), 1), "funGermesAllText", lines), "germesTease", tease), "coinGermesPrefab", coin));
 			StandIn.Add(go, RunSet(RunSet(new Cmp_GermesControlSet(), "germesSurvival", germesControl), "germesLevel", new Cmp_GermesControl[0]));
 			StandIn.Add(go, new Cmp_CoinEmitter());
 			return go;
@@ -121,7 +138,7 @@ public static partial class Scenes
 		RunPrefab("_solrizo/Player", () =>
 		{
 			Player player = RunSet(RunPooled(new Player(), 1), "m_curveHelmet", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
-			GameObject go = Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds(), new Cmp_RunMetersCounter());
+			GameObject go = RunTagged(Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds(), new Cmp_RunMetersCounter()), "Player");
 			RunPlayerVisual(go.transform, player, head);
 			Obj("camera", go.transform, RunSet(RunSet(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO), "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 			return go;
@@ -517,6 +534,8 @@ public static partial class Scenes
 		Obj("SheepocabraOnHeadController", null, new SheepocabraOnHeadController());
 		Obj("TimeCounter", null, new TimeCounter());
 		Obj("DropBonus", null, new DropBonus());
+		// The shield bonus, whose state the drops and the Hermes battle ask after.
+		Obj("BonusShield", null, new BonusShield());
 		Obj("EffectManager", null, new EffectManager());
 		Obj("LusterManager", null, RunSet(RunSet(new LusterManager(), "matToChangeStadion", new Material(Shader.Find("Custom/Atlas/Flat"))), "matToChangeInfernal", new Material(Shader.Find("Custom/Atlas/Flat"))));
 		RunRevive(ui);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -207,5 +208,58 @@ public class StoryTests
 			StandIn.Frame();
 		Assert.Equal(SkyState.Night, BackgroundController.Instance.CurrentNychthemeron());
 		Assert.True(GameInfo.GetInstance().GetRun() >= start + 35f);
+	}
+
+	// Hermes' states as his control reports them to its listeners (the distance reports left out).
+	class HermesStates : IGermesListener
+	{
+		public List<GermesState> States = new List<GermesState>();
+
+		public void GermesEvent(GermesState state, object data)
+		{
+			if (state != GermesState.Distance)
+				States.Add(state);
+		}
+	}
+
+	// A survival run with Hermes called at once (the game's multiplier of his show-up distance): a tap on the teasing
+	// Hermes in the corner pays a coin; he teases twice (comes in, flies off ahead), then comes to be caught: the hero
+	// jumps into him and the touch starts the battle.
+	[Fact]
+	public void HermesTeasesTwiceThenHisTouchStartsTheBattleAndATapOnHimPaysACoin()
+	{
+		Run.From("MainMenu");
+		Cmp_GermesControl.SetShowUpMultiplier(0f);
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		LevelControl.isParctice = false;
+		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
+		StandIn.Run(3f);
+		HermesStates states = new HermesStates();
+		Cmp_GermesControl.AddListener(states);
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		if (GameTutorial.Instance.enabled)
+			HeadlessPlayer.Command("tap 200 400");
+		// The coin he drops flies to the coin counter and is counted there.
+		Assert.Null(HeadlessPlayer.Command("click GermesTap"));
+		int paid = 0;
+		while (!(GameInfo.GetInstance().Player is BattleGermes) && Time.time < 30f)
+		{
+			int coins = GameInfo.GetInstance().GetCoin();
+			bool flying = Object.FindObjectOfType(typeof(CoinControl)) != null;
+			Player hero = (Player)GameInfo.GetInstance().Player;
+			// He flies over the hero's head: a jump reaches him.
+			if (Cmp_GermesControl.State == GermesState.CatchFly && Germes.Instance.transform.position.x - hero.transform.position.x < 2f && hero.GetVelocityY() == 0f)
+				HeadlessPlayer.Command("tap 200 400");
+			else
+				StandIn.Frame();
+			if (flying && Object.FindObjectOfType(typeof(CoinControl)) == null)
+				paid = GameInfo.GetInstance().GetCoin() - coins;
+		}
+		Assert.Equal(1, paid);
+		// From his first tease on: flies off ahead, comes back, flies off again, comes back to be caught.
+		Assert.Equal(new[] { GermesState.TeaseAway, GermesState.Hidden, GermesState.TeaseIn, GermesState.TeaseAway, GermesState.Hidden, GermesState.CatchFly }, states.States.SkipWhile(s => s != GermesState.TeaseAway));
+		Assert.IsType<BattleGermes>(GameInfo.GetInstance().Player);
+		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Ready, Cmp_BattleGermesGame.Instance.curState);
 	}
 }
