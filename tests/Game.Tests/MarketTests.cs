@@ -115,7 +115,7 @@ public class MarketTests
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("click LevelSurvival");
 		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.UntilLoading();
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);
@@ -187,7 +187,7 @@ public class MarketTests
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("click LevelSurvival");
 		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.UntilLoading();
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);

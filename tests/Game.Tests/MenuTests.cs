@@ -55,7 +55,7 @@ public class MenuTests
 		Assert.Equal("第 1 关", GameObject.Find("LevelInfoTitle").GetComponent<exSpriteFont>().text);
 		// Play asks the server for the rivals first (up to five seconds), then loads.
 		Click("LevelPlayButton");
-		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.UntilLoading();
 		StandIn.Run(3f);
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
 		Assert.Equal("Survival", PlayerPrefs.GetString("MissionName"));
@@ -110,7 +110,7 @@ public class MenuTests
 		StandIn.Run(2f);
 		Click("LevelSurvival");
 		Click("LevelPlayButton");
-		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.UntilLoading();
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);

@@ -191,6 +191,7 @@ public class PlatformTests : System.IDisposable
 	{
 		Run.From("MainMenu");
 		HeadlessPlayer.Command("scene LevelSelectScene");
+		Run.UntilRivals();
 		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
 		StandIn.Run(3f);
 		Scenes.RunDebugScreens();

@@ -81,5 +81,18 @@ public static class Run
 		}
 	}
 
+	// The level screen asks the server for the rivals (this player among them) and fetches their avatars.
+	public static void UntilRivals()
+	{
+		Until(() => FlagStatics.FlagPlayers.Count > 0 && FlagStatics.FlagPlayers.TrueForAll(p => RankingSets.instance.Pic.ContainsKey(p.avatar)));
+	}
+
+	// Play opens the loading screen once the rivals are in; on a device their avatars come while it shows.
+	public static void UntilLoading()
+	{
+		Until(() => Application.loadedLevelName == "LoadingScene");
+		UntilRivals();
+	}
+
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }
 }

@@ -14,6 +14,7 @@ public class RunTests
 		if (coins > 0)
 			GameInfo.TotalCoin = coins;
 		HeadlessPlayer.Command("scene LevelSelectScene");
+		Run.UntilRivals();
 		// As the level screen's play button (not practice) opens the survival level.
 		LevelControl.isParctice = false;
 		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
@@ -133,7 +134,7 @@ public class RunTests
 		HeadlessPlayer.Command("wait 2");
 		HeadlessPlayer.Command("click LevelSurvival");
 		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.UntilLoading();
 		HeadlessPlayer.Command("wait 3");
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");

@@ -106,7 +106,7 @@ public class StoryTests
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Assert.Null(HeadlessPlayer.Command("click Level1"));
 		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
-		Run.Until(() => Application.loadedLevelName == "LoadingScene");
+		Run.UntilLoading();
 		StandIn.Run(8f);
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");
@@ -181,6 +181,7 @@ public class StoryTests
 	{
 		Run.From("MainMenu");
 		HeadlessPlayer.Command("scene LevelSelectScene");
+		Run.UntilRivals();
 		LevelControl.isParctice = false;
 		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
 		StandIn.Run(3f);
@@ -231,6 +232,7 @@ public class StoryTests
 		Run.From("MainMenu");
 		Cmp_GermesControl.SetShowUpMultiplier(0f);
 		HeadlessPlayer.Command("scene LevelSelectScene");
+		Run.UntilRivals();
 		LevelControl.isParctice = false;
 		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
 		StandIn.Run(3f);
