@@ -1,11 +1,9 @@
 // The market's jobs (JOBS.md 16-21) and the rules they rest on: upgrade costs and levels, helmets saved and restored, store purchases.
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
-using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
@@ -111,14 +109,7 @@ public class MarketTests
 			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
 		Connect.instance.GetStageInfo();
 		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
-		HeadlessPlayer.Command("click MainMenuPlayButton");
-		StandIn.Run(2f);
-		HeadlessPlayer.Command("click LevelSurvival");
-		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.UntilLoading();
-		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		StandIn.Run(1f);
+		Run.PlaySurvival();
 		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
 		int lives = FM2_BonusLife.AdditionalLifes, coins = GameInfo.TotalCoin, lifeCost = FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().Cost;
@@ -183,14 +174,7 @@ public class MarketTests
 		Run.From("MainMenu");
 		PlayerPrefs.SetInt("playinglevel", 0);
 		StandIn.Frames(5);
-		HeadlessPlayer.Command("click MainMenuPlayButton");
-		StandIn.Run(2f);
-		HeadlessPlayer.Command("click LevelSurvival");
-		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.UntilLoading();
-		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		StandIn.Run(1f);
+		Run.PlaySurvival();
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
 		OutfitItem wing = OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET].First(h => h.outfitName == "金色飞贼");
 		// A special bonus placed on the track starts the rewards; each one picked up counts.

@@ -106,14 +106,7 @@ public class MenuTests
 		Run.From("MainMenu");
 		PlayerPrefs.SetInt("playinglevel", 0);
 		StandIn.Frames(5);
-		Click("MainMenuPlayButton");
-		StandIn.Run(2f);
-		Click("LevelSurvival");
-		Click("LevelPlayButton");
-		Run.UntilLoading();
-		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		StandIn.Run(1f);
+		Run.PlaySurvival();
 	}
 
 	// The pause button is offered once the run's start (start animation, power-up offer) is over and the hero runs; a lesson that stops the run

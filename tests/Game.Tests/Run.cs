@@ -94,5 +94,44 @@ public static class Run
 		UntilRivals();
 	}
 
+	// The way the level screen starts a survival run: the loading scene, then a tap on it.
+	public static void Survival(int coins = 0)
+	{
+		From("MainMenu");
+		if (coins > 0)
+			GameInfo.TotalCoin = coins;
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		UntilRivals();
+		// As the level screen's play button (not practice) opens the survival level.
+		LevelControl.isParctice = false;
+		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
+		StandIn.Run(3f);
+		Assert.Equal("DefaultScene", Application.loadedLevelName);
+		TapToStart();
+	}
+
+	// The loading screen's tap starts the run; the first run's tutorial card goes with a tap where no button is (taps
+	// there also make the hero jump).
+	public static void TapToStart()
+	{
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		if (GameTutorial.Instance.enabled)
+			HeadlessPlayer.Command("tap 200 400");
+	}
+
+	// From the main menu through Play on the survival card and the loading screen into the run.
+	public static void PlaySurvival()
+	{
+		HeadlessPlayer.Command("click MainMenuPlayButton");
+		StandIn.Run(2f);
+		HeadlessPlayer.Command("click LevelSurvival");
+		HeadlessPlayer.Command("click LevelPlayButton");
+		UntilLoading();
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 400 240");
+		StandIn.Run(1f);
+	}
+
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }
 }

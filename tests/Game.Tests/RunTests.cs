@@ -5,27 +5,6 @@ using Xunit;
 
 public class RunTests
 {
-	// The way the level screen starts a survival run: the loading scene, then a tap on it; the first run's tutorial
-	// card goes with a tap where no button is (taps there also make the hero jump).
-	static void StartSurvival(int coins = 0, System.Action before = null)
-	{
-		Run.From("MainMenu");
-		before?.Invoke();
-		if (coins > 0)
-			GameInfo.TotalCoin = coins;
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Run.UntilRivals();
-		// As the level screen's play button (not practice) opens the survival level.
-		LevelControl.isParctice = false;
-		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
-		StandIn.Run(3f);
-		Assert.Equal("DefaultScene", Application.loadedLevelName);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
-		if (GameTutorial.Instance.enabled)
-			HeadlessPlayer.Command("tap 200 400");
-	}
-
 	// Runs into the barriers until the hero falls: the first hit takes the cloak, the second the first run's free
 	// life, the third kills; a jump after each hit clears the barrier the hero stands at.
 	static void RunToDeath()
@@ -46,7 +25,7 @@ public class RunTests
 	[Fact]
 	public void SurvivalRunsCollectsCoinsLosesTheCloakThenDiesAndSavesTheBestDistance()
 	{
-		StartSurvival();
+		Run.Survival();
 		HeadlessPlayer.Command("wait 7");
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.IsType<Player>(GameInfo.GetInstance().Player);
@@ -72,7 +51,7 @@ public class RunTests
 	[Fact]
 	public void SaveMeForCoinsPaysTheReviveCostAndTheHeroRunsOn()
 	{
-		StartSurvival(5000);
+		Run.Survival(5000);
 		RunToDeath();
 		HeadlessPlayer.Command("wait 3");
 		int before = GameInfo.TotalCoin;
@@ -88,7 +67,7 @@ public class RunTests
 	[Fact]
 	public void ObjectivesFillThreeSlotsCountInTheRunPayAtGameOverAndCanBeBoughtOut()
 	{
-		StartSurvival(1000);
+		Run.Survival(1000);
 		HeadlessPlayer.Command("wait 3");
 		Objective[] slots = ObjectiveController.Instance.Slots;
 		Assert.Equal(3, slots.Length);
@@ -130,14 +109,8 @@ public class RunTests
 			rival.BestScore = scores[i];
 		}
 		PlayerPrefs.SetInt("playinglevel", 0);
-		HeadlessPlayer.Command("click MainMenuPlayButton");
+		Run.PlaySurvival();
 		HeadlessPlayer.Command("wait 2");
-		HeadlessPlayer.Command("click LevelSurvival");
-		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.UntilLoading();
-		HeadlessPlayer.Command("wait 3");
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
 		if (GameTutorial.Instance.enabled)
 			HeadlessPlayer.Command("tap 200 400");
 		Assert.Equal(3, HighscoresStorage.Count);
@@ -155,7 +128,7 @@ public class RunTests
 	[Fact]
 	public void ReviveCostGrowsWithDistanceAndWithEachRevival()
 	{
-		StartSurvival();
+		Run.Survival();
 		PlayerRevival revival = PlayerRevival.Instance;
 		Assert.Equal(200, revival.GetResurrectCost());
 		GameInfo.GetInstance().AddRun(3000f - GameInfo.GetInstance().GetRun());
@@ -166,7 +139,7 @@ public class RunTests
 	[Fact]
 	public void BestDistanceIsKeptOnlyWhenHigher()
 	{
-		StartSurvival();
+		Run.Survival();
 		LevelLoader loader = LevelLoader.Instance;
 		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 300);
 		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 200);
@@ -178,7 +151,7 @@ public class RunTests
 	[Fact]
 	public void DeathIsAbsorbedByExtraLivesThenTheCloakThenTheBonusLife()
 	{
-		StartSurvival();
+		Run.Survival();
 		HeadlessPlayer.Command("wait 3");
 		Player player = (Player)GameInfo.GetInstance().Player;
 		GameInfo.GetInstance().AdditionalLifes = 1;
@@ -212,7 +185,7 @@ public class RunTests
 	[Fact]
 	public void HeroLandsOnASheepRidesItJumpingAndLosesItAtABarrier()
 	{
-		StartSurvival();
+		Run.Survival();
 		HeadlessPlayer.Command("wait 2");
 		Player hero = (Player)GameInfo.GetInstance().Player;
 		HeadlessPlayer.Command("tap 200 400");

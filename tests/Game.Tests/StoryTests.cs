@@ -138,10 +138,7 @@ public class StoryTests
 		LevelLoader.Instance.OpenLevel(Constants.LevelPack.HERMES, level);
 		StandIn.Run(3f);
 		Assert.Equal("7_" + level, PlayerPrefs.GetString("MissionName"));
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
-		if (GameTutorial.Instance.enabled)
-			HeadlessPlayer.Command("tap 200 400");
+		Run.TapToStart();
 		HeadlessPlayer.Command("wait 3");
 		Assert.False(MainThread.GetInstance().IsLevelPlaying);
 	}
@@ -179,16 +176,7 @@ public class StoryTests
 	[Fact]
 	public void HoleSwitchesTheRunToTheStadiumByDayAndEveningThenNightFollowByDistance()
 	{
-		Run.From("MainMenu");
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Run.UntilRivals();
-		LevelControl.isParctice = false;
-		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
-		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
-		if (GameTutorial.Instance.enabled)
-			HeadlessPlayer.Command("tap 200 400");
+		Run.Survival();
 		HeadlessPlayer.Command("wait 4");
 		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
 		float start = GameInfo.GetInstance().GetRun();
@@ -238,10 +226,7 @@ public class StoryTests
 		StandIn.Run(3f);
 		HermesStates states = new HermesStates();
 		Cmp_GermesControl.AddListener(states);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
-		if (GameTutorial.Instance.enabled)
-			HeadlessPlayer.Command("tap 200 400");
+		Run.TapToStart();
 		// The coin he drops flies to the coin counter and is counted there.
 		Assert.Null(HeadlessPlayer.Command("click GermesTap"));
 		int paid = 0;
