@@ -24,7 +24,7 @@ public static class HeadlessPlayer
 		if (s_Servers == null && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_HOST")))
 		{
 			// A restart keeps the address the game already holds.
-			s_Servers = new Servers.GameServers();
+			s_Servers = new Servers.GameServers { StateFile = Path.Combine(Application.persistentDataPath, "servers.json") };
 			s_Port = s_Servers.Start(s_Port);
 			ServerAddress.Host = "127.0.0.1:" + s_Port;
 		}
@@ -61,6 +61,20 @@ public static class HeadlessPlayer
 				return null;
 			case "click":
 				return Click(arg);
+			case "drag":
+				int at = arg.LastIndexOf(' ', arg.LastIndexOf(' ') - 1);
+				string[] by = arg.Substring(at + 1).Split(' ');
+				return Drag(arg.Substring(0, at), new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture)));
+			case "type":
+			case "choose":
+				string[] nameText = arg.Split(' ', 2);
+				return Enter(w[0], nameText[0], nameText.Length > 1 ? nameText[1] : "");
+			case "alert":
+				if (EtceteraAndroid.StandInOpenAlert == null || Array.IndexOf(EtceteraAndroid.StandInOpenAlert, arg, 2) < 0)
+					return "no alert with a button " + arg + " is shown\n";
+				EtceteraAndroidManager.StandInClickAlertButton(arg);
+				StandIn.Frame();
+				return null;
 			case "button":
 				GUI.Press(arg);
 				StandIn.Frames(2);
@@ -97,23 +111,70 @@ public static class HeadlessPlayer
 		StandIn.Frame();
 	}
 
+	// The screen position of an object, from the topmost camera that sees its layer (the screen's centre if none does).
+	static Vector3 OnScreen(GameObject go)
+	{
+		Camera cam = null;
+		foreach (Camera c in Camera.allCameras)
+			if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth))
+				cam = c;
+		return cam != null ? cam.WorldToScreenPoint(go.transform.position) : new Vector3(ScreenWidth / 2, ScreenHeight / 2, 0f);
+	}
+
 	/// <summary>A tap at the screen position of the named active object, and NGUI's OnClick to it.</summary>
 	static string Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go == null)
 			return "no active object named " + name + "\n";
-		Camera cam = null;
-		foreach (Camera c in Camera.allCameras)
-			if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth))
-				cam = c;
-		if (cam != null)
-			Tap(cam.WorldToScreenPoint(go.transform.position));
+		if (Array.Exists(Camera.allCameras, c => (c.cullingMask & (1 << go.layer)) != 0))
+			Tap(OnScreen(go));
 		if (go.activeInHierarchy && !Array.Exists(go.GetComponents<Component>(), c => IsA(c.GetType(), "BoxButton")))
 		{
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			StandIn.Frame();
 		}
+		return null;
+	}
+
+	/// <summary>A finger pressed on the named active object moves by (dx, dy) pixels over ten frames and lifts; the NGUI list
+	/// it lies in follows it (OnDrag to the UIDraggablePanel).</summary>
+	static string Drag(string name, Vector2 by)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+			return "no active object named " + name + "\n";
+		Transform list = go.transform;
+		while (list != null && list.GetComponent<UIDraggablePanel>() == null)
+			list = list.parent;
+		Vector3 from = OnScreen(go);
+		Input.SetMouse(from, true);
+		StandIn.Frame();
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.SetMouse(from + (Vector3)(by * (i / 10f)), true);
+			if (list != null)
+				list.SendMessage("OnDrag", by / 10f);
+			StandIn.Frame();
+		}
+		Input.SetMouse(from + (Vector3)by, false);
+		StandIn.Frame();
+		return null;
+	}
+
+	/// <summary>Types text into the named NGUI input field as the device keyboard does, or chooses an item of a popup list.</summary>
+	static string Enter(string command, string name, string text)
+	{
+		GameObject go = GameObject.Find(name);
+		UIInput input = go?.GetComponent<UIInput>();
+		UIPopupList list = go?.GetComponent<UIPopupList>();
+		if (command == "type" && input != null)
+			input.value = text;
+		else if (command == "choose" && list != null && list.items.Contains(text))
+			list.value = text;
+		else
+			return command == "type" ? "no active input field named " + name + "\n" : "no active popup list named " + name + " with the item " + text + "\n";
+		StandIn.Frame();
 		return null;
 	}
 

@@ -1,4 +1,4 @@
-// The start: `dotnet run --project Host [-- --scene NAME] [--data DIR]`; typed commands come one a line on standard input.
+// The start: `dotnet run --project Host [-- --scene NAME] [--data DIR] [--debug]` (--debug: a debug build); typed commands come one a line on standard input.
 using System;
 using UnityEngine;
 
@@ -8,8 +8,12 @@ public static class Program
 	{
 		string scene = null;
 		string data = "Host/data";
-		for (int i = 0; i + 1 < args.Length; i++)
-			if (args[i] == "--scene")
+		for (int i = 0; i < args.Length; i++)
+			if (args[i] == "--debug")
+				StandIn.DebugBuild = true;
+			else if (i + 1 == args.Length)
+				break;
+			else if (args[i] == "--scene")
 				scene = args[++i];
 			else if (args[i] == "--data")
 				data = args[++i];

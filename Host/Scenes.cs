@@ -56,6 +56,8 @@ public static partial class Scenes
 		StoryObjects(ui);
 		RunMarket(ui);
 		RunMenus(ui);
+		if (Debug.isDebugBuild)
+			RunDebugScreens();
 	}
 
 	static void GameStorage()

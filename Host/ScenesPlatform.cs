@@ -44,9 +44,9 @@ public static partial class Scenes
 		StandIn.Add(button, PlatformField(PlatformField(new MainMenuIcloudButton(), "plate", platePart), "alarm", alarm));
 	}
 
-	// The run's debug screens, as a debug build of the run scene holds them (built into the loaded run before it
-	// starts): the developer menu, the outfit store and the power-up shop on the run's power-ups.
-	public static void RunDebugScreens()
+	// The run's debug screens, as a debug build of the run scene holds them (the host's --debug start): the developer
+	// menu, the outfit store and the power-up shop on the run's power-ups.
+	static void RunDebugScreens()
 	{
 		Obj("DeveloperMenu", null, new DeveloperMenu());
 		Obj("OutfitGUIMarket", null, new OutfitGUIMarket());

@@ -778,6 +778,8 @@ public class DeveloperMenu : MonoBehaviour, IMainThread
 
         // Удаляем все Prefs и перезагружаемся
         devButtons.Add(new ButtonInfo("Reset Game", new Rect(buttonWidth * 2, offsetY, buttonWidth, buttonHeight), ButtonType.ResetPlayerPrefs));
+        // Выход в меню выбора
+        devButtons.Add(new ButtonInfo("Quit", new Rect(buttonWidth * 2, offsetY + buttonHeight, buttonWidth, buttonHeight), ButtonType.Quit));
 
         // Hardcode !
         devButtons.Add(new ButtonInfo("BattleGermes", new Rect(0, offsetY, buttonWidth, buttonHeight), ButtonType.BattleHermes));

@@ -335,7 +335,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 	void StartPlugin()
 	{
 		// useGPG is stored in PlayerPrefs. 1 (the default when absent) means no choice has been
-		// made yet, so this waits for the Yes/No alert response. 0 means the player declined, and
+		// made yet, so this asks and waits for the Yes/No alert response. 0 means the player declined, and
 		// nothing happens. 2 means they accepted, so sign-in starts at once. The update check runs
 		// here only when no alert answer is pending; otherwise OnButtonClicked runs it.
 		int useGPG = PlayerPrefsWrapper.GetInt("useGPG", 1);
@@ -348,6 +348,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 		if(useGPG == 1)
 		{
 			EtceteraAndroidManager.alertButtonClickedEvent += OnButtonClicked;
+			EtceteraAndroid.showAlert("Google Play", "Use Google Play Games to keep your progress?", "Yes", "No");
 			startUpdate = false;
 		}
 		else if(useGPG > 1)

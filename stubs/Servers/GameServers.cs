@@ -69,6 +69,7 @@ namespace Servers
 				probe.Stop();
 			}
 			Port = port;
+			LoadState();
 			listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -123,6 +124,7 @@ namespace Servers
 				lock (gate)
 				{
 					reply = Dispatch(req);
+					SaveState();
 				}
 			}
 			catch (Exception e)

@@ -1,7 +1,10 @@
-// Stand-in for the game's servers: the in-memory state (players, items, stages, friends, messages, rounds, orders).
+// Stand-in for the game's servers: the state (players, items, stages, friends, messages, rounds, orders, push ids), in memory
+// and, where a state file is set, kept in it between starts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text.Json;
 
 namespace Servers
 {
@@ -80,6 +83,61 @@ namespace Servers
 		private int nextMessage = 900001;
 		private int nextOrder = 1;
 		private readonly Random random = new Random();
+
+		// Where the state is kept between starts (null: memory only): read by Start, written after each request.
+		public string StateFile;
+
+		private class SavedState
+		{
+			public Dictionary<string, Player> Players;
+			public Dictionary<string, string> Rounds;
+			public Dictionary<string, Order> Orders;
+			public Dictionary<string, PushPlayer> PushPlayers;
+			public int NextUid, NextRound, NextMessage, NextOrder, NextPushId;
+		}
+
+		private static readonly JsonSerializerOptions StateJson = new JsonSerializerOptions { IncludeFields = true };
+
+		private void LoadState()
+		{
+			if (StateFile == null || !File.Exists(StateFile))
+			{
+				return;
+			}
+			SavedState s = JsonSerializer.Deserialize<SavedState>(File.ReadAllText(StateFile), StateJson);
+			foreach (KeyValuePair<string, Player> p in s.Players)
+			{
+				players[p.Key] = p.Value;
+			}
+			foreach (KeyValuePair<string, string> r in s.Rounds)
+			{
+				rounds[r.Key] = r.Value;
+			}
+			foreach (KeyValuePair<string, Order> o in s.Orders)
+			{
+				orders[o.Key] = o.Value;
+			}
+			foreach (KeyValuePair<string, PushPlayer> p in s.PushPlayers)
+			{
+				pushPlayers[p.Key] = p.Value;
+			}
+			nextUid = s.NextUid;
+			nextRound = s.NextRound;
+			nextMessage = s.NextMessage;
+			nextOrder = s.NextOrder;
+			nextPushId = s.NextPushId;
+		}
+
+		private void SaveState()
+		{
+			if (StateFile == null)
+			{
+				return;
+			}
+			SavedState s = new SavedState { Players = players, Rounds = rounds, Orders = orders, PushPlayers = pushPlayers,
+				NextUid = nextUid, NextRound = nextRound, NextMessage = nextMessage, NextOrder = nextOrder, NextPushId = nextPushId };
+			File.WriteAllText(StateFile, JsonSerializer.Serialize(s, StateJson));
+		}
 
 		public Player FindPlayer(string uid)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Java bridge on a machine with no Android device: every call reaches nothing and returns an empty value
-// (an object handle that itself reaches nothing, "", 0, false, null).
+// (an object handle that itself reaches nothing, "", 0, false, null); only isNetworkConnected answers this machine's network state.
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -14,7 +14,12 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Empty<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			if (methodName == "isNetworkConnected" && typeof(T) == typeof(bool))
+				return (T)(object)System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
+			return Empty<T>();
+		}
 		public T Get<T>(string fieldName) { return Empty<T>(); }
 		public T GetStatic<T>(string fieldName) { return Empty<T>(); }
 	}

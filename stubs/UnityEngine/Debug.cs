@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
+		public static bool isDebugBuild { get { return StandIn.DebugBuild; } }
 
 		static void Write(string kind, object message)
 		{

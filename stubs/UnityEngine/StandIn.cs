@@ -11,6 +11,8 @@ namespace UnityEngine
 	{
 		public static float FrameTime = 1f / 30f;
 		public static bool QuitRequested;
+		// Set by the host's start option: the player is a debug build.
+		public static bool DebugBuild;
 		public static readonly List<string> LogLines = new List<string>();
 		public static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
 

@@ -8,6 +8,7 @@ public class PlatformTests : System.IDisposable
 	public void Dispose()
 	{
 		DeveloperMenu.Activated = false;
+		StandIn.DebugBuild = false;
 		PlayGameServices.setStateData(null, 0);
 	}
 
@@ -40,11 +41,9 @@ public class PlatformTests : System.IDisposable
 		Assert.Equal(0, PlayerPrefsWrapper.GetInt("iCLoudActivated", 1));
 		Assert.Equal("启用Cloud: 关", label.text);
 
-		// Turning it on asks to use Play Games; the player says Yes and signs in (the plug-in's own network check
-		// asks the device bridge, which has no device, so the sign-in is the player's own here).
+		// Turning it on asks to use Play Games; the player says Yes and, the device being on a network, is signed in.
 		enabler.Click();
-		EtceteraAndroidManager.StandInClickAlertButton("Yes");
-		PlayGameServices.authenticate();
+		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
 		Assert.Equal("启用Cloud: 开", label.text);
 
@@ -55,8 +54,8 @@ public class PlatformTests : System.IDisposable
 		Assert.Matches(@"^1\|[0-9]+\|([0-9]+\|){9}$", saved.GetField("powerups_2").str);
 
 		Find<iCloudResetButton>().Click();
-		EtceteraAndroidManager.StandInClickAlertButton("Yes");
-		EtceteraAndroidManager.StandInClickAlertButton("Yes");
+		Assert.Null(HeadlessPlayer.Command("alert Yes"));
+		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(3);
 		Assert.NotEqual(250, GameInfo.GetTotalCoin());
 		Assert.Equal("2015-01-02 03:04:05", PlayerPrefsWrapper.GetString("firstplaydate", ""));
@@ -127,7 +126,11 @@ public class PlatformTests : System.IDisposable
 	{
 		Run.From("MainMenu");
 		PlayGameServices.StandInSubmittedScores.Clear();
-		PlayGameServices.authenticate();
+		// Cloud saving off, then on: the game asks to use Play Games and, on a device with a network, signs in on Yes.
+		Find<iCloudEnablerButton>().Click();
+		Find<iCloudEnablerButton>().Click();
+		Assert.False(PlayGameServices.isSignedIn());
+		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
 		Assert.True(Run.Logged("authenticationSucceededEvent: local-player"));
 		Assert.Equal("local-player", ElsarexAndroidPlugin.scoresInfo.userId);
@@ -189,12 +192,13 @@ public class PlatformTests : System.IDisposable
 	[Fact]
 	public void RunDebugScreensAddCoinsGrantHelmetsBuyUpgradesOpenTheOutfitStoreAndWipePrefs()
 	{
+		// A debug build (the host's --debug start) has the debug screens in the run scene.
+		StandIn.DebugBuild = true;
 		Run.From("MainMenu");
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Run.UntilRivals();
 		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
 		StandIn.Run(3f);
-		Scenes.RunDebugScreens();
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");
 		HeadlessPlayer.Command("tap 780 20");
@@ -224,6 +228,13 @@ public class PlatformTests : System.IDisposable
 		Assert.False(OutfitManager.IsBought(wing));
 		Assert.Equal(0, GameInfo.TotalCoin);
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
+
+		// In the restarted run, Quit leaves for the scene-choice screens.
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		HeadlessPlayer.Command("button DevMode");
+		HeadlessPlayer.Command("button Quit");
+		Assert.Equal("SceneChoose", Application.loadedLevelName);
 	}
 
 	[Fact]

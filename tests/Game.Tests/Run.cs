@@ -13,10 +13,10 @@ public static class Run
 {
 	static List<KeyValuePair<FieldInfo, object>> s_Statics;
 
-	public static void From(string scene)
+	public static void From(string scene, string data = null)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		// The servers start afresh too: every test's machine registers the same guest device.
+		data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		// The servers start afresh too (from the state kept in a given data folder): every test's machine registers the same guest device.
 		HeadlessPlayer.Stop();
 		HeadlessPlayer.Setup(data);
 		FreshProcess();
