@@ -97,7 +97,7 @@ public static class HeadlessPlayer
 		StandIn.Frame();
 	}
 
-	/// <summary>A tap at the screen position of the named active object, and NGUI's OnClick to it.</summary>
+	/// <summary>A tap at the screen position of the named active object (saying so when that is off the screen), and NGUI's OnClick to it.</summary>
 	static string Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
@@ -107,14 +107,20 @@ public static class HeadlessPlayer
 		foreach (Camera c in Camera.allCameras)
 			if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth))
 				cam = c;
+		string said = null;
 		if (cam != null)
-			Tap(cam.WorldToScreenPoint(go.transform.position));
+		{
+			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+			if (p.x < 0f || p.y < 0f || p.x > ScreenWidth || p.y > ScreenHeight)
+				said = string.Format(CultureInfo.InvariantCulture, "tap at {0:0} {1:0} is off the {2} x {3} screen\n", p.x, p.y, ScreenWidth, ScreenHeight);
+			Tap(p);
+		}
 		if (go.activeInHierarchy && !Array.Exists(go.GetComponents<Component>(), c => IsA(c.GetType(), "BoxButton")))
 		{
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			StandIn.Frame();
 		}
-		return null;
+		return said;
 	}
 
 	static bool IsA(Type t, string name)

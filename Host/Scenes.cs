@@ -88,9 +88,20 @@ public static partial class Scenes
 		return new Texture2D(4, 4) { name = name };
 	}
 
+	// The UI cameras' orthographic size, the one the game lays its menus and HUD out for (the run's camera has
+	// CameraControllerNew.ORTHO_SIZE, also 7). The scene files give UI positions and sizes in units of it (the view is
+	// x -1.67..1.67, y -1..1 in them); UIPos and the helpers multiply by it.
+	public const float UISize = 7f;
+
+	/// <summary>A UI position given in units of UISize, in world units (z as given).</summary>
+	public static Vector3 UIPos(Vector3 p)
+	{
+		return new Vector3(p.x * UISize, p.y * UISize, p.z);
+	}
+
 	public static Camera UICamera()
 	{
-		Camera cam = new Camera { orthographic = true, orthographicSize = 1f, cullingMask = 1 << LayerMask.NameToLayer("UI_Components"), depth = 1f };
+		Camera cam = new Camera { orthographic = true, orthographicSize = UISize, cullingMask = 1 << LayerMask.NameToLayer("UI_Components"), depth = 1f };
 		GameObject go = Obj("UI Camera", null, cam);
 		go.tag = "UI_Camera";
 		go.layer = LayerMask.NameToLayer("UI_Components");

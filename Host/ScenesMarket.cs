@@ -200,7 +200,7 @@ public static partial class Scenes
 		// item columns, 7 the restore button.
 		float[] nodes = { -1.2f, -0.7f, -0.6f, 0.75f, 0f, 0.75f, 0.6f, 0.75f, 0f, 0.4f, -0.5f, 0f, 0.5f, 0f, 1.3f, 0.75f, 0f, 0f, 0f, 0f };
 		for (int i = 0; i < 10; i++)
-			germes.namedObjects[i].localPosition = new Vector3(nodes[2 * i], nodes[2 * i + 1], 0f);
+			germes.namedObjects[i].localPosition = UIPos(new Vector3(nodes[2 * i], nodes[2 * i + 1], 0f));
 		ModelSheme head = Model("GermesHead", market.transform, 0);
 		ModelSheme heart = Model("Heart", market.transform, 1, new MarketItemAnimation { weight = Obj("heart weight", market.transform).transform });
 		ModelSheme helmet = Model("Helmet", market.transform, 1, new MarketItemAnimation { weight = Obj("helmet weight", market.transform).transform });
@@ -209,10 +209,10 @@ public static partial class Scenes
 		ModelSheme restore = Model("Restore", market.transform, 0);
 		// Restore purchases: a tap in its box asks the store for what was paid.
 		GameObject restoreButton = Obj("RestoreButton", restore.transform, new MarketUI_Sounds());
-		StandIn.Add(restoreButton, MarketFields(new MarketUI_RestoreButton(), "icon", MarketSprite("RestoreIcon", restoreButton.transform), "rect", new Rect(-0.2f, -0.2f, 0.4f, 0.4f),
+		StandIn.Add(restoreButton, MarketFields(new MarketUI_RestoreButton(), "icon", MarketSprite("RestoreIcon", restoreButton.transform), "rect", new Rect(-0.2f * UISize, -0.2f * UISize, 0.4f * UISize, 0.4f * UISize),
 			"CameraUI", ui.GetComponent<Camera>(), "startScale", Vector3.one, "animationCurve", one, "sounds", restoreButton.GetComponent<MarketUI_Sounds>()));
 		if (arch)
-			Obj("Arch", market.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform.localPosition = new Vector3(-0.5f, 0f, 0f);
+			Obj("Arch", market.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform.localPosition = UIPos(new Vector3(-0.5f, 0f, 0f));
 		MarketGUI_Scroll scroll = Obj("Scroll", market.transform, new MarketGUI_Scroll()).GetComponent<MarketGUI_Scroll>();
 		GameObject icons = Obj("Icons", market.transform);
 		FM2_IconsController iconsUpgrade = StandIn.Add(Obj("Upgrade Icons", icons.transform), MarketFields(new FM2_IconsController(), "icons", upgradeIcons));
@@ -242,7 +242,7 @@ public static partial class Scenes
 		exSprite down = MarketSprite("Down", plate.transform);
 		Obj("Coins", plate.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, new exSpriteFont());
 		exSprite buttonIcon = MarketSprite("InGameMarketIcon", plate.transform);
-		InGameMarketButton button = MarketFields(new InGameMarketButton(), "iconSprite", buttonIcon, "plateSprite", buttonPlate, "width", 1f, "height", 1f, "offset_x", -0.5f, "offset_y", -0.5f);
+		InGameMarketButton button = MarketFields(new InGameMarketButton(), "iconSprite", buttonIcon, "plateSprite", buttonPlate, "width", UISize, "height", UISize, "offset_x", -0.5f * UISize, "offset_y", -0.5f * UISize);
 		Obj("InGameMarketButton", plate.transform, button);
 		return StandIn.Add(plate, MarketFields(new MarketPlace(), "iconMarket", icon, "stick", stick, "arch", arch, "up", up, "downSprite", down, "buttonPlate", buttonPlate, "button", button,
 			"curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
@@ -262,10 +262,10 @@ public static partial class Scenes
 		// The button sits on the menu background, which shows it (Show sets its tap area) and hides it with the other buttons.
 		GameObject bg = GameObject.Find("MainMenuBackground");
 		GameObject go = Obj("MainMenuMarketButton", bg != null ? bg.transform : ui, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, MarketFields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0));
-		go.transform.localPosition = new Vector3(-1.2f, 0.7f, -1f);
+		go.transform.localPosition = UIPos(new Vector3(-1.2f, 0.7f, -1f));
 		MarketSprite("MainMenuMarketIcon", go.transform);
 		MainMenuMarketButton button = StandIn.Add(go, MarketFields(new MainMenuMarketButton(), "mdButtonHand", s_Hand, "badgeMaterial", Mat(), "badgeFontMaterial", Mat(),
-			"offset_x", -0.2f, "offset_y", -0.2f, "width", 0.4f, "height", 0.4f));
+			"offset_x", -0.2f * UISize, "offset_y", -0.2f * UISize, "width", 0.4f * UISize, "height", 0.4f * UISize));
 		if (bg != null)
 		{
 			MarketFields(bg.GetComponent<MainMenuBackground>(), "marketButton", button);
@@ -303,7 +303,7 @@ public static partial class Scenes
 			go.layer = LayerMask.NameToLayer("UI_Components");
 			Transform textParent = Obj("Text", go.transform).transform;
 			Transform rays = Obj("Rays", go.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
-			StandIn.Add(go, MarketFields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f)));
+			StandIn.Add(go, MarketFields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f) * UISize));
 			return go;
 		});
 		Obj("PopupManager", null, MarketFields(new PopupManager(), "prefabPopupGift", gift));
@@ -330,8 +330,8 @@ public static partial class Scenes
 			{
 				GameObject go = Obj("StartBonusBoard", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
 				Transform quick = Obj("QuickStartAnchor", go.transform).transform, life = Obj("LifeAnchor", go.transform).transform;
-				quick.localPosition = new Vector3(1.2f, 0f, 0f);
-				life.localPosition = new Vector3(-1.2f, 0f, 0f);
+				quick.localPosition = UIPos(new Vector3(1.2f, 0f, 0f));
+				life.localPosition = UIPos(new Vector3(-1.2f, 0f, 0f));
 				StandIn.Add(go, new ModelSheme { namedObjects = new[] { quick, life } });
 				return go;
 			}).GetComponent<ModelSheme>();

@@ -1,5 +1,7 @@
 // The menus' part of the scenes: the main menu's buttons and info panel, the level select, the loading screen, and the
-// pause menu and result screens of "DefaultScene"; blank art. UI camera: orthographic size 1, so the view is x -1.67..1.67, y -1..1.
+// pause menu and result screens of "DefaultScene"; blank art. UI camera: orthographic size 7 (UISize), so the view is
+// x -11.67..11.67, y -7..7; positions and sizes here are in units of UISize (x -1.67..1.67, y -1..1), which the helpers
+// and UIPos multiply by it.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -25,9 +27,9 @@ public static partial class Scenes
 	// A blank sprite of w x h world units on the menu atlas, with its mesh; more components after it.
 	static GameObject MenuSprite(string name, Transform parent, Vector3 pos, float w, float h, params Component[] more)
 	{
-		exSprite sprite = MenuSet(new exSprite { width = w, height = h }, "atlas_", s_MenuAtlas, "index_", 0);
+		exSprite sprite = MenuSet(new exSprite { width = w * UISize, height = h * UISize }, "atlas_", s_MenuAtlas, "index_", 0);
 		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
-		go.transform.localPosition = pos;
+		go.transform.localPosition = UIPos(pos);
 		foreach (Component c in more)
 			StandIn.Add(go, c);
 		return go;
@@ -38,14 +40,14 @@ public static partial class Scenes
 	{
 		GameObject go = MenuSprite(name, parent, pos, w, h, more);
 		MenuSprite(name + "Icon", go.transform, Vector3.zero, w, h);
-		StandIn.Add(go, MenuSet(button, "offset_x", -w / 2f, "offset_y", -h / 2f, "width", w, "height", h));
+		StandIn.Add(go, MenuSet(button, "offset_x", -w * UISize / 2f, "offset_y", -h * UISize / 2f, "width", w * UISize, "height", h * UISize));
 		return button;
 	}
 
 	static exSpriteFont MenuText(string name, Transform parent, Vector3 pos)
 	{
 		exSpriteFont font = new exSpriteFont();
-		Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), font).transform.localPosition = pos;
+		Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), font).transform.localPosition = UIPos(pos);
 		return font;
 	}
 
@@ -120,12 +122,12 @@ public static partial class Scenes
 		MenuCommon();
 		Obj("MenuScreenManager", null, new MenuScreenManager());
 		MenuSprite("MainMenuToner", ui, new Vector3(0f, 0f, -4f), 1f, 1f, new MainMenuToner());
-		// The play button sits on the menu animation: model 3 under the button root (model 4).
+		// The play button sits on the menu animation: model 3 under the button root (model 4); its box clear of the buttons' column.
 		ModelSheme[] clips = new ModelSheme[5];
 		GameObject animGo = Obj("MenuBgAnim", ui);
 		for (int i = 0; i < clips.Length; i++)
 			clips[i] = MenuModel(i == 3 ? "MainMenuPlayButton" : "MenuClip" + i, animGo.transform, 1);
-		StandIn.Add(clips[3].gameObject, MenuSet(new MainMenuPlayButton(), "button", clips[3], "offset_x", -0.5f, "offset_y", -0.5f, "width", 1f, "height", 1f));
+		StandIn.Add(clips[3].gameObject, MenuSet(new MainMenuPlayButton(), "button", clips[3], "offset_x", -0.15f * UISize, "offset_y", -0.15f * UISize, "width", 0.3f * UISize, "height", 0.3f * UISize));
 		MenuBgAnim anim = StandIn.Add(animGo, MenuSet(new MenuBgAnim(), "animClips", clips));
 		GameObject bg = MenuSprite("MainMenuBackground", ui, Vector3.zero, 2f, 2f);
 		Transform b = bg.transform;
@@ -263,7 +265,7 @@ public static partial class Scenes
 		MenuButton("InGameSound", ui, new Vector3(-1f, -0.8f, -4f), 0.3f, 0.3f, new InGameSound(), MenuSlide());
 		Obj("Hints", ui, new Hints());
 		GameObject tip = Obj("InGameTooltip", ui, MenuSlide());
-		tip.transform.localPosition = new Vector3(0.5f, 0f, -4f);
+		tip.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(tip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
 		Transform t = tip.transform;
 		StandIn.Add(tip, MenuSet(new InGameTooltip(), "paper", paper, "scrolls", new[] { MenuScroll("InGameScroll0", t, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("InGameScroll1", t, new Vector3(0f, 0f, -0.2f)), MenuScroll("InGameScroll2", t, new Vector3(0f, -0.3f, -0.2f)) }, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
@@ -343,7 +345,7 @@ public static partial class Scenes
 		for (int i = 0; i < count; i++)
 		{
 			digits[i] = new Digit();
-			RunSprite(name + i, parent, digits[i]).transform.localPosition = new Vector3(0.3f - 0.1f * i, y, -0.1f);
+			RunSprite(name + i, parent, digits[i]).transform.localPosition = UIPos(new Vector3(0.3f - 0.1f * i, y, -0.1f));
 		}
 		return digits;
 	}
@@ -357,7 +359,7 @@ public static partial class Scenes
 		GameObject levelMenu = Obj("LevelInGameMenu", ui);
 		StandIn.Add(levelMenu, MenuSet(new LevelInGameMenu(), "pauseText", MenuText("LevelPauseText", levelMenu.transform, new Vector3(0f, 0.8f, -4f))));
 		GameObject levelTip = Obj("LevelInGameTooltip", ui, MenuSlide());
-		levelTip.transform.localPosition = new Vector3(0.5f, 0f, -4f);
+		levelTip.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(levelTip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
 		StandIn.Add(levelTip, MenuSet(new LevelInGameTooltip { headText = levelTip.transform.Find("LevelInGameTooltipHead/LevelInGameTooltipHeadText").GetComponent<exSpriteFont>() },
 			"paper", paper, "scrolls", new LevelInGameScroll[0], "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
@@ -366,11 +368,11 @@ public static partial class Scenes
 		stars.transform.localPosition = new Vector3(0f, 0f, -4f);
 		StandIn.Add(stars, MenuSet(new GameOverStars(), "starsSprites", new[] { MenuStar(stars.transform, 0), MenuStar(stars.transform, 1), MenuStar(stars.transform, 2) }));
 		GameObject coins = Obj("GameOverCoins", ui);
-		coins.transform.localPosition = new Vector3(0f, 0.1f, -4f);
+		coins.transform.localPosition = UIPos(new Vector3(0f, 0.1f, -4f));
 		StandIn.Add(coins, MenuSet(new GameOverCoins(), "digits", MenuDigits("GameOverCoin", coins.transform, 5, 0f), "amountDigits", MenuDigits("GameOverCoinAmount", coins.transform, 5, -0.15f),
 			"coin", RunSprite("GameOverCoinIcon", coins.transform, new CoinIco()).GetComponent<CoinIco>()));
 		GameObject tricks = Obj("GameOverTricks", ui, MenuSlide());
-		tricks.transform.localPosition = new Vector3(0.5f, 0f, -4f);
+		tricks.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(tricks, out top, out middle, out bottom, out paper, out sheeps, out text);
 		StandIn.Add(tricks, MenuSet(new GameOverTricks(), "text", text, "tricks", Obj("GameOverTricksPicture", tricks.transform, new MeshFilter(), new MeshRenderer()),
 			"headText", MenuText("GameOverTricksHeadText", tricks.transform, new Vector3(0f, 0.75f, -0.2f))));
@@ -405,7 +407,7 @@ public static partial class Scenes
 		StandIn.Add(rsTip, MenuSet(new RSTooltip { MK = GameObject.Find("MK") }, "coinsResult", new RSCoinResult[0], "scrolls", rsScrolls, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text, "plate", rsPlate.transform));
 		// Last: its Awake hides every part of the level-end screens, so they must all be there.
 		GameObject tip = Obj("GameOverToolTip", ui, MenuSlide());
-		tip.transform.localPosition = new Vector3(0f, 0.2f, -4f);
+		tip.transform.localPosition = UIPos(new Vector3(0f, 0.2f, -4f));
 		MenuTooltipParts(tip, out top, out middle, out bottom, out paper, out sheeps, out text);
 		StandIn.Add(tip, MenuSet(new GameOverToolTip(), "font", text, "headText", MenuText("GameOverToolTipHeadText", tip.transform, new Vector3(0f, 0.75f, -0.2f))));
 	}
@@ -417,7 +419,7 @@ public static partial class Scenes
 	{
 		exSprite sprite = MenuSet(new exSprite { width = 100f, height = 100f }, "atlas_", s_PickerAtlas, "index_", 0);
 		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
-		go.transform.localPosition = pos;
+		go.transform.localPosition = UIPos(pos);
 		foreach (Component c in more)
 			StandIn.Add(go, c);
 		return sprite;
@@ -481,7 +483,7 @@ public static partial class Scenes
 		{
 			GameObject go = PickerSprite("ComicsButtonIndex", null, Vector3.zero, MenuSlide()).gameObject;
 			index = StandIn.Add(go, MenuSet(new ComicsButtonIndex(), "comicsIndexBitmap", PickerText("ComicsIndexText", go.transform), "comicsLockIcon", PickerSprite("ComicsIndexLock", go.transform, Vector3.zero),
-				"width", 0.3f, "height", 0.3f));
+				"width", 0.3f * UISize, "height", 0.3f * UISize));
 			return go;
 		});
 		ComicsButtonReplay replay = null;
@@ -489,7 +491,7 @@ public static partial class Scenes
 		{
 			GameObject go = Obj("ComicsButtonReplay", null);
 			PickerSprite("Shadow", go.transform, Vector3.zero);
-			replay = StandIn.Add(go, MenuSet(new ComicsButtonReplay(), "comicsButtonIndexPref", index, "sprite", PickerSprite("ComicsMovie", go.transform, Vector3.zero, MenuSlide()), "width", 0.4f, "height", 0.3f));
+			replay = StandIn.Add(go, MenuSet(new ComicsButtonReplay(), "comicsButtonIndexPref", index, "sprite", PickerSprite("ComicsMovie", go.transform, Vector3.zero, MenuSlide()), "width", 0.4f * UISize, "height", 0.3f * UISize));
 			return go;
 		});
 		Obj("ComicsButtonManager", root.transform, MenuSet(new ComicsButtonManager(), "comicsButtonReplayPref", replay));

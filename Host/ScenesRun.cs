@@ -342,7 +342,7 @@ public static partial class Scenes
 		for (int i = 0; i < slots.Length; i++)
 		{
 			GameObject slot = Obj("ObjectiveSlot" + i, objectives.transform);
-			slot.transform.localPosition = new Vector3(-0.4f + 0.4f * i, 0.8f, 0f);
+			slot.transform.localPosition = UIPos(new Vector3(-0.4f + 0.4f * i, 0.8f, 0f));
 			exSprite iconSprite = RunSprite("Icon", slot.transform);
 			for (int k = 1; k <= 4; k++)
 				RunSprite("Star" + k, iconSprite.transform);
@@ -394,8 +394,8 @@ public static partial class Scenes
 		exSpriteFont countDown = Obj("CountDown", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		StandIn.Add(menu, new SaveMeMenu { countDownNum = countDown });
 		Obj("RevivalTimer321", menu.transform, new RevivalTimer321 { countDownNum = countDown });
-		GameObject skip = Obj("SkipButton", menu.transform, RunSet(RunSet(RunSet(RunSet(new SkipButton(), "offset_x", -0.3f), "offset_y", -0.15f), "width", 0.6f), "height", 0.3f));
-		skip.transform.localPosition = new Vector3(0.6f, -0.5f, 0f);
+		GameObject skip = Obj("SkipButton", menu.transform, RunSet(RunSet(RunSet(RunSet(new SkipButton(), "offset_x", -0.3f * UISize), "offset_y", -0.15f * UISize), "width", 0.6f * UISize), "height", 0.3f * UISize));
+		skip.transform.localPosition = UIPos(new Vector3(0.6f, -0.5f, 0f));
 		GameObject save = Obj("SaveMeButton", menu.transform);
 		save.transform.localPosition = new Vector3(0f, 0f, 0f);
 		GameObject animGo = Obj("ResurrectButton", save.transform);
@@ -415,7 +415,7 @@ public static partial class Scenes
 		RunSet(anim, "Coin", Obj("Coin", animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer()).transform);
 		StandIn.Add(animGo, anim);
 		StandIn.Add(save, new GlowWaveObject());
-		StandIn.Add(save, RunSet(RunSet(RunSet(RunSet(RunSet(new SaveMeButton(), "resurrectButtonAnim", anim), "offset_x", -0.3f), "offset_y", -0.2f), "width", 0.6f), "height", 0.4f));
+		StandIn.Add(save, RunSet(RunSet(RunSet(RunSet(RunSet(new SaveMeButton(), "resurrectButtonAnim", anim), "offset_x", -0.3f * UISize), "offset_y", -0.2f * UISize), "width", 0.6f * UISize), "height", 0.4f * UISize));
 		Transform sled = Obj("Sled", null).transform;
 		Obj("PlayerRevival", null, RunSet(RunSet(new PlayerRevival(), "Sled", sled), "coinGermesPrefab", s_RevivalCoin));
 	}
@@ -453,7 +453,7 @@ public static partial class Scenes
 		for (int i = 0; i < hearts.Length; i++)
 		{
 			GameObject h = Obj("Heart" + i, lifes.transform, hearts[i] = new MeshFilter(), heartRenderers[i] = new MeshRenderer());
-			h.transform.localPosition = new Vector3(-1.5f + 0.2f * i, 0.85f, 0f);
+			h.transform.localPosition = UIPos(new Vector3(-1.5f + 0.2f * i, 0.85f, 0f));
 		}
 		FM2_AdditionalLifesController controller = new FM2_AdditionalLifesController();
 		RunSet(controller, "sprites", hearts);
@@ -499,8 +499,8 @@ public static partial class Scenes
 		RunStartMarket(ui, ui.GetComponent<Camera>());
 		RunTittles(ui, ui.GetComponent<Camera>());
 		// The pause button the level start shows (its menu is built with the run's menus).
-		GameObject pause = Obj("InGamePauseButton", ui, RunSet(RunSet(RunSet(RunSet(new InGamePauseButton(), "offset_x", -0.1f), "offset_y", -0.1f), "width", 0.2f), "height", 0.2f));
-		pause.transform.localPosition = new Vector3(1.5f, 0.85f, 0f);
+		GameObject pause = Obj("InGamePauseButton", ui, RunSet(RunSet(RunSet(RunSet(new InGamePauseButton(), "offset_x", -0.1f * UISize), "offset_y", -0.1f * UISize), "width", 0.2f * UISize), "height", 0.2f * UISize));
+		pause.transform.localPosition = UIPos(new Vector3(1.5f, 0.85f, 0f));
 		RunSprite("PauseSprite", pause.transform);
 		// The in-level tutorial cards, each with its OK button.
 		GameObject[] cards = new GameObject[4];

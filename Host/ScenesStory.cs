@@ -147,7 +147,7 @@ public static partial class Scenes
 		GameObject panel = Obj("tutorial", ui);
 		Obj("tutorialText", panel.transform, new exSpriteFont());
 		Obj("tutorialText1", panel.transform, new exSpriteFont());
-		Obj("ButtonMid", panel.transform, Fields(new ButtonMid(), "offset_x", -1.7f, "offset_y", -1f, "width", 3.4f, "height", 2f));
+		Obj("ButtonMid", panel.transform, Fields(new ButtonMid(), "offset_x", -1.7f * UISize, "offset_y", -UISize, "width", 3.4f * UISize, "height", 2f * UISize));
 		panel.transform.localPosition = new Vector3(0f, 100f, 1f);
 		foreach (string picture in new[] { "JumpOverObstacle", "JumpOver", "GlidingMan", "ComboMan", "BeatHermes", "RideSheep" })
 			Obj(picture, ui, new exSprite()).transform.localPosition = new Vector3(0f, 100f, 1f);
