@@ -69,6 +69,7 @@ public class MenuTests
 		StandIn.Frames(5);
 		Click("MainMenuInfoButton");
 		Assert.True(Info.Instance.Showed);
+		StandIn.Run(1f); // the panel slides in
 		Click("InfoSupport");
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
 		Click("MainMenuHelpButton");
@@ -77,6 +78,23 @@ public class MenuTests
 		Click("MainMenuMoreGameButton");
 		Assert.Contains("ExitWithUI()", CmBillingAndroid.Calls);
 		Assert.Contains("ShowMoreGames()", CmBillingAndroid.Calls);
+	}
+
+	// The open info panel takes every tap on the screen: one beside its text closes it, and the menu answers again.
+	[Fact]
+	public void ATapBesideTheInfoTextClosesThePanelAndHelpAnswersAgain()
+	{
+		Run.From("MainMenu");
+		StandIn.Frames(5);
+		Click("MainMenuInfoButton");
+		HeadlessPlayer.Command("wait 1");
+		HeadlessPlayer.Command("tap 400 240");
+		Assert.True(Info.Instance.Showed);
+		HeadlessPlayer.Command("tap 100 240");
+		Assert.False(Info.Instance.Showed);
+		HeadlessPlayer.Command("wait 1");
+		Click("MainMenuHelpButton");
+		Assert.Equal("游戏帮助", EtceteraAndroid.StandInOpenAlert?[0]);
 	}
 
 	[Fact]
@@ -139,12 +157,14 @@ public class MenuTests
 		Assert.False(InGamePauseMenu.GetInstance().Paused);
 		Assert.Equal(1f, Time.timeScale);
 		Click("InGamePauseButton");
+		StandIn.Run(1f); // the menu's buttons slide in
 		Click("InGameRetry");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GameInfo.GetInstance().GetRun() < run);
 		StandIn.Run(1f);
 		WaitForPauseButton();
 		Click("InGamePauseButton");
+		StandIn.Run(1f);
 		Click("InGameQuit");
 		StandIn.Run(3f);
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);

@@ -117,7 +117,7 @@ public class StoryTests
 			if (Time.timeScale == 0f && GameObject.Find("tutorial").transform.localPosition.y == 0f)
 			{
 				stops++;
-				HeadlessPlayer.Command("tap 400 240");
+				Assert.Null(HeadlessPlayer.Command("click ButtonMid")); // the lesson's tap target is on the screen
 			}
 			// The next level opens only when this one is won.
 			Assert.True(MainThread.GetInstance().IsLevelPlaying ? PlayerPrefs.GetInt("playinglevel", -1) == -1 : PlayerPrefs.GetInt("playinglevel") == 1);
