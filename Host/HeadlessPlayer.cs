@@ -121,20 +121,26 @@ public static class HeadlessPlayer
 		return cam != null ? cam.WorldToScreenPoint(go.transform.position) : new Vector3(ScreenWidth / 2, ScreenHeight / 2, 0f);
 	}
 
-	/// <summary>A tap at the screen position of the named active object, and NGUI's OnClick to it.</summary>
+	/// <summary>A tap at the screen position of the named active object (saying so when that is off the screen), and NGUI's OnClick to it.</summary>
 	static string Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go == null)
 			return "no active object named " + name + "\n";
+		string said = null;
 		if (Array.Exists(Camera.allCameras, c => (c.cullingMask & (1 << go.layer)) != 0))
-			Tap(OnScreen(go));
+		{
+			Vector3 p = OnScreen(go);
+			if (p.x < 0f || p.y < 0f || p.x > ScreenWidth || p.y > ScreenHeight)
+				said = string.Format(CultureInfo.InvariantCulture, "tap at {0:0} {1:0} is off the {2} x {3} screen\n", p.x, p.y, ScreenWidth, ScreenHeight);
+			Tap(p);
+		}
 		if (go.activeInHierarchy && !Array.Exists(go.GetComponents<Component>(), c => IsA(c.GetType(), "BoxButton")))
 		{
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			StandIn.Frame();
 		}
-		return null;
+		return said;
 	}
 
 	/// <summary>A finger pressed on the named active object moves by (dx, dy) pixels over ten frames and lifts; the NGUI list

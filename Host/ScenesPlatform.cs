@@ -33,14 +33,19 @@ public static partial class Scenes
 		exSpriteFont cloudText = Obj("iCloudText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		exSpriteFont deviceText = Obj("DeviceText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		StandIn.Add(question, PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(new iCloudQuestion(), "deviceButton", device), "icloudButton", cloud), "offerButton", off), "plateButton", plate), "headText", qHead), "iCloudText", cloudText), "deviceText", deviceText));
+	}
 
-		// The menu's cloud button: its sprite shows "icloud" while cloud saving is on, "icloud_pushed" while off.
+	// The menu's cloud button: its sprite shows "icloud" while cloud saving is on, "icloud_pushed" while off. It is one of
+	// the menu background's buttons, which scales it (its tap box from the plate) and shows it.
+	static void MainMenuCloudButton()
+	{
 		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
 		atlas.elements = new[] { new exAtlas.Element { name = "icloud", trimRect = new Rect(0f, 0f, 64f, 64f) }, new exAtlas.Element { name = "icloud_pushed", trimRect = new Rect(0f, 0f, 64f, 64f) } };
 		exSprite icon = PlatformField(new exSprite(), "atlas_", atlas);
-		GameObject button = Obj("MainMenuIcloudButton", ui, icon);
-		exSprite platePart = Obj("Plate", button.transform, new exSprite()).GetComponent<exSprite>();
-		exSprite alarm = Obj("Alarm", button.transform, new exSprite(), new iCloudAlarm()).GetComponent<exSprite>();
+		GameObject button = Obj("MainMenuIcloudButton", GameObject.Find("MainMenuBackground").transform, new MeshFilter { sharedMesh = new Mesh() }, icon);
+		button.transform.localPosition = UIPos(new Vector3(-1.2f, 0.35f, -1f));
+		exSprite platePart = Obj("Plate", button.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite { width = 0.4f * UISize, height = 0.4f * UISize }).GetComponent<exSprite>();
+		exSprite alarm = Obj("Alarm", button.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite(), new iCloudAlarm()).GetComponent<exSprite>();
 		StandIn.Add(button, PlatformField(PlatformField(new MainMenuIcloudButton(), "plate", platePart), "alarm", alarm));
 	}
 
