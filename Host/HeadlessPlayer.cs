@@ -125,21 +125,47 @@ public static class HeadlessPlayer
 		return false;
 	}
 
-	/// <summary>The active objects that show text, with their text, then the IMGUI labels and buttons.</summary>
+	/// <summary>The texts drawn (NGUI, ex2D and the game's own text meshes), with their objects' names, then the IMGUI labels and buttons.</summary>
 	public static string Screenful()
 	{
 		StringBuilder b = new StringBuilder("scene " + Application.loadedLevelName + "\n");
+		Camera[] cams = Camera.allCameras;
 		foreach (GameObject root in StandIn.Roots())
 			foreach (GameObject g in StandIn.Tree(root))
-			{
-				if (!g.activeInHierarchy)
-					continue;
-				string text = g.GetComponent<UILabel>()?.text ?? g.GetComponent<exSpriteFont>()?.text ?? g.GetComponent<UIInput>()?.value;
-				if (!string.IsNullOrEmpty(text))
-					b.Append("  ").Append(g.name).Append(": ").Append(text.Replace("\n", " ")).Append('\n');
-			}
+				foreach (MonoBehaviour c in g.GetComponents<MonoBehaviour>())
+				{
+					string text = Drawn(c, cams);
+					if (!string.IsNullOrEmpty(text))
+						b.Append("  ").Append(g.name).Append(": ").Append(text.Replace("\n", " ")).Append('\n');
+				}
 		foreach (string d in GUI.Drawn)
 			b.Append("  ").Append(d).Append('\n');
 		return b.ToString();
+	}
+
+	// A component's text if it is drawn: it and the part showing it (an input's label) are enabled, that part's object is active,
+	// a live camera sees its layer (an NGUI widget's is its panel's, which draws it) and, when it has a renderer, holds it in
+	// view with the renderer on; neither the NGUI widget nor a panel around it is faded out.
+	static string Drawn(MonoBehaviour c, Camera[] cams)
+	{
+		string text = c is UILabel l ? l.text : c is exSpriteFont f ? f.text : c is FontDrawer d ? d.Text : c is TextRendererBase r ? r.Text : (c as UIInput)?.value;
+		MonoBehaviour shows = c is UIInput i && i.label != null ? i.label : c;
+		GameObject go = shows.gameObject;
+		Renderer renderer = go.GetComponent<Renderer>();
+		int layer = shows is UIWidget ? (go.GetComponentInParent<UIPanel>()?.gameObject ?? go).layer : go.layer;
+		if (text == null || !c.enabled || !shows.enabled || !go.activeInHierarchy || (renderer != null && !renderer.enabled) || (shows as UIWidget)?.alpha <= 0f
+			|| !Array.Exists(cams, cam => (cam.cullingMask & 1 << layer) != 0 && (renderer == null || InView(cam, go.transform.position))))
+			return null;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<UIPanel>()?.alpha <= 0f)
+				return null;
+		return text;
+	}
+
+	// Inside the camera's view rectangle and its depth range (either side of the camera: the scenes here place UI both ways).
+	static bool InView(Camera cam, Vector3 p)
+	{
+		Vector3 v = cam.WorldToViewportPoint(p);
+		return new Rect(0f, 0f, 1f, 1f).Contains(v) && Mathf.Abs(v.z) <= cam.farClipPlane;
 	}
 }

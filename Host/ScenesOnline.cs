@@ -107,7 +107,7 @@ public static partial class Scenes
 		methods.MainMenu = menu;
 		methods.TweenMethods = tweens;
 		tweens.MainMenuPanel = menu.GetComponent<UIPanel>();
-		tweens.MainMenuAlpha = StandIn.Add(Obj("AccountMenuFade", m, new UIPanel { alpha = 0f }), new TweenAlpha { from = 0f, to = 1f, enabled = false });
+		tweens.MainMenuAlpha = StandIn.Add(menu, new TweenAlpha { from = 0f, to = 1f, enabled = false });
 
 		// The tabs: ranking, messages, pay, user info, account.
 		string[] tabs = { "TabRanking", "TabMessages", "TabPay", "TabUserInfo", "TabAccount" };

@@ -43,6 +43,28 @@ public class MenuTests
 		Assert.Equal("theme_menu", MusicPlayer.Instance.CurrentMusic);
 	}
 
+	// The screen lists drawn text only: not the account menu the game keeps faded out nor the cloud dialog it hides, but the
+	// account menu once shown and the market's own text meshes.
+	[Fact]
+	public void ScreenListsTheTextThatIsDrawn()
+	{
+		Run.From("MainMenu");
+		StandIn.Run(1f);
+		string start = HeadlessPlayer.Command("screen");
+		Assert.DoesNotContain("InfoUserId", start);
+		Assert.DoesNotContain("Cloud", start);
+		MainmenuMethods.instance.ShowMainMenu();
+		Click("TabUserInfo");
+		StandIn.Run(1f);
+		Assert.Contains("InfoUserId: " + PlayerPrefsWrapper.GetString("uid", ""), HeadlessPlayer.Command("screen"));
+		Click("CloseAccountMenu");
+		Click("MainMenuMarketButton");
+		StandIn.Run(3f);
+		string market = HeadlessPlayer.Command("screen");
+		Assert.Contains("Category Text: 道具", market);
+		Assert.Contains("Price Text: ", market);
+	}
+
 	[Fact]
 	public void PlayChoosesALevelAndGoesThroughLoadingToTheRun()
 	{

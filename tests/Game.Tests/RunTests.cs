@@ -30,9 +30,9 @@ public class RunTests
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.IsType<Player>(GameInfo.GetInstance().Player);
 		Assert.True(GameInfo.GetInstance().GetRun() > 30f, "run " + GameInfo.GetInstance().GetRun() + " at " + Time.time);
+		Assert.True(Shows("失去披风"));
 		HeadlessPlayer.Command("wait 4");
 		Assert.Equal(2, GameInfo.GetInstance().GetCoin());
-		Assert.True(Shows("失去披风"));
 		Assert.True(PlayerCloakLife.CloakLost);
 
 		RunToDeath();
