@@ -207,6 +207,9 @@ public static class HeadlessPlayer
 				}
 		foreach (string d in GUI.Drawn)
 			b.Append("  ").Append(d).Append('\n');
+		string[] a = EtceteraAndroid.StandInOpenAlert;
+		if (a != null)
+			b.Append("  alert \"").Append(a[0]).Append("\": ").Append(a[1]).Append(" [").Append(string.Join("] [", a, 2, a.Length - 2)).Append("]\n");
 		return b.ToString();
 	}
 

@@ -197,8 +197,9 @@ public static partial class Scenes
 		market.transform.localPosition = new Vector3(0f, 0f, 5f);
 		ModelSheme germes = Model("Germes", market.transform, 10);
 		// Where Hermes holds things: 0 the back button, 1-3 the heart, helmet and gold categories, 4 his head, 5-6 the
-		// item columns, 7 the restore button.
-		float[] nodes = { -1.2f, -0.7f, -0.6f, 0.75f, 0f, 0.75f, 0.6f, 0.75f, 0f, 0.4f, -0.5f, 0f, 0.5f, 0f, 1.3f, 0.75f, 0f, 0f, 0f, 0f };
+		// item columns (3.6 apart, the column step of the scroll's tap grid, and below the categories' tap centres), 7 the
+		// restore button.
+		float[] nodes = { -1.2f, -0.7f, -0.6f, 0.75f, 0f, 0.75f, 0.6f, 0.75f, 0f, 0.4f, -0.257f, -0.2f, 0.257f, -0.2f, 1.3f, 0.75f, 0f, 0f, 0f, 0f };
 		for (int i = 0; i < 10; i++)
 			germes.namedObjects[i].localPosition = UIPos(new Vector3(nodes[2 * i], nodes[2 * i + 1], 0f));
 		ModelSheme head = Model("GermesHead", market.transform, 0);
@@ -213,7 +214,8 @@ public static partial class Scenes
 			"CameraUI", ui.GetComponent<Camera>(), "startScale", Vector3.one, "animationCurve", one, "sounds", restoreButton.GetComponent<MarketUI_Sounds>()));
 		if (arch)
 			Obj("Arch", market.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform.localPosition = UIPos(new Vector3(-0.5f, 0f, 0f));
-		MarketGUI_Scroll scroll = Obj("Scroll", market.transform, new MarketGUI_Scroll()).GetComponent<MarketGUI_Scroll>();
+		// The area a finger scrolls the item columns in, around the scroll (in the columns' own units, 4 a row).
+		MarketGUI_Scroll scroll = Obj("Scroll", market.transform, MarketFields(new MarketGUI_Scroll(), "rectLeft", -5.5f, "rectRight", 5.5f, "rectTop", 2.1f, "rectBottom", -7f)).GetComponent<MarketGUI_Scroll>();
 		GameObject icons = Obj("Icons", market.transform);
 		FM2_IconsController iconsUpgrade = StandIn.Add(Obj("Upgrade Icons", icons.transform), MarketFields(new FM2_IconsController(), "icons", upgradeIcons));
 		FM2_IconsController iconsGold = StandIn.Add(Obj("Gold Icons", icons.transform), MarketFields(new FM2_IconsController(), "icons", goldIcons));

@@ -121,6 +121,8 @@ public static partial class Scenes
 	{
 		MenuCommon();
 		Obj("MenuScreenManager", null, new MenuScreenManager());
+		// The account button (it opens the account menu, or the messages when some are unread).
+		MenuAccountButton(ui);
 		MenuSprite("MainMenuToner", ui, new Vector3(0f, 0f, -4f), 1f, 1f, new MainMenuToner());
 		// The play button sits on the menu animation: model 3 under the button root (model 4); its box clear of the buttons' column.
 		ModelSheme[] clips = new ModelSheme[5];

@@ -43,13 +43,28 @@ public class MarketTests
 		return c;
 	}
 
+	// The market from its menu button, then a tap on the category (the pixel where the category's tap centre is).
 	static MarketVisualModel OpenMarket(MarketVisualModel.PageOpened page)
 	{
+		StandIn.Run(1f);
 		HeadlessPlayer.Command("click MainMenuMarketButton");
 		StandIn.Run(2f);
-		MarketVisualModel.Instance.Page = page;
+		HeadlessPlayer.Command(page == MarketVisualModel.PageOpened.GOLD ? "tap 550 316" : page == MarketVisualModel.PageOpened.HELMET ? "tap 408 331" : "tap 254 320");
 		StandIn.Run(2f);
+		Assert.Equal(page, MarketVisualModel.Instance.Page);
 		return MarketVisualModel.Instance;
+	}
+
+	// A finger scrolls the item columns to their end and taps the last cell of the left column (the last row's) twice: the
+	// first tap chooses it, the second buys it.
+	static void BuyTheLastLeftCell()
+	{
+		HeadlessPlayer.Command("drag Scroll 0 400");
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 340 100");
+		StandIn.Run(1f);
+		HeadlessPlayer.Command("tap 340 100");
+		StandIn.Run(1f);
 	}
 
 	[Fact]
@@ -74,14 +89,15 @@ public class MarketTests
 	[Fact]
 	public void BuyingAnUpgradeGoesToTheServerThenTheLevelRises()
 	{
-		Servers.GameServers.Player player = SignedIn(5000);
-		MarketGUI_Cell_Upgrade magnet = OpenMarket(MarketVisualModel.PageOpened.HEART).ActivePage.Cells.OfType<MarketGUI_Cell_Upgrade>().First();
-		Assert.True(magnet.Earn());
+		// The extra life (every account starts at its level 1), ninth of the upgrades: four show, the rest are scrolled to.
+		Servers.GameServers.Player player = SignedIn(8000);
+		OpenMarket(MarketVisualModel.PageOpened.HEART);
+		BuyTheLastLeftCell();
 		Run.Until(() => !Connect.instance.IsBuying);
-		Assert.Equal(1, FM2_PowerUpBase.GetPowerUp<FM2_Magnet>().CurrentUpgradeIndex);
-		Assert.Equal(4000, player.Coins);
-		Assert.Equal(4000, GameInfo.TotalCoin);
-		Assert.Equal(1, player.Items["1007"].Level);
+		Assert.Equal(2, FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().CurrentUpgradeIndex);
+		Assert.Equal(2000, player.Coins);
+		Assert.Equal(2000, GameInfo.TotalCoin);
+		Assert.Equal(2, player.Items["1001"].Level);
 	}
 
 	[Fact]
@@ -214,7 +230,7 @@ public class MarketTests
 		Assert.True(market.Showed);
 		Assert.Equal(MarketVisualModel.PageOpened.HEART, market.Page);
 		Assert.Equal("道具", CategoryText());
-		market.Page = MarketVisualModel.PageOpened.HELMET;
+		HeadlessPlayer.Command("tap 408 331");
 		StandIn.Run(3f);
 		Assert.Equal("头盔", CategoryText());
 		Assert.Equal(4, market.ActivePage.Cells.Count);
@@ -223,18 +239,17 @@ public class MarketTests
 	[Fact]
 	public void GoldPackIsGrantedOnlyWhenTheStoreSaysPaid()
 	{
+		// The seventh of the eight packs (the last row's left one), scrolled to.
 		Run.From("MainMenu");
 		bool asked = InAppPurchase.CanMakePayments;
-		StandIn.Frames(2);
-		FM2_GoldPack pack = Object.FindObjectsOfType(typeof(FM2_GoldPack)).Cast<FM2_GoldPack>().First(p => p.AppStore.ID == "com.elsarex.sh.coinspack01");
+		OpenMarket(MarketVisualModel.PageOpened.GOLD);
 		int before = GameInfo.TotalCoin;
-		pack.TryPurchase();
-		StandIn.Frames(3);
+		BuyTheLastLeftCell();
 		Assert.Equal(before, GameInfo.TotalCoin);
-		GoogleIAB.StandInSetPaid("com.elsarex.sh.coinspack01");
-		pack.TryPurchase();
-		StandIn.Frames(3);
-		Assert.Equal(before + 2500, GameInfo.TotalCoin);
+		GoogleIAB.StandInSetPaid("com.elsarex.sh.coinspack07");
+		HeadlessPlayer.Command("tap 340 100");
+		StandIn.Run(1f);
+		Assert.Equal(before + 135000, GameInfo.TotalCoin);
 	}
 
 	[Fact]

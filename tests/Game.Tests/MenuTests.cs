@@ -53,7 +53,7 @@ public class MenuTests
 		string start = HeadlessPlayer.Command("screen");
 		Assert.DoesNotContain("InfoUserId", start);
 		Assert.DoesNotContain("Cloud", start);
-		MainmenuMethods.instance.ShowMainMenu();
+		HeadlessPlayer.Command("click MK");
 		Click("TabUserInfo");
 		StandIn.Run(1f);
 		Assert.Contains("InfoUserId: " + PlayerPrefsWrapper.GetString("uid", ""), HeadlessPlayer.Command("screen"));
