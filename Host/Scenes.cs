@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	public static readonly string[] Layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI_Components", "", "", "Ground", "Casper", "DeadBarrier", "Shadow", "SheepCorpse", "_obstacles/Barrier", "_obstacles/BullMan", "_obstacles/Coin", "_obstacles/Giant", "_obstacles/PowerLifter", "_obstacles/Ropers", "_obstacles/Runner", "_obstacles/Sheep", "_other/Bull", "_other/Germes", "_other/SheepBag", "_other/SheepBagBang", "_other/SheepFly", "_solrizo/Player", "_solrizo/PlayerBullRider" };
+	public static readonly string[] Layers = { "Default", "TransparentFX", "Ignore Raycast", "NGUI", "Water", "UI_Components", "", "", "Ground", "Casper", "DeadBarrier", "Shadow", "SheepCorpse", "_obstacles/Barrier", "_obstacles/BullMan", "_obstacles/Coin", "_obstacles/Giant", "_obstacles/PowerLifter", "_obstacles/Ropers", "_obstacles/Runner", "_obstacles/Sheep", "_other/Bull", "_other/Germes", "_other/SheepBag", "_other/SheepBagBang", "_other/SheepFly", "_solrizo/Player", "_solrizo/PlayerBullRider" };
 
 	public static void Register()
 	{

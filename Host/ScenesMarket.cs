@@ -232,7 +232,8 @@ public static partial class Scenes
 		return model;
 	}
 
-	// The coin plate with the in-game market button on it; its arch is the "Arch" the market's back button reaches to.
+	// The coin plate in the top left corner with the in-game market button on it; its arch is the "Arch" the market's back
+	// button reaches to.
 	static MarketPlace CoinPlate(Transform ui)
 	{
 		GameObject plate = Obj("MarketPlace", ui);
@@ -244,8 +245,9 @@ public static partial class Scenes
 		exSprite down = MarketSprite("Down", plate.transform);
 		Obj("Coins", plate.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, new exSpriteFont());
 		exSprite buttonIcon = MarketSprite("InGameMarketIcon", plate.transform);
-		InGameMarketButton button = MarketFields(new InGameMarketButton(), "iconSprite", buttonIcon, "plateSprite", buttonPlate, "width", UISize, "height", UISize, "offset_x", -0.5f * UISize, "offset_y", -0.5f * UISize);
+		InGameMarketButton button = MarketFields(new InGameMarketButton(), "iconSprite", buttonIcon, "plateSprite", buttonPlate, "width", 0.3f * UISize, "height", 0.3f * UISize, "offset_x", -0.15f * UISize, "offset_y", -0.15f * UISize);
 		Obj("InGameMarketButton", plate.transform, button);
+		plate.transform.localPosition = UIPos(new Vector3(-1.35f, 0.8f, 0f));
 		return StandIn.Add(plate, MarketFields(new MarketPlace(), "iconMarket", icon, "stick", stick, "arch", arch, "up", up, "downSprite", down, "buttonPlate", buttonPlate, "button", button,
 			"curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 	}

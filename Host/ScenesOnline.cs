@@ -93,11 +93,12 @@ public static partial class Scenes
 	{
 		Resources.Register("AutoFace", Blank("AutoFace"));
 		Connect connect = new Connect();
+		// The account menu is NGUI's, on its own layer and camera (on while the game shows the menu).
 		GameObject root = Obj("Connect", null);
-		root.layer = sceneUI.gameObject.layer;
+		root.layer = LayerMask.NameToLayer("NGUI");
 		StandIn.Add(root, connect);
 		Transform ui = root.transform;
-		Camera nguiCam = new Camera { orthographic = true, cullingMask = 0, enabled = false };
+		Camera nguiCam = new Camera { orthographic = true, orthographicSize = 1f, cullingMask = 1 << root.layer, depth = 2f, enabled = false };
 		Obj("NGUI Camera", ui, nguiCam);
 
 		MainmenuMethods methods = new MainmenuMethods { NGUICam = nguiCam };
@@ -297,5 +298,7 @@ public static partial class Scenes
 		StandIn.Add(ncGo, noConnect);
 
 		connect.MySDKFunctions = methods;
+		// As NGUI's root does, its scale makes a unit of the menu a pixel of the 480-pixel screen height on a camera of size 1.
+		root.transform.localScale = Vector3.one * (2f / HeadlessPlayer.ScreenHeight);
 	}
 }

@@ -335,6 +335,8 @@ public static partial class Scenes
 		RunSet(info, "coinsRoot", coinsRoot);
 		RunSet(info, "distanceRootAnimation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
 		StandIn.Add(panel, info);
+		// Top left, by the coin plate the run's coins fly to.
+		panel.transform.localPosition = UIPos(new Vector3(-1.35f, 0.8f, 0f));
 
 		// The three objective slots: an icon with its stars and the completed mark.
 		GameObject objectives = Obj("ObjectivesUI", ui);

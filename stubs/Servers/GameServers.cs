@@ -95,6 +95,11 @@ namespace Servers
 			catch (Exception)
 			{
 			}
+			// A request under way finishes and saves first; one that comes after changes no saved state.
+			lock (gate)
+			{
+				StateFile = null;
+			}
 		}
 
 		private void Serve()

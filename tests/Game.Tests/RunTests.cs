@@ -15,6 +15,8 @@ public class RunTests
 		HeadlessPlayer.Command("tap 200 400");
 		HeadlessPlayer.Command("wait 6");
 		Assert.IsType<PlayerFall>(GameInfo.GetInstance().Player);
+		// The run's coins fly to the coin plate, then the revive offer counts down.
+		Run.Until(() => Shows("CountDown: "));
 	}
 
 	static bool Shows(string text)
@@ -36,8 +38,6 @@ public class RunTests
 		Assert.True(PlayerCloakLife.CloakLost);
 
 		RunToDeath();
-		HeadlessPlayer.Command("wait 3");
-		Assert.True(Shows("CountDown: "));
 		HeadlessPlayer.Command("wait 11");
 		Assert.False(MainThread.GetInstance().IsLevelPlaying);
 		Assert.True(GameOverMenu.Showed);
@@ -53,7 +53,6 @@ public class RunTests
 	{
 		Run.Survival(5000);
 		RunToDeath();
-		HeadlessPlayer.Command("wait 3");
 		int before = GameInfo.TotalCoin;
 		int cost = PlayerRevival.Instance.GetResurrectCost();
 		string clicked = HeadlessPlayer.Command("click SaveMeButton");
