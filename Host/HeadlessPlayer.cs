@@ -111,14 +111,14 @@ public static class HeadlessPlayer
 		StandIn.Frame();
 	}
 
-	// The screen position of an object, from the topmost camera that sees its layer (the screen's centre if none does).
-	static Vector3 OnScreen(GameObject go)
+	// The screen position of an object, from the topmost camera that sees its layer (null if none does).
+	static Vector3? OnScreen(GameObject go)
 	{
 		Camera cam = null;
 		foreach (Camera c in Camera.allCameras)
 			if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth))
 				cam = c;
-		return cam != null ? cam.WorldToScreenPoint(go.transform.position) : new Vector3(ScreenWidth / 2, ScreenHeight / 2, 0f);
+		return cam != null ? cam.WorldToScreenPoint(go.transform.position) : (Vector3?)null;
 	}
 
 	/// <summary>A tap at the screen position of the named active object (saying so when that is off the screen), and NGUI's OnClick to it.</summary>
@@ -128,9 +128,8 @@ public static class HeadlessPlayer
 		if (go == null)
 			return "no active object named " + name + "\n";
 		string said = null;
-		if (Array.Exists(Camera.allCameras, c => (c.cullingMask & (1 << go.layer)) != 0))
+		if (OnScreen(go) is Vector3 p)
 		{
-			Vector3 p = OnScreen(go);
 			if (p.x < 0f || p.y < 0f || p.x > ScreenWidth || p.y > ScreenHeight)
 				said = string.Format(CultureInfo.InvariantCulture, "tap at {0:0} {1:0} is off the {2} x {3} screen\n", p.x, p.y, ScreenWidth, ScreenHeight);
 			Tap(p);
@@ -153,7 +152,7 @@ public static class HeadlessPlayer
 		Transform list = go.transform;
 		while (list != null && list.GetComponent<UIDraggablePanel>() == null)
 			list = list.parent;
-		Vector3 from = OnScreen(go);
+		Vector3 from = OnScreen(go) ?? new Vector3(ScreenWidth / 2, ScreenHeight / 2, 0f);
 		Input.SetMouse(from, true);
 		StandIn.Frame();
 		for (int i = 1; i <= 10; i++)

@@ -84,6 +84,22 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>Sets inspector fields (private serialized ones too) by name, as the scene file does, and hands the object back.</summary>
+	public static T Fields<T>(T c, params object[] nameValues)
+	{
+		for (int i = 0; i < nameValues.Length; i += 2)
+		{
+			string name = (string)nameValues[i];
+			System.Reflection.FieldInfo f = null;
+			for (Type t = c.GetType(); t != null && f == null; t = t.BaseType)
+				f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f == null)
+				throw new MissingFieldException(c.GetType().Name, name);
+			f.SetValue(c, nameValues[i + 1]);
+		}
+		return c;
+	}
+
 	/// <summary>A blank placeholder texture for missing art.</summary>
 	public static Texture2D Blank(string name)
 	{

@@ -41,22 +41,6 @@ public static partial class Scenes
 		new object[] { typeof(FM2_BonusLife), typeof(FM2_BonusLifeUpgrade), "不死小强", new[] { 0, 2000, 6000 }, "maxLifes", new object[] { 1, 2, 3 } },
 	};
 
-	/// <summary>Sets serialized fields (private ones too) by name, as the scene file does.</summary>
-	static T MarketFields<T>(T c, params object[] nameValues)
-	{
-		for (int i = 0; i < nameValues.Length; i += 2)
-		{
-			string name = (string)nameValues[i];
-			FieldInfo f = null;
-			for (Type t = c.GetType(); t != null && f == null; t = t.BaseType)
-				f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f == null)
-				throw new MissingFieldException(c.GetType().Name, name);
-			f.SetValue(c, nameValues[i + 1]);
-		}
-		return c;
-	}
-
 	static Material Mat()
 	{
 		return new Material(Shader.Find("Unlit/Transparent")) { mainTexture = Blank("market") };
@@ -91,7 +75,7 @@ public static partial class Scenes
 	// A blank sprite with its mesh, on the market atlas.
 	static exSprite MarketSprite(string name, Transform parent)
 	{
-		exSprite sprite = MarketFields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0);
+		exSprite sprite = Fields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0);
 		Obj(name, parent, new MeshFilter { sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) } }, new MeshRenderer { sharedMaterial = Mat() }, sprite);
 		return sprite;
 	}
@@ -103,7 +87,7 @@ public static partial class Scenes
 			Resources.Register("SoundsManager", StandIn.Asset(() => Obj("SoundsManager", null, new SoundsManager())));
 		StandIn.Asset(() =>
 		{
-			s_Font = StandIn.Add(Obj("Market Font", null), MarketFields(new Font(), "ids", new int[0], "uvs", new Vector4[0], "vss", new Vector4[0], "ofs", new Vector3[0]));
+			s_Font = StandIn.Add(Obj("Market Font", null), Fields(new Font(), "ids", new int[0], "uvs", new Vector4[0], "vss", new Vector4[0], "ofs", new Vector3[0]));
 			s_Board = Model("Board", null, 3);
 			s_TextRed = Model("TextRed", null, 0);
 			s_TextGreen = Model("TextGreen", null, 0);
@@ -111,12 +95,12 @@ public static partial class Scenes
 			s_Badge = Model("Badge", null, 0);
 			s_Hand = Model("Hand", null, 0, new MarketHandButton());
 			GameObject info = Obj("Item Info", null, new MarketUI_ItemInfo());
-			MarketFields(info.GetComponent<MarketUI_ItemInfo>(), "title", Text("Title", info.transform), "lines", new[] { Text("Line0", info.transform), Text("Line1", info.transform) }, "count", Text("Count", info.transform));
+			Fields(info.GetComponent<MarketUI_ItemInfo>(), "title", Text("Title", info.transform), "lines", new[] { Text("Line0", info.transform), Text("Line1", info.transform) }, "count", Text("Count", info.transform));
 			s_Info = info.transform;
 			GameObject gold = Obj("Gold Pack Info", null);
 			Transform coin = Obj("Coin", gold.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
 			FontDrawer desc0 = Text("Description0", gold.transform), desc1 = Text("Description1", gold.transform);
-			s_GoldInfo = MarketFields(StandIn.Add(gold, new MarketGUI_GoldPackInfo()), "coinSprite", coin, "textCoins", Text("Coins", gold.transform), "textPersent", Text("Persent", gold.transform),
+			s_GoldInfo = Fields(StandIn.Add(gold, new MarketGUI_GoldPackInfo()), "coinSprite", coin, "textCoins", Text("Coins", gold.transform), "textPersent", Text("Persent", gold.transform),
 				"withPersent", new Renderer[0], "withoutPersent", new Renderer[] { desc0.renderer, desc1.renderer });
 			s_SuperHelmet = Obj("Super Helmet", null).transform;
 			s_Kreds = Obj("Kreds", null).transform;
@@ -130,7 +114,7 @@ public static partial class Scenes
 	static FM2_Icon Icon(string name, FM2_PowerUpBase powerUp)
 	{
 		return StandIn.Asset(() => Obj(name + " icon", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() },
-			MarketFields(new FM2_Icon(), "powerup", powerUp))).GetComponent<FM2_Icon>();
+			Fields(new FM2_Icon(), "powerup", powerUp))).GetComponent<FM2_Icon>();
 	}
 
 	static OutfitItem Helmet(Transform parent, string name, string path, float price, bool gift)
@@ -149,13 +133,13 @@ public static partial class Scenes
 		for (int i = 0; i < PowerUps.Length; i++)
 		{
 			object[] row = PowerUps[i];
-			FM2_PowerUpBase p = MarketFields((FM2_PowerUpBase)Activator.CreateInstance((Type)row[0]), "displayName", row[2], "cost", 300);
+			FM2_PowerUpBase p = Fields((FM2_PowerUpBase)Activator.CreateInstance((Type)row[0]), "displayName", row[2], "cost", 300);
 			GameObject go = Obj(((Type)row[0]).Name, root);
 			int[] costs = (int[])row[3];
 			for (int l = 0; l < costs.Length; l++)
 			{
-				FM2_UpgradeBase up = MarketFields((FM2_UpgradeBase)Activator.CreateInstance((Type)row[1]), "displayName", row[2], "cost", costs[l], "descriptionLines", new[] { row[2] + " " + l }, "value", (float)l);
-				Obj("Level " + l, go.transform, row[4] == null ? up : MarketFields(up, (string)row[4], ((object[])row[5])[l]));
+				FM2_UpgradeBase up = Fields((FM2_UpgradeBase)Activator.CreateInstance((Type)row[1]), "displayName", row[2], "cost", costs[l], "descriptionLines", new[] { row[2] + " " + l }, "value", (float)l);
+				Obj("Level " + l, go.transform, row[4] == null ? up : Fields(up, (string)row[4], ((object[])row[5])[l]));
 			}
 			StandIn.Add(go, p);
 			upgradeIcons[i] = s_PowerUpIcons[(Type)row[0]] = Icon((string)row[2], p);
@@ -168,9 +152,9 @@ public static partial class Scenes
 		for (int i = 0; i < coins.Length; i++)
 		{
 			GameObject go = Obj("GoldPack" + i, root);
-			AppStoreItem store = StandIn.Add(go, MarketFields(new AppStoreItem { formattedPrice = prices[i], currencyCode = "CNY" }, "id", "com.elsarex.sh.coinspack0" + (i + 1)));
-			Obj("Level 0", go.transform, MarketFields(new FM2_GoldPackUpgrade(), "displayName", coins[i] + " 金币", "cost", 0, "coins", coins[i]));
-			packs[i] = StandIn.Add(go, MarketFields(new FM2_GoldPack(), "displayName", coins[i] + " 金币", "uniqueName", i.ToString(), "appStore", store));
+			AppStoreItem store = StandIn.Add(go, Fields(new AppStoreItem { formattedPrice = prices[i], currencyCode = "CNY" }, "id", "com.elsarex.sh.coinspack0" + (i + 1)));
+			Obj("Level 0", go.transform, Fields(new FM2_GoldPackUpgrade(), "displayName", coins[i] + " 金币", "cost", 0, "coins", coins[i]));
+			packs[i] = StandIn.Add(go, Fields(new FM2_GoldPack(), "displayName", coins[i] + " 金币", "uniqueName", i.ToString(), "appStore", store));
 			goldIcons[i] = Icon("GoldPack" + i, packs[i]);
 		}
 	}
@@ -182,16 +166,16 @@ public static partial class Scenes
 		OutfitItem[] helmets = new OutfitItem[Helmets.Length];
 		for (int i = 0; i < Helmets.Length; i++)
 			helmets[i] = Helmet(manager.transform, (string)Helmets[i][0], (string)Helmets[i][1], (float)Helmets[i][2], (bool)Helmets[i][3]);
-		StandIn.Add(manager, MarketFields(new OutfitManager(), "outfitItems", helmets));
+		StandIn.Add(manager, Fields(new OutfitManager(), "outfitItems", helmets));
 
 		GameObject powerUps = Obj("PowerUps", null);
 		PowerUpObjects(powerUps.transform, out FM2_Icon[] upgradeIcons, out FM2_Icon[] goldIcons, out FM2_GoldPack[] packs);
 		// The store, whose cloud part saves the power-ups' levels in the market's order (not the gold packs).
-		Obj("FM_Store", powerUps.transform, new FM_Store(), MarketFields(new FM2_iCloudUpgrades(), "upgrades", Array.ConvertAll(upgradeIcons, i => i.PowerUp)));
+		Obj("FM_Store", powerUps.transform, new FM_Store(), Fields(new FM2_iCloudUpgrades(), "upgrades", Array.ConvertAll(upgradeIcons, i => i.PowerUp)));
 		AnimationCurve one = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
-		Obj("MarketDialog", ui, MarketFields(new MarketDialog(), "packs", packs));
+		Obj("MarketDialog", ui, Fields(new MarketDialog(), "packs", packs));
 		Obj("MarketSounds", ui, new MarketGUI_Sounds());
-		Obj("ShineController", ui, MarketFields(new MarketGUI_ShineController(), "scaleCurve", one, "pulseCurve", one));
+		Obj("ShineController", ui, Fields(new MarketGUI_ShineController(), "scaleCurve", one, "pulseCurve", one));
 
 		GameObject market = Obj("Market", ui);
 		market.transform.localPosition = new Vector3(0f, 0f, 5f);
@@ -210,18 +194,18 @@ public static partial class Scenes
 		ModelSheme restore = Model("Restore", market.transform, 0);
 		// Restore purchases: a tap in its box asks the store for what was paid.
 		GameObject restoreButton = Obj("RestoreButton", restore.transform, new MarketUI_Sounds());
-		StandIn.Add(restoreButton, MarketFields(new MarketUI_RestoreButton(), "icon", MarketSprite("RestoreIcon", restoreButton.transform), "rect", new Rect(-0.2f * UISize, -0.2f * UISize, 0.4f * UISize, 0.4f * UISize),
+		StandIn.Add(restoreButton, Fields(new MarketUI_RestoreButton(), "icon", MarketSprite("RestoreIcon", restoreButton.transform), "rect", new Rect(-0.2f * UISize, -0.2f * UISize, 0.4f * UISize, 0.4f * UISize),
 			"CameraUI", ui.GetComponent<Camera>(), "startScale", Vector3.one, "animationCurve", one, "sounds", restoreButton.GetComponent<MarketUI_Sounds>()));
 		if (arch)
 			Obj("Arch", market.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform.localPosition = UIPos(new Vector3(-0.5f, 0f, 0f));
 		// The area a finger scrolls the item columns in, around the scroll (in the columns' own units, 4 a row).
-		MarketGUI_Scroll scroll = Obj("Scroll", market.transform, MarketFields(new MarketGUI_Scroll(), "rectLeft", -5.5f, "rectRight", 5.5f, "rectTop", 2.1f, "rectBottom", -7f)).GetComponent<MarketGUI_Scroll>();
+		MarketGUI_Scroll scroll = Obj("Scroll", market.transform, Fields(new MarketGUI_Scroll(), "rectLeft", -5.5f, "rectRight", 5.5f, "rectTop", 2.1f, "rectBottom", -7f)).GetComponent<MarketGUI_Scroll>();
 		GameObject icons = Obj("Icons", market.transform);
-		FM2_IconsController iconsUpgrade = StandIn.Add(Obj("Upgrade Icons", icons.transform), MarketFields(new FM2_IconsController(), "icons", upgradeIcons));
-		FM2_IconsController iconsGold = StandIn.Add(Obj("Gold Icons", icons.transform), MarketFields(new FM2_IconsController(), "icons", goldIcons));
+		FM2_IconsController iconsUpgrade = StandIn.Add(Obj("Upgrade Icons", icons.transform), Fields(new FM2_IconsController(), "icons", upgradeIcons));
+		FM2_IconsController iconsGold = StandIn.Add(Obj("Gold Icons", icons.transform), Fields(new FM2_IconsController(), "icons", goldIcons));
 		Font font = s_Font;
 		Material mat = Mat();
-		MarketVisualModel model = MarketFields(new MarketVisualModel(), "mGermes", germes, "mGermesHead", head, "mcHeart", heart, "mcHelmet", helmet, "mcGold", gold, "mcBadge", s_Badge,
+		MarketVisualModel model = Fields(new MarketVisualModel(), "mGermes", germes, "mGermesHead", head, "mcHeart", heart, "mcHelmet", helmet, "mcGold", gold, "mcBadge", s_Badge,
 			"mItemShine", s_Shine, "mItemBoard", s_Board, "mItemBoardTextRed", s_TextRed, "mItemBoardTextGreen", s_TextGreen, "marketUI_info_prefab", s_Info, "marketUI_goldPack_info_prefab", s_GoldInfo,
 			"super_helmet_prefab", s_SuperHelmet, "kreds_icon_prefab", s_Kreds, "helmetEffectPrefab", s_HelmetFx, "mButtonBack", back, "mButtonRestore", restore, "mButtonHand", s_Hand,
 			"marketFont", font, "marketFontMaterial", mat, "iconsUpgrade", iconsUpgrade, "iconsGold", iconsGold, "badgeIcon_New", s_BadgeNew, "badgeIcon_Bonus25", s_Bonus25,
@@ -245,10 +229,10 @@ public static partial class Scenes
 		exSprite down = MarketSprite("Down", plate.transform);
 		Obj("Coins", plate.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, new exSpriteFont());
 		exSprite buttonIcon = MarketSprite("InGameMarketIcon", plate.transform);
-		InGameMarketButton button = MarketFields(new InGameMarketButton(), "iconSprite", buttonIcon, "plateSprite", buttonPlate, "width", 0.3f * UISize, "height", 0.3f * UISize, "offset_x", -0.15f * UISize, "offset_y", -0.15f * UISize);
+		InGameMarketButton button = Fields(new InGameMarketButton(), "iconSprite", buttonIcon, "plateSprite", buttonPlate, "width", 0.3f * UISize, "height", 0.3f * UISize, "offset_x", -0.15f * UISize, "offset_y", -0.15f * UISize);
 		Obj("InGameMarketButton", plate.transform, button);
 		plate.transform.localPosition = UIPos(new Vector3(-1.35f, 0.8f, 0f));
-		return StandIn.Add(plate, MarketFields(new MarketPlace(), "iconMarket", icon, "stick", stick, "arch", arch, "up", up, "downSprite", down, "buttonPlate", buttonPlate, "button", button,
+		return StandIn.Add(plate, Fields(new MarketPlace(), "iconMarket", icon, "stick", stick, "arch", arch, "up", up, "downSprite", down, "buttonPlate", buttonPlate, "button", button,
 			"curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 	}
 
@@ -265,14 +249,14 @@ public static partial class Scenes
 		CoinPlate(ui);
 		// The button sits on the menu background, which shows it (Show sets its tap area) and hides it with the other buttons.
 		GameObject bg = GameObject.Find("MainMenuBackground");
-		GameObject go = Obj("MainMenuMarketButton", bg != null ? bg.transform : ui, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, MarketFields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0));
+		GameObject go = Obj("MainMenuMarketButton", bg != null ? bg.transform : ui, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer { sharedMaterial = Mat() }, Fields(new exSprite(), "atlas_", s_MarketAtlas, "index_", 0));
 		go.transform.localPosition = UIPos(new Vector3(-1.2f, 0.7f, -1f));
 		MarketSprite("MainMenuMarketIcon", go.transform);
-		MainMenuMarketButton button = StandIn.Add(go, MarketFields(new MainMenuMarketButton(), "mdButtonHand", s_Hand, "badgeMaterial", Mat(), "badgeFontMaterial", Mat(),
+		MainMenuMarketButton button = StandIn.Add(go, Fields(new MainMenuMarketButton(), "mdButtonHand", s_Hand, "badgeMaterial", Mat(), "badgeFontMaterial", Mat(),
 			"offset_x", -0.2f * UISize, "offset_y", -0.2f * UISize, "width", 0.4f * UISize, "height", 0.4f * UISize));
 		if (bg != null)
 		{
-			MarketFields(bg.GetComponent<MainMenuBackground>(), "marketButton", button);
+			Fields(bg.GetComponent<MainMenuBackground>(), "marketButton", button);
 			go.SetActiveRecursively(false);
 		}
 	}
@@ -302,22 +286,22 @@ public static partial class Scenes
 	{
 		GameObject gift = StandIn.Asset(() =>
 		{
-			TextGenerator text = Obj("PopupTextGenerator", null, MarketFields(new TextGenerator(), "material", Mat())).GetComponent<TextGenerator>();
+			TextGenerator text = Obj("PopupTextGenerator", null, Fields(new TextGenerator(), "material", Mat())).GetComponent<TextGenerator>();
 			GameObject go = Obj("PopupGift", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
 			go.layer = LayerMask.NameToLayer("UI_Components");
 			Transform textParent = Obj("Text", go.transform).transform;
 			Transform rays = Obj("Rays", go.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
-			StandIn.Add(go, MarketFields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f) * UISize));
+			StandIn.Add(go, Fields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f) * UISize));
 			return go;
 		});
-		Obj("PopupManager", null, MarketFields(new PopupManager(), "prefabPopupGift", gift));
+		Obj("PopupManager", null, Fields(new PopupManager(), "prefabPopupGift", gift));
 		GameObject coin = StandIn.Asset(() => Obj("GiftCoin", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }));
 		Type giftType = typeof(PopupGiftManager).GetNestedType("CoinsGift", BindingFlags.NonPublic);
 		int[][] packs = { new[] { 1000, 60 }, new[] { 3000, 30 }, new[] { 10000, 10 } };
 		Array chances = Array.CreateInstance(giftType, packs.Length);
 		for (int i = 0; i < packs.Length; i++)
-			chances.SetValue(MarketFields(Activator.CreateInstance(giftType), "coinsCount", packs[i][0], "chance", packs[i][1]), i);
-		Obj("PopupGiftManager", null, MarketFields(new PopupGiftManager(), "giftCoinPrefab", coin, "coinPacksChances", chances));
+			chances.SetValue(Fields(Activator.CreateInstance(giftType), "coinsCount", packs[i][0], "chance", packs[i][1]), i);
+		Obj("PopupGiftManager", null, Fields(new PopupGiftManager(), "giftCoinPrefab", coin, "coinPacksChances", chances));
 	}
 
 	static partial void RunMarket(Transform ui)
@@ -339,7 +323,7 @@ public static partial class Scenes
 				StandIn.Add(go, new ModelSheme { namedObjects = new[] { quick, life } });
 				return go;
 			}).GetComponent<ModelSheme>();
-			MarketFields(start, "lifeIconPrefab", s_PowerUpIcons[typeof(FM2_BonusLife)], "quickStartIconPrefab", s_PowerUpIcons[typeof(FM2_QuickStart)], "startBonusPrefab", board);
+			Fields(start, "lifeIconPrefab", s_PowerUpIcons[typeof(FM2_BonusLife)], "quickStartIconPrefab", s_PowerUpIcons[typeof(FM2_QuickStart)], "startBonusPrefab", board);
 		}
 	}
 }

@@ -4,30 +4,16 @@
 // and UIPos multiply by it.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
 	static exAtlas s_MenuAtlas;
 
-	// Sets serialized fields (private ones too) by name, as the scene file does.
-	static T MenuSet<T>(T c, params object[] nameValues)
-	{
-		for (int i = 0; i < nameValues.Length; i += 2)
-		{
-			FieldInfo f = null;
-			for (Type t = c.GetType(); t != null && f == null; t = t.BaseType)
-				f = t.GetField((string)nameValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			f.SetValue(c, nameValues[i + 1]);
-		}
-		return c;
-	}
-
 	// A blank sprite of w x h world units on the menu atlas, with its mesh; more components after it.
 	static GameObject MenuSprite(string name, Transform parent, Vector3 pos, float w, float h, params Component[] more)
 	{
-		exSprite sprite = MenuSet(new exSprite { width = w * UISize, height = h * UISize }, "atlas_", s_MenuAtlas, "index_", 0);
+		exSprite sprite = Fields(new exSprite { width = w * UISize, height = h * UISize }, "atlas_", s_MenuAtlas, "index_", 0);
 		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
 		go.transform.localPosition = UIPos(pos);
 		foreach (Component c in more)
@@ -40,7 +26,7 @@ public static partial class Scenes
 	{
 		GameObject go = MenuSprite(name, parent, pos, w, h, more);
 		MenuSprite(name + "Icon", go.transform, Vector3.zero, w, h);
-		StandIn.Add(go, MenuSet(button, "offset_x", -w * UISize / 2f, "offset_y", -h * UISize / 2f, "width", w * UISize, "height", h * UISize));
+		StandIn.Add(go, Fields(button, "offset_x", -w * UISize / 2f, "offset_y", -h * UISize / 2f, "width", w * UISize, "height", h * UISize));
 		return button;
 	}
 
@@ -91,12 +77,12 @@ public static partial class Scenes
 					string level = levels[j] = pack + "_" + (j + 1);
 					// Each level is a mission scene: a row of coins to collect.
 					if (i > 0 && Resources.Load("_scenes/_missions/" + level) == null)
-						Resources.Register("_scenes/_missions/" + level, StandIn.Asset(() => Obj(level, null, MenuSet(new SceneInfo(), "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(11f, 1f) },
+						Resources.Register("_scenes/_missions/" + level, StandIn.Asset(() => Obj(level, null, Fields(new SceneInfo(), "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(11f, 1f) },
 							"preprocessedTrg", new[] { 0f, 0f, 0f }, "preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Coin" }, "preprocessedSpd", new[] { 0f, 0f, 0f },
 							"preprocessedFrz", new[] { false, false, false }, "xOffsetRight", 30f, "priority", 1))));
 				}
 				int type = i;
-				Resources.Register(LevelPack.RootPath + pack, StandIn.Asset(() => Obj(pack, null, MenuSet(new LevelPack(), "levels", levels, "levelPackType", type))));
+				Resources.Register(LevelPack.RootPath + pack, StandIn.Asset(() => Obj(pack, null, Fields(new LevelPack(), "levels", levels, "levelPackType", type))));
 			}
 		}
 		// The menu theme and the click sound, added to the sounds prefab the run registers.
@@ -105,7 +91,7 @@ public static partial class Scenes
 		{
 			AudioClip click = new AudioClip { name = "click", length = 0.2f };
 			AudioClip theme = new AudioClip { name = "theme_menu", length = 60f };
-			MenuSet(sounds, "names", new[] { "Button/click", "Music/theme_menu" }, "folders", new[] { "Button" }, "foldersFileCount", new[] { 1 }, "folderOffset", new[] { 0 }, "foldersSounds", new[] { click, theme });
+			Fields(sounds, "names", new[] { "Button/click", "Music/theme_menu" }, "folders", new[] { "Button" }, "foldersFileCount", new[] { 1 }, "folderOffset", new[] { 0 }, "foldersSounds", new[] { click, theme });
 		}
 	}
 
@@ -129,8 +115,8 @@ public static partial class Scenes
 		GameObject animGo = Obj("MenuBgAnim", ui);
 		for (int i = 0; i < clips.Length; i++)
 			clips[i] = MenuModel(i == 3 ? "MainMenuPlayButton" : "MenuClip" + i, animGo.transform, 1);
-		StandIn.Add(clips[3].gameObject, MenuSet(new MainMenuPlayButton(), "button", clips[3], "offset_x", -0.15f * UISize, "offset_y", -0.15f * UISize, "width", 0.3f * UISize, "height", 0.3f * UISize));
-		MenuBgAnim anim = StandIn.Add(animGo, MenuSet(new MenuBgAnim(), "animClips", clips));
+		StandIn.Add(clips[3].gameObject, Fields(new MainMenuPlayButton(), "button", clips[3], "offset_x", -0.15f * UISize, "offset_y", -0.15f * UISize, "width", 0.3f * UISize, "height", 0.3f * UISize));
+		MenuBgAnim anim = StandIn.Add(animGo, Fields(new MenuBgAnim(), "animClips", clips));
 		GameObject bg = MenuSprite("MainMenuBackground", ui, Vector3.zero, 2f, 2f);
 		Transform b = bg.transform;
 		MainMenuMusicButton music = MenuButton("MainMenuMusicButton", b, new Vector3(1.2f, 0.7f, -1f), 0.4f, 0.4f, new MainMenuMusicButton());
@@ -138,7 +124,7 @@ public static partial class Scenes
 		MainMenuInfoButton info = MenuButton("MainMenuInfoButton", b, new Vector3(1.2f, 0f, -1f), 0.4f, 0.4f, new MainMenuInfoButton());
 		MenuButton("MainMenuMoreGameButton", b, new Vector3(1.2f, -0.35f, -1f), 0.4f, 0.4f, new MainMenuMoreGameButton());
 		MenuButton("MainMenuFullscreenButton", b, new Vector3(1.2f, -0.7f, -1f), 0.4f, 0.4f, new MainMenuFullscreenButton());
-		StandIn.Add(bg, MenuSet(new MainMenuBackground(), "musicButton", music, "soundButton", sound, "infoButton", info, "anim", anim));
+		StandIn.Add(bg, Fields(new MainMenuBackground(), "musicButton", music, "soundButton", sound, "infoButton", info, "anim", anim));
 		// Exit and help place themselves along the bottom edge in Start.
 		MenuButton("MainMenuExitButton", ui, new Vector3(0f, -0.85f, -1f), 0.3f, 0.2f, new MainMenuExitButton(), new exSpriteFont());
 		MenuButton("MainMenuHelpButton", ui, new Vector3(0f, -0.85f, -1f), 0.3f, 0.2f, new MainMenuHelpButton(), new exSpriteFont());
@@ -148,7 +134,7 @@ public static partial class Scenes
 		InfoPlate plate = MenuButton("InfoPlate", infoGo.transform, Vector3.zero, 1f, 1f, new InfoPlate());
 		InfoTooltipPlate tooltip = MenuButton("InfoTooltipPlate", infoGo.transform, Vector3.zero, 1f, 1f, new InfoTooltipPlate());
 		MenuButton("InfoSupport", infoGo.transform, new Vector3(0f, 0.5f, -1f), 1f, 0.3f, new InfoSupport());
-		StandIn.Add(infoGo, MenuSet(new Info(), "plate", plate, "tooltipPlate", tooltip));
+		StandIn.Add(infoGo, Fields(new Info(), "plate", plate, "tooltipPlate", tooltip));
 	}
 
 	// A level statue: its sprite is the hit box; stars and number on it.
@@ -219,7 +205,7 @@ public static partial class Scenes
 		foreach (string clip in new[] { "loading", "loading_xiaoshi2" })
 			loading.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
 		tap.AddClip(new AnimationClip { name = "tip", length = 1f }, "tip");
-		LoadingSheep sheep = MenuSet(new LoadingSheep { loading = loadingGo, tap = tapGo },
+		LoadingSheep sheep = Fields(new LoadingSheep { loading = loadingGo, tap = tapGo },
 			"wheel", MenuModel("Wheel", sheepGo.transform, 0), "sheep", MenuModel("Sheep", sheepGo.transform, 0), "loadingText", MenuText("SheepText", sheepGo.transform, Vector3.zero));
 		StandIn.Add(sheepGo, sheep);
 		// The hint pictures: one per level pack, and the four lessons (copied onto the screen when chosen).
@@ -230,13 +216,13 @@ public static partial class Scenes
 			picture.GetComponent<exSprite>().enabled = false;
 			fields = fields.Concat(new object[] { hint, picture }).ToArray();
 		}
-		StandIn.Add(hints, MenuSet(new LoadingHints(), fields));
+		StandIn.Add(hints, Fields(new LoadingHints(), fields));
 	}
 
 	// A slide-in for the in-game menus: linear, quick.
 	static Interpolator MenuSlide()
 	{
-		return MenuSet(new Interpolator(), "curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)), "speed", 3f);
+		return Fields(new Interpolator(), "curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)), "speed", 3f);
 	}
 
 	// A tooltip panel's parts: top, middle, bottom and paper sprites, the header plate with its text, the sheep with
@@ -252,7 +238,7 @@ public static partial class Scenes
 		MenuText(panel.name + "HeadText", head.transform, new Vector3(0f, 0f, -0.1f));
 		sheeps = Obj(panel.name + "Sheeps", t).transform;
 		GameObject wing = MenuSprite(panel.name + "Wing", sheeps, new Vector3(0.7f, 0.7f, -0.1f), 0.2f, 0.2f);
-		StandIn.Add(wing, MenuSet(new SheepWingsTooltip(), "rotationPoint", Obj(panel.name + "WingPoint", wing.transform).transform));
+		StandIn.Add(wing, Fields(new SheepWingsTooltip(), "rotationPoint", Obj(panel.name + "WingPoint", wing.transform).transform));
 		text = MenuText(panel.name + "Text", t, new Vector3(0f, 0.4f, -0.1f));
 	}
 
@@ -270,7 +256,7 @@ public static partial class Scenes
 		tip.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(tip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
 		Transform t = tip.transform;
-		StandIn.Add(tip, MenuSet(new InGameTooltip(), "paper", paper, "scrolls", new[] { MenuScroll("InGameScroll0", t, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("InGameScroll1", t, new Vector3(0f, 0f, -0.2f)), MenuScroll("InGameScroll2", t, new Vector3(0f, -0.3f, -0.2f)) }, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
+		StandIn.Add(tip, Fields(new InGameTooltip(), "paper", paper, "scrolls", new[] { MenuScroll("InGameScroll0", t, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("InGameScroll1", t, new Vector3(0f, 0f, -0.2f)), MenuScroll("InGameScroll2", t, new Vector3(0f, -0.3f, -0.2f)) }, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
 	}
 
 	// A mission scroll bound to an objective slot: icon with its stars, progress bar, text, back button, stamp and title.
@@ -284,12 +270,12 @@ public static partial class Scenes
 			stars[i] = MenuSprite("Star" + (i + 1), icon.transform, new Vector3(-0.05f + 0.05f * i, -0.1f, -0.1f), 0.05f, 0.05f).GetComponent<exSprite>();
 		StandIn.Add(icon, new IconController());
 		GameObject bar = Obj(name + "Progress", t);
-		StandIn.Add(bar, MenuSet(new InGameScrollProgressBar(), "fill", MenuSprite(name + "ProgressFill", bar.transform, new Vector3(0f, -0.1f, -0.1f), 0.8f, 0.05f).GetComponent<exSprite>()));
+		StandIn.Add(bar, Fields(new InGameScrollProgressBar(), "fill", MenuSprite(name + "ProgressFill", bar.transform, new Vector3(0f, -0.1f, -0.1f), 0.8f, 0.05f).GetComponent<exSprite>()));
 		MenuButton(name + "Back", t, new Vector3(0.5f, 0f, -0.1f), 0.15f, 0.15f, new InGameScrollBackButton());
 		GameObject title = Obj(name + "Tittle", t);
-		InGameScrollTittle tittle = StandIn.Add(title, MenuSet(new InGameScrollTittle(), "icon", MenuSprite(name + "TittleIcon", title.transform, new Vector3(0.4f, 0.15f, -0.1f), 0.1f, 0.1f).GetComponent<exSprite>(),
+		InGameScrollTittle tittle = StandIn.Add(title, Fields(new InGameScrollTittle(), "icon", MenuSprite(name + "TittleIcon", title.transform, new Vector3(0.4f, 0.15f, -0.1f), 0.1f, 0.1f).GetComponent<exSprite>(),
 			"text", MenuText(name + "TittleText", title.transform, new Vector3(0.5f, 0.15f, -0.1f))));
-		return StandIn.Add(go, MenuSet(new inGameScroll(), "icon", icon.GetComponent<IconController>(), "progressBar", bar.GetComponent<InGameScrollProgressBar>(), "text", MenuText(name + "Text", t, new Vector3(0f, 0f, -0.1f)),
+		return StandIn.Add(go, Fields(new inGameScroll(), "icon", icon.GetComponent<IconController>(), "progressBar", bar.GetComponent<InGameScrollProgressBar>(), "text", MenuText(name + "Text", t, new Vector3(0f, 0f, -0.1f)),
 			"backButton", t.Find(name + "Back").GetComponent<InGameScrollBackButton>(), "starsArray", stars, "wellDoneSprite", MenuSprite(name + "WellDone", t, new Vector3(0.4f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>(), "tittle", tittle));
 	}
 
@@ -310,7 +296,7 @@ public static partial class Scenes
 		MenuSprite("MKBadgeSprite", badge.transform, new Vector3(0.1f, 0.1f, -0.1f), 0.1f, 0.1f);
 		exSpriteFont badgeText = MenuText("MKBadgeText", badge.transform, new Vector3(0.1f, 0.1f, -0.2f));
 		exSprite plate = MenuSprite("MKPlate", mk.transform, Vector3.zero, 0.25f, 0.25f).GetComponent<exSprite>();
-		StandIn.Add(mk, MenuSet(new MainMenuMKButton { badge = badge, badgeText = badgeText }, "plate", plate, "CameraUI", ui.GetComponent<Camera>()));
+		StandIn.Add(mk, Fields(new MainMenuMKButton { badge = badge, badgeText = badgeText }, "plate", plate, "CameraUI", ui.GetComponent<Camera>()));
 	}
 
 	// The leaderboard panel: its tooltip plate, the scroll of records, the empty screen, the plate and the close button.
@@ -320,12 +306,12 @@ public static partial class Scenes
 		lb.transform.localPosition = new Vector3(0f, 0f, -6f);
 		GameObject tooltip = MenuSprite("LeaderboardTooltip", lb.transform, Vector3.zero, 2.4f, 1.6f);
 		GameObject scroll = Obj("LeaderboardScroll", lb.transform);
-		StandIn.Add(scroll, MenuSet(new LBScrollManager(), "recordsWorldParent", Obj("RecordsWorld", scroll.transform).transform, "recordsFriendParent", Obj("RecordsFriend", scroll.transform).transform,
+		StandIn.Add(scroll, Fields(new LBScrollManager(), "recordsWorldParent", Obj("RecordsWorld", scroll.transform).transform, "recordsFriendParent", Obj("RecordsFriend", scroll.transform).transform,
 			"recordsWorld", new LeaderboardRecord[0], "recordsFriend", new LeaderboardRecord[0]));
 		MenuSprite("LeaderboardEmpty", lb.transform, new Vector3(0f, 0f, -0.1f), 2f, 1f, new LBEmptyScreen());
 		MenuButton("LeaderboardPlate", lb.transform, new Vector3(0f, -0.9f, -0.1f), 1f, 0.2f, new LBButtonPlate());
 		MenuButton("LeaderboardClose", lb.transform, new Vector3(1.1f, 0.7f, -0.1f), 0.2f, 0.2f, new LBCloseButton());
-		StandIn.Add(lb, MenuSet(new LeaderboardManager(), "tooltip", tooltip.transform));
+		StandIn.Add(lb, Fields(new LeaderboardManager(), "tooltip", tooltip.transform));
 	}
 
 	// A star of the level-end screen: the star sprite with its eyes, happy and sad faces and two wings.
@@ -335,7 +321,7 @@ public static partial class Scenes
 		Transform t = go.transform;
 		exSprite[] wings = { MenuSprite("GameOverStar" + i + "WingL", t, new Vector3(-0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>(),
 			MenuSprite("GameOverStar" + i + "WingR", t, new Vector3(0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>() };
-		return StandIn.Add(go, MenuSet(new GameOverStar(), "Eyes", new[] { Obj("GameOverStar" + i + "Eyes", t).transform },
+		return StandIn.Add(go, Fields(new GameOverStar(), "Eyes", new[] { Obj("GameOverStar" + i + "Eyes", t).transform },
 			"sadExSprites", new[] { MenuSprite("GameOverStar" + i + "Sad", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() },
 			"happeExSprites", new[] { MenuSprite("GameOverStar" + i + "Happy", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() }, "wings", wings));
 	}
@@ -359,36 +345,36 @@ public static partial class Scenes
 		MenuAccountButton(ui);
 		MenuLeaderboard(ui);
 		GameObject levelMenu = Obj("LevelInGameMenu", ui);
-		StandIn.Add(levelMenu, MenuSet(new LevelInGameMenu(), "pauseText", MenuText("LevelPauseText", levelMenu.transform, new Vector3(0f, 0.8f, -4f))));
+		StandIn.Add(levelMenu, Fields(new LevelInGameMenu(), "pauseText", MenuText("LevelPauseText", levelMenu.transform, new Vector3(0f, 0.8f, -4f))));
 		GameObject levelTip = Obj("LevelInGameTooltip", ui, MenuSlide());
 		levelTip.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(levelTip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
-		StandIn.Add(levelTip, MenuSet(new LevelInGameTooltip { headText = levelTip.transform.Find("LevelInGameTooltipHead/LevelInGameTooltipHeadText").GetComponent<exSpriteFont>() },
+		StandIn.Add(levelTip, Fields(new LevelInGameTooltip { headText = levelTip.transform.Find("LevelInGameTooltipHead/LevelInGameTooltipHeadText").GetComponent<exSpriteFont>() },
 			"paper", paper, "scrolls", new LevelInGameScroll[0], "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
 		// Pack levels' end: stars, coins, the tricks picture and the buttons.
 		GameObject stars = Obj("GameOverStars", ui);
 		stars.transform.localPosition = new Vector3(0f, 0f, -4f);
-		StandIn.Add(stars, MenuSet(new GameOverStars(), "starsSprites", new[] { MenuStar(stars.transform, 0), MenuStar(stars.transform, 1), MenuStar(stars.transform, 2) }));
+		StandIn.Add(stars, Fields(new GameOverStars(), "starsSprites", new[] { MenuStar(stars.transform, 0), MenuStar(stars.transform, 1), MenuStar(stars.transform, 2) }));
 		GameObject coins = Obj("GameOverCoins", ui);
 		coins.transform.localPosition = UIPos(new Vector3(0f, 0.1f, -4f));
-		StandIn.Add(coins, MenuSet(new GameOverCoins(), "digits", MenuDigits("GameOverCoin", coins.transform, 5, 0f), "amountDigits", MenuDigits("GameOverCoinAmount", coins.transform, 5, -0.15f),
+		StandIn.Add(coins, Fields(new GameOverCoins(), "digits", MenuDigits("GameOverCoin", coins.transform, 5, 0f), "amountDigits", MenuDigits("GameOverCoinAmount", coins.transform, 5, -0.15f),
 			"coin", RunSprite("GameOverCoinIcon", coins.transform, new CoinIco()).GetComponent<CoinIco>()));
 		GameObject tricks = Obj("GameOverTricks", ui, MenuSlide());
 		tricks.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(tricks, out top, out middle, out bottom, out paper, out sheeps, out text);
-		StandIn.Add(tricks, MenuSet(new GameOverTricks(), "text", text, "tricks", Obj("GameOverTricksPicture", tricks.transform, new MeshFilter(), new MeshRenderer()),
+		StandIn.Add(tricks, Fields(new GameOverTricks(), "text", text, "tricks", Obj("GameOverTricksPicture", tricks.transform, new MeshFilter(), new MeshRenderer()),
 			"headText", MenuText("GameOverTricksHeadText", tricks.transform, new Vector3(0f, 0.75f, -0.2f))));
 		MenuResultButton("GameOverRetryButton", ui, new Vector3(1f, -0.4f, -4f), new GameOverRetryButton(), true);
-		MenuSet(GameObject.Find("GameOverRetryButton").GetComponent<GameOverRetryButton>(), "plate", GameObject.Find("GameOverRetryButtonIcon").GetComponent<exSprite>());
+		Fields(GameObject.Find("GameOverRetryButton").GetComponent<GameOverRetryButton>(), "plate", GameObject.Find("GameOverRetryButtonIcon").GetComponent<exSprite>());
 		MenuResultButton("GameOverNextButton", ui, new Vector3(1f, -0.8f, -4f), new GameOverNextButton(), true);
 		MenuResultButton("GameOverSurvival", ui, new Vector3(1f, 0f, -4f), new GameOverSurvival(), true);
 		MenuResultButton("GameOverLeaderboard", ui, new Vector3(-1f, -0.8f, -4f), new GameOverLeaderboard(), false);
 		// The survival result screen.
 		MenuResultButton("RSQuitButton", ui, new Vector3(1.3f, 0.6f, -4f), new RSQuitButton(), false);
 		exSprite Plate(string name) { return GameObject.Find(name + "Icon").GetComponent<exSprite>(); }
-		MenuSet(MenuResultButton("RSShareButton", ui, new Vector3(1.3f, 0.2f, -4f), new RSShareButton(), false), "plate", Plate("RSShareButton"));
-		MenuSet(MenuResultButton("RSReplayButton", ui, new Vector3(1.3f, -0.6f, -4f), new RSReplayButton(), true), "plate", Plate("RSReplayButton"));
-		MenuSet(MenuResultButton("LevelNextButton", ui, new Vector3(1.3f, -0.6f, -4f), new LevelNextButton(), true), "plate", Plate("LevelNextButton"));
+		Fields(MenuResultButton("RSShareButton", ui, new Vector3(1.3f, 0.2f, -4f), new RSShareButton(), false), "plate", Plate("RSShareButton"));
+		Fields(MenuResultButton("RSReplayButton", ui, new Vector3(1.3f, -0.6f, -4f), new RSReplayButton(), true), "plate", Plate("RSReplayButton"));
+		Fields(MenuResultButton("LevelNextButton", ui, new Vector3(1.3f, -0.6f, -4f), new LevelNextButton(), true), "plate", Plate("LevelNextButton"));
 		MenuButton("RSSideButton", ui, new Vector3(-1.5f, 0f, -4f), 0.2f, 0.6f, new RSSideButton());
 		RSIconController[] icons = new RSIconController[3];
 		GameObject iconsGo = Obj("RSMissionIcons", ui);
@@ -397,21 +383,21 @@ public static partial class Scenes
 			GameObject icon = MenuSprite("RSMissionIcon" + i, iconsGo.transform, new Vector3(0f, 0.3f - 0.3f * i, -4f), 0.2f, 0.2f);
 			for (int j = 0; j < 3; j++)
 				MenuSprite("Star" + (j + 1), icon.transform, new Vector3(-0.05f + 0.05f * j, -0.1f, -0.1f), 0.05f, 0.05f);
-			icons[i] = StandIn.Add(icon, MenuSet(new RSIconController(), "compleateSprite", MenuSprite("RSMissionIcon" + i + "Done", icon.transform, new Vector3(0f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>()));
+			icons[i] = StandIn.Add(icon, Fields(new RSIconController(), "compleateSprite", MenuSprite("RSMissionIcon" + i + "Done", icon.transform, new Vector3(0f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>()));
 		}
-		StandIn.Add(iconsGo, MenuSet(new RSMissionIconManager(), "icons", icons));
-		Obj("RSAvatars", ui, MenuSet(new RSAvatarsManager(), "avatars", new RSAvatar[0]));
+		StandIn.Add(iconsGo, Fields(new RSMissionIconManager(), "icons", icons));
+		Obj("RSAvatars", ui, Fields(new RSAvatarsManager(), "avatars", new RSAvatar[0]));
 		GameObject rsTip = Obj("RSTooltip", ui, MenuSlide());
 		rsTip.transform.localPosition = new Vector3(0f, 0f, -4f);
 		MenuTooltipParts(rsTip, out top, out middle, out bottom, out paper, out sheeps, out text);
 		GameObject rsPlate = Obj("RSTooltipPlate", rsTip.transform, MenuSlide());
 		inGameScroll[] rsScrolls = { MenuScroll("RSScroll0", rsTip.transform, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("RSScroll1", rsTip.transform, new Vector3(0f, 0f, -0.2f)), MenuScroll("RSScroll2", rsTip.transform, new Vector3(0f, -0.3f, -0.2f)) };
-		StandIn.Add(rsTip, MenuSet(new RSTooltip { MK = GameObject.Find("MK") }, "coinsResult", new RSCoinResult[0], "scrolls", rsScrolls, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text, "plate", rsPlate.transform));
+		StandIn.Add(rsTip, Fields(new RSTooltip { MK = GameObject.Find("MK") }, "coinsResult", new RSCoinResult[0], "scrolls", rsScrolls, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text, "plate", rsPlate.transform));
 		// Last: its Awake hides every part of the level-end screens, so they must all be there.
 		GameObject tip = Obj("GameOverToolTip", ui, MenuSlide());
 		tip.transform.localPosition = UIPos(new Vector3(0f, 0.2f, -4f));
 		MenuTooltipParts(tip, out top, out middle, out bottom, out paper, out sheeps, out text);
-		StandIn.Add(tip, MenuSet(new GameOverToolTip(), "font", text, "headText", MenuText("GameOverToolTipHeadText", tip.transform, new Vector3(0f, 0.75f, -0.2f))));
+		StandIn.Add(tip, Fields(new GameOverToolTip(), "font", text, "headText", MenuText("GameOverToolTipHeadText", tip.transform, new Vector3(0f, 0.75f, -0.2f))));
 	}
 
 	static exAtlas s_PickerAtlas;
@@ -419,7 +405,7 @@ public static partial class Scenes
 	// A sprite on the level picker's atlas, whose elements are 100 x 100 pixel blanks (the picker sizes its parts from them).
 	static exSprite PickerSprite(string name, Transform parent, Vector3 pos, params Component[] more)
 	{
-		exSprite sprite = MenuSet(new exSprite { width = 100f, height = 100f }, "atlas_", s_PickerAtlas, "index_", 0);
+		exSprite sprite = Fields(new exSprite { width = 100f, height = 100f }, "atlas_", s_PickerAtlas, "index_", 0);
 		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
 		go.transform.localPosition = UIPos(pos);
 		foreach (Component c in more)
@@ -440,7 +426,7 @@ public static partial class Scenes
 		Transform border = PickerSprite("LevelPack" + i + "Border", t, new Vector3(0f, 0f, 0.1f)).transform;
 		PickerSprite("LevelPack" + i + "Leg1", border, Vector3.zero);
 		PickerSprite("LevelPack" + i + "Leg2", border, Vector3.zero);
-		return StandIn.Add(go, MenuSet(new LevelPackButton(), "border", border, "shadow", PickerSprite("LevelPack" + i + "Shadow", t, Vector3.zero).transform,
+		return StandIn.Add(go, Fields(new LevelPackButton(), "border", border, "shadow", PickerSprite("LevelPack" + i + "Shadow", t, Vector3.zero).transform,
 			"plate", PickerSprite("LevelPack" + i + "Plate", t, Vector3.zero), "progressText", PickerText("LevelPack" + i + "Progress", t), "numberText", PickerText("LevelPack" + i + "Number", t),
 			"numberPlank", PickerSprite("LevelPack" + i + "Plank", t, Vector3.zero), "locked", PickerSprite("LevelPack" + i + "Lock", t, new Vector3(0f, 0f, -0.2f))));
 	}
@@ -463,18 +449,18 @@ public static partial class Scenes
 		{
 			GameObject go = PickerSprite("LevelButton" + i, root.transform, new Vector3(0f, 0f, -1f)).gameObject;
 			PickerSprite("LevelButton" + i + "Number", go.transform, new Vector3(0f, 0f, -0.1f));
-			levels[i] = StandIn.Add(go, MenuSet(new LevelButton(), "star", star));
+			levels[i] = StandIn.Add(go, Fields(new LevelButton(), "star", star));
 		}
 		GameObject packGo = PickerSprite("LevelPackSprite", root.transform, new Vector3(0f, 0f, -1f)).gameObject;
 		Transform pt = packGo.transform;
 		Transform border = PickerSprite("LevelPackSpriteBorder", pt, new Vector3(0f, 0f, 0.1f)).transform;
 		Transform[] legs = { PickerSprite("LevelPackSpriteLeg1", border, Vector3.zero).transform, PickerSprite("LevelPackSpriteLeg2", border, Vector3.zero).transform };
-		NextLevelPackButton left = StandIn.Add(PickerSprite("PrevLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, MenuSet(new NextLevelPackButton(), "count", -1));
-		NextLevelPackButton right = StandIn.Add(PickerSprite("NextLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, MenuSet(new NextLevelPackButton(), "count", 1));
-		LevelPackSprite packSprite = StandIn.Add(packGo, MenuSet(new LevelPackSprite(), "leftButton", left, "rightButton", right, "progressText", PickerText("LevelPackSpriteProgress", pt),
+		NextLevelPackButton left = StandIn.Add(PickerSprite("PrevLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, Fields(new NextLevelPackButton(), "count", -1));
+		NextLevelPackButton right = StandIn.Add(PickerSprite("NextLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, Fields(new NextLevelPackButton(), "count", 1));
+		LevelPackSprite packSprite = StandIn.Add(packGo, Fields(new LevelPackSprite(), "leftButton", left, "rightButton", right, "progressText", PickerText("LevelPackSpriteProgress", pt),
 			"shadow", PickerSprite("LevelPackSpriteShadow", pt, Vector3.zero), "legs", legs, "numberText", PickerText("LevelPackSpriteNumber", pt), "numberPlank", PickerSprite("LevelPackSpritePlank", pt, Vector3.zero)));
 		GameObject hermes = PickerSprite("HermesSprite", root.transform, new Vector3(1.3f, 0.6f, -1f)).gameObject;
-		StandIn.Add(hermes, MenuSet(new HermesSprite(), "text", PickerText("HermesSpriteText", hermes.transform)));
+		StandIn.Add(hermes, Fields(new HermesSprite(), "text", PickerText("HermesSpriteText", hermes.transform)));
 		// The comics: a full-screen plate that shows the pack's comics model and takes the taps that skip and close it.
 		GameObject comics = Obj("Comics", ui, new MeshFilter(), new MeshRenderer());
 		comics.transform.localPosition = new Vector3(0f, 0f, -8f);
@@ -484,7 +470,7 @@ public static partial class Scenes
 		StandIn.Asset(() =>
 		{
 			GameObject go = PickerSprite("ComicsButtonIndex", null, Vector3.zero, MenuSlide()).gameObject;
-			index = StandIn.Add(go, MenuSet(new ComicsButtonIndex(), "comicsIndexBitmap", PickerText("ComicsIndexText", go.transform), "comicsLockIcon", PickerSprite("ComicsIndexLock", go.transform, Vector3.zero),
+			index = StandIn.Add(go, Fields(new ComicsButtonIndex(), "comicsIndexBitmap", PickerText("ComicsIndexText", go.transform), "comicsLockIcon", PickerSprite("ComicsIndexLock", go.transform, Vector3.zero),
 				"width", 0.3f * UISize, "height", 0.3f * UISize));
 			return go;
 		});
@@ -493,11 +479,11 @@ public static partial class Scenes
 		{
 			GameObject go = Obj("ComicsButtonReplay", null);
 			PickerSprite("Shadow", go.transform, Vector3.zero);
-			replay = StandIn.Add(go, MenuSet(new ComicsButtonReplay(), "comicsButtonIndexPref", index, "sprite", PickerSprite("ComicsMovie", go.transform, Vector3.zero, MenuSlide()), "width", 0.4f * UISize, "height", 0.3f * UISize));
+			replay = StandIn.Add(go, Fields(new ComicsButtonReplay(), "comicsButtonIndexPref", index, "sprite", PickerSprite("ComicsMovie", go.transform, Vector3.zero, MenuSlide()), "width", 0.4f * UISize, "height", 0.3f * UISize));
 			return go;
 		});
-		Obj("ComicsButtonManager", root.transform, MenuSet(new ComicsButtonManager(), "comicsButtonReplayPref", replay));
-		LevelPickerScreen screen = StandIn.Add(root, MenuSet(new LevelPickerScreen(), "packButtons", packs, "levelButtons", levels, "packSprite", packSprite));
+		Obj("ComicsButtonManager", root.transform, Fields(new ComicsButtonManager(), "comicsButtonReplayPref", replay));
+		LevelPickerScreen screen = StandIn.Add(root, Fields(new LevelPickerScreen(), "packButtons", packs, "levelButtons", levels, "packSprite", packSprite));
 		root.SetActive(true);
 		return screen;
 	}

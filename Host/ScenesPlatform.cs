@@ -1,5 +1,4 @@
 // The main menu's platform objects: the Android plug-in bridge, Kongregate, the cloud menu with its buttons, the cloud conflict dialog and the menu's cloud button.
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -21,7 +20,7 @@ public static partial class Scenes
 		exSpriteFont text = Obj("Text", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		foreach (exPlane plane in menu.GetComponentsInChildren<exPlane>())
 			plane.enabled = false;
-		StandIn.Add(menu, PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(new iCloudMenu(), "enablerButton", enabler), "resetButton", reset), "cancelButton", cancel), "pushButton", push), "headText", head), "text", text));
+		StandIn.Add(menu, Fields(new iCloudMenu(), "enablerButton", enabler, "resetButton", reset, "cancelButton", cancel, "pushButton", push, "headText", head, "text", text));
 
 		// The dialog asking whether the device or the cloud copy is kept; it hides itself in Awake.
 		GameObject question = Obj("iCloudQuestion", ui, new exSprite());
@@ -32,7 +31,7 @@ public static partial class Scenes
 		exSpriteFont qHead = Obj("HeadText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		exSpriteFont cloudText = Obj("iCloudText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		exSpriteFont deviceText = Obj("DeviceText", question.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
-		StandIn.Add(question, PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(PlatformField(new iCloudQuestion(), "deviceButton", device), "icloudButton", cloud), "offerButton", off), "plateButton", plate), "headText", qHead), "iCloudText", cloudText), "deviceText", deviceText));
+		StandIn.Add(question, Fields(new iCloudQuestion(), "deviceButton", device, "icloudButton", cloud, "offerButton", off, "plateButton", plate, "headText", qHead, "iCloudText", cloudText, "deviceText", deviceText));
 	}
 
 	// The menu's cloud button: its sprite shows "icloud" while cloud saving is on, "icloud_pushed" while off. It is one of
@@ -41,12 +40,12 @@ public static partial class Scenes
 	{
 		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
 		atlas.elements = new[] { new exAtlas.Element { name = "icloud", trimRect = new Rect(0f, 0f, 64f, 64f) }, new exAtlas.Element { name = "icloud_pushed", trimRect = new Rect(0f, 0f, 64f, 64f) } };
-		exSprite icon = PlatformField(new exSprite(), "atlas_", atlas);
+		exSprite icon = Fields(new exSprite(), "atlas_", atlas);
 		GameObject button = Obj("MainMenuIcloudButton", GameObject.Find("MainMenuBackground").transform, new MeshFilter { sharedMesh = new Mesh() }, icon);
 		button.transform.localPosition = UIPos(new Vector3(-1.2f, 0.35f, -1f));
 		exSprite platePart = Obj("Plate", button.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite { width = 0.4f * UISize, height = 0.4f * UISize }).GetComponent<exSprite>();
 		exSprite alarm = Obj("Alarm", button.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite(), new iCloudAlarm()).GetComponent<exSprite>();
-		StandIn.Add(button, PlatformField(PlatformField(new MainMenuIcloudButton(), "plate", platePart), "alarm", alarm));
+		StandIn.Add(button, Fields(new MainMenuIcloudButton(), "plate", platePart, "alarm", alarm));
 	}
 
 	// The run's debug screens, as a debug build of the run scene holds them (the host's --debug start): the developer
@@ -57,7 +56,7 @@ public static partial class Scenes
 		Obj("OutfitGUIMarket", null, new OutfitGUIMarket());
 		FM2_PowerUpBase[] powerUps = System.Array.FindAll(UnityEngine.Object.FindObjectsOfType<FM2_PowerUpBase>(), p => !(p is FM2_GoldPack));
 		AnimationCurve curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-		Obj("FM2_Test_GUI", null, PlatformField(PlatformField(new FM2_Test_GUI(), "powerUps", powerUps), "animCurve", curve));
+		Obj("FM2_Test_GUI", null, Fields(new FM2_Test_GUI(), "powerUps", powerUps, "animCurve", curve));
 	}
 
 	// A cloud menu button: its centre sprite, the left and right caps and the label.
@@ -67,21 +66,6 @@ public static partial class Scenes
 		exSprite left = Obj("Left", go.transform, new exSprite()).GetComponent<exSprite>();
 		exSprite right = Obj("Right", go.transform, new exSprite()).GetComponent<exSprite>();
 		exSpriteFont text = Obj("Text", go.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
-		return StandIn.Add(go, PlatformField(PlatformField(PlatformField(new T(), "left", left), "right", right), "text", text));
-	}
-
-	// Sets an inspector field the component keeps private, as the scene file would.
-	static T PlatformField<T>(T component, string name, object value)
-	{
-		for (System.Type t = component.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				f.SetValue(component, value);
-				return component;
-			}
-		}
-		throw new System.MissingFieldException(component.GetType().Name, name);
+		return StandIn.Add(go, Fields(new T(), "left", left, "right", right, "text", text));
 	}
 }

@@ -9,21 +9,6 @@ public static partial class Scenes
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
 	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
 
-	// Sets a field the inspector would (private [SerializeField] ones too) and hands the component back.
-	static T RunSet<T>(T target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return target;
-			}
-		}
-		throw new ArgumentException(typeof(T).Name + " has no field " + field);
-	}
-
 	static GameObject RunTagged(GameObject go, string tag)
 	{
 		go.tag = tag;
@@ -37,7 +22,7 @@ public static partial class Scenes
 
 	static T RunPooled<T>(T playObject, int buffer) where T : PlayObject
 	{
-		return RunSet(playObject, "m_bufferSize", buffer);
+		return Fields(playObject, "m_bufferSize", buffer);
 	}
 
 	// The player's visual: body model with the cloak sprites and the head on its rotator, all blank.
@@ -50,11 +35,11 @@ public static partial class Scenes
 		Obj("exCloak", visual.transform, new exSpriteAnimation());
 		Obj("exCloakLevitation", visual.transform, new exSpriteAnimation());
 		GameObject rotatorGo = Obj("headRotator", visual.transform, rotator);
-		Cmp_PlayerVHead vhead = RunSet(RunSet(RunSet(new Cmp_PlayerVHead(), "m_player", owner), "mHead", head), "cmp_HeadRotator", rotator);
+		Cmp_PlayerVHead vhead = Fields(new Cmp_PlayerVHead(), "m_player", owner, "mHead", head, "cmp_HeadRotator", rotator);
 		Obj("head", visual.transform, vhead);
 		body.namedObjects = new[] { Obj("neck", bodyGo.transform).transform, Obj("back", bodyGo.transform).transform };
 		rotator.namedObjects = new[] { Obj("headNode", rotatorGo.transform).transform };
-		StandIn.Add(visual, RunSet(RunSet(RunSet(new Cmp_PlayerVisual(), "cmp_PlayerHead", vhead), "cmp_HeadRotator", rotator), "LevitationCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
+		StandIn.Add(visual, Fields(new Cmp_PlayerVisual(), "cmp_PlayerHead", vhead, "cmp_HeadRotator", rotator, "LevitationCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 	}
 
 	static partial void RunPrefabs()
@@ -63,25 +48,25 @@ public static partial class Scenes
 		// The Hermes battle the survival run pools (built with the story part).
 		HermesBattlePrefabs();
 		if (Resources.Load("SoundsManager") == null)
-			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, RunSet(RunSet(RunSet(RunSet(RunSet(new SoundsManager(), "names", new string[0]), "folders", new string[0]), "foldersFileCount", new int[0]), "folderOffset", new int[0]), "foldersSounds", new AudioClip[0])));
+			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, Fields(new SoundsManager(), "names", new string[0], "folders", new string[0], "foldersFileCount", new int[0], "folderOffset", new int[0], "foldersSounds", new AudioClip[0])));
 		RunPrefab("PrefabsManager", () => Obj("PrefabsManager", null, new PrefabsManager()));
-		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, RunSet(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2" })));
+		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2" })));
 		s_RunnerHead = StandIn.Asset(() => Obj("RunnerHead", null, new exSpriteFont(), new Cmp_Follower()));
-		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, RunSet(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
+		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, Fields(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
 		// Hermes as the survival run keeps him: far ahead until the run reaches his start distance.
 		Cmp_GermesControl germesControl = null;
 		StandIn.Asset(() =>
 		{
 			germesControl = new Cmp_GermesControl();
 			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first far ahead.
-			RunSet(germesControl, "startDistance", 100000);
-			RunSet(germesControl, "teaserNumber", 3);
-			RunSet(germesControl, "speedCoefTeaser", 0.5f);
-			RunSet(germesControl, "speedCoefCatch", 0.5f);
-			RunSet(germesControl, "speedAway", 10f);
-			RunSet(germesControl, "speedFlyAway", 10f);
-			RunSet(germesControl, "teaserFlyAwayMaxDistance", 30f);
-			RunSet(germesControl, "flyHeight", 4f);
+			Fields(germesControl, "startDistance", 100000,
+				"teaserNumber", 3,
+				"speedCoefTeaser", 0.5f,
+				"speedCoefCatch", 0.5f,
+				"speedAway", 10f,
+				"speedFlyAway", 10f,
+				"teaserFlyAwayMaxDistance", 30f,
+				"flyHeight", 4f);
 			return Obj("GermesControl", null, germesControl, new Cmp_CoinEmitter());
 		});
 		RunPrefab("_other/Germes", () =>
@@ -93,11 +78,11 @@ public static partial class Scenes
 			body.namedObjects = new[] { Obj("coinPoint", bodyGo.transform).transform };
 			ModelSheme puk = new ModelSheme();
 			Obj("puk", visual.transform, puk);
-			StandIn.Add(visual, RunSet(RunSet(new Cmp_GermesVisual(), "m_germesBody", body), "m_puk", puk));
+			StandIn.Add(visual, Fields(new Cmp_GermesVisual(), "m_germesBody", body, "m_puk", puk));
 			// The teasing Hermes on the HUD (his tap spot, named object 1, at the screen's lower right) and the coin a tap on him pays; one set of lines, no text.
 			Type linesType = typeof(Germes).GetNestedType("FunGermesTextLines", BindingFlags.NonPublic);
 			Array lines = Array.CreateInstance(linesType, 1);
-			lines.SetValue(RunSet(Activator.CreateInstance(linesType, true), "lines", new string[0]), 0);
+			lines.SetValue(Fields(Activator.CreateInstance(linesType, true), "lines", new string[0]), 0);
 			ModelSheme tease = StandIn.Asset(() =>
 			{
 				GameObject t = Obj("GermesTease", null, new ModelSheme());
@@ -108,8 +93,8 @@ public static partial class Scenes
 				return t;
 			}).GetComponent<ModelSheme>();
 			CoinControl coin = StandIn.Asset(() => Obj("GermesCoin", null, new CoinControl())).GetComponent<CoinControl>();
-			StandIn.Add(go, RunSet(RunSet(RunSet(RunPooled(new Germes(), 1), "funGermesAllText", lines), "germesTease", tease), "coinGermesPrefab", coin));
-			StandIn.Add(go, RunSet(RunSet(new Cmp_GermesControlSet(), "germesSurvival", germesControl), "germesLevel", new Cmp_GermesControl[0]));
+			StandIn.Add(go, Fields(RunPooled(new Germes(), 1), "funGermesAllText", lines, "germesTease", tease, "coinGermesPrefab", coin));
+			StandIn.Add(go, Fields(new Cmp_GermesControlSet(), "germesSurvival", germesControl, "germesLevel", new Cmp_GermesControl[0]));
 			StandIn.Add(go, new Cmp_CoinEmitter());
 			return go;
 		});
@@ -120,7 +105,7 @@ public static partial class Scenes
 			ModelSheme germes = new ModelSheme();
 			Obj("solrizoStart", go.transform, solrizo);
 			Obj("germesStart", go.transform, germes);
-			StandIn.Add(go, RunSet(RunSet(RunPooled(new SolrizoStart(), 1), "solrizoStart", solrizo), "germesStart", germes));
+			StandIn.Add(go, Fields(RunPooled(new SolrizoStart(), 1), "solrizoStart", solrizo, "germesStart", germes));
 			StandIn.Add(go, new Cmp_StartSurvivalText());
 			return go;
 		});
@@ -132,15 +117,15 @@ public static partial class Scenes
 			ModelSheme face = new ModelSheme();
 			Obj("eyes", go.transform, eyes);
 			Obj("face", go.transform, face);
-			head = StandIn.Add(go, RunSet(RunSet(new PlayerHeadModel(), "eyes", eyes), "face", face));
+			head = StandIn.Add(go, Fields(new PlayerHeadModel(), "eyes", eyes, "face", face));
 			return go;
 		});
 		RunPrefab("_solrizo/Player", () =>
 		{
-			Player player = RunSet(RunPooled(new Player(), 1), "m_curveHelmet", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+			Player player = Fields(RunPooled(new Player(), 1), "m_curveHelmet", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
 			GameObject go = RunTagged(Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds(), new Cmp_RunMetersCounter()), "Player");
 			RunPlayerVisual(go.transform, player, head);
-			Obj("camera", go.transform, RunSet(RunSet(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO), "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
+			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 			return go;
 		});
 		// The hero on the bull (quick start's flight): rider and bull models with the head and cloak on the rider's
@@ -149,7 +134,7 @@ public static partial class Scenes
 		{
 			PlayerBullRider rider = RunPooled(new PlayerBullRider(), 1);
 			AnimationCurve line = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-			GameObject go = RunTagged(Obj("PlayerBullRider", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, rider, RunSet(new Cmp_PlayerBullRiderMoveLogic(), "yCurve", line), new PlayerBullRiderCollision(), new PlayerBullRiderSounds()), "PlayerBullRider");
+			GameObject go = RunTagged(Obj("PlayerBullRider", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, rider, Fields(new Cmp_PlayerBullRiderMoveLogic(), "yCurve", line), new PlayerBullRiderCollision(), new PlayerBullRiderSounds()), "PlayerBullRider");
 			GameObject visual = Obj("visual", go.transform);
 			ModelSheme body = new ModelSheme { clips = new[] { new AnimationClip { name = "fly", length = 1f } } };
 			GameObject bodyGo = Obj("body", visual.transform, body);
@@ -159,10 +144,10 @@ public static partial class Scenes
 			ModelSheme rotator = new ModelSheme();
 			GameObject rotatorGo = Obj("headRotator", visual.transform, rotator);
 			rotator.namedObjects = new[] { Obj("headNode", rotatorGo.transform).transform };
-			Cmp_PlayerBullRiderHead vhead = RunSet(RunSet(RunSet(new Cmp_PlayerBullRiderHead(), "bullRider", rider), "mHead", head), "cmp_HeadRotator", rotator);
+			Cmp_PlayerBullRiderHead vhead = Fields(new Cmp_PlayerBullRiderHead(), "bullRider", rider, "mHead", head, "cmp_HeadRotator", rotator);
 			Obj("head", visual.transform, vhead);
-			StandIn.Add(visual, RunSet(RunSet(new Cmp_PlayerBullRiderVisual(), "m_modelBullRider", body), "m_modelHead", vhead));
-			Obj("camera", go.transform, RunSet(RunSet(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO), "interpolation", line));
+			StandIn.Add(visual, Fields(new Cmp_PlayerBullRiderVisual(), "m_modelBullRider", body, "m_modelHead", vhead));
+			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "interpolation", line));
 			return go;
 		});
 		RunPrefab("_other/BullFalled", () => Obj("BullFalled", null, RunPooled(new BullFalled(), 1)));
@@ -173,7 +158,7 @@ public static partial class Scenes
 			ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "run", length = 1f }, new AnimationClip { name = "jump", length = 1f }, new AnimationClip { name = "fall", length = 1f } } };
 			Cmp_RunnerVisual visual = new Cmp_RunnerVisual();
 			Cmp_SplashEffect splash = new Cmp_SplashEffect();
-			Runner runner = RunSet(RunSet(RunSet(RunSet(RunSet(RunPooled(new Runner(), 1), "isBot", true), "modelSheme", model), "visual", visual), "splashEffect", splash), "splitLine", 0.5f);
+			Runner runner = Fields(RunPooled(new Runner(), 1), "isBot", true, "modelSheme", model, "visual", visual, "splashEffect", splash, "splitLine", 0.5f);
 			GameObject go = RunTagged(Obj("RunnerBot", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, runner, new Cmp_FakeRun(), new Cmp_RunnerMoveLogic(), new RunnerCollision(), splash), "Runner");
 			GameObject visualGo = Obj("visual", go.transform, visual);
 			GameObject modelGo = Obj("runner", visualGo.transform, model);
@@ -199,10 +184,10 @@ public static partial class Scenes
 				eventTimes = new[] { RunEvent("fallStart", "phaseOneEnd", 0.5f), RunEvent("fallStart", "hitGround", 1f), RunEvent("fallStart", "phaseTwoEnd", 2f) },
 			};
 			Obj("model", boom.transform, model);
-			Obj("camera", go.transform, RunSet(RunSet(new Cmp_PlayerFallCameraSticker(), "m_curveX", zero), "m_curveY", zero));
+			Obj("camera", go.transform, Fields(new Cmp_PlayerFallCameraSticker(), "m_curveX", zero, "m_curveY", zero));
 			Cmp_PlayerFallAnimationPlayer player = new Cmp_PlayerFallAnimationPlayer();
 			foreach (string curve in new[] { "m_curveStabilization", "m_curveVelocity", "m_curveDrag", "m_curveScaleX", "m_curveScaleY" })
-				RunSet(player, curve, fall);
+				Fields(player, curve, fall);
 			StandIn.Add(go, player);
 			return go;
 		});
@@ -214,7 +199,7 @@ public static partial class Scenes
 			ModelSheme anim = new ModelSheme { clips = new[] { new AnimationClip { name = "idle", length = 1f }, new AnimationClip { name = "hit", length = 1f }, new AnimationClip { name = "aimIdle", length = 1f } } };
 			GameObject model = Obj("devilSheep", go.transform, anim);
 			anim.namedObjects = new[] { Obj("arrow", model.transform).transform };
-			StandIn.Add(go, RunSet(RunPooled(new SacrificeDevilSheepAnim(), 1), "devilSheepAnim", anim));
+			StandIn.Add(go, Fields(RunPooled(new SacrificeDevilSheepAnim(), 1), "devilSheepAnim", anim));
 			return go;
 		});
 		RunPrefab("_minigame/DevilSheepBoom", () => Obj("DevilSheepBoom", null, RunPooled(new DevilSheepBoom(), 1)));
@@ -222,7 +207,7 @@ public static partial class Scenes
 		{
 			GameObject go = Obj("revivalLightning", null);
 			Transform bolt = Obj("lightning", go.transform, new MeshFilter(), new MeshRenderer()).transform;
-			StandIn.Add(go, RunSet(RunPooled(new RevivalLightningAnim(), 1), "lightingTransform", bolt));
+			StandIn.Add(go, Fields(RunPooled(new RevivalLightningAnim(), 1), "lightingTransform", bolt));
 			return go;
 		});
 		RunPrefab("_solrizo/StartRevival", () =>
@@ -230,7 +215,7 @@ public static partial class Scenes
 			GameObject go = Obj("StartRevival", null);
 			ModelSheme anim = new ModelSheme { clips = new[] { new AnimationClip { name = "jump", length = 1f } } };
 			Obj("solrizoRevival", go.transform, anim);
-			StandIn.Add(go, RunSet(RunPooled(new PlayerRevivalAnimation(), 1), "solrizoRevivalAnim", anim));
+			StandIn.Add(go, Fields(RunPooled(new PlayerRevivalAnimation(), 1), "solrizoRevivalAnim", anim));
 			return go;
 		});
 		RunPrefab("revivalSmoke", () =>
@@ -238,20 +223,20 @@ public static partial class Scenes
 			GameObject go = Obj("revivalSmoke", null);
 			ModelSheme anim = new ModelSheme();
 			Obj("smoke", go.transform, anim);
-			StandIn.Add(go, RunSet(RunPooled(new RevivalSmokeAnim(), 1), "smokeAnim", anim));
+			StandIn.Add(go, Fields(RunPooled(new RevivalSmokeAnim(), 1), "smokeAnim", anim));
 			return go;
 		});
 		s_RevivalCoin = StandIn.Asset(() => Obj("RevivalCoin", null, new CoinControl())).GetComponent<CoinControl>();
 		// The best distance's statue that falls in when a run beats it, and then opens the game over.
-		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, RunSet(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
+		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, Fields(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));
 		RunPrefab("_obstacles/Coin", () => Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision()));
-		RunPrefab("_obstacles/Barrier", () => RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, RunSet(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"));
+		RunPrefab("_obstacles/Barrier", () => RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, Fields(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"));
 		// The cloak that flies off when a hit takes it, and comes back after the player as a bonus.
 		GameObject wingFx = StandIn.Asset(() =>
 		{
 			exSprite sprite = new exSprite();
-			return Obj("WingFX", null, sprite, RunSet(new Cmp_BonusWingFX(), "selfSprite", sprite));
+			return Obj("WingFX", null, sprite, Fields(new Cmp_BonusWingFX(), "selfSprite", sprite));
 		});
 		RunPrefab("_obstacles/bonusCloak", () =>
 		{
@@ -262,15 +247,15 @@ public static partial class Scenes
 			Obj("RightWing", go.transform, right);
 			AnimationCurve line = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 			Cmp_BonusCloak cloak = RunPooled(new Cmp_BonusCloak(), 1);
-			RunSet(cloak, "fxPrefab", wingFx);
-			RunSet(cloak, "leftWing", left);
-			RunSet(cloak, "rightWing", right);
-			RunSet(cloak, "selfCollider", trigger);
-			RunSet(cloak, "curvePositionX", line);
-			RunSet(cloak, "curvePositionY", line);
-			RunSet(cloak, "curveAngle", line);
-			RunSet(cloak, "weights", new Cmp_CloakWeight[0]);
-			RunSet(cloak, "wings", new[] { left, right });
+			Fields(cloak, "fxPrefab", wingFx,
+				"leftWing", left,
+				"rightWing", right,
+				"selfCollider", trigger,
+				"curvePositionX", line,
+				"curvePositionY", line,
+				"curveAngle", line,
+				"weights", new Cmp_CloakWeight[0],
+				"wings", new[] { left, right });
 			StandIn.Add(go, cloak);
 			return go;
 		});
@@ -281,15 +266,15 @@ public static partial class Scenes
 			RunPrefab("_scenes/_survival/scene" + n, () =>
 			{
 				SceneInfo info = new SceneInfo();
-				RunSet(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) });
-				RunSet(info, "preprocessedTrg", new[] { 0f, 0f, 0f });
-				RunSet(info, "preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" });
-				RunSet(info, "preprocessedSpd", new[] { 0f, 0f, 0f });
-				RunSet(info, "preprocessedFrz", new[] { false, false, false });
-				RunSet(info, "size", new Vector3(30f, 10f, 1f));
-				RunSet(info, "solrizoSpeed2", 10000f);
-				RunSet(info, "priority", 1);
-				RunSet(info, "sheepRider", sheepLine);
+				Fields(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) },
+					"preprocessedTrg", new[] { 0f, 0f, 0f },
+					"preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" },
+					"preprocessedSpd", new[] { 0f, 0f, 0f },
+					"preprocessedFrz", new[] { false, false, false },
+					"size", new Vector3(30f, 10f, 1f),
+					"solrizoSpeed2", 10000f,
+					"priority", 1,
+					"sheepRider", sheepLine);
 				return Obj(sheepLine ? "sheepLine" : "ground", null, info);
 			});
 		}
@@ -298,7 +283,7 @@ public static partial class Scenes
 	// A blank sprite on the run's atlas (digits, coin icon), with the mesh its code updates.
 	static exSprite RunSprite(string name, Transform parent, params Component[] more)
 	{
-		exSprite sprite = RunSet(RunSet(new exSprite(), "atlas_", s_RunAtlas), "index_", 0);
+		exSprite sprite = Fields(new exSprite(), "atlas_", s_RunAtlas, "index_", 0);
 		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
 		foreach (Component c in more)
 			StandIn.Add(go, c);
@@ -327,13 +312,13 @@ public static partial class Scenes
 		exSprite distanceM = RunSprite("DistanceM", distanceRoot);
 		exSprite coinSprite = RunSprite("CoinIcon", coinsRoot, new CoinIco());
 		InfoPanel info = new InfoPanel();
-		RunSet(info, "distanceM", distanceM);
-		RunSet(info, "coinSprite", coinSprite);
-		RunSet(info, "coin", coins);
-		RunSet(info, "distance", distance);
-		RunSet(info, "distanceRoot", distanceRoot);
-		RunSet(info, "coinsRoot", coinsRoot);
-		RunSet(info, "distanceRootAnimation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+		Fields(info, "distanceM", distanceM,
+			"coinSprite", coinSprite,
+			"coin", coins,
+			"distance", distance,
+			"distanceRoot", distanceRoot,
+			"coinsRoot", coinsRoot,
+			"distanceRootAnimation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
 		StandIn.Add(panel, info);
 		// Top left, by the coin plate the run's coins fly to.
 		panel.transform.localPosition = UIPos(new Vector3(-1.35f, 0.8f, 0f));
@@ -350,9 +335,9 @@ public static partial class Scenes
 				RunSprite("Star" + k, iconSprite.transform);
 			StandIn.Add(iconSprite.gameObject, new IconController());
 			exSprite complete = RunSprite("Complete", slot.transform);
-			slots[i] = StandIn.Add(slot, RunSet(RunSet(new ObjectiveSlotUI(), "icon", iconSprite.GetComponent<IconController>()), "completSprite", complete));
+			slots[i] = StandIn.Add(slot, Fields(new ObjectiveSlotUI(), "icon", iconSprite.GetComponent<IconController>(), "completSprite", complete));
 		}
-		StandIn.Add(objectives, RunSet(new ObjectivesUI(), "objectivesSlot", slots));
+		StandIn.Add(objectives, Fields(new ObjectivesUI(), "objectivesSlot", slots));
 	}
 
 	// The rivals: the avatar that announces a friend's record ahead and the manager that sends ghost runners.
@@ -360,11 +345,11 @@ public static partial class Scenes
 	{
 		GameObject avatarGo = Obj("Avatar", ui, new MeshFilter(), new MeshRenderer());
 		Avatar avatar = new Avatar();
-		RunSet(avatar, "nameText", Obj("AvatarName", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>());
-		RunSet(avatar, "scoreText", Obj("AvatarScore", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>());
-		RunSet(avatar, "placeText", Obj("AvatarPlace", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>());
+		Fields(avatar, "nameText", Obj("AvatarName", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>(),
+			"scoreText", Obj("AvatarScore", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>(),
+			"placeText", Obj("AvatarPlace", avatarGo.transform, new exSpriteFont()).GetComponent<exSpriteFont>());
 		StandIn.Add(avatarGo, avatar);
-		Obj("HighscoreManager", null, RunSet(RunSet(new HighscoreManager(), "avatar", avatar), "runnerHead", s_RunnerHead));
+		Obj("HighscoreManager", null, Fields(new HighscoreManager(), "avatar", avatar, "runnerHead", s_RunnerHead));
 
 		// The flags of the players the server names as beyond this one, along the start of the track.
 		GameObject flags = Obj("FlagStatics", null);
@@ -396,7 +381,7 @@ public static partial class Scenes
 		exSpriteFont countDown = Obj("CountDown", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		StandIn.Add(menu, new SaveMeMenu { countDownNum = countDown });
 		Obj("RevivalTimer321", menu.transform, new RevivalTimer321 { countDownNum = countDown });
-		GameObject skip = Obj("SkipButton", menu.transform, RunSet(RunSet(RunSet(RunSet(new SkipButton(), "offset_x", -0.3f * UISize), "offset_y", -0.15f * UISize), "width", 0.6f * UISize), "height", 0.3f * UISize));
+		GameObject skip = Obj("SkipButton", menu.transform, Fields(new SkipButton(), "offset_x", -0.3f * UISize, "offset_y", -0.15f * UISize, "width", 0.6f * UISize, "height", 0.3f * UISize));
 		skip.transform.localPosition = UIPos(new Vector3(0.6f, -0.5f, 0f));
 		GameObject save = Obj("SaveMeButton", menu.transform);
 		save.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -409,26 +394,26 @@ public static partial class Scenes
 		StandIn.Add(animGo, model);
 		Func<string, FontDrawer> text = name => Obj(name, animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), new FontDrawer()).GetComponent<FontDrawer>();
 		ResurrectButtonAnim anim = new ResurrectButtonAnim();
-		RunSet(anim, "resurrectButtonAnim", model);
-		RunSet(anim, "Price", text("Price"));
-		RunSet(anim, "PriceShadow", text("PriceShadow"));
-		RunSet(anim, "Label", text("Label"));
-		RunSet(anim, "LabelShadow", text("LabelShadow"));
-		RunSet(anim, "Coin", Obj("Coin", animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer()).transform);
+		Fields(anim, "resurrectButtonAnim", model,
+			"Price", text("Price"),
+			"PriceShadow", text("PriceShadow"),
+			"Label", text("Label"),
+			"LabelShadow", text("LabelShadow"),
+			"Coin", Obj("Coin", animGo.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer()).transform);
 		StandIn.Add(animGo, anim);
 		StandIn.Add(save, new GlowWaveObject());
-		StandIn.Add(save, RunSet(RunSet(RunSet(RunSet(RunSet(new SaveMeButton(), "resurrectButtonAnim", anim), "offset_x", -0.3f * UISize), "offset_y", -0.2f * UISize), "width", 0.6f * UISize), "height", 0.4f * UISize));
+		StandIn.Add(save, Fields(new SaveMeButton(), "resurrectButtonAnim", anim, "offset_x", -0.3f * UISize, "offset_y", -0.2f * UISize, "width", 0.6f * UISize, "height", 0.4f * UISize));
 		Transform sled = Obj("Sled", null).transform;
-		Obj("PlayerRevival", null, RunSet(RunSet(new PlayerRevival(), "Sled", sled), "coinGermesPrefab", s_RevivalCoin));
+		Obj("PlayerRevival", null, Fields(new PlayerRevival(), "Sled", sled, "coinGermesPrefab", s_RevivalCoin));
 	}
 
 	// The board of power-up icons the survival start shows (extra life, quick start), the extra-life hearts and the
 	// market controller with the icons' shake curve. The icons read their power-ups' levels from the prefs.
 	static void RunStartMarket(Transform ui, Camera uiCamera)
 	{
-		FM2_BonusLife life = StandIn.Asset(() => Obj("FM2_BonusLife", null, RunSet(new FM2_BonusLife(), "cost", 300))).GetComponent<FM2_BonusLife>();
-		FM2_QuickStart quick = StandIn.Asset(() => Obj("FM2_QuickStart", null, RunSet(new FM2_QuickStart(), "cost", 500))).GetComponent<FM2_QuickStart>();
-		Func<string, FM2_PowerUpBase, FM2_Icon> icon = (name, p) => StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), RunSet(new FM2_Icon(), "powerup", p))).GetComponent<FM2_Icon>();
+		FM2_BonusLife life = StandIn.Asset(() => Obj("FM2_BonusLife", null, Fields(new FM2_BonusLife(), "cost", 300))).GetComponent<FM2_BonusLife>();
+		FM2_QuickStart quick = StandIn.Asset(() => Obj("FM2_QuickStart", null, Fields(new FM2_QuickStart(), "cost", 500))).GetComponent<FM2_QuickStart>();
+		Func<string, FM2_PowerUpBase, FM2_Icon> icon = (name, p) => StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), Fields(new FM2_Icon(), "powerup", p))).GetComponent<FM2_Icon>();
 		ModelSheme board = StandIn.Asset(() =>
 		{
 			ModelSheme m = new ModelSheme();
@@ -439,16 +424,16 @@ public static partial class Scenes
 		}).GetComponent<ModelSheme>();
 		Transform priceCoin = StandIn.Asset(() => Obj("PriceCoin", null, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer())).transform;
 		FM2_LevelStartMarket market = new FM2_LevelStartMarket();
-		RunSet(market, "lifeIconPrefab", icon("LifeIcon", life));
-		RunSet(market, "quickStartIconPrefab", icon("QuickStartIcon", quick));
-		RunSet(market, "iconsMaterial", new Material(Shader.Find("Custom/Atlas/Flat")));
-		RunSet(market, "priceTextMaterial", new Material(Shader.Find("Custom/Atlas/Flat")));
-		RunSet(market, "marketMaterial", new Material(Shader.Find("Custom/Atlas/Flat")));
-		RunSet(market, "CameraUI", uiCamera);
-		RunSet(market, "startBonusPrefab", board);
-		RunSet(market, "startMarketPriceCoin", priceCoin);
+		Fields(market, "lifeIconPrefab", icon("LifeIcon", life),
+			"quickStartIconPrefab", icon("QuickStartIcon", quick),
+			"iconsMaterial", new Material(Shader.Find("Custom/Atlas/Flat")),
+			"priceTextMaterial", new Material(Shader.Find("Custom/Atlas/Flat")),
+			"marketMaterial", new Material(Shader.Find("Custom/Atlas/Flat")),
+			"CameraUI", uiCamera,
+			"startBonusPrefab", board,
+			"startMarketPriceCoin", priceCoin);
 		Obj("FM2_LevelStartMarket", ui, market);
-		Obj("FM_Controller", null, RunSet(new FM_Controller(), "shakeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f))));
+		Obj("FM_Controller", null, Fields(new FM_Controller(), "shakeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f))));
 		MeshFilter[] hearts = new MeshFilter[3];
 		Renderer[] heartRenderers = new Renderer[3];
 		GameObject lifes = Obj("AdditionalLifes", ui);
@@ -458,12 +443,12 @@ public static partial class Scenes
 			h.transform.localPosition = UIPos(new Vector3(-1.5f + 0.2f * i, 0.85f, 0f));
 		}
 		FM2_AdditionalLifesController controller = new FM2_AdditionalLifesController();
-		RunSet(controller, "sprites", hearts);
-		RunSet(controller, "spritesRnd", heartRenderers);
-		RunSet(controller, "enabledMesh", new Mesh { name = "heart" });
-		RunSet(controller, "disabledMesh", new Mesh { name = "heartEmpty" });
-		RunSet(controller, "lifesAnimCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
-		RunSet(controller, "heartDestruction", StandIn.Asset(() => Obj("HeartDestruction", null)).transform);
+		Fields(controller, "sprites", hearts,
+			"spritesRnd", heartRenderers,
+			"enabledMesh", new Mesh { name = "heart" },
+			"disabledMesh", new Mesh { name = "heartEmpty" },
+			"lifesAnimCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)),
+			"heartDestruction", StandIn.Asset(() => Obj("HeartDestruction", null)).transform);
 		StandIn.Add(lifes, controller);
 	}
 
@@ -481,11 +466,11 @@ public static partial class Scenes
 				Obj("Text", go.transform, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), text);
 				exSprite left = RunSprite("Left", go.transform), right = RunSprite("Right", go.transform);
 				Interpolator show = StandIn.Add(go, new Interpolator()), hide = StandIn.Add(go, new Interpolator());
-				list[i] = StandIn.Add(go, RunSet(RunSet(RunSet(RunSet(RunSet(RunSet(new Tittle(), "showInter", show), "hideInter", hide), "textSprite", text), "left", left), "right", right), "thisCamera", uiCamera));
+				list[i] = StandIn.Add(go, Fields(new Tittle(), "showInter", show, "hideInter", hide, "textSprite", text, "left", left, "right", right, "thisCamera", uiCamera));
 			}
 			return list;
 		};
-		Obj("TittleManager", ui, RunSet(RunSet(RunSet(new TittleManager(), "leftTittles", make("Left")), "leftTopTittles", make("LeftTop")), "centerTittles", make("Center")));
+		Obj("TittleManager", ui, Fields(new TittleManager(), "leftTittles", make("Left"), "leftTopTittles", make("LeftTop"), "centerTittles", make("Center")));
 	}
 
 	static partial void RunObjects(Transform ui)
@@ -494,14 +479,14 @@ public static partial class Scenes
 		Camera cam = new Camera { orthographic = true, orthographicSize = 7f, depth = 0f };
 		GameObject camGo = Obj("Main Camera", null, cam);
 		camGo.tag = "MainCamera";
-		StandIn.Add(camGo, RunSet(new CameraControllerNew(), "cam", cam));
+		StandIn.Add(camGo, Fields(new CameraControllerNew(), "cam", cam));
 		StandIn.Add(ui.gameObject, new UIComponentCamera());
 		Obj("ElsarexAndroidPlugin", null, new ElsarexAndroidPlugin());
 		RunHud(ui);
 		RunStartMarket(ui, ui.GetComponent<Camera>());
 		RunTittles(ui, ui.GetComponent<Camera>());
 		// The pause button the level start shows (its menu is built with the run's menus).
-		GameObject pause = Obj("InGamePauseButton", ui, RunSet(RunSet(RunSet(RunSet(new InGamePauseButton(), "offset_x", -0.1f * UISize), "offset_y", -0.1f * UISize), "width", 0.2f * UISize), "height", 0.2f * UISize));
+		GameObject pause = Obj("InGamePauseButton", ui, Fields(new InGamePauseButton(), "offset_x", -0.1f * UISize, "offset_y", -0.1f * UISize, "width", 0.2f * UISize, "height", 0.2f * UISize));
 		pause.transform.localPosition = UIPos(new Vector3(1.5f, 0.85f, 0f));
 		RunSprite("PauseSprite", pause.transform);
 		// The in-level tutorial cards, each with its OK button.
@@ -513,7 +498,7 @@ public static partial class Scenes
 				Obj("_Button", card.transform, new exSprite());
 				return card;
 			});
-		Obj("GameTutorial", ui, RunSet(RunSet(RunSet(RunSet(new GameTutorial(), "tutorialOne", cards[0]), "tutorialTwo", cards[1]), "tutorialThree", cards[2]), "tutorialFour", cards[3]));
+		Obj("GameTutorial", ui, Fields(new GameTutorial(), "tutorialOne", cards[0], "tutorialTwo", cards[1], "tutorialThree", cards[2], "tutorialFour", cards[3]));
 		GameObject ground = Obj("Ground", null);
 		ground.layer = LayerMask.NameToLayer("Ground");
 		for (int i = 0; i < 4; i++)
@@ -528,9 +513,9 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			backgrounds[i] = new BgBase { bgType = bgTypes[i] };
-			Obj("Background" + bgTypes[i], null, RunSet(new MaterialColorController(), "matArray", new Material[0]), backgrounds[i]);
+			Obj("Background" + bgTypes[i], null, Fields(new MaterialColorController(), "matArray", new Material[0]), backgrounds[i]);
 		}
-		Obj("BackgroundController", null, RunSet(new BackgroundController(), "backgroundArray", backgrounds));
+		Obj("BackgroundController", null, Fields(new BackgroundController(), "backgroundArray", backgrounds));
 		Obj("ObjectiveController", null, new ObjectiveController());
 		Obj("ComboManager", null, new ComboManager());
 		Obj("SheepocabraOnHeadController", null, new SheepocabraOnHeadController());
@@ -539,18 +524,18 @@ public static partial class Scenes
 		// The shield bonus, whose state the drops and the Hermes battle ask after.
 		Obj("BonusShield", null, new BonusShield());
 		Obj("EffectManager", null, new EffectManager());
-		Obj("LusterManager", null, RunSet(RunSet(new LusterManager(), "matToChangeStadion", new Material(Shader.Find("Custom/Atlas/Flat"))), "matToChangeInfernal", new Material(Shader.Find("Custom/Atlas/Flat"))));
+		Obj("LusterManager", null, Fields(new LusterManager(), "matToChangeStadion", new Material(Shader.Find("Custom/Atlas/Flat")), "matToChangeInfernal", new Material(Shader.Find("Custom/Atlas/Flat"))));
 		RunRevive(ui);
 		Obj("Sounds", null, new SoundsPlayer(), new ObjectsSourcesStorage(), new PlayerSourcesStorage(), new UISourcesStorage(), new HermesSourcesStorage());
 		LevelGenerator generator = new LevelGenerator();
 		Obj("LevelGenerator", null, generator);
-		Obj("LevelController", null, RunSet(new LevelController(), "levelGenerator", generator));
+		Obj("LevelController", null, Fields(new LevelController(), "levelGenerator", generator));
 		// The falling statue tells this scene's generator to open the game over.
-		RunSet(((GameObject)Resources.Load("_obstacles/HighScoreStatueFall")).GetComponent<StatueFall>(), "levelGenerator", generator);
+		Fields(((GameObject)Resources.Load("_obstacles/HighScoreStatueFall")).GetComponent<StatueFall>(), "levelGenerator", generator);
 		Obj("PlayerSpawner", null, new PlayerSpawner());
 		Obj("StadionFinish", null, new MeshFilter(), new MeshRenderer(), new StadionFinish());
-		Obj("SurvivalStartAnimation", null, RunSet(new SurvivalStartAnimation(), "fmController", FM_Controller.Instance));
+		Obj("SurvivalStartAnimation", null, Fields(new SurvivalStartAnimation(), "fmController", FM_Controller.Instance));
 		RunRivals(ui);
-		Obj("PlayObjectStorage", null, RunSet(new PlayObjectStorage(), "m_bindArray", RunBindArray));
+		Obj("PlayObjectStorage", null, Fields(new PlayObjectStorage(), "m_bindArray", RunBindArray));
 	}
 }

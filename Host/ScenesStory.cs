@@ -5,19 +5,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// Sets a component's inspector fields (private serialized ones too) by name, as the scene file would.
-	public static T Fields<T>(T c, params object[] nameValues) where T : Component
-	{
-		for (int i = 0; i < nameValues.Length; i += 2)
-		{
-			FieldInfo f = null;
-			for (System.Type t = c.GetType(); f == null && t != null; t = t.BaseType)
-				f = t.GetField((string)nameValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			f.SetValue(c, nameValues[i + 1]);
-		}
-		return c;
-	}
-
 	// The Santa event over the stadium: the sleigh with its sheep, and the presents that fall beside it.
 	public static Santa SantaEvent(Transform parent)
 	{

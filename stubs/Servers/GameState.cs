@@ -105,27 +105,23 @@ namespace Servers
 				return;
 			}
 			SavedState s = JsonSerializer.Deserialize<SavedState>(File.ReadAllText(StateFile), StateJson);
-			foreach (KeyValuePair<string, Player> p in s.Players)
-			{
-				players[p.Key] = p.Value;
-			}
-			foreach (KeyValuePair<string, string> r in s.Rounds)
-			{
-				rounds[r.Key] = r.Value;
-			}
-			foreach (KeyValuePair<string, Order> o in s.Orders)
-			{
-				orders[o.Key] = o.Value;
-			}
-			foreach (KeyValuePair<string, PushPlayer> p in s.PushPlayers)
-			{
-				pushPlayers[p.Key] = p.Value;
-			}
+			CopyInto(s.Players, players);
+			CopyInto(s.Rounds, rounds);
+			CopyInto(s.Orders, orders);
+			CopyInto(s.PushPlayers, pushPlayers);
 			nextUid = s.NextUid;
 			nextRound = s.NextRound;
 			nextMessage = s.NextMessage;
 			nextOrder = s.NextOrder;
 			nextPushId = s.NextPushId;
+		}
+
+		private static void CopyInto<T>(Dictionary<string, T> from, Dictionary<string, T> to)
+		{
+			foreach (KeyValuePair<string, T> e in from)
+			{
+				to[e.Key] = e.Value;
+			}
 		}
 
 		private void SaveState()

@@ -36,13 +36,6 @@ public class MarketTests
 		return player;
 	}
 
-	// An inspector field, set as the scene file sets it.
-	static T MarketFieldsOf<T>(T c, string name, object value)
-	{
-		c.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(c, value);
-		return c;
-	}
-
 	// The market from its menu button, then a tap on the category (the pixel where the category's tap centre is).
 	static MarketVisualModel OpenMarket(MarketVisualModel.PageOpened page)
 	{
@@ -78,7 +71,7 @@ public class MarketTests
 		Assert.Equal(10000, GameInfo.TotalCoin);
 		Assert.Equal(1, player.Items["2006"].Number);
 		// The player's helmet slot wears what is equipped and follows the change.
-		OutfitLinker head = Scenes.Obj("Head", null, MarketFieldsOf(new OutfitLinker(), "wearEquipped", true)).GetComponent<OutfitLinker>();
+		OutfitLinker head = Scenes.Obj("Head", null, Scenes.Fields(new OutfitLinker(), "wearEquipped", true)).GetComponent<OutfitLinker>();
 		StandIn.Frame();
 		Assert.True(cell.Earn());
 		Run.Until(() => player.Items["2006"].Equipped);
