@@ -82,6 +82,7 @@ namespace UnityEngine
 			s_PendingLevel = -1;
 			s_PendingOp = null;
 			QuitRequested = false;
+			s_FixedAccumulator = 0f;
 			Time.Reset();
 			Random.seed = 0;
 		}

@@ -34,7 +34,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_DeltaTime = s_Time = s_FixedTime = s_LevelLoadTime = 0f;
+			s_DeltaTime = s_Time = s_FixedTime = s_LevelLoadTime = s_Realtime = 0f;
+			frameCount = 0;
 			timeScale = 1f;
 		}
 	}
