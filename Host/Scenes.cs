@@ -150,7 +150,7 @@ public static partial class Scenes
 		Transform ui = UICamera().transform;
 		MainMenuPlatform(ui);
 		MainMenuObjects(ui);
-		MainMenuCloudButton();
+		MainMenuPlatformButtons();
 		MainMenuMarket(ui);
 		MainMenuAccount(ui);
 	}

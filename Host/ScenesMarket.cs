@@ -281,7 +281,7 @@ public static partial class Scenes
 		return StandIn.Add(go, new PanelOfPay { ButtonApay = apay, ButtonSMS = sms, AllToggleBtn = toggles, PayText = text });
 	}
 
-	// The popups' manager with its gift popup, and the gift manager (first gift a helmet, later ones coin packs by chance).
+	// The popups' manager with its gift and paper popups, and the gift manager (first gift a helmet, later ones coin packs by chance).
 	static void GiftPopups()
 	{
 		GameObject gift = StandIn.Asset(() =>
@@ -294,7 +294,25 @@ public static partial class Scenes
 			StandIn.Add(go, Fields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f) * UISize));
 			return go;
 		});
-		Obj("PopupManager", null, Fields(new PopupManager(), "prefabPopupGift", gift));
+		// The paper popup: its text and up to three buttons (OK, No, Cancel), each with its label and the label's shadow.
+		GameObject paper = StandIn.Asset(() =>
+		{
+			TextGenerator text = Obj("PopupTextGenerator", null, Fields(new TextGenerator(), "material", Mat())).GetComponent<TextGenerator>();
+			GameObject go = Obj("PopupPaper", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
+			go.layer = LayerMask.NameToLayer("UI_Components");
+			PopupButton Button(string name, float x, float y)
+			{
+				GameObject b = Obj(name, go.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
+				b.transform.localPosition = UIPos(new Vector3(x, y, -0.1f));
+				FontDrawer label = Text(name + "Text", b.transform);
+				Text("shadow", label.transform);
+				return StandIn.Add(b, Fields(new PopupButton(), "text", label, "boundSize", new Vector2(0.12f, 0.06f) * UISize));
+			}
+			StandIn.Add(go, Fields(new PopupPaper(), "prefabTextGen", text, "textParent", Obj("Text", go.transform).transform, "boundSize", new Vector2(0.6f, 0.4f) * UISize,
+				"bOK", Button("PopupOK", -0.3f, -0.25f), "bNo", Button("PopupNo", 0.3f, -0.25f), "bCancel", Button("PopupCancel", 0f, -0.4f)));
+			return go;
+		});
+		Obj("PopupManager", null, Fields(new PopupManager(), "prefabPopupGift", gift, "prefabPopupPaper", paper));
 		GameObject coin = StandIn.Asset(() => Obj("GiftCoin", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }));
 		Type giftType = typeof(PopupGiftManager).GetNestedType("CoinsGift", BindingFlags.NonPublic);
 		int[][] packs = { new[] { 1000, 60 }, new[] { 3000, 30 }, new[] { 10000, 10 } };

@@ -57,13 +57,6 @@ public static partial class Scenes
 			"endless_button", "endless_button_pushed", "leaderboard_on", "leaderboard_off", "big_star", "big_starGray", "mk", "unlink", "a0pixel",
 			"button_animation_1", "button_animation_2", "button_animation_3", "button_animation_4", "button_animation_5", "levelpic0", "levelpic1", "levelpic2", "levelpic3", "levelpic4", "levelpic5" };
 		s_MenuAtlas = new exAtlas { elements = Array.ConvertAll(names, n => new exAtlas.Element { name = n }) };
-		string[] picker = { "survival_lvl_pack", "runner_lvl_pack", "barrier_lvl_pack", "sheep_lvl_pack", "powerlifter_lvl_pack", "sheeppullers_lvl_pack", "cowthrower_lvl_pack_new",
-			"germes_lvl_pack", "lvl_pack_bunner_active", "lvl_pack_bunner-normal", "lvl_pack_bunner_active_leg", "lvl_pack_bunner_leg", "lvl_pack_bunner_conner", "corner", "lvl", "lvl_locked",
-			"extreme_lvl", "extreme_locked", "lvl_grm", "lvl_grm_opened", "movie_pushed", "0_red", "1_red", "2_red", "3_red", "4_red", "5_red", "6_red", "7_red", "8_red", "9_red" };
-		s_PickerAtlas = new exAtlas { elements = Array.ConvertAll(picker, n => new exAtlas.Element { name = n, trimRect = new Rect(0f, 0f, 100f, 100f), coords = new Rect(0f, 0f, 1f, 1f) }) };
-		// The comics, one model each with its one animation.
-		foreach (string path in new[] { "_comics/1_intro", "_comics/2_cant_stop", "_comics/3_barrier", "_comics/4_sheep", "_comics/5_powerlifter", "_comics/6_sheep_pullers", "_comics/7_cow_thrower", "_comics/8_hermes", "_comics/9_final" })
-			Resources.Register(path, StandIn.Asset(() => Obj(path.Substring(8), null, new ModelSheme { clips = new[] { new AnimationClip { name = "comics", length = 3f } } })));
 		// The level packs' level lists (the missions each level plays), unless the run has them.
 		int[] sizes = { 1, 5, 5, 5, 7, 7, 7, 7 };
 		for (int i = 0; i < sizes.Length; i++)
@@ -259,7 +252,7 @@ public static partial class Scenes
 		StandIn.Add(tip, Fields(new InGameTooltip(), "paper", paper, "scrolls", new[] { MenuScroll("InGameScroll0", t, new Vector3(0f, 0.3f, -0.2f)), MenuScroll("InGameScroll1", t, new Vector3(0f, 0f, -0.2f)), MenuScroll("InGameScroll2", t, new Vector3(0f, -0.3f, -0.2f)) }, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
 	}
 
-	// A mission scroll bound to an objective slot: icon with its stars, progress bar, text, back button, stamp and title.
+	// A mission scroll bound to an objective slot: icon with its stars, progress bar, text, back and buy-out buttons, stamp and title.
 	static inGameScroll MenuScroll(string name, Transform parent, Vector3 pos)
 	{
 		GameObject go = MenuSprite(name, parent, pos, 1.2f, 0.3f, MenuSlide());
@@ -272,6 +265,7 @@ public static partial class Scenes
 		GameObject bar = Obj(name + "Progress", t);
 		StandIn.Add(bar, Fields(new InGameScrollProgressBar(), "fill", MenuSprite(name + "ProgressFill", bar.transform, new Vector3(0f, -0.1f, -0.1f), 0.8f, 0.05f).GetComponent<exSprite>()));
 		MenuButton(name + "Back", t, new Vector3(0.5f, 0f, -0.1f), 0.15f, 0.15f, new InGameScrollBackButton());
+		MenuButton(name + "Cancel", t, new Vector3(-0.1f, 0f, -0.1f), 0.9f, 0.3f, new InGameCancelMissionButton());
 		GameObject title = Obj(name + "Tittle", t);
 		InGameScrollTittle tittle = StandIn.Add(title, Fields(new InGameScrollTittle(), "icon", MenuSprite(name + "TittleIcon", title.transform, new Vector3(0.4f, 0.15f, -0.1f), 0.1f, 0.1f).GetComponent<exSprite>(),
 			"text", MenuText(name + "TittleText", title.transform, new Vector3(0.5f, 0.15f, -0.1f))));
@@ -299,7 +293,7 @@ public static partial class Scenes
 		StandIn.Add(mk, Fields(new MainMenuMKButton { badge = badge, badgeText = badgeText }, "plate", plate, "CameraUI", ui.GetComponent<Camera>()));
 	}
 
-	// The leaderboard panel: its tooltip plate, the scroll of records, the empty screen, the plate and the close button.
+	// The leaderboard panel: its tooltip plate, the scroll of records with its share button, the empty screen, the plate and the close button.
 	static void MenuLeaderboard(Transform ui)
 	{
 		GameObject lb = Obj("Leaderboard", ui, MenuSlide());
@@ -311,6 +305,8 @@ public static partial class Scenes
 		MenuSprite("LeaderboardEmpty", lb.transform, new Vector3(0f, 0f, -0.1f), 2f, 1f, new LBEmptyScreen());
 		MenuButton("LeaderboardPlate", lb.transform, new Vector3(0f, -0.9f, -0.1f), 1f, 0.2f, new LBButtonPlate());
 		MenuButton("LeaderboardClose", lb.transform, new Vector3(1.1f, 0.7f, -0.1f), 0.2f, 0.2f, new LBCloseButton());
+		// The scroll shows its buttons with the records: share to WeiXin.
+		MenuButton("MKWeixinButton", scroll.transform, new Vector3(0.8f, -0.9f, -0.1f), 0.3f, 0.2f, new MKWeixinButton());
 		StandIn.Add(lb, Fields(new LeaderboardManager(), "tooltip", tooltip.transform));
 	}
 
@@ -369,15 +365,16 @@ public static partial class Scenes
 		MenuResultButton("GameOverNextButton", ui, new Vector3(1f, -0.8f, -4f), new GameOverNextButton(), true);
 		MenuResultButton("GameOverSurvival", ui, new Vector3(1f, 0f, -4f), new GameOverSurvival(), true);
 		MenuResultButton("GameOverLeaderboard", ui, new Vector3(-1f, -0.8f, -4f), new GameOverLeaderboard(), false);
-		// The survival result screen.
-		MenuResultButton("RSQuitButton", ui, new Vector3(1.3f, 0.6f, -4f), new RSQuitButton(), false);
+		// The survival result screen, under its panel (RSMain), which the market slides away and back.
+		Transform rs = Obj("RSMain", ui, MenuSlide(), new RSMain()).transform;
+		MenuResultButton("RSQuitButton", rs, new Vector3(1.3f, 0.6f, -4f), new RSQuitButton(), false);
 		exSprite Plate(string name) { return GameObject.Find(name + "Icon").GetComponent<exSprite>(); }
-		Fields(MenuResultButton("RSShareButton", ui, new Vector3(1.3f, 0.2f, -4f), new RSShareButton(), false), "plate", Plate("RSShareButton"));
-		Fields(MenuResultButton("RSReplayButton", ui, new Vector3(1.3f, -0.6f, -4f), new RSReplayButton(), true), "plate", Plate("RSReplayButton"));
-		Fields(MenuResultButton("LevelNextButton", ui, new Vector3(1.3f, -0.6f, -4f), new LevelNextButton(), true), "plate", Plate("LevelNextButton"));
-		MenuButton("RSSideButton", ui, new Vector3(-1.5f, 0f, -4f), 0.2f, 0.6f, new RSSideButton());
+		Fields(MenuResultButton("RSShareButton", rs, new Vector3(1.3f, 0.2f, -4f), new RSShareButton(), false), "plate", Plate("RSShareButton"));
+		Fields(MenuResultButton("RSReplayButton", rs, new Vector3(1.3f, -0.6f, -4f), new RSReplayButton(), true), "plate", Plate("RSReplayButton"));
+		Fields(MenuResultButton("LevelNextButton", rs, new Vector3(1.3f, -0.6f, -4f), new LevelNextButton(), true), "plate", Plate("LevelNextButton"));
+		MenuButton("RSSideButton", rs, new Vector3(-1.5f, 0f, -4f), 0.2f, 0.6f, new RSSideButton());
 		RSIconController[] icons = new RSIconController[3];
-		GameObject iconsGo = Obj("RSMissionIcons", ui);
+		GameObject iconsGo = Obj("RSMissionIcons", rs);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject icon = MenuSprite("RSMissionIcon" + i, iconsGo.transform, new Vector3(0f, 0.3f - 0.3f * i, -4f), 0.2f, 0.2f);
@@ -386,8 +383,8 @@ public static partial class Scenes
 			icons[i] = StandIn.Add(icon, Fields(new RSIconController(), "compleateSprite", MenuSprite("RSMissionIcon" + i + "Done", icon.transform, new Vector3(0f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>()));
 		}
 		StandIn.Add(iconsGo, Fields(new RSMissionIconManager(), "icons", icons));
-		Obj("RSAvatars", ui, Fields(new RSAvatarsManager(), "avatars", new RSAvatar[0]));
-		GameObject rsTip = Obj("RSTooltip", ui, MenuSlide());
+		Obj("RSAvatars", rs, Fields(new RSAvatarsManager(), "avatars", new RSAvatar[0]));
+		GameObject rsTip = Obj("RSTooltip", rs, MenuSlide());
 		rsTip.transform.localPosition = new Vector3(0f, 0f, -4f);
 		MenuTooltipParts(rsTip, out top, out middle, out bottom, out paper, out sheeps, out text);
 		GameObject rsPlate = Obj("RSTooltipPlate", rsTip.transform, MenuSlide());
@@ -398,94 +395,6 @@ public static partial class Scenes
 		tip.transform.localPosition = UIPos(new Vector3(0f, 0.2f, -4f));
 		MenuTooltipParts(tip, out top, out middle, out bottom, out paper, out sheeps, out text);
 		StandIn.Add(tip, Fields(new GameOverToolTip(), "font", text, "headText", MenuText("GameOverToolTipHeadText", tip.transform, new Vector3(0f, 0.75f, -0.2f))));
-	}
-
-	static exAtlas s_PickerAtlas;
-
-	// A sprite on the level picker's atlas, whose elements are 100 x 100 pixel blanks (the picker sizes its parts from them).
-	static exSprite PickerSprite(string name, Transform parent, Vector3 pos, params Component[] more)
-	{
-		exSprite sprite = Fields(new exSprite { width = 100f, height = 100f }, "atlas_", s_PickerAtlas, "index_", 0);
-		GameObject go = Obj(name, parent, new MeshFilter { sharedMesh = new Mesh() }, new MeshRenderer(), sprite);
-		go.transform.localPosition = UIPos(pos);
-		foreach (Component c in more)
-			StandIn.Add(go, c);
-		return sprite;
-	}
-
-	static exSpriteFont PickerText(string name, Transform parent)
-	{
-		return MenuText(name, parent, new Vector3(0f, 0f, -0.1f));
-	}
-
-	// A level pack's banner: its border (child 0) with two legs, shadow, picture plate, progress, number on its plank, lock.
-	static LevelPackButton PickerPack(Transform parent, int i)
-	{
-		GameObject go = PickerSprite("LevelPack" + i, parent, new Vector3(0f, 0f, -1f)).gameObject;
-		Transform t = go.transform;
-		Transform border = PickerSprite("LevelPack" + i + "Border", t, new Vector3(0f, 0f, 0.1f)).transform;
-		PickerSprite("LevelPack" + i + "Leg1", border, Vector3.zero);
-		PickerSprite("LevelPack" + i + "Leg2", border, Vector3.zero);
-		return StandIn.Add(go, Fields(new LevelPackButton(), "border", border, "shadow", PickerSprite("LevelPack" + i + "Shadow", t, Vector3.zero).transform,
-			"plate", PickerSprite("LevelPack" + i + "Plate", t, Vector3.zero), "progressText", PickerText("LevelPack" + i + "Progress", t), "numberText", PickerText("LevelPack" + i + "Number", t),
-			"numberPlank", PickerSprite("LevelPack" + i + "Plank", t, Vector3.zero), "locked", PickerSprite("LevelPack" + i + "Lock", t, new Vector3(0f, 0f, -0.2f))));
-	}
-
-	// The level picker: the banners of the seven mission packs, the numbered levels of the chosen pack under its banner (with the
-	// buttons to the next and previous pack), the Hermes plate, the comics shown before a pack's first level, and the comics
-	// replay button with its index buttons. Nothing in the game shows this screen (its MenuScreen is never asked for), so
-	// tests join it to the stand-in.
-	public static LevelPickerScreen LevelPicker(Transform ui)
-	{
-		// Built inactive and woken at the end, the screen first, as a scene wakes its objects.
-		GameObject root = Obj("LevelPicker", ui);
-		root.SetActive(false);
-		LevelPackButton[] packs = new LevelPackButton[7];
-		for (int i = 0; i < packs.Length; i++)
-			packs[i] = PickerPack(root.transform, i + 1);
-		GameObject star = StandIn.Asset(() => PickerSprite("LevelStar", null, Vector3.zero).gameObject);
-		LevelButton[] levels = new LevelButton[10];
-		for (int i = 0; i < levels.Length; i++)
-		{
-			GameObject go = PickerSprite("LevelButton" + i, root.transform, new Vector3(0f, 0f, -1f)).gameObject;
-			PickerSprite("LevelButton" + i + "Number", go.transform, new Vector3(0f, 0f, -0.1f));
-			levels[i] = StandIn.Add(go, Fields(new LevelButton(), "star", star));
-		}
-		GameObject packGo = PickerSprite("LevelPackSprite", root.transform, new Vector3(0f, 0f, -1f)).gameObject;
-		Transform pt = packGo.transform;
-		Transform border = PickerSprite("LevelPackSpriteBorder", pt, new Vector3(0f, 0f, 0.1f)).transform;
-		Transform[] legs = { PickerSprite("LevelPackSpriteLeg1", border, Vector3.zero).transform, PickerSprite("LevelPackSpriteLeg2", border, Vector3.zero).transform };
-		NextLevelPackButton left = StandIn.Add(PickerSprite("PrevLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, Fields(new NextLevelPackButton(), "count", -1));
-		NextLevelPackButton right = StandIn.Add(PickerSprite("NextLevelPackButton", pt, new Vector3(0f, 0f, -0.3f)).gameObject, Fields(new NextLevelPackButton(), "count", 1));
-		LevelPackSprite packSprite = StandIn.Add(packGo, Fields(new LevelPackSprite(), "leftButton", left, "rightButton", right, "progressText", PickerText("LevelPackSpriteProgress", pt),
-			"shadow", PickerSprite("LevelPackSpriteShadow", pt, Vector3.zero), "legs", legs, "numberText", PickerText("LevelPackSpriteNumber", pt), "numberPlank", PickerSprite("LevelPackSpritePlank", pt, Vector3.zero)));
-		GameObject hermes = PickerSprite("HermesSprite", root.transform, new Vector3(1.3f, 0.6f, -1f)).gameObject;
-		StandIn.Add(hermes, Fields(new HermesSprite(), "text", PickerText("HermesSpriteText", hermes.transform)));
-		// The comics: a full-screen plate that shows the pack's comics model and takes the taps that skip and close it.
-		GameObject comics = Obj("Comics", ui, new MeshFilter(), new MeshRenderer());
-		comics.transform.localPosition = new Vector3(0f, 0f, -8f);
-		StandIn.Add(comics, new Comics());
-		// The replay button of the comics and its index buttons (a prefab it copies once per comics).
-		ComicsButtonIndex index = null;
-		StandIn.Asset(() =>
-		{
-			GameObject go = PickerSprite("ComicsButtonIndex", null, Vector3.zero, MenuSlide()).gameObject;
-			index = StandIn.Add(go, Fields(new ComicsButtonIndex(), "comicsIndexBitmap", PickerText("ComicsIndexText", go.transform), "comicsLockIcon", PickerSprite("ComicsIndexLock", go.transform, Vector3.zero),
-				"width", 0.3f * UISize, "height", 0.3f * UISize));
-			return go;
-		});
-		ComicsButtonReplay replay = null;
-		StandIn.Asset(() =>
-		{
-			GameObject go = Obj("ComicsButtonReplay", null);
-			PickerSprite("Shadow", go.transform, Vector3.zero);
-			replay = StandIn.Add(go, Fields(new ComicsButtonReplay(), "comicsButtonIndexPref", index, "sprite", PickerSprite("ComicsMovie", go.transform, Vector3.zero, MenuSlide()), "width", 0.4f * UISize, "height", 0.3f * UISize));
-			return go;
-		});
-		Obj("ComicsButtonManager", root.transform, Fields(new ComicsButtonManager(), "comicsButtonReplayPref", replay));
-		LevelPickerScreen screen = StandIn.Add(root, Fields(new LevelPickerScreen(), "packButtons", packs, "levelButtons", levels, "packSprite", packSprite));
-		root.SetActive(true);
-		return screen;
 	}
 
 	static partial void RunMenus(Transform ui)

@@ -69,6 +69,20 @@ public static partial class Scenes
 		});
 	}
 
+	// The list of signs: a button a sign (ConstellationList.Conste1 to Conste12) with its name, and a close button.
+	static GameObject ConstellationListPrefab()
+	{
+		return StandIn.Asset(() =>
+		{
+			GameObject go = Obj("ConstellationList", null, new ConstellationList());
+			string[] signs = { "白羊座", "金牛座", "双子座", "巨蟹座", "狮子座", "处女座", "天秤座", "天蝎座", "射手座", "摩羯座", "水瓶座", "双鱼座" };
+			for (int i = 0; i < signs.Length; i++)
+				OnlineLabel("ConsteLabel" + (i + 1), OnlineButton("Conste" + (i + 1), go.transform, go.transform, "Conste" + (i + 1)).transform, signs[i]);
+			OnlineButton("ConstellationClose", go.transform, go.transform, "Close");
+			return go;
+		});
+	}
+
 	static OtherUserAccount OtherUserCard(string name, Transform parent)
 	{
 		OtherUserAccount card = new OtherUserAccount();
@@ -198,6 +212,10 @@ public static partial class Scenes
 		GameObject sex = Obj("AccountSexList", at, account.UserSexList);
 		account.UserSexList.textLabel = OnlineLabel("AccountSexListLabel", sex.transform);
 		account.UserConstellationInput = OnlineLabel("AccountConstellationInput", at, "无星座");
+		// A tap on the constellation input opens the list of the twelve signs under the constellation label.
+		account.ConsteCollider = StandIn.Add(account.UserConstellationInput.gameObject, new BoxCollider());
+		StandIn.Add(account.UserConstellationInput.gameObject, new UIButtonMessage { target = accGo, functionName = "InitConstellationChoose" });
+		account.ConstellationPrefab = ConstellationListPrefab();
 		account.OriLabels = new[] { account.UserNameLabel.gameObject, account.UserSexLabel.gameObject, account.UserAgeLabel.gameObject, account.UserConstellationLabel.gameObject, account.UserSignitureLabel.gameObject };
 		account.EditInputs = new[] { account.UserNameInput.gameObject, sex, account.UserAgeInput.gameObject, account.UserConstellationInput.gameObject, account.UserSignitureInput.gameObject };
 		account.EditBtn = OnlineButton("AccountEdit", at, account, "EidtAccount");

@@ -34,18 +34,23 @@ public static partial class Scenes
 		StandIn.Add(question, Fields(new iCloudQuestion(), "deviceButton", device, "icloudButton", cloud, "offerButton", off, "plateButton", plate, "headText", qHead, "iCloudText", cloudText, "deviceText", deviceText));
 	}
 
-	// The menu's cloud button: its sprite shows "icloud" while cloud saving is on, "icloud_pushed" while off. It is one of
-	// the menu background's buttons, which scales it (its tap box from the plate) and shows it.
-	static void MainMenuCloudButton()
+	// The menu background's platform buttons, which it scales (their tap boxes from the plate) and shows. The cloud button's
+	// sprite shows "icloud" while cloud saving is on, "icloud_pushed" while off; the achievements button (Play Games) lifts
+	// itself 6 units in its Awake, so it is placed that much lower.
+	static void MainMenuPlatformButtons()
 	{
 		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
-		atlas.elements = new[] { new exAtlas.Element { name = "icloud", trimRect = new Rect(0f, 0f, 64f, 64f) }, new exAtlas.Element { name = "icloud_pushed", trimRect = new Rect(0f, 0f, 64f, 64f) } };
-		exSprite icon = Fields(new exSprite(), "atlas_", atlas);
-		GameObject button = Obj("MainMenuIcloudButton", GameObject.Find("MainMenuBackground").transform, new MeshFilter { sharedMesh = new Mesh() }, icon);
+		atlas.elements = System.Array.ConvertAll(new[] { "icloud", "icloud_pushed", "achievements", "achievements_pushed" }, n => new exAtlas.Element { name = n, trimRect = new Rect(0f, 0f, 64f, 64f) });
+		Transform bg = GameObject.Find("MainMenuBackground").transform;
+		GameObject button = Obj("MainMenuIcloudButton", bg, new MeshFilter { sharedMesh = new Mesh() }, Fields(new exSprite(), "atlas_", atlas));
 		button.transform.localPosition = UIPos(new Vector3(-1.2f, 0.35f, -1f));
 		exSprite platePart = Obj("Plate", button.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite { width = 0.4f * UISize, height = 0.4f * UISize }).GetComponent<exSprite>();
 		exSprite alarm = Obj("Alarm", button.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite(), new iCloudAlarm()).GetComponent<exSprite>();
 		StandIn.Add(button, Fields(new MainMenuIcloudButton(), "plate", platePart, "alarm", alarm));
+		GameObject achievements = Obj("MainMenuAchivmentsButton", bg, new MeshFilter { sharedMesh = new Mesh() }, Fields(new exSprite(), "atlas_", atlas, "index_", 2));
+		achievements.transform.localPosition = UIPos(new Vector3(-1.2f, 0f, -1f)) - new Vector3(0f, 6f, 0f);
+		Obj("Plate", achievements.transform, new MeshFilter { sharedMesh = new Mesh() }, new exSprite { width = 0.2f * UISize, height = 0.4f * UISize });
+		StandIn.Add(achievements, new MainMenuAchivmentsButton());
 	}
 
 	// The run's debug screens, as a debug build of the run scene holds them (the host's --debug start): the developer

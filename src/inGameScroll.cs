@@ -207,6 +207,8 @@ public class inGameScroll : MonoBehaviour, IMainThread
             Debug.LogWarning("Petya, Objective = null!");
             return;
         }
+        // The scroll's buy-out button takes taps while the scroll shows.
+        GetComponentInChildren<InGameCancelMissionButton>().Show();
 
         // A finished objective moves to Success unless it was bought (ThankYou), so a bought
         // mission is not stamped.
@@ -290,6 +292,7 @@ public class inGameScroll : MonoBehaviour, IMainThread
     {
         foreach (var plane in transform.GetComponentsInChildren<exPlane>())
             plane.enabled = false;
+        GetComponentInChildren<InGameCancelMissionButton>().Hide();
         needAnimateWellDone = false;
         // Closing a scroll resets the transient buy screens (Terms, Confirm, NoMoney) to
         // Description; Description, ThankYou and Success are kept.

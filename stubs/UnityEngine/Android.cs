@@ -1,5 +1,6 @@
 // Stand-in for Unity's Java bridge on a machine with no Android device: every call reaches nothing and returns an empty value
 // (an object handle that itself reaches nothing, "", 0, false, null); only isNetworkConnected answers this machine's network state.
+// A call the game asks of the device (share, photo picker) is logged, as the device would show it.
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -11,7 +12,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void Call(string methodName, params object[] args) { }
+		public void Call(string methodName, params object[] args) { Debug.Log("[Android] " + methodName + "(" + string.Join(", ", args) + ")"); }
 		public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args)

@@ -208,47 +208,5 @@ public class MenuTests
 		Assert.False(Sprite("RSReplayButton").enabled);
 		Assert.False(Sprite("RSShareButton").enabled);
 	}
-
-	static string SpriteName(string name)
-	{
-		return Sprite(name).atlas.elements[Sprite(name).index].name;
-	}
-
-	// Nothing in the game shows the level picker (its menu screen is never asked for), so it is joined to the main menu.
-	[Fact]
-	public void LevelPacksShowTheirLevelsAndAFirstLevelPlaysItsComicsBeforeLoading()
-	{
-		Run.From("MainMenu");
-		StandIn.Frames(5);
-		LevelPickerScreen picker = Scenes.LevelPicker(GameObject.Find("UI Camera").transform);
-		StandIn.Frame();
-		// As a change of menu screens does, the main menu hides (its buttons with it) and the picker shows.
-		MainMenuBackground.GetInstance().OnHide();
-		picker.OnShow();
-		Assert.Equal("0/5", GameObject.Find("LevelPack1Progress").GetComponent<exSpriteFont>().text);
-		Assert.True(Sprite("LevelPack2Lock").enabled);
-		Click("LevelPack2");
-		Assert.Equal(Constants.LevelPack.NONE, picker.LevelPack);
-		Click("LevelPack1");
-		Assert.Equal(Constants.LevelPack.RUNNER, picker.LevelPack);
-		Assert.Equal("lvl", SpriteName("LevelButton0"));
-		Assert.Equal("lvl_locked", SpriteName("LevelButton1"));
-		Assert.Equal("extreme_locked", SpriteName("LevelButton4"));
-		Assert.Null(GameObject.Find("LevelButton5"));
-		Assert.False(Sprite("NextLevelPackButton").enabled);
-		GameObject.Find("ComicsButtonManager").GetComponent<ComicsButtonManager>().Show();
-		Click("ComicsButtonReplay(Clone)");
-		Assert.Equal(Comics.COMICS_QUANTITY, Object.FindObjectsOfType<ComicsButtonIndex>().Length);
-		Click("ComicsButtonReplay(Clone)");
-		Click("LevelButton0");
-		Assert.True(Comics.Instance.Showed);
-		Assert.True(Comics.IsComicsShowed((int)ComicsPicture.Runner));
-		Click("Comics");
-		Click("Comics");
-		Assert.Equal("LoadingScene", Application.loadedLevelName);
-		Assert.Equal("1_0", PlayerPrefs.GetString("MissionName"));
-		StandIn.Run(3f);
-		Assert.Equal("DefaultScene", Application.loadedLevelName);
-	}
 }
 
