@@ -216,7 +216,8 @@ public static partial class Scenes
 		account.ConsteCollider = StandIn.Add(account.UserConstellationInput.gameObject, new BoxCollider());
 		StandIn.Add(account.UserConstellationInput.gameObject, new UIButtonMessage { target = accGo, functionName = "InitConstellationChoose" });
 		account.ConstellationPrefab = ConstellationListPrefab();
-		account.OriLabels = new[] { account.UserNameLabel.gameObject, account.UserSexLabel.gameObject, account.UserAgeLabel.gameObject, account.UserConstellationLabel.gameObject, account.UserSignitureLabel.gameObject };
+		// The constellation label stays up while editing: the list of signs opens under it.
+		account.OriLabels = new[] { account.UserNameLabel.gameObject, account.UserSexLabel.gameObject, account.UserAgeLabel.gameObject, account.UserSignitureLabel.gameObject };
 		account.EditInputs = new[] { account.UserNameInput.gameObject, sex, account.UserAgeInput.gameObject, account.UserConstellationInput.gameObject, account.UserSignitureInput.gameObject };
 		account.EditBtn = OnlineButton("AccountEdit", at, account, "EidtAccount");
 		account.ConfirmBtn = OnlineButton("AccountConfirm", at, account, "ConfirmAndSubmit");

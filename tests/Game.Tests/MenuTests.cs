@@ -192,21 +192,53 @@ public class MenuTests
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void RunEndShowsTheResultScreenWhoseButtonsShareAndReplay()
+	static void ToResultScreen()
 	{
 		ToSurvivalRun();
 		MainThread.GetInstance().EndLevel();
 		StandIn.Run(1f);
 		Assert.True(GameOverMenu.Showed);
+	}
+
+	// The missions show first; the side button switches to the leaderboard with its WeiXin share.
+	[Fact]
+	public void RunEndShowsTheResultScreenWhoseButtonsShareAndReplay()
+	{
+		ToResultScreen();
 		Assert.Equal("任务", GameObject.Find("RSTooltipHeadText").GetComponent<exSpriteFont>().text);
 		Assert.Equal("爬起来再跑!", GameObject.Find("RSTooltipText").GetComponent<exSpriteFont>().text);
 		Click("RSShareButton");
 		StandIn.Frames(2);
 		Assert.Single(System.IO.Directory.GetFiles(Application.persistentDataPath, "SHSS*.png"));
+		// The side button switches to the leaderboard once the missions have slid in.
+		Run.Until(() => BoxButtonListener.GetInstance().ContaintsButton(RSSideButton.Instance));
+		Click("RSSideButton");
+		Run.Until(() => LeaderboardManager.Instance.Showed);
+		StandIn.Run(1f); // it slides in
+		Click("MKWeixinButton");
+		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是0！来挑战我吧！"));
 		Click("RSReplayButton");
 		Assert.False(Sprite("RSReplayButton").enabled);
 		Assert.False(Sprite("RSShareButton").enabled);
+	}
+
+	// Quit asks first: Cancel stays on the result screen, OK goes back to the level screen.
+	[Fact]
+	public void QuitAtTheResultScreenAsksFirstAndGoesBackToTheLevels()
+	{
+		ToResultScreen();
+		Click("RSQuitButton");
+		StandIn.Frames(30); // the popup grows in
+		Assert.Contains("PopupNoText: 取消", HeadlessPlayer.Command("screen"));
+		Click("PopupNo");
+		StandIn.Run(1f);
+		Assert.DoesNotContain("PopupNoText", HeadlessPlayer.Command("screen"));
+		Assert.Equal("DefaultScene", Application.loadedLevelName);
+		Click("RSQuitButton");
+		StandIn.Frames(30);
+		Click("PopupOK");
+		StandIn.Run(3f);
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 	}
 }
 

@@ -263,8 +263,13 @@ public class PlatformTests : System.IDisposable
 		Run.From("MainMenu");
 		PlayGameServices.StandInAchievementSteps.Clear();
 		PlayGameServices.StandInUnlockedAchievements.Clear();
-		PlayGameServices.authenticate();
+		// The menu's achievements button asks to sign in first (Yes signs in), then shows the achievements.
+		HeadlessPlayer.Command("click MainMenuAchivmentsButton");
+		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
+		Assert.True(PlayGameServices.isSignedIn());
+		HeadlessPlayer.Command("click MainMenuAchivmentsButton");
+		Assert.True(Run.Logged("[PlayGameServices] show achievements"));
 		Assert.False(AchievementsListener.AddProgress(AchNames.COIN_CHASER, 25.0));
 
 		HeadlessPlayer.Command("scene LevelSelectScene");

@@ -77,19 +77,26 @@ public class RunTests
 		ObjectiveController.Instance.ChangeProgressByGroup(first.GroupID, first.ProgressMaxValue);
 		Assert.True(first.Comleated);
 
-		// The second is bought out for its ransom.
+		// The second is bought out for its ransom from the pause menu's scroll: its price, "are you sure?", then bought,
+		// and the slot takes a new mission.
 		Objective second = slots[1];
 		int coins = GameInfo.TotalCoin;
-		Assert.True(ObjectiveController.Instance.BuyObjectiveSlot(1));
+		HeadlessPlayer.Command("click InGamePauseButton");
+		HeadlessPlayer.Command("wait 1");
+		for (int tap = 0; tap < 3; tap++)
+			Assert.Null(HeadlessPlayer.Command("click InGameScroll1Cancel"));
+		Assert.Equal("谢谢!", GameObject.Find("InGameScroll1Text").GetComponent<exSpriteFont>().text);
 		Assert.True(second.Comleated);
+		Assert.NotSame(second, ObjectiveController.Instance.Slots[1]);
 		Assert.Equal(coins - second.Ransom, GameInfo.TotalCoin);
+		HeadlessPlayer.Command("click InGameResume");
 
-		// Both awards are paid when the game over shows.
+		// The first one's award is paid when the game over shows.
 		coins = GameInfo.TotalCoin;
 		RunToDeath();
 		HeadlessPlayer.Command("wait 14");
 		Assert.True(GameOverMenu.Showed);
-		Assert.True(GameInfo.TotalCoin >= coins + first.Award + second.Award);
+		Assert.True(GameInfo.TotalCoin >= coins + first.Award);
 	}
 
 	// Rivals come from the server: the players whose best distance is ahead of this one's run on the track.
