@@ -16,6 +16,16 @@ public class PlatformTests : System.IDisposable
 
 	static string Cloud { get { return PlayGameServices.stateDataForKey(0); } }
 
+	static void Click(string name) { Assert.Null(HeadlessPlayer.Command("click " + name)); }
+
+	static void OpenCloudMenu()
+	{
+		StandIn.Frames(5);
+		Click("MainMenuIcloudButton");
+		HeadlessPlayer.Command("wait 1");
+		Assert.True(iCloudMenu.Instance.Showed);
+	}
+
 	// A fresh main menu with an empty cloud slot, signed in to Play Games with cloud saving on.
 	static Game_iCloudManager SignedIn()
 	{
@@ -34,15 +44,16 @@ public class PlatformTests : System.IDisposable
 		PlayerPrefsWrapper.SetString("firstplaydate", "2015-01-02 03:04:05");
 		PlayerPrefsWrapper.SetInt("games_played", 7);
 		GameInfo.SetTotalCoin(250);
-		iCloudEnablerButton enabler = Find<iCloudEnablerButton>();
-		exSpriteFont label = enabler.transform.Find("Text").GetComponent<exSpriteFont>();
+		exSpriteFont label = Find<iCloudEnablerButton>().transform.Find("Text").GetComponent<exSpriteFont>();
 
-		enabler.Click();
+		// The menu's cloud button opens the cloud menu.
+		OpenCloudMenu();
+		Click("iCloudEnabler");
 		Assert.Equal(0, PlayerPrefsWrapper.GetInt("iCLoudActivated", 1));
 		Assert.Equal("启用Cloud: 关", label.text);
 
 		// Turning it on asks to use Play Games; the player says Yes and, the device being on a network, is signed in.
-		enabler.Click();
+		Click("iCloudEnabler");
 		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
 		Assert.Equal("启用Cloud: 开", label.text);
@@ -106,12 +117,12 @@ public class PlatformTests : System.IDisposable
 	public void PushReminderTogglesAndTurningCloudOffFetchesThePlayerIdFromTheServers()
 	{
 		Run.From("MainMenu");
-		iCloudPushButton push = Find<iCloudPushButton>();
-		push.Click();
+		OpenCloudMenu();
+		Click("iCloudPush");
 		Assert.Equal(0, PlayerPrefsWrapper.GetInt("notify", 1));
-		Assert.Equal("提醒: 关", push.transform.Find("Text").GetComponent<exSpriteFont>().text);
+		Assert.Equal("提醒: 关", Find<iCloudPushButton>().transform.Find("Text").GetComponent<exSpriteFont>().text);
 
-		Find<iCloudEnablerButton>().Click();
+		Click("iCloudEnabler");
 		for (int i = 0; i < 300 && PlayerPrefsWrapper.GetString("playerid", "") == ""; i++)
 		{
 			StandIn.Frame();
@@ -127,8 +138,9 @@ public class PlatformTests : System.IDisposable
 		Run.From("MainMenu");
 		PlayGameServices.StandInSubmittedScores.Clear();
 		// Cloud saving off, then on: the game asks to use Play Games and, on a device with a network, signs in on Yes.
-		Find<iCloudEnablerButton>().Click();
-		Find<iCloudEnablerButton>().Click();
+		OpenCloudMenu();
+		Click("iCloudEnabler");
+		Click("iCloudEnabler");
 		Assert.False(PlayGameServices.isSignedIn());
 		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
