@@ -45,10 +45,12 @@ public static class InAppPurchase
 		GoogleIAB.init(PublicKey);
 	}
 
+	// A product registers as its object wakes; billing starts then, so it has answered before the first purchase.
 	public static void Register(AppStoreItem item)
 	{
 		if (item != null && item.ID != string.Empty)
 			items[item.ID] = item;
+		Start();
 	}
 
 	public static void ReceiveItemsInfo(AppStoreItem[] list)

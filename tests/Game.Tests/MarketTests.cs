@@ -232,17 +232,18 @@ public class MarketTests
 	[Fact]
 	public void GoldPackIsGrantedOnlyWhenTheStoreSaysPaid()
 	{
-		// The seventh of the eight packs (the last row's left one), scrolled to.
+		// The first pack, chosen as the gold page opens: its first tap reaches the store; a second finds it unpaid.
 		Run.From("MainMenu");
-		bool asked = InAppPurchase.CanMakePayments;
 		OpenMarket(MarketVisualModel.PageOpened.GOLD);
 		int before = GameInfo.TotalCoin;
-		BuyTheLastLeftCell();
-		Assert.Equal(before, GameInfo.TotalCoin);
-		GoogleIAB.StandInSetPaid("com.elsarex.sh.coinspack07");
-		HeadlessPlayer.Command("tap 340 100");
+		GoogleIAB.StandInSetPaid("com.elsarex.sh.coinspack01");
+		HeadlessPlayer.Command("tap 340 260");
 		StandIn.Run(1f);
-		Assert.Equal(before + 135000, GameInfo.TotalCoin);
+		Assert.Equal(before + 2500, GameInfo.TotalCoin);
+		HeadlessPlayer.Command("tap 340 260");
+		StandIn.Run(1f);
+		Assert.True(Run.Logged("purchase failed: unpaid"));
+		Assert.Equal(before + 2500, GameInfo.TotalCoin);
 	}
 
 	[Fact]
