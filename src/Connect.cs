@@ -80,7 +80,7 @@ public class Connect : MonoBehaviour
         ConnectUrl + "index.php/user/addFriend",
         ConnectUrl + "index.php/user/agreeFriend",
         ConnectUrl + "index.php/user/getUserInfo",
-        ConnectUrl + "index.php/index/getInfo"
+        "http://" + ServerAddress.Host + "/index.php/index/getInfo"
     };
 
     protected static string[] LinksofGame = new string[]{
@@ -181,7 +181,7 @@ public class Connect : MonoBehaviour
             ConnectUrl + "index.php/user/addFriend",
             ConnectUrl + "index.php/user/agreeFriend",
             ConnectUrl + "index.php/user/getUserInfo",
-            ConnectUrl + "index.php/index/getInfo" 
+            "http://" + ServerAddress.Host + "/index.php/index/getInfo" 
         };
         }
         else
@@ -197,7 +197,7 @@ public class Connect : MonoBehaviour
             "http://" + ServerAddress.Host + "/index.php/user/addFriend",
             "http://" + ServerAddress.Host + "/index.php/user/agreeFriend",
             "http://" + ServerAddress.Host + "/index.php/user/getUserInfo",
-            ConnectUrl + "index.php/index/getInfo"
+            "http://" + ServerAddress.Host + "/index.php/index/getInfo"
         };
         }
 
