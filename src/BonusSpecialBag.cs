@@ -28,7 +28,7 @@ public class BonusSpecialBag : MonoBehaviour, IMainThread
             return;
         }
 
-        // The timer shows unless the game is in the Talk state with neither pause menu open.
+        // The timer shows unless the result screen shows its missions with neither pause menu open.
         bool enabled = RSManager.curState != ResultScreenState.ShowMissions || InGamePauseMenu.GetInstance().Paused || LevelInGameMenu.GetInstance().Paused;
         if (timer.enabled != enabled)
         {

@@ -143,8 +143,8 @@ public class Cmp_BattleBonus : ComponentBase, IInterpolationListener, IMainThrea
 			this.chanceArray[2] = this.chanceBonus;
 			this.chanceArray[3] = this.chancePowerUp;
 			this.chanceArray[4] = this.chanceHelmet * PropertiesResolverHermes.ValueHelmetsChanceCoefTotal;
-			// The cape can only drop if the player lost one and has not already collected it on
-			// the level.
+			// The cape can only drop if the player lost one and no cloak pickup is already chasing
+			// the hero to give it back.
 			if (PlayerCloakLife.CloakLost && Cmp_BonusCloak.CurrentState != Cmp_BonusCloak.CloakState.PURSUIT)
 			{
 				this.chanceArray[5] = this.chanceCloak;

@@ -35,7 +35,8 @@ public class PlayerCloakController : MonoBehaviour, IMainThread {
 					bonusCloak = null;
 			}
 			else{
-				if(Cmp_BattleGermesGame.Instance != null && Cmp_BattleGermesGame.Instance.curState == Cmp_BattleGermesGame.BattleEvent.Fight){
+				// The battle plays from its start (the events after the intro's Fight) until its Final.
+				if(Cmp_BattleGermesGame.Instance != null && Cmp_BattleGermesGame.Instance.curState > Cmp_BattleGermesGame.BattleEvent.Fight && Cmp_BattleGermesGame.Instance.curState < Cmp_BattleGermesGame.BattleEvent.Final){
 					time -= Time.deltaTime;
 					if(time <= 0){
 						if(PlayerCloakLife.CloakLost){
