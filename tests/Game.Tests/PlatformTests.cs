@@ -133,6 +133,7 @@ public class PlatformTests : System.IDisposable
 		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
 		Assert.True(Run.Logged("authenticationSucceededEvent: local-player"));
+		Assert.True(Run.Logged("licenseCheckFailedEvent"));
 		Assert.Equal("local-player", ElsarexAndroidPlugin.scoresInfo.userId);
 		Assert.True(Game_iCloudManager.GetInstance().IsActivated);
 

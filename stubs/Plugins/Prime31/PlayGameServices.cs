@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google Play Game Services plug-in: signs in on authenticate, records achievements and scores, keeps cloud state slots in memory; answers arrive next frame through GPGManager.
+// Stand-in for Prime31's Google Play Game Services plug-in: signs in on authenticate, where its licence check (standing in for a licence server) always fails, records achievements and scores, keeps cloud state slots in memory; answers arrive next frame through GPGManager.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,6 +49,7 @@ public static class PlayGameServices
 		Debug.Log("[PlayGameServices] authenticate");
 		signedIn = true;
 		string playerId = StandInLocalPlayer.playerId;
+		PluginAnswers.Post(GPGManager.licenseCheckFailed);
 		PluginAnswers.Post(delegate { GPGManager.authenticationSucceeded(playerId); });
 	}
 
@@ -180,6 +181,14 @@ public static class GPGManager
 		if (authenticationSucceededEvent != null)
 		{
 			authenticationSucceededEvent(playerId);
+		}
+	}
+
+	internal static void licenseCheckFailed()
+	{
+		if (licenseCheckFailedEvent != null)
+		{
+			licenseCheckFailedEvent();
 		}
 	}
 
