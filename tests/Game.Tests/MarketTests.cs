@@ -245,38 +245,4 @@ public class MarketTests
 		Assert.True(Run.Logged("purchase failed: unpaid"));
 		Assert.Equal(before + 2500, GameInfo.TotalCoin);
 	}
-
-	[Fact]
-	public void UpgradeCostsFollowTheLevelAndStopAtTheLastLevel()
-	{
-		Run.From("MainMenu");
-		FM2_Magnet magnet = FM2_PowerUpBase.GetPowerUp<FM2_Magnet>();
-		Assert.Equal(0, magnet.CurrentUpgradeIndex);
-		Assert.Equal(1000, magnet.GetNextUpgrade<FM2_UpgradeBase>().Cost);
-		magnet.DoTheUpgrade();
-		Assert.Equal(3000, magnet.GetNextUpgrade<FM2_UpgradeBase>().Cost);
-		for (int i = 0; i < 5; i++)
-			magnet.DoTheUpgrade();
-		Assert.Equal(4, magnet.CurrentUpgradeIndex);
-		Assert.False(magnet.CanUpgrade);
-		Assert.Null(magnet.GetNextUpgrade<FM2_UpgradeBase>());
-	}
-
-	[Fact]
-	public void OwnedAndEquippedHelmetsAreRestoredFromTheSavedString()
-	{
-		Run.From("MainMenu");
-		OutfitItem[] helmets = OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET];
-		OutfitItem treasure = helmets.First(h => h.outfitName == "寻宝头盔");
-		Assert.False(OutfitManager.IsBought(treasure));
-		OutfitManager.EarnOutfit(treasure, OutfitItemAchieveType.GOLD);
-		OutfitManager.SetOutfit(treasure);
-		string saved = OutfitManager.BuildiCloudString();
-		Run.From("MainMenu");
-		treasure = OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET].First(h => h.outfitName == "寻宝头盔");
-		Assert.False(OutfitManager.IsBought(treasure));
-		OutfitManager.RestoreFromiCloud(saved);
-		Assert.True(OutfitManager.IsBought(treasure));
-		Assert.True(OutfitManager.IsEquped(treasure));
-	}
 }

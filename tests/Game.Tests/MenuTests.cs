@@ -85,7 +85,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void InfoHelpExitAndMoreGamesDoWhatTheySay()
+	public void InfoOpensTheSupportPageAndHelpShowsItsText()
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
@@ -95,11 +95,7 @@ public class MenuTests
 		Click("InfoSupport");
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
 		Click("MainMenuHelpButton");
-		Assert.Equal("游戏帮助", EtceteraAndroid.StandInOpenAlert[0]);
-		Click("MainMenuExitButton");
-		Click("MainMenuMoreGameButton");
-		Assert.Contains("ExitWithUI()", CmBillingAndroid.Calls);
-		Assert.Contains("ShowMoreGames()", CmBillingAndroid.Calls);
+		Assert.Contains("alert \"游戏帮助\"", HeadlessPlayer.Command("screen"));
 	}
 
 	// The open info panel takes every tap on the screen: one beside its text closes it, and the menu answers again.

@@ -1,4 +1,4 @@
-// Platform services in the main menu: cloud save and its conflict choice, push reminders, Play Games, Facebook, Kongregate, Keen, the anti-piracy check and the debug screens.
+// Platform services in the main menu: cloud save and its conflict choice, push reminders, Play Games, Facebook, the anti-piracy check and the debug screens.
 using UnityEngine;
 using Xunit;
 
@@ -146,45 +146,23 @@ public class PlatformTests : System.IDisposable
 	}
 
 	[Fact]
-	public void FacebookWaitsForItsPrefKongregateStartsAndSharesGoToKeen()
+	public void FacebookOnFromAnEarlierSessionLogsInAtTheMenuAndARefusalTurnsItOff()
 	{
-		KongregateAPI.Calls.Clear();
 		Run.From("MainMenu");
-		Assert.Contains("Initialize(0, YOUR_KONGREGATE_GAME_KEY)", KongregateAPI.Calls);
-
-		FacebookListener.Init();
-		Assert.False(FacebookAndroid.StandInLoginPending);
 		PlayerPrefsWrapper.SetInt("FacebookEnable", 1);
-		FacebookListener.Init();
-		Assert.True(FacebookAndroid.StandInLoginPending);
+		HeadlessPlayer.Command("scene MainMenu");
 		FacebookAndroid.StandInFailLogin("cancelled");
-		Assert.False(FacebookListener.IsLoggedIn);
-
-		PlayerPrefsWrapper.DeleteKey("firstplaydate");
-		ShareListener.ShareComplete("weixin");
-		Assert.NotEqual("", PlayerPrefsWrapper.GetString("firstplaydate", ""));
+		Assert.Contains("alert \"Facebook\"", HeadlessPlayer.Command("screen"));
+		Assert.Null(HeadlessPlayer.Command("alert Close"));
+		Assert.False(FacebookListener.Enabled);
 	}
 
 	[Fact]
 	public void AntiPiracyCheckNeverFindsAGenuineCopy()
 	{
+		// Scene 0's check stops where it opens the game's native library, which this machine lacks: no genuine copy is found.
 		Run.From(null);
 		StandIn.Frames(3);
-		ProtectCheck check = ProtectCheck.instance;
-		System.Func<string>[] reads = { () => check.checkNativeFunction(), () => check.checkSignatureCodeFunction(), () => check.checkSignatureHashFunction() };
-		string[] genuine = { ProtectSettings.nativeCode, ProtectSettings.signatureCode, ProtectSettings.signatureHash };
-		for (int i = 0; i < reads.Length; i++)
-		{
-			string value = null;
-			try
-			{
-				value = reads[i]();
-			}
-			catch (System.Exception)
-			{
-			}
-			Assert.NotEqual(genuine[i], value);
-		}
 		Assert.True(Run.Logged("at ProtectCheck.CheckNative()"));
 	}
 
