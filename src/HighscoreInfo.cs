@@ -7,7 +7,6 @@ public class HighscoreInfo
 	public string Name;
 	public int Score;
 	public Texture2D Avatar;
-	public string AvatarUrl;
 	public HighscoreType Type;
 
 	// Fills this record from a Facebook user; with addToStorage it joins the friends' scores.
@@ -29,7 +28,6 @@ public class HighscoreInfo
 		userId = id;
 		Name = name;
 		Score = score;
-		AvatarUrl = avatarUrl;
 		Type = HighscoreType.Google;
 		if (addToStorage)
 		{

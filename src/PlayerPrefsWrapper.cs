@@ -18,11 +18,6 @@ public static class PlayerPrefsWrapper
 		PlayerPrefs.SetInt(key, value);
 	}
 
-	public static float GetFloat(string key)
-	{
-		return PlayerPrefs.GetFloat(key);
-	}
-
 	public static float GetFloat(string key, float defaultValue)
 	{
 		return PlayerPrefs.GetFloat(key, defaultValue);
@@ -31,11 +26,6 @@ public static class PlayerPrefsWrapper
 	public static void SetFloat(string key, float value)
 	{
 		PlayerPrefs.SetFloat(key, value);
-	}
-
-	public static string GetString(string key)
-	{
-		return PlayerPrefs.GetString(key);
 	}
 
 	public static string GetString(string key, string defaultValue)

@@ -1,11 +1,8 @@
-// Stand-in for the AdX tracking plug-in: each call is recorded in Calls and logged; nothing is sent.
-using System.Collections.Generic;
+// Stand-in for the AdX tracking plug-in: each call is logged; nothing is sent.
 using UnityEngine;
 
 public static class AdXTracking
 {
-	public static readonly List<string> Calls = new List<string>();
-
 	public static void Send(string eventName, string data, string currency)
 	{
 		Record("Send(" + eventName + ", " + data + ", " + currency + ")");
@@ -18,7 +15,6 @@ public static class AdXTracking
 
 	private static void Record(string call)
 	{
-		Calls.Add(call);
 		Debug.Log("[AdXTracking] " + call);
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for China Mobile's game billing plug-in: billing answers "index|2" (failed, unpaid) next frame by SendMessage to the named object; more games and exit are logged.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class CmBillingAndroid
@@ -7,7 +6,6 @@ public class CmBillingAndroid
 	// Result codes of the billing SDK, as the callers read them: 1 paid, 2 failed, 3 cancelled.
 	public const string BillingFailed = "2";
 	public static readonly CmBillingAndroid Instance = new CmBillingAndroid();
-	public static readonly List<string> Calls = new List<string>();
 
 	public void DoBilling(bool useSms, bool isRepeated, string billingIndex, string cpParam, string gameObjectName, string callbackMethod)
 	{
@@ -39,7 +37,6 @@ public class CmBillingAndroid
 
 	private static void Record(string call)
 	{
-		Calls.Add(call);
 		Debug.Log("[CmBilling] " + call);
 	}
 }

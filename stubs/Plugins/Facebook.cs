@@ -117,16 +117,6 @@ public static class FacebookAndroid
 		PluginAnswers.Post(delegate { FacebookManager.dialogFailed(Facebook.OfflineError); });
 	}
 
-	// The host (or a test) completes the pending login: the session opens with the requested read permissions and sessionOpenedEvent is raised.
-	public static void StandInCompleteLogin(string token)
-	{
-		StandInLoginPending = false;
-		sessionValid = true;
-		accessToken = token;
-		permissions = requestedPermissions;
-		FacebookManager.sessionOpened();
-	}
-
 	// The host (or a test) fails the pending login with this error text: loginFailedEvent is raised.
 	public static void StandInFailLogin(string error)
 	{

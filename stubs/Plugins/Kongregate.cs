@@ -1,5 +1,4 @@
-// Stand-in for the Kongregate mobile SDK: each call is recorded in KongregateAPI.Calls and logged; offline, so it never becomes ready and sends no events.
-using System.Collections.Generic;
+// Stand-in for the Kongregate mobile SDK: each call is logged; offline, so it never becomes ready and sends no events.
 using UnityEngine;
 
 public class KongregateSettings
@@ -62,7 +61,6 @@ public class KongregateMobile
 
 public class KongregateAPI
 {
-	public static readonly List<string> Calls = new List<string>();
 	public static readonly KongregateSettings Settings = new KongregateSettings();
 	private static KongregateAPI api;
 
@@ -72,7 +70,6 @@ public class KongregateAPI
 
 	internal static void Record(string call)
 	{
-		Calls.Add(call);
 		Debug.Log("[Kongregate] " + call);
 	}
 

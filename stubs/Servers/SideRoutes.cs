@@ -137,14 +137,5 @@ namespace Servers
 			page.ContentType = "text/html; charset=utf-8";
 			return page;
 		}
-
-		// For tests only: marks an order paid, as a real payment would.
-		public void MarkPaid(string orderId)
-		{
-			lock (orders)
-			{
-				orders[orderId].Paid = true;
-			}
-		}
 	}
 }

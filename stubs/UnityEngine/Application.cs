@@ -22,16 +22,12 @@ namespace UnityEngine
 			set { s_PersistentDataPath = value; }
 		}
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static int loadedLevel { get { return s_LoadedLevel; } }
 		public static string loadedLevelName { get { return s_LoadedLevel < 0 ? "" : StandIn.Scenes[s_LoadedLevel].Key; } }
-		public static bool isLoadingLevel { get; internal set; }
 
 		public static void LoadLevel(int index) { StandIn.RequestLoad(index, false, null); }
 		public static void LoadLevel(string name) { StandIn.RequestLoad(StandIn.SceneIndex(name), false, null); }
-		public static void LoadLevelAdditive(int index) { StandIn.RequestLoad(index, true, null); }
-		public static void LoadLevelAdditive(string name) { StandIn.RequestLoad(StandIn.SceneIndex(name), true, null); }
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
 			AsyncOperation op = new AsyncOperation();

@@ -23,7 +23,6 @@ namespace UnityEngine
 		static bool s_Held, s_Down, s_Up, s_TouchLive;
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
 
 		public static void SetMouse(Vector3 position, bool pressed)
 		{
@@ -44,8 +43,8 @@ namespace UnityEngine
 		{
 			if (pressed && s_Keys.Add(key))
 				s_KeysDown.Add(key);
-			if (!pressed && s_Keys.Remove(key))
-				s_KeysUp.Add(key);
+			if (!pressed)
+				s_Keys.Remove(key);
 		}
 
 		internal static void EndFrame()
@@ -56,7 +55,6 @@ namespace UnityEngine
 			s_Up = false;
 			s_PrevMouse = s_Mouse;
 			s_KeysDown.Clear();
-			s_KeysUp.Clear();
 		}
 
 		public static Vector3 mousePosition { get { return s_Mouse; } }
@@ -67,7 +65,6 @@ namespace UnityEngine
 		public static bool anyKey { get { return s_Keys.Count > 0 || s_Held; } }
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
 		public static int touchCount { get { return s_TouchLive ? 1 : 0; } }
 

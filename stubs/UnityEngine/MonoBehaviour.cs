@@ -18,17 +18,9 @@ namespace UnityEngine
 			object r = StandIn.Call(this, methodName, value, out bool found);
 			return r is IEnumerator e ? StartCoroutine(e) : null;
 		}
-		public void StopCoroutine(string methodName) { StandIn.StopCoroutines(this, c => c.m_MethodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { StandIn.StopCoroutines(this, c => c.m_Routine == routine); }
-		public void StopCoroutine(Coroutine routine) { StandIn.StopCoroutines(this, c => c == routine); }
 		public void StopAllCoroutines() { StandIn.StopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { StandIn.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StandIn.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { StandIn.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { StandIn.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return StandIn.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return StandIn.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -37,8 +37,6 @@ namespace UnityEngine
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
 		public void Sleep() { m_Velocity = m_AngularVelocity = Vector3.zero; m_Sleeping = true; }
-		public void WakeUp() { m_Sleeping = false; }
-		public bool IsSleeping() { return m_Sleeping; }
 
 		// Sweeps this body's colliders along direction; a negative distance sweeps the opposite way.
 		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity)
@@ -197,14 +195,12 @@ namespace UnityEngine
 		// Layer names indexed by layer number (up to 32), as the project's tag manager lists them.
 		public static void SetLayers(string[] names) { s_Names = names; }
 		public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -217,8 +213,6 @@ namespace UnityEngine
 			s_IgnoreLayers[layer1, layer2] = ignore;
 			s_IgnoreLayers[layer2, layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_IgnoreLayers[layer1, layer2]; }
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
 		{

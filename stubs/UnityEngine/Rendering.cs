@@ -109,12 +109,8 @@ namespace UnityEngine
 	{
 		public int boneIndex0 { get; set; }
 		public int boneIndex1 { get; set; }
-		public int boneIndex2 { get; set; }
-		public int boneIndex3 { get; set; }
 		public float weight0 { get; set; }
 		public float weight1 { get; set; }
-		public float weight2 { get; set; }
-		public float weight3 { get; set; }
 	}
 
 	// Arrays are replaced, never changed in place, so copies made by Instantiate stay independent.
@@ -306,7 +302,6 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 		public int mipmapCount { get; private set; }
 
-		public Color GetPixel(int x, int y) { return m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)]; }
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
@@ -555,7 +550,6 @@ namespace UnityEngine
 		}
 		public float time { get { Settle(); return m_Time; } set { Settle(); m_Time = value; } }
 		public float speed { get { return m_Speed; } set { Settle(); m_Speed = value; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour

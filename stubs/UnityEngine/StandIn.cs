@@ -187,7 +187,6 @@ namespace UnityEngine
 					if (!g.m_DontDestroy)
 						DestroyNow(g);
 			Application.s_LoadedLevel = index;
-			Time.s_LevelLoadTime = Time.time;
 			Debug.Log("Loading scene " + index + " \"" + Scenes[index].Key + "\"");
 			s_Deferred = true;
 			try
@@ -647,11 +646,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			s_Invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_Invokes.Exists(i => i.target == (object)target && (method == null || i.method == method));
 		}
 
 		static void RunInvokes()

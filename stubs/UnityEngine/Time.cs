@@ -8,21 +8,15 @@ namespace UnityEngine
 		static float s_Realtime;
 		internal static float s_FixedTime;
 		internal static bool s_InFixed;
-		internal static float s_LevelLoadTime;
 
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-		public static int captureFramerate { get; set; }
 		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
 		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return StandIn.FrameTime; } }
 		public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
-		public static float fixedTime { get { return s_FixedTime; } }
-		public static float unscaledTime { get { return s_Realtime; } }
 		public static float realtimeSinceStartup { get { return s_Realtime; } }
-		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
 
 		internal static void BeginFrame(float step)
 		{
@@ -34,7 +28,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_DeltaTime = s_Time = s_FixedTime = s_LevelLoadTime = s_Realtime = 0f;
+			s_DeltaTime = s_Time = s_FixedTime = s_Realtime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -15,7 +15,6 @@ public abstract class UITweener : MonoBehaviour
 	public float delay = 0f;
 	public float duration = 1f;
 	public bool steeperCurves = false;
-	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public GameObject eventReceiver;
 	public string callWhenFinished;

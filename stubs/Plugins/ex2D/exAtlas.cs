@@ -10,8 +10,6 @@ public class exAtlas : ScriptableObject
 		public Rect coords;
 		public Rect trimRect;
 		public bool rotated;
-		public int originalWidth;
-		public int originalHeight;
 	}
 
 	public Element[] elements = new Element[0];

@@ -11,8 +11,6 @@ public class exSpriteBase : exPlane
 
 	public Vector2 scale { get { return scale_; } set { scale_ = value; meshDirty = true; } }
 	public Vector2 shear { get { return shear_; } set { shear_ = value; meshDirty = true; } }
-	public bool HFlip { get { return HFlip_; } set { HFlip_ = value; meshDirty = true; } }
-	public bool VFlip { get { return VFlip_; } set { VFlip_ = value; meshDirty = true; } }
 
 	protected override Vector2 ScaledSize()
 	{

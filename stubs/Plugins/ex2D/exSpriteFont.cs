@@ -73,11 +73,8 @@ public class exSpriteFont : exSpriteBase
 
 	public exBitmapFont fontInfo { get { return fontInfo_; } set { fontInfo_ = value; meshDirty = true; } }
 	public string text { get { return text_; } set { text_ = value ?? ""; meshDirty = true; } }
-	public bool useMultiline { get { return useMultiline_; } set { useMultiline_ = value; meshDirty = true; } }
-	public TextAlign textAlign { get { return textAlign_; } set { textAlign_ = value; meshDirty = true; } }
 	public float lineSpacing { get { return lineSpacing_; } set { lineSpacing_ = value; meshDirty = true; } }
 	public float tracking { get { return tracking_; } set { tracking_ = value; meshDirty = true; } }
-	public bool useKerning { get { return useKerning_; } set { useKerning_ = value; meshDirty = true; } }
 	public Color topColor { get { return topColor_; } set { topColor_ = value; meshDirty = true; } }
 	public Color botColor { get { return botColor_; } set { botColor_ = value; meshDirty = true; } }
 	public bool useOutline { get { return useOutline_; } set { useOutline_ = value; meshDirty = true; } }
