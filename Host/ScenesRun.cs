@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
 
 	static GameObject RunTagged(GameObject go, string tag)
 	{
@@ -25,7 +25,7 @@ public static partial class Scenes
 		return Fields(playObject, "m_bufferSize", buffer);
 	}
 
-	// The player's visual: body model with the cloak sprites and the head on its rotator, all blank.
+	// The player's visual: body model with the cloak sprites and the head (with its helmet slot) on its rotator, all blank.
 	static void RunPlayerVisual(Transform player, Player owner, PlayerHeadModel head)
 	{
 		GameObject visual = Obj("visual", player);
@@ -39,6 +39,8 @@ public static partial class Scenes
 		Obj("head", visual.transform, vhead);
 		body.namedObjects = new[] { Obj("neck", bodyGo.transform).transform, Obj("back", bodyGo.transform).transform };
 		rotator.namedObjects = new[] { Obj("headNode", rotatorGo.transform).transform };
+		// The helmet slot on the head: it wears the equipped helmet.
+		Obj("Head", rotator.namedObjects[0], Fields(new OutfitLinker(), "wearEquipped", true));
 		StandIn.Add(visual, Fields(new Cmp_PlayerVisual(), "cmp_PlayerHead", vhead, "cmp_HeadRotator", rotator, "LevitationCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 	}
 
@@ -58,14 +60,14 @@ public static partial class Scenes
 		StandIn.Asset(() =>
 		{
 			germesControl = new Cmp_GermesControl();
-			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first far ahead.
-			Fields(germesControl, "startDistance", 100000,
+			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first 60 m into the run.
+			Fields(germesControl, "startDistance", 60,
 				"teaserNumber", 3,
 				"speedCoefTeaser", 0.5f,
 				"speedCoefCatch", 0.5f,
 				"speedAway", 10f,
 				"speedFlyAway", 10f,
-				"teaserFlyAwayMaxDistance", 30f,
+				"teaserFlyAwayMaxDistance", 45f,
 				"flyHeight", 4f);
 			return Obj("GermesControl", null, germesControl, new Cmp_CoinEmitter());
 		});
@@ -227,6 +229,19 @@ public static partial class Scenes
 			return go;
 		});
 		s_RevivalCoin = StandIn.Asset(() => Obj("RevivalCoin", null, new CoinControl())).GetComponent<CoinControl>();
+		// The best distance's statue the track puts at the record: body and base on one layer, the head welded on until a hit drops it.
+		RunPrefab("_obstacles/HighScoreStatue", () =>
+		{
+			GameObject go = RunTagged(Obj("HighScoreStatue", null, new Rigidbody { isKinematic = true }, new BoxCollider { size = new Vector3(1f, 3f, 1f) }), "HighScoreStatue");
+			Cmp_StatueSounds sounds = StandIn.Add(go, new Cmp_StatueSounds());
+			Statue statue = RunPooled(new Statue(), 1);
+			GameObject head = RunTagged(Obj("StatueHead", go.transform, new Rigidbody { isKinematic = true }, new BoxCollider()), "StatueHead");
+			head.transform.localPosition = new Vector3(0f, 2f, 0f);
+			StandIn.Add(go, Fields(statue, "headBody", head.rigidbody, "additionalCollider", Obj("StatueBase", go.transform, new BoxCollider()).collider, "sounds", sounds));
+			StandIn.Add(go, Fields(new Cmp_StatueCollision(), "statue", statue, "sounds", sounds));
+			StandIn.Add(head, Fields(new Cmp_StatueCollision(), "statue", statue, "sounds", sounds, "isHead", true));
+			return go;
+		});
 		// The best distance's statue that falls in when a run beats it, and then opens the game over.
 		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, Fields(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));

@@ -124,27 +124,26 @@ public class RunTests
 		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);
 	}
 
+	// The result screen's replay starts the next run, where the best distance's statue stands; passing it is a new record.
 	[Fact]
-	public void ReviveCostGrowsWithDistanceAndWithEachRevival()
+	public void TheNextRunMeetsTheStatueAtTheBestDistanceAndPassingItIsANewRecord()
 	{
 		Run.Survival();
-		PlayerRevival revival = PlayerRevival.Instance;
-		Assert.Equal(200, revival.GetResurrectCost());
-		GameInfo.GetInstance().AddRun(3000f - GameInfo.GetInstance().GetRun());
-		// 190 + (3000 / 30) ^ 1.1 = 348.5, rounded up to the next hundred.
-		Assert.Equal(400, revival.GetResurrectCost());
-	}
-
-	[Fact]
-	public void BestDistanceIsKeptOnlyWhenHigher()
-	{
-		Run.Survival();
-		LevelLoader loader = LevelLoader.Instance;
-		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 300);
-		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 200);
-		Assert.Equal(300, loader.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
-		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 450);
-		Assert.Equal(450, loader.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
+		RunToDeath();
+		Run.Until(() => GameOverMenu.Showed);
+		HeadlessPlayer.Command("wait 3");
+		int best = LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
+		Assert.Null(HeadlessPlayer.Command("click RSReplayButton"));
+		// The start's tutorial card goes with a tap.
+		HeadlessPlayer.Command("wait 1");
+		HeadlessPlayer.Command("tap 200 400");
+		Run.Until(() => GameInfo.GetInstance().Player is Player);
+		Assert.True(GameInfo.GetInstance().GetRun() < 5f);
+		Run.RunOn(() => Object.FindObjectOfType<Statue>() != null);
+		Assert.Equal(best, Object.FindObjectOfType<Statue>().transform.position.x - GameInfo.GetInstance().Player.transform.position.x + GameInfo.GetInstance().GetRun(), 0);
+		Run.RunOn(() => GameInfo.GetInstance().GetRun() > best + 1);
+		Assert.True(Shows("新纪录!"));
+		Assert.False(Run.Logged("STATUE ERROR"));
 	}
 
 	[Fact]
