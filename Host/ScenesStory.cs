@@ -37,7 +37,7 @@ public static partial class Scenes
 			visual.transform.localPosition = new Vector3(4f, 1f, 0f);
 			Cmp_BattleGermesVisual hermes = StandIn.Add(visual, Fields(new Cmp_BattleGermesVisual(), "model", model, "coinsEffect", Obj("fxCoins", visual.transform, new ParticleSystem()).GetComponent<ParticleSystem>()));
 			Cmp_BattleLifeBar lifeBar = Obj("LifeBar", go.transform, new Cmp_BattleLifeBar()).GetComponent<Cmp_BattleLifeBar>();
-			Cmp_BattleControl control = Obj("BattleControl", go.transform, Fields(new Cmp_BattleControl(), "maxFlyHeight", 4f, "flySpeedMin", 2f, "flySpeedMax", 6f), new Cmp_RunMetersCounter()).GetComponent<Cmp_BattleControl>();
+			Cmp_BattleControl control = Obj("BattleControl", go.transform, Fields(new Cmp_BattleControl(), "maxFlyHeight", 15f, "flySpeedMin", 2f, "flySpeedMax", 6f), new Cmp_RunMetersCounter()).GetComponent<Cmp_BattleControl>();
 			Cmp_BattleCameraSticker sticker = Obj("BattleCamera", go.transform, new Cmp_BattleCameraSticker { offset = new Vector3(3f, 2f, 0f), interpolation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)) }).GetComponent<Cmp_BattleCameraSticker>();
 			System.Type game = typeof(Cmp_BattleGermesGame);
 			object[] sheeps = new object[3];

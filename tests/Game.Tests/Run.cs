@@ -140,14 +140,20 @@ public static class Run
 		while (!done())
 		{
 			Assert.True(Time.time < timeout, "timed out at " + Time.time);
-			Player hero = GameInfo.GetInstance().Player as Player;
-			bool ahead = hero != null && hero.GetVelocityY() == 0f && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.GetVelocityX()))
-				|| UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
-			if (ahead)
-				HeadlessPlayer.Command("tap 200 400");
-			else
-				StandIn.Frame();
+			Step();
 		}
+	}
+
+	// One frame of that player: a tap where one is due, else a frame.
+	public static void Step()
+	{
+		Player hero = GameInfo.GetInstance().Player as Player;
+		bool ahead = hero != null && hero.GetVelocityY() == 0f && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.GetVelocityX()))
+			|| UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
+		if (ahead)
+			HeadlessPlayer.Command("tap 200 400");
+		else
+			StandIn.Frame();
 	}
 
 	static bool Near(Player hero, Transform t, float from, float to)
