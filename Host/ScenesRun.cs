@@ -277,13 +277,13 @@ public static partial class Scenes
 		// The hole in the track that drops the run into the other backdrop (the stadium first).
 		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
 		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 100 m on also a
-		// sheep running ahead on an empty stretch, to jump onto and ride, and coins then a hole.
-		string[] coinsThen = { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Barrier", "_obstacles/Sheep", "_obstacles/Hole0" };
+		// sheep running ahead on an empty stretch, to jump onto and ride, and a hole with 55 m of coins after it.
+		string[] coinsThen = { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Barrier" };
 		for (int n = 1; n <= 4; n++)
 		{
 			bool sheepLine = n == 2;
 			int k = n == 3 ? 1 : 3;
-			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : new[] { "_obstacles/Coin", "_obstacles/Coin", coinsThen[n + 1] };
+			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : n == 4 ? new[] { "_obstacles/Hole0", "_obstacles/Coin", "_obstacles/Coin" } : new[] { "_obstacles/Coin", "_obstacles/Coin", coinsThen[n + 1] };
 			RunPrefab("_scenes/_survival/scene" + n, () =>
 			{
 				SceneInfo info = new SceneInfo();
@@ -292,7 +292,7 @@ public static partial class Scenes
 					"preprocessedIDs", ids,
 					"preprocessedSpd", new float[k],
 					"preprocessedFrz", new bool[k],
-					"size", new Vector3(30f, 10f, 1f),
+					"size", new Vector3(n == 4 ? 60f : 30f, 10f, 1f),
 					"solrizoSpeed2", 10000f,
 					"createFromDistance", n > 2 ? 100f : 0f,
 					"priority", 1,

@@ -26,13 +26,14 @@ public static partial class Scenes
 		return new ModelSheme.EventTime { animName = anim, eventName = name, time = time };
 	}
 
-	// The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar) and the devil sheep it throws.
+	// The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar; the final blows take 3 s, longer than the
+	// 1.5 s after which the battle lets the track go on) and the devil sheep it throws.
 	public static void HermesBattlePrefabs()
 	{
 		Resources.Register("_minigame/BattleGermes", StandIn.Asset(() =>
 		{
 			GameObject go = Obj("BattleGermes", null, Fields(new BattleGermes(), "m_bufferSize", 1));
-			ModelSheme model = new ModelSheme { eventTimes = new[] { StoryEvent("winSequence1", "sequenceHit", 0.3f), StoryEvent("winSequence1", "finalHit", 0.8f), StoryEvent("loseSequence1", "sequenceKick", 0.3f), StoryEvent("loseSequence1", "finalHit", 0.8f) } };
+			ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "winSequence1", length = 3.5f }, new AnimationClip { name = "loseSequence1", length = 3.5f } }, eventTimes = new[] { StoryEvent("winSequence1", "sequenceHit", 0.3f), StoryEvent("winSequence1", "finalHit", 3f), StoryEvent("loseSequence1", "sequenceKick", 0.3f), StoryEvent("loseSequence1", "finalHit", 3f) } };
 			GameObject visual = Obj("BattleHermes", go.transform, model);
 			visual.transform.localPosition = new Vector3(4f, 1f, 0f);
 			Cmp_BattleGermesVisual hermes = StandIn.Add(visual, Fields(new Cmp_BattleGermesVisual(), "model", model, "coinsEffect", Obj("fxCoins", visual.transform, new ParticleSystem()).GetComponent<ParticleSystem>()));

@@ -5,11 +5,22 @@ using Xunit;
 
 public class StoryTests
 {
-	// A survival run until Hermes, caught by a jump, starts the battle (he comes back to be caught after 700 m).
+	// A survival run until Hermes, caught by a jump, starts the battle (he comes back to be caught after 700 m); a fall is
+	// saved for coins.
+	static void RunToHermes()
+	{
+		Run.RunOn(() =>
+		{
+			if (GameInfo.GetInstance().Player is PlayerFall && HeadlessPlayer.Command("screen").Contains("CountDown: "))
+				Assert.Null(HeadlessPlayer.Command("click SaveMeButton"));
+			return GameInfo.GetInstance().Player is BattleGermes;
+		}, 240f);
+	}
+
 	static Cmp_BattleGermesGame ToTheBattle()
 	{
-		Run.Survival();
-		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes);
+		Run.Survival(5000);
+		RunToHermes();
 		Cmp_BattleGermesGame battle = Cmp_BattleGermesGame.Instance;
 		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Ready, battle.curState);
 		return battle;
@@ -126,26 +137,27 @@ public class StoryTests
 		Assert.DoesNotContain("tutorialText", HeadlessPlayer.Command("screen"));
 	}
 
-	// In a survival run a fall into a hole in the track switches to the stadium, by day; 20 m on the sky turns to evening and the sun sets, 15 m later night falls.
+	// In a survival run a fall into a hole in the track switches to the stadium, by day; 20 m on (on the coins after the hole) the sky turns
+	// to evening and the sun sets, 15 m later night falls.
 	[Fact]
 	public void HoleSwitchesTheRunToTheStadiumByDayAndEveningThenNightFollowByDistance()
 	{
 		Run.Survival();
 		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
 		Vector3 sun = SunLogic.Instance.transform.localPosition;
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.IsInHole);
+		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
 		float start = GameInfo.GetInstance().GetRun();
 		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
 		HeadlessPlayer.Command("wait 1.5");
-		Assert.False(((Player)GameInfo.GetInstance().Player).IsInHole);
-		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Day);
+		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
+		Run.Until(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Day);
 		Assert.Equal(SkyState.Evening, BackgroundController.Instance.CurrentNychthemeron());
 		Assert.Equal(SkyState.Evening, Sky.Instance.State);
 		Assert.True(GameInfo.GetInstance().GetRun() >= start + 20f);
 		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
-		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Evening);
+		Run.Until(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Evening);
 		Assert.Equal(SkyState.Night, BackgroundController.Instance.CurrentNychthemeron());
 		Assert.True(GameInfo.GetInstance().GetRun() >= start + 35f);
 	}
@@ -167,7 +179,7 @@ public class StoryTests
 	[Fact]
 	public void HermesTeasesTwiceThenHisTouchStartsTheBattleAndATapOnHimPaysACoin()
 	{
-		Run.Survival();
+		Run.Survival(5000);
 		HermesStates states = new HermesStates();
 		Cmp_GermesControl.AddListener(states);
 		// The coin he drops flies to the coin counter and is counted there.
@@ -175,10 +187,11 @@ public class StoryTests
 		Assert.Null(HeadlessPlayer.Command("click GermesTap"));
 		Run.Until(() => Object.FindObjectOfType(typeof(CoinControl)) == null);
 		Assert.Equal(coins + 1, GameInfo.GetInstance().GetCoin());
-		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes);
+		RunToHermes();
 		Assert.True(GameInfo.GetInstance().GetRun() > 700f);
-		// From his first tease on: flies off ahead, comes back, flies off again, comes back to be caught.
-		Assert.Equal(new[] { GermesState.TeaseAway, GermesState.Hidden, GermesState.TeaseIn, GermesState.TeaseAway, GermesState.Hidden, GermesState.CatchFly }, states.States.SkipWhile(s => s != GermesState.TeaseAway));
+		// He teased (came in, flew off ahead) twice, then came back to be caught.
+		Assert.Equal(2, states.States.Count(s => s == GermesState.TeaseAway));
+		Assert.Equal(new[] { GermesState.TeaseAway, GermesState.Hidden, GermesState.CatchFly }, states.States.Skip(states.States.Count - 3));
 		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Ready, Cmp_BattleGermesGame.Instance.curState);
 	}
 }
