@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Hole0", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
 
 	static GameObject RunTagged(GameObject go, string tag)
 	{
@@ -52,7 +52,7 @@ public static partial class Scenes
 		if (Resources.Load("SoundsManager") == null)
 			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, Fields(new SoundsManager(), "names", new string[0], "folders", new string[0], "foldersFileCount", new int[0], "folderOffset", new int[0], "foldersSounds", new AudioClip[0])));
 		RunPrefab("PrefabsManager", () => Obj("PrefabsManager", null, new PrefabsManager()));
-		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2" })));
+		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2", "_survival/scene3", "_survival/scene4" })));
 		s_RunnerHead = StandIn.Asset(() => Obj("RunnerHead", null, new exSpriteFont(), new Cmp_Follower()));
 		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, Fields(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
 		// Hermes as the survival run keeps him: far ahead until the run reaches his start distance.
@@ -274,20 +274,27 @@ public static partial class Scenes
 			StandIn.Add(go, cloak);
 			return go;
 		});
-		// Two survival scenes, 30 m each: coins then a barrier; the second is the line run without the cloak.
-		for (int n = 1; n <= 2; n++)
+		// The hole in the track that drops the run into the other backdrop (the stadium first).
+		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
+		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 100 m on also a
+		// sheep running ahead on an empty stretch, to jump onto and ride, and a hole with 55 m of coins after it.
+		string[] coinsThen = { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Barrier" };
+		for (int n = 1; n <= 4; n++)
 		{
 			bool sheepLine = n == 2;
+			int k = n == 3 ? 1 : 3;
+			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : n == 4 ? new[] { "_obstacles/Hole0", "_obstacles/Coin", "_obstacles/Coin" } : new[] { "_obstacles/Coin", "_obstacles/Coin", coinsThen[n + 1] };
 			RunPrefab("_scenes/_survival/scene" + n, () =>
 			{
 				SceneInfo info = new SceneInfo();
-				Fields(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) },
-					"preprocessedTrg", new[] { 0f, 0f, 0f },
-					"preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" },
-					"preprocessedSpd", new[] { 0f, 0f, 0f },
-					"preprocessedFrz", new[] { false, false, false },
-					"size", new Vector3(30f, 10f, 1f),
+				Fields(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) }.Take(k).ToArray(),
+					"preprocessedTrg", new float[k],
+					"preprocessedIDs", ids,
+					"preprocessedSpd", new float[k],
+					"preprocessedFrz", new bool[k],
+					"size", new Vector3(n == 4 ? 60f : 30f, 10f, 1f),
 					"solrizoSpeed2", 10000f,
+					"createFromDistance", n > 2 ? 100f : 0f,
 					"priority", 1,
 					"sheepRider", sheepLine);
 				return Obj(sheepLine ? "sheepLine" : "ground", null, info);

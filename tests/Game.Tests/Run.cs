@@ -134,8 +134,7 @@ public static class Run
 		StandIn.Run(1f);
 	}
 
-	// Runs frames until done, as a player who jumps each barrier the hero comes near, onto each sheep, and into Hermes when he comes to be caught,
-	// and who saves a fall for coins when the revive is offered.
+	// Runs frames until done, as a player who jumps each barrier the hero comes near, onto each sheep, and into Hermes when he comes to be caught.
 	public static void RunOn(Func<bool> done, float timeout = 120f)
 	{
 		while (!done())
@@ -151,9 +150,7 @@ public static class Run
 		Player hero = GameInfo.GetInstance().Player as Player;
 		bool ahead = hero != null && hero.GetVelocityY() == 0f && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.GetVelocityX()))
 			|| UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
-		if (GameInfo.GetInstance().Player is PlayerFall && HeadlessPlayer.Command("screen").Contains("CountDown: "))
-			Assert.Null(HeadlessPlayer.Command("click SaveMeButton"));
-		else if (ahead)
+		if (ahead)
 			HeadlessPlayer.Command("tap 200 400");
 		else
 			StandIn.Frame();

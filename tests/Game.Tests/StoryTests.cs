@@ -9,7 +9,12 @@ public class StoryTests
 	// saved for coins.
 	static void RunToHermes()
 	{
-		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes, 240f);
+		Run.RunOn(() =>
+		{
+			if (GameInfo.GetInstance().Player is PlayerFall && HeadlessPlayer.Command("screen").Contains("CountDown: "))
+				Assert.Null(HeadlessPlayer.Command("click SaveMeButton"));
+			return GameInfo.GetInstance().Player is BattleGermes;
+		}, 240f);
 	}
 
 	static Cmp_BattleGermesGame ToTheBattle()
@@ -132,29 +137,27 @@ public class StoryTests
 		Assert.DoesNotContain("tutorialText", HeadlessPlayer.Command("screen"));
 	}
 
-	// In a survival run a fall into a hole switches to the stadium, by day; 20 m on the sky turns to evening and the sun sets, 15 m later night falls.
+	// In a survival run a fall into a hole in the track switches to the stadium, by day; 20 m on (on the coins after the hole) the sky turns
+	// to evening and the sun sets, 15 m later night falls.
 	[Fact]
 	public void HoleSwitchesTheRunToTheStadiumByDayAndEveningThenNightFollowByDistance()
 	{
 		Run.Survival();
-		HeadlessPlayer.Command("wait 4");
 		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
-		float start = GameInfo.GetInstance().GetRun();
 		Vector3 sun = SunLogic.Instance.transform.localPosition;
-		((Player)GameInfo.GetInstance().Player).FallInHole();
+		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
+		float start = GameInfo.GetInstance().GetRun();
 		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
 		HeadlessPlayer.Command("wait 1.5");
-		Assert.False(((Player)GameInfo.GetInstance().Player).IsInHole);
-		while (BackgroundController.Instance.CurrentNychthemeron() == SkyState.Day && Time.time < 60f)
-			StandIn.Frame();
+		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
+		Run.Until(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Day);
 		Assert.Equal(SkyState.Evening, BackgroundController.Instance.CurrentNychthemeron());
 		Assert.Equal(SkyState.Evening, Sky.Instance.State);
 		Assert.True(GameInfo.GetInstance().GetRun() >= start + 20f);
 		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
-		while (BackgroundController.Instance.CurrentNychthemeron() == SkyState.Evening && Time.time < 60f)
-			StandIn.Frame();
+		Run.Until(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Evening);
 		Assert.Equal(SkyState.Night, BackgroundController.Instance.CurrentNychthemeron());
 		Assert.True(GameInfo.GetInstance().GetRun() >= start + 35f);
 	}
