@@ -1,4 +1,4 @@
-// Story, mission, Hermes battle and stadium-event parts of the run's scene: builders the story tests (and, once wired, DefaultScene) use.
+// Story, mission, Hermes battle and stadium-event parts of the run's scene: builders DefaultScene and the story tests use.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -118,7 +118,7 @@ public static partial class Scenes
 		string[] names = (string[])typeof(ResourcesManager).GetField("resourcesNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scenes);
 		Fields(scenes, "resourcesNames", names.Where(n => !n.StartsWith("_survival/story")).Concat(story).ToArray());
 		string[] missions = { "hermes1", "hermes2", "hermes3" };
-		// Hermes' pack: its levels fly the survival run's Hermes (a mission of another pack finds no Hermes control, see the report).
+		// Hermes' pack: its levels fly the survival run's Hermes (a mission of another pack finds no Hermes control).
 		Resources.Register("_levelsPacks/HERMES", StandIn.Asset(() => Obj("HERMES", null, Fields(new LevelPack(), "levels", missions, "levelPackType", (int)Constants.LevelPack.HERMES))));
 		Cmp_GermesControlSet germes = ((GameObject)Resources.Load("_other/Germes")).GetComponent<Cmp_GermesControlSet>();
 		Fields(germes, "germesLevel", new[] { (Cmp_GermesControl)typeof(Cmp_GermesControlSet).GetField("germesSurvival", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(germes) });

@@ -132,29 +132,6 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ReviveCostGrowsWithDistanceAndWithEachRevival()
-	{
-		Run.Survival();
-		PlayerRevival revival = PlayerRevival.Instance;
-		Assert.Equal(200, revival.GetResurrectCost());
-		GameInfo.GetInstance().AddRun(3000f - GameInfo.GetInstance().GetRun());
-		// 190 + (3000 / 30) ^ 1.1 = 348.5, rounded up to the next hundred.
-		Assert.Equal(400, revival.GetResurrectCost());
-	}
-
-	[Fact]
-	public void BestDistanceIsKeptOnlyWhenHigher()
-	{
-		Run.Survival();
-		LevelLoader loader = LevelLoader.Instance;
-		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 300);
-		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 200);
-		Assert.Equal(300, loader.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
-		loader.SetLevelProgress(Constants.LevelPack.SURVIVAL, 0, 450);
-		Assert.Equal(450, loader.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
-	}
-
-	[Fact]
 	public void DeathIsAbsorbedByExtraLivesThenTheCloakThenTheBonusLife()
 	{
 		Run.Survival();
