@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatueFall", "_minigame/BattleGermes", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Hole0", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
 
 	static GameObject RunTagged(GameObject go, string tag)
 	{
@@ -25,7 +25,7 @@ public static partial class Scenes
 		return Fields(playObject, "m_bufferSize", buffer);
 	}
 
-	// The player's visual: body model with the cloak sprites and the head on its rotator, all blank.
+	// The player's visual: body model with the cloak sprites and the head (with its helmet slot) on its rotator, all blank.
 	static void RunPlayerVisual(Transform player, Player owner, PlayerHeadModel head)
 	{
 		GameObject visual = Obj("visual", player);
@@ -39,6 +39,8 @@ public static partial class Scenes
 		Obj("head", visual.transform, vhead);
 		body.namedObjects = new[] { Obj("neck", bodyGo.transform).transform, Obj("back", bodyGo.transform).transform };
 		rotator.namedObjects = new[] { Obj("headNode", rotatorGo.transform).transform };
+		// The helmet slot on the head: it wears the equipped helmet.
+		Obj("Head", rotator.namedObjects[0], Fields(new OutfitLinker(), "wearEquipped", true));
 		StandIn.Add(visual, Fields(new Cmp_PlayerVisual(), "cmp_PlayerHead", vhead, "cmp_HeadRotator", rotator, "LevitationCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 	}
 
@@ -50,7 +52,7 @@ public static partial class Scenes
 		if (Resources.Load("SoundsManager") == null)
 			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, Fields(new SoundsManager(), "names", new string[0], "folders", new string[0], "foldersFileCount", new int[0], "folderOffset", new int[0], "foldersSounds", new AudioClip[0])));
 		RunPrefab("PrefabsManager", () => Obj("PrefabsManager", null, new PrefabsManager()));
-		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2" })));
+		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2", "_survival/scene3", "_survival/scene4" })));
 		s_RunnerHead = StandIn.Asset(() => Obj("RunnerHead", null, new exSpriteFont(), new Cmp_Follower()));
 		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, Fields(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
 		// Hermes as the survival run keeps him: far ahead until the run reaches his start distance.
@@ -58,14 +60,14 @@ public static partial class Scenes
 		StandIn.Asset(() =>
 		{
 			germesControl = new Cmp_GermesControl();
-			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first far ahead.
-			Fields(germesControl, "startDistance", 100000,
+			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first 300 m into the run.
+			Fields(germesControl, "startDistance", 300,
 				"teaserNumber", 3,
 				"speedCoefTeaser", 0.5f,
 				"speedCoefCatch", 0.5f,
 				"speedAway", 10f,
 				"speedFlyAway", 10f,
-				"teaserFlyAwayMaxDistance", 30f,
+				"teaserFlyAwayMaxDistance", 45f,
 				"flyHeight", 4f);
 			return Obj("GermesControl", null, germesControl, new Cmp_CoinEmitter());
 		});
@@ -227,6 +229,19 @@ public static partial class Scenes
 			return go;
 		});
 		s_RevivalCoin = StandIn.Asset(() => Obj("RevivalCoin", null, new CoinControl())).GetComponent<CoinControl>();
+		// The best distance's statue the track puts at the record: body and base on one layer, the head welded on until a hit drops it.
+		RunPrefab("_obstacles/HighScoreStatue", () =>
+		{
+			GameObject go = RunTagged(Obj("HighScoreStatue", null, new Rigidbody { isKinematic = true }, new BoxCollider { size = new Vector3(1f, 3f, 1f) }), "HighScoreStatue");
+			Cmp_StatueSounds sounds = StandIn.Add(go, new Cmp_StatueSounds());
+			Statue statue = RunPooled(new Statue(), 1);
+			GameObject head = RunTagged(Obj("StatueHead", go.transform, new Rigidbody { isKinematic = true }, new BoxCollider()), "StatueHead");
+			head.transform.localPosition = new Vector3(0f, 2f, 0f);
+			StandIn.Add(go, Fields(statue, "headBody", head.rigidbody, "additionalCollider", Obj("StatueBase", go.transform, new BoxCollider()).collider, "sounds", sounds));
+			StandIn.Add(go, Fields(new Cmp_StatueCollision(), "statue", statue, "sounds", sounds));
+			StandIn.Add(head, Fields(new Cmp_StatueCollision(), "statue", statue, "sounds", sounds, "isHead", true));
+			return go;
+		});
 		// The best distance's statue that falls in when a run beats it, and then opens the game over.
 		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, Fields(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));
@@ -259,22 +274,32 @@ public static partial class Scenes
 			StandIn.Add(go, cloak);
 			return go;
 		});
-		// Two survival scenes, 30 m each: coins then a barrier; the second is the line run without the cloak.
-		for (int n = 1; n <= 2; n++)
+		// The hole in the track that drops the run into the other backdrop (the stadium first).
+		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
+		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also a
+		// sheep running ahead on an empty stretch, to jump onto and ride, and, in the opening backdrop only and more often, a
+		// hole with 55 m of coins after it.
+		string[] coinsThen = { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Barrier" };
+		for (int n = 1; n <= 4; n++)
 		{
 			bool sheepLine = n == 2;
+			int k = n == 3 ? 1 : 3;
+			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : n == 4 ? new[] { "_obstacles/Hole0", "_obstacles/Coin", "_obstacles/Coin" } : new[] { "_obstacles/Coin", "_obstacles/Coin", coinsThen[n + 1] };
 			RunPrefab("_scenes/_survival/scene" + n, () =>
 			{
 				SceneInfo info = new SceneInfo();
-				Fields(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) },
-					"preprocessedTrg", new[] { 0f, 0f, 0f },
-					"preprocessedIDs", new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" },
-					"preprocessedSpd", new[] { 0f, 0f, 0f },
-					"preprocessedFrz", new[] { false, false, false },
-					"size", new Vector3(30f, 10f, 1f),
+				Fields(info, "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(8f, 1f), new Vector2(25f, 1f) }.Take(k).ToArray(),
+					"preprocessedTrg", new float[k],
+					"preprocessedIDs", ids,
+					"preprocessedSpd", new float[k],
+					"preprocessedFrz", new bool[k],
+					"size", new Vector3(n == 4 ? 60f : 30f, 10f, 1f),
 					"solrizoSpeed2", 10000f,
-					"priority", 1,
+					"createFromDistance", n > 2 ? 300f : 0f,
+					"priority", n == 4 ? 3 : 1,
 					"sheepRider", sheepLine);
+				if (n == 4)
+					info.BGType = BackgroundType.NONE;
 				return Obj(sheepLine ? "sheepLine" : "ground", null, info);
 			});
 		}
@@ -513,7 +538,7 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			backgrounds[i] = new BgBase { bgType = bgTypes[i] };
-			Obj("Background" + bgTypes[i], null, Fields(new MaterialColorController(), "matArray", new Material[0]), backgrounds[i]);
+			Obj("Background" + bgTypes[i], null, Fields(new MaterialColorController(), "matArray", new[] { new Material(Shader.Find("Custom/Atlas/Flat")) }), backgrounds[i]);
 		}
 		Obj("BackgroundController", null, Fields(new BackgroundController(), "backgroundArray", backgrounds));
 		Obj("ObjectiveController", null, new ObjectiveController());

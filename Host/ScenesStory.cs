@@ -1,40 +1,10 @@
-// Story, mission, Hermes battle and stadium-event parts of the run's scene: builders DefaultScene and the story tests use.
+// The story levels', the Hermes battle's and the stadium's parts of the run's scene (DefaultScene) and prefabs.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	// The Santa event over the stadium: the sleigh with its sheep, and the presents that fall beside it.
-	public static Santa SantaEvent(Transform parent)
-	{
-		exAtlas atlas = ScriptableObject.CreateInstance<exAtlas>();
-		atlas.elements = new[] { new exAtlas.Element { name = "Pizda_sante_santa" }, new exAtlas.Element { name = "Pizda_sante_santa_pizda" } };
-		GameObject root = Obj("SantaEvent", parent);
-		Transform start = Obj("SantaStart", root.transform).transform;
-		start.position = new Vector3(-20f, 12f, 5f);
-		Transform fight = Obj("SantaFight", root.transform).transform;
-		fight.position = new Vector3(0f, 8f, 5f);
-		Transform down = Obj("SantaDown", root.transform).transform;
-		down.position = new Vector3(10f, -5f, 5f);
-		exSprite sleigh = new exSprite();
-		sleigh.SetSprite(atlas, 0);
-		GameObject santa = Obj("Santa", root.transform);
-		Obj("SantaSprite", santa.transform, sleigh);
-		Transform[] sheeps = new Transform[2];
-		for (int i = 0; i < sheeps.Length; i++)
-		{
-			sheeps[i] = Obj("SantaSheep" + i, santa.transform, new exSprite()).transform;
-			sheeps[i].position = new Vector3(-1f - i, 0f, 0f);
-		}
-		Transform[] presents = new Transform[4];
-		GameObject bag = Obj("SantaPresents", root.transform, new exSprite());
-		for (int i = 0; i < presents.Length; i++)
-			presents[i] = Obj("Present" + i, bag.transform, new exSprite()).transform;
-		StandIn.Add(bag, Fields(new SantaPresents(), "startPos", fight, "downPos", down, "presents", presents));
-		return StandIn.Add(santa, Fields(new Santa(), "startPos", start, "fightPos", fight, "downPos", down, "santaSprite", sleigh, "sheeps", sheeps));
-	}
-
 	static object StoryNested(System.Type owner, string type, params object[] nameValues)
 	{
 		object o = System.Activator.CreateInstance(owner.GetNestedType(type, BindingFlags.NonPublic | BindingFlags.Public), true);
@@ -56,18 +26,19 @@ public static partial class Scenes
 		return new ModelSheme.EventTime { animName = anim, eventName = name, time = time };
 	}
 
-	// The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar) and the devil sheep it throws.
+	// The Hermes battle: "_minigame/BattleGermes" (the fight, its camera, Hermes and the life bar; the final blows take 3 s, longer than the
+	// 1.5 s after which the battle lets the track go on) and the devil sheep it throws.
 	public static void HermesBattlePrefabs()
 	{
 		Resources.Register("_minigame/BattleGermes", StandIn.Asset(() =>
 		{
 			GameObject go = Obj("BattleGermes", null, Fields(new BattleGermes(), "m_bufferSize", 1));
-			ModelSheme model = new ModelSheme { eventTimes = new[] { StoryEvent("winSequence1", "sequenceHit", 0.3f), StoryEvent("winSequence1", "finalHit", 0.8f), StoryEvent("loseSequence1", "sequenceKick", 0.3f), StoryEvent("loseSequence1", "finalHit", 0.8f) } };
+			ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "winSequence1", length = 3.5f }, new AnimationClip { name = "loseSequence1", length = 3.5f } }, eventTimes = new[] { StoryEvent("winSequence1", "sequenceHit", 0.3f), StoryEvent("winSequence1", "finalHit", 3f), StoryEvent("loseSequence1", "sequenceKick", 0.3f), StoryEvent("loseSequence1", "finalHit", 3f) } };
 			GameObject visual = Obj("BattleHermes", go.transform, model);
 			visual.transform.localPosition = new Vector3(4f, 1f, 0f);
 			Cmp_BattleGermesVisual hermes = StandIn.Add(visual, Fields(new Cmp_BattleGermesVisual(), "model", model, "coinsEffect", Obj("fxCoins", visual.transform, new ParticleSystem()).GetComponent<ParticleSystem>()));
 			Cmp_BattleLifeBar lifeBar = Obj("LifeBar", go.transform, new Cmp_BattleLifeBar()).GetComponent<Cmp_BattleLifeBar>();
-			Cmp_BattleControl control = Obj("BattleControl", go.transform, Fields(new Cmp_BattleControl(), "maxFlyHeight", 4f, "flySpeedMin", 2f, "flySpeedMax", 6f), new Cmp_RunMetersCounter()).GetComponent<Cmp_BattleControl>();
+			Cmp_BattleControl control = Obj("BattleControl", go.transform, Fields(new Cmp_BattleControl(), "maxFlyHeight", 15f, "flySpeedMin", 2f, "flySpeedMax", 6f), new Cmp_RunMetersCounter()).GetComponent<Cmp_BattleControl>();
 			Cmp_BattleCameraSticker sticker = Obj("BattleCamera", go.transform, new Cmp_BattleCameraSticker { offset = new Vector3(3f, 2f, 0f), interpolation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)) }).GetComponent<Cmp_BattleCameraSticker>();
 			System.Type game = typeof(Cmp_BattleGermesGame);
 			object[] sheeps = new object[3];
@@ -105,7 +76,7 @@ public static partial class Scenes
 	}
 
 	// The story levels' fixed scenes ("_survival/story0".., listed in the scenes' manager; a survival run never picks them, they start at
-	// 1000 km) and the level packs' missions ("_levelsPacks/HERMES" with "_missions/hermes1" to "hermes3": 60 m, ten coins of which all, six or five can be taken).
+	// 1000 km).
 	public static void StoryPrefabs()
 	{
 		string[] story = new string[72];
@@ -117,20 +88,12 @@ public static partial class Scenes
 		ScenesManager scenes = ((GameObject)Resources.Load("ScenesManager")).GetComponent<ScenesManager>();
 		string[] names = (string[])typeof(ResourcesManager).GetField("resourcesNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scenes);
 		Fields(scenes, "resourcesNames", names.Where(n => !n.StartsWith("_survival/story")).Concat(story).ToArray());
-		string[] missions = { "hermes1", "hermes2", "hermes3" };
-		// Hermes' pack: its levels fly the survival run's Hermes (a mission of another pack finds no Hermes control).
-		Resources.Register("_levelsPacks/HERMES", StandIn.Asset(() => Obj("HERMES", null, Fields(new LevelPack(), "levels", missions, "levelPackType", (int)Constants.LevelPack.HERMES))));
-		Cmp_GermesControlSet germes = ((GameObject)Resources.Load("_other/Germes")).GetComponent<Cmp_GermesControlSet>();
-		Fields(germes, "germesLevel", new[] { (Cmp_GermesControl)typeof(Cmp_GermesControlSet).GetField("germesSurvival", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(germes) });
-		for (int m = 0; m < missions.Length; m++)
-			StoryScene("_missions/" + missions[m], 60f, 10, new[] { 10, 6, 5 }[m], "sceneType", (int)SceneInfo.SceneType.MISSION, "center", new Vector3(30f, 0f, 0f), "solrizoSpeed", 100f, "solrizoSpeed2", 100f);
 	}
 
-	// DefaultScene's story parts: the mission generator beside the survival one, and the story levels' tutorial panel (hidden
-	// above the screen until a level stops the run on it) with its pictures, texts and the tap-anywhere button that goes on.
+	// DefaultScene's story parts: the story levels' tutorial panel (hidden above the screen until a level stops the run on it)
+	// with its pictures, texts and the tap-anywhere button that goes on.
 	public static void StoryObjects(Transform ui)
 	{
-		Fields(Object.FindObjectOfType<LevelController>(), "missionGenerator", Obj("MissionGenerator", null, new MissionGenerator()).GetComponent<MissionGenerator>());
 		GameObject panel = Obj("tutorial", ui);
 		Obj("tutorialText", panel.transform, new exSpriteFont());
 		Obj("tutorialText1", panel.transform, new exSpriteFont());

@@ -70,13 +70,18 @@ public class MarketTests
 		Assert.Equal(10000, player.Coins);
 		Assert.Equal(10000, GameInfo.TotalCoin);
 		Assert.Equal(1, player.Items["2006"].Number);
-		// The player's helmet slot wears what is equipped and follows the change.
-		OutfitLinker head = Scenes.Obj("Head", null, Scenes.Fields(new OutfitLinker(), "wearEquipped", true)).GetComponent<OutfitLinker>();
-		StandIn.Frame();
 		Assert.True(cell.Earn());
 		Run.Until(() => player.Items["2006"].Equipped);
 		Assert.True(OutfitManager.IsEquped(cell.OutfitItem));
-		Assert.Equal("_outfit/HELMET/Antique", head.Instance.outfitPath);
+		// The hero wears it in the run, in his head's helmet slot.
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		HeadlessPlayer.Command("click Level1");
+		HeadlessPlayer.Command("click LevelPlayButton");
+		Run.UntilLoading();
+		StandIn.Run(3f);
+		HeadlessPlayer.Command("tap 400 240");
+		Run.Until(() => GameInfo.GetInstance().Player is Player);
+		Assert.Equal("_outfit/HELMET/Antique", GameInfo.GetInstance().Player.GetComponentInChildren<OutfitLinker>().Instance.outfitPath);
 	}
 
 	[Fact]

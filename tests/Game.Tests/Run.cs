@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -131,6 +132,34 @@ public static class Run
 		StandIn.Run(3f);
 		HeadlessPlayer.Command("tap 400 240");
 		StandIn.Run(1f);
+	}
+
+	// Runs frames until done, as a player who jumps each barrier the hero comes near, onto each sheep, and into Hermes when he comes to be caught.
+	public static void RunOn(Func<bool> done, float timeout = 120f)
+	{
+		while (!done())
+		{
+			Assert.True(Time.time < timeout, "timed out at " + Time.time);
+			Step();
+		}
+	}
+
+	// One frame of that player: a tap where one is due, else a frame.
+	public static void Step()
+	{
+		Player hero = GameInfo.GetInstance().Player as Player;
+		bool ahead = hero != null && hero.GetVelocityY() == 0f && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.GetVelocityX()))
+			|| UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
+		if (ahead)
+			HeadlessPlayer.Command("tap 200 400");
+		else
+			StandIn.Frame();
+	}
+
+	static bool Near(Player hero, Transform t, float from, float to)
+	{
+		float dx = t.position.x - hero.transform.position.x;
+		return dx > from && dx < to;
 	}
 
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }

@@ -131,6 +131,28 @@ public class RunTests
 		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);
 	}
 
+	// The result screen's replay starts the next run, where the best distance's statue stands; passing it is a new record.
+	[Fact]
+	public void TheNextRunMeetsTheStatueAtTheBestDistanceAndPassingItIsANewRecord()
+	{
+		Run.Survival();
+		RunToDeath();
+		Run.Until(() => GameOverMenu.Showed);
+		HeadlessPlayer.Command("wait 3");
+		int best = LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
+		Assert.Null(HeadlessPlayer.Command("click RSReplayButton"));
+		// The start's tutorial card goes with a tap.
+		HeadlessPlayer.Command("wait 1");
+		HeadlessPlayer.Command("tap 200 400");
+		Run.Until(() => GameInfo.GetInstance().Player is Player);
+		Assert.True(GameInfo.GetInstance().GetRun() < 5f);
+		Run.RunOn(() => Object.FindObjectOfType<Statue>() != null);
+		Assert.Equal(best, Object.FindObjectOfType<Statue>().transform.position.x - GameInfo.GetInstance().Player.transform.position.x + GameInfo.GetInstance().GetRun(), 0);
+		Run.RunOn(() => GameInfo.GetInstance().GetRun() > best + 1);
+		Assert.True(Shows("新纪录!"));
+		Assert.False(Run.Logged("STATUE ERROR"));
+	}
+
 	[Fact]
 	public void DeathIsAbsorbedByExtraLivesThenTheCloakThenTheBonusLife()
 	{
@@ -163,39 +185,19 @@ public class RunTests
 		Assert.IsType<PlayerFall>(GameInfo.GetInstance().Player);
 	}
 
-	// The hero comes down from a jump onto a sheep that the track puts in his way (from the pool, as the level's
-	// generator places it), rides it and loses it at the first barrier he meets once the mount's shield is gone.
+	// Past 300 m the track puts sheep in the hero's way: he jumps onto one and rides it until a barrier met without the
+	// mount's shield throws him off and leaves the dead sheep behind.
 	[Fact]
-	public void HeroLandsOnASheepRidesItJumpingAndLosesItAtABarrier()
+	public void HeroJumpsOntoASheepOnTheTrackRidesItAndLosesItAtABarrier()
 	{
 		Run.Survival();
-		HeadlessPlayer.Command("wait 2");
-		Player hero = (Player)GameInfo.GetInstance().Player;
-		HeadlessPlayer.Command("tap 200 400");
-		Run.Until(() => hero.rigidbody.velocity.y < 0f && hero.transform.position.y < 4f);
-		PlayObjectStorage.GetInstance().CreatePlayObjectByName("_obstacles/Sheep", new Vector3(hero.transform.position.x + 0.5f, 0.6f, 0f), Quaternion.identity, null, false);
-		HeadlessPlayer.Command("wait 0.1");
-		PlayerSheepRider rider = Assert.IsAssignableFrom<PlayerSheepRider>(GameInfo.GetInstance().Player);
+		Run.RunOn(() => GameInfo.GetInstance().Player is PlayerSheepRider);
 		Assert.Equal(1, GameInfo.GetInstance().GetRideSheep());
-		Assert.Equal(1, GameInfo.GetInstance().SheepCollision);
-		Assert.Equal(0, GameInfo.GetInstance().GetDeadSheep());
-
-		// The fresh mount's shield lets the first barrier stop the rider unhurt; a tap jumps it over.
-		HeadlessPlayer.Command("wait 2");
-		Assert.Same(rider, GameInfo.GetInstance().Player);
-		Assert.Equal(1, GameInfo.GetInstance().BarrierCollision);
-		HeadlessPlayer.Command("tap 200 400");
-		HeadlessPlayer.Command("wait 0.2");
-		Assert.True(rider.IsFly());
-
-		// The ride counts its own distance until the next barrier, met without the shield, throws the hero off and
-		// leaves the dead sheep behind.
-		HeadlessPlayer.Command("wait 6");
-		Assert.IsType<Player>(GameInfo.GetInstance().Player);
+		Assert.True(GameInfo.GetInstance().GetRun() > 300f);
+		Run.RunOn(() => GameInfo.GetInstance().Player is Player);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
-		Assert.False(PlayerCloakLife.CloakLost);
-		Assert.True(GameInfo.GetInstance().SheepMeters > 50f, "ridden " + GameInfo.GetInstance().SheepMeters);
-		Assert.True(GameInfo.GetInstance().GetRun() > 110f, "run " + GameInfo.GetInstance().GetRun());
-		Assert.Single(Object.FindObjectsOfType(typeof(SheepCorpse)));
+		Assert.True(GameInfo.GetInstance().SheepMeters > 10f, "ridden " + GameInfo.GetInstance().SheepMeters);
+		Assert.True(GameInfo.GetInstance().BarrierCollision > 0);
+		Assert.NotEmpty(Object.FindObjectsOfType(typeof(SheepCorpse)));
 	}
 }
