@@ -276,15 +276,15 @@ public static partial class Scenes
 		});
 		// The hole in the track that drops the run into the other backdrop (the stadium first).
 		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
-		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also a
-		// sheep running ahead on an empty stretch, to jump onto and ride, and, in the opening backdrop only and more often, a
-		// hole with 55 m of coins after it.
+		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also,
+		// more often than those, a sheep running ahead on an empty stretch, to jump onto and ride, and, in the opening backdrop
+		// only, coins and a hole 25 m in, with 35 m of track after it.
 		string[] coinsThen = { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Barrier" };
 		for (int n = 1; n <= 4; n++)
 		{
 			bool sheepLine = n == 2;
 			int k = n == 3 ? 1 : 3;
-			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : n == 4 ? new[] { "_obstacles/Hole0", "_obstacles/Coin", "_obstacles/Coin" } : new[] { "_obstacles/Coin", "_obstacles/Coin", coinsThen[n + 1] };
+			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : n == 4 ? new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Hole0" } : new[] { "_obstacles/Coin", "_obstacles/Coin", coinsThen[n + 1] };
 			RunPrefab("_scenes/_survival/scene" + n, () =>
 			{
 				SceneInfo info = new SceneInfo();
@@ -296,7 +296,7 @@ public static partial class Scenes
 					"size", new Vector3(n == 4 ? 60f : 30f, 10f, 1f),
 					"solrizoSpeed2", 10000f,
 					"createFromDistance", n > 2 ? 300f : 0f,
-					"priority", n == 4 ? 3 : 1,
+					"priority", n == 4 ? 3 : n == 3 ? 2 : 1,
 					"sheepRider", sheepLine);
 				if (n == 4)
 					info.BGType = BackgroundType.NONE;

@@ -134,7 +134,8 @@ public static class Run
 		StandIn.Run(1f);
 	}
 
-	// Runs frames until done, as a player who jumps each barrier the hero comes near, onto each sheep, and into Hermes when he comes to be caught.
+	// Runs frames until done, as a player who jumps each barrier the hero (or his sheep) comes near, onto each sheep, into
+	// Hermes when he comes to be caught, and buys a revive when he falls.
 	public static void RunOn(Func<bool> done, float timeout = 120f)
 	{
 		while (!done())
@@ -147,16 +148,19 @@ public static class Run
 	// One frame of that player: a tap where one is due, else a frame.
 	public static void Step()
 	{
-		Player hero = GameInfo.GetInstance().Player as Player;
-		bool ahead = hero != null && hero.GetVelocityY() == 0f && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.GetVelocityX()))
-			|| UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
+		PlayObject hero = GameInfo.GetInstance().Player;
+		if (hero is PlayerFall && HeadlessPlayer.Command("screen").Contains("CountDown: "))
+			HeadlessPlayer.Command("click SaveMeButton");
+		bool running = (hero is Player || hero is PlayerSheepRider) && hero.rigidbody.velocity.y == 0f;
+		bool ahead = running && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.rigidbody.velocity.x))
+			|| hero is Player && (UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f)));
 		if (ahead)
 			HeadlessPlayer.Command("tap 200 400");
 		else
 			StandIn.Frame();
 	}
 
-	static bool Near(Player hero, Transform t, float from, float to)
+	static bool Near(PlayObject hero, Transform t, float from, float to)
 	{
 		float dx = t.position.x - hero.transform.position.x;
 		return dx > from && dx < to;

@@ -190,14 +190,24 @@ public class RunTests
 	[Fact]
 	public void HeroJumpsOntoASheepOnTheTrackRidesItAndLosesItAtABarrier()
 	{
-		Run.Survival();
+		Run.Survival(5000);
 		Run.RunOn(() => GameInfo.GetInstance().Player is PlayerSheepRider);
 		Assert.Equal(1, GameInfo.GetInstance().GetRideSheep());
 		Assert.True(GameInfo.GetInstance().GetRun() > 300f);
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player);
+		// The rider runs into the barriers: one met while the fresh mount's shield lasts stops him unhurt (a tap jumps it),
+		// one met without it throws him off.
+		int hits = GameInfo.GetInstance().BarrierCollision;
+		while (!(GameInfo.GetInstance().Player is Player))
+		{
+			Assert.True(Time.time < 200f, "timed out at " + Time.time);
+			if (GameInfo.GetInstance().Player.rigidbody.velocity.x == 0f)
+				HeadlessPlayer.Command("tap 200 400");
+			else
+				StandIn.Frame();
+		}
+		Assert.True(GameInfo.GetInstance().BarrierCollision > hits);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.True(GameInfo.GetInstance().SheepMeters > 10f, "ridden " + GameInfo.GetInstance().SheepMeters);
-		Assert.True(GameInfo.GetInstance().BarrierCollision > 0);
 		Assert.NotEmpty(Object.FindObjectsOfType(typeof(SheepCorpse)));
 	}
 }

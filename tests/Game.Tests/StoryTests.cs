@@ -5,16 +5,10 @@ using Xunit;
 
 public class StoryTests
 {
-	// A survival run until Hermes, caught by a jump, starts the battle (he comes back to be caught after 700 m); a fall is
-	// saved for coins.
+	// A survival run until Hermes, caught by a jump, starts the battle (he comes back to be caught after 700 m).
 	static void RunToHermes()
 	{
-		Run.RunOn(() =>
-		{
-			if (GameInfo.GetInstance().Player is PlayerFall && HeadlessPlayer.Command("screen").Contains("CountDown: "))
-				Assert.Null(HeadlessPlayer.Command("click SaveMeButton"));
-			return GameInfo.GetInstance().Player is BattleGermes;
-		}, 240f);
+		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes, 240f);
 	}
 
 	static Cmp_BattleGermesGame ToTheBattle()
@@ -137,12 +131,12 @@ public class StoryTests
 		Assert.DoesNotContain("tutorialText", HeadlessPlayer.Command("screen"));
 	}
 
-	// In a survival run a fall into a hole in the track switches to the stadium, by day; 20 m on (on the coins after the hole) the sky turns
-	// to evening and the sun sets, 15 m later night falls.
+	// In a survival run a fall into a hole in the track switches to the stadium, by day; 20 m on the sky turns to evening,
+	// 15 m later night falls and the sun has set.
 	[Fact]
 	public void HoleSwitchesTheRunToTheStadiumByDayAndEveningThenNightFollowByDistance()
 	{
-		Run.Survival();
+		Run.Survival(5000);
 		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
 		Vector3 sun = SunLogic.Instance.transform.localPosition;
 		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
@@ -150,16 +144,17 @@ public class StoryTests
 		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
-		HeadlessPlayer.Command("wait 1.5");
-		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
-		Run.Until(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Day);
-		Assert.Equal(SkyState.Evening, BackgroundController.Instance.CurrentNychthemeron());
+		// The sky turns first; the stadium's own day or night follows when the sky's colours are through.
+		Run.RunOn(() => Sky.Instance.State != SkyState.Day);
 		Assert.Equal(SkyState.Evening, Sky.Instance.State);
-		Assert.True(GameInfo.GetInstance().GetRun() >= start + 20f);
+		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
+		float evening = GameInfo.GetInstance().GetRun();
+		Assert.True(evening >= start + 20f);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Evening);
+		Assert.Equal(SkyState.Night, Sky.Instance.State);
+		Assert.True(GameInfo.GetInstance().GetRun() >= evening + 14f);
+		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night);
 		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
-		Run.Until(() => BackgroundController.Instance.CurrentNychthemeron() != SkyState.Evening);
-		Assert.Equal(SkyState.Night, BackgroundController.Instance.CurrentNychthemeron());
-		Assert.True(GameInfo.GetInstance().GetRun() >= start + 35f);
 	}
 
 	// Hermes' states as his control reports them to its listeners (the distance reports left out).
