@@ -140,7 +140,7 @@ public static class Run
 	{
 		while (!done())
 		{
-			Assert.True(Time.time < timeout, "timed out at " + Time.time);
+			Assert.True(Time.time < timeout, "timed out at " + Time.time + ", " + GameInfo.GetInstance().GetRun() + " m, " + GameInfo.GetInstance().Player + ", Hermes " + Cmp_GermesControl.State);
 			Step();
 		}
 	}
@@ -153,7 +153,7 @@ public static class Run
 			HeadlessPlayer.Command("click SaveMeButton");
 		bool running = (hero is Player || hero is PlayerSheepRider) && hero.rigidbody.velocity.y == 0f;
 		bool ahead = running && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.rigidbody.velocity.x))
-			|| hero is Player && (UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f)));
+			|| hero is Player && UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
 		if (ahead)
 			HeadlessPlayer.Command("tap 200 400");
 		else

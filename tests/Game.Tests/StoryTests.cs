@@ -139,8 +139,9 @@ public class StoryTests
 		Run.Survival(5000);
 		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
 		Vector3 sun = SunLogic.Instance.transform.localPosition;
-		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
+		Run.RunOn(() => GameInfo.GetInstance().Player is Player fall && fall.IsInHole || BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
 		float start = GameInfo.GetInstance().GetRun();
+		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
 		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
