@@ -131,12 +131,13 @@ public static partial class Scenes
 			return go;
 		});
 		// The hero on the bull (quick start's flight): rider and bull models with the head and cloak on the rider's
-		// nodes; and the bull left running on the ground when the ride ends.
+		// nodes, and the meters counter (the flight ends on the run's distance); and the bull left running on the ground
+		// when the ride ends.
 		RunPrefab("_solrizo/PlayerBullRider", () =>
 		{
 			PlayerBullRider rider = RunPooled(new PlayerBullRider(), 1);
 			AnimationCurve line = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-			GameObject go = RunTagged(Obj("PlayerBullRider", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, rider, Fields(new Cmp_PlayerBullRiderMoveLogic(), "yCurve", line), new PlayerBullRiderCollision(), new PlayerBullRiderSounds()), "PlayerBullRider");
+			GameObject go = RunTagged(Obj("PlayerBullRider", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, rider, Fields(new Cmp_PlayerBullRiderMoveLogic(), "yCurve", line), new PlayerBullRiderCollision(), new PlayerBullRiderSounds(), new Cmp_RunMetersCounter()), "PlayerBullRider");
 			GameObject visual = Obj("visual", go.transform);
 			ModelSheme body = new ModelSheme { clips = new[] { new AnimationClip { name = "fly", length = 1f } } };
 			GameObject bodyGo = Obj("body", visual.transform, body);

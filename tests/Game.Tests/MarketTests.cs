@@ -140,6 +140,32 @@ public class MarketTests
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 	}
 
+	// Job 8's bull: the quick start bought on the board carries the hero on the bull over its distance; then the bull
+	// comes down, runs off on its own and the hero runs on.
+	[Fact]
+	public void QuickStartBullFliesItsDistanceThenFallsAndTheHeroRunsOn()
+	{
+		Servers.GameServers.Player player = SignedIn(5000, new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
+		for (int i = 1; i <= 5; i++)
+			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
+		Connect.instance.GetStageInfo();
+		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
+		Run.PlaySurvival();
+		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
+		StandIn.Run(0.5f);
+		HeadlessPlayer.Command("click 联邦快递 icon(Clone)");
+		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
+		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
+		Run.RunOn(() => !(GameInfo.GetInstance().Player is PlayerBullRider));
+		Assert.IsType<Player>(GameInfo.GetInstance().Player);
+		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
+		BullFalled bull = Object.FindObjectOfType<BullFalled>();
+		float landed = bull.transform.position.x;
+		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f);
+		Assert.True(MainThread.GetInstance().IsLevelPlaying);
+		Assert.True(bull.transform.position.x > landed);
+	}
+
 	[Fact]
 	public void PayPanelSmsAndAlipayAnswerUnpaidAndGrantNothing()
 	{
