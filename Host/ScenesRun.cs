@@ -127,7 +127,7 @@ public static partial class Scenes
 			Player player = Fields(RunPooled(new Player(), 1), "m_curveHelmet", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
 			GameObject go = RunTagged(Obj("Player", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f, center = new Vector3(0f, -0.15f, 0f) }, player, new Cmp_PlayerControl(), new PlayerCollision(), new PlayerSounds(), new Cmp_RunMetersCounter()), "Player");
 			RunPlayerVisual(go.transform, player, head);
-			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
+			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "followSpeed", 2f, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 			return go;
 		});
 		// The hero on the bull (quick start's flight): rider and bull models with the head and cloak on the rider's
