@@ -113,7 +113,7 @@ public static partial class Scenes
 
 	static FM2_Icon Icon(string name, FM2_PowerUpBase powerUp)
 	{
-		return StandIn.Asset(() => Obj(name + " icon", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() },
+		return StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() },
 			Fields(new FM2_Icon(), "powerup", powerUp))).GetComponent<FM2_Icon>();
 	}
 
@@ -142,7 +142,9 @@ public static partial class Scenes
 				Obj("Level " + l, go.transform, row[4] == null ? up : Fields(up, (string)row[4], ((object[])row[5])[l]));
 			}
 			StandIn.Add(go, p);
-			upgradeIcons[i] = s_PowerUpIcons[(Type)row[0]] = Icon((string)row[2], p);
+			// The quick start's and the extra life's icons go by the names level 4's lesson looks for on the start board.
+			string icon = (Type)row[0] == typeof(FM2_QuickStart) ? "ingame_quick_start" : (Type)row[0] == typeof(FM2_BonusLife) ? "ingame_icon_extra_life" : row[2] + " icon";
+			upgradeIcons[i] = s_PowerUpIcons[(Type)row[0]] = Icon(icon, p);
 		}
 		// The coin packs as the pay panel sells them (item 00N is product coinspack0N).
 		int[] coins = { 2500, 5000, 10000, 26250, 55000, 90000, 135000, 255000 };
@@ -334,7 +336,7 @@ public static partial class Scenes
 			// The board holds the quick start (anchor 0) and the life (anchor 1) apart, farther than an icon's tap radius.
 			ModelSheme board = StandIn.Asset(() =>
 			{
-				GameObject go = Obj("StartBonusBoard", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
+				GameObject go = Obj("startBonusModel", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
 				Transform quick = Obj("QuickStartAnchor", go.transform).transform, life = Obj("LifeAnchor", go.transform).transform;
 				quick.localPosition = UIPos(new Vector3(1.2f, 0f, 0f));
 				life.localPosition = UIPos(new Vector3(-1.2f, 0f, 0f));

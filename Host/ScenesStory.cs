@@ -79,7 +79,7 @@ public static partial class Scenes
 	// 1000 km).
 	public static void StoryPrefabs()
 	{
-		string[] story = new string[72];
+		string[] story = new string[290];
 		for (int n = 0; n < story.Length; n++)
 		{
 			story[n] = "_survival/story" + n;
@@ -91,13 +91,16 @@ public static partial class Scenes
 	}
 
 	// DefaultScene's story parts: the story levels' tutorial panel (hidden above the screen until a level stops the run on it)
-	// with its pictures, texts and the tap-anywhere button that goes on.
+	// with its pictures, texts, the tap-anywhere button that goes on and level 4's left and right buttons.
 	public static void StoryObjects(Transform ui)
 	{
 		GameObject panel = Obj("tutorial", ui);
 		Obj("tutorialText", panel.transform, new exSpriteFont());
 		Obj("tutorialText1", panel.transform, new exSpriteFont());
 		Obj("ButtonMid", panel.transform, Fields(new ButtonMid(), "offset_x", -1.7f * UISize, "offset_y", -UISize, "width", 3.4f * UISize, "height", 2f * UISize));
+		// Level 4's shop lesson: the heart on the left that takes the free extra life, the flying bull on the right.
+		Obj("ButtonLeft", panel.transform, Fields(new ButtonLeft(), "offset_x", -0.4f * UISize, "offset_y", -0.4f * UISize, "width", 0.8f * UISize, "height", 0.8f * UISize)).transform.localPosition = new Vector3(-1.2f * UISize, 0f, 0f);
+		Obj("ButtonRight", panel.transform, Fields(new ButtonRight(), "offset_x", -0.4f * UISize, "offset_y", -0.4f * UISize, "width", 0.8f * UISize, "height", 0.8f * UISize)).transform.localPosition = new Vector3(1.2f * UISize, 0f, 0f);
 		panel.transform.localPosition = new Vector3(0f, 100f, 1f);
 		foreach (string picture in new[] { "JumpOverObstacle", "JumpOver", "GlidingMan", "ComboMan", "BeatHermes", "RideSheep" })
 			Obj(picture, ui, new exSprite()).transform.localPosition = new Vector3(0f, 100f, 1f);

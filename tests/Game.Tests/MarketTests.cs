@@ -127,11 +127,11 @@ public class MarketTests
 		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
 		int lives = FM2_BonusLife.AdditionalLifes, coins = GameInfo.TotalCoin, lifeCost = FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().Cost;
-		HeadlessPlayer.Command("click 不死小强 icon(Clone)");
+		HeadlessPlayer.Command("click ingame_icon_extra_life(Clone)");
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 		Assert.Equal(coins - lifeCost, GameInfo.TotalCoin);
 		Assert.False(FM_QuickStart.NeedExecute);
-		HeadlessPlayer.Command("click 联邦快递 icon(Clone)");
+		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
 		Assert.True(FM_QuickStart.NeedExecute);
 		Assert.Equal(coins - lifeCost - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
 		// The hero comes out and the armed quick start puts him on the bull for its flight.
@@ -153,7 +153,7 @@ public class MarketTests
 		Run.PlaySurvival();
 		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
-		HeadlessPlayer.Command("click 联邦快递 icon(Clone)");
+		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
 		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
 		Run.RunOn(() => !(GameInfo.GetInstance().Player is PlayerBullRider));
