@@ -100,6 +100,36 @@ public class StoryTests
 		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).Stages.ContainsKey(1));
 	}
 
+	// Story level 5 from the level screen once the first four are cleared on the server: its fixed scenes in their order (the
+	// last one the 290th of the story scenes), its lessons (a tap goes on), to the finish line, with its stars saved.
+	[Fact]
+	public void StoryLevelFivePlaysItsFixedScenesToTheFinishLineAndSavesItsStars()
+	{
+		Run.From("MainMenu");
+		Servers.GameServers.Player player = HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", ""));
+		for (int i = 1; i <= 4; i++)
+			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
+		Connect.instance.GetStageInfo();
+		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 4);
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		Assert.Null(HeadlessPlayer.Command("click Level5"));
+		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
+		Run.UntilLoading();
+		StandIn.Run(8f);
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		Run.RunOn(() =>
+		{
+			if (Time.timeScale == 0f && GameObject.Find("tutorial").transform.localPosition.y == 0f)
+				Assert.Null(HeadlessPlayer.Command("click ButtonMid"));
+			return !MainThread.GetInstance().IsLevelPlaying;
+		}, 200f);
+		Assert.True(GameOverMenu.Showed);
+		Assert.Equal(3, PlayerPrefs.GetInt("levelstars5"));
+		Assert.False(Run.Logged("ArgumentOutOfRangeException"));
+		Run.Until(() => player.Stages.ContainsKey(5));
+	}
+
 	// Retry from the pause menu in level 1 starts the level again from its start, its lessons with it.
 	[Fact]
 	public void RetryFromThePauseMenuStartsTheLevelAgainWithItsLessons()
