@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Hole0", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Hole0", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse", "_other/SheepBag", "_other/SheepBagBang", "_obstacles/Sheepocabra" };
 
 	static GameObject RunTagged(GameObject go, string tag)
 	{
@@ -543,7 +543,7 @@ public static partial class Scenes
 		Obj("BackgroundController", null, Fields(new BackgroundController(), "backgroundArray", backgrounds));
 		Obj("ObjectiveController", null, new ObjectiveController());
 		Obj("ComboManager", null, new ComboManager());
-		Obj("SheepocabraOnHeadController", null, new SheepocabraOnHeadController());
+		Obj("SheepocabraOnHeadController", null, Fields(new SheepocabraOnHeadController(), "sheepocabraOnHead", s_SheepocabraOnHead));
 		Obj("TimeCounter", null, new TimeCounter());
 		Obj("DropBonus", null, new DropBonus());
 		// The shield bonus, whose state the drops and the Hermes battle ask after.

@@ -1,4 +1,6 @@
-// The sheep on the survival track and the hero riding one: the sheep, the rider and the dead sheep left when the ride ends.
+// The sheep on the survival track and the hero riding one: the sheep, the rider and the dead sheep left when the ride ends; the
+// sheep a rider brings into the Hermes battle; the night's sheepocabra.
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,6 +13,8 @@ public static partial class Scenes
 		clip.frameInfos.Add(new exSpriteAnimClip.FrameInfo { length = 0.5f });
 		return clip;
 	}
+
+	static SheepocabraOnHead s_SheepocabraOnHead;
 
 	static void SheepPrefabs()
 	{
@@ -39,5 +43,43 @@ public static partial class Scenes
 		});
 		// The sheep killed under the hero or left behind when the ride ends.
 		RunPrefab("_other/SheepCorpse", () => Obj("SheepCorpse", null, new Rigidbody(), new BoxCollider { size = new Vector3(1f, 1f, 1f) }, RunPooled(new SheepCorpse(), 2), new SheepCorpseCollision()));
+		// The sheep a rider brings into the Hermes battle: it falls, spinning through its free-fall sprites, and lands as a sheep on the
+		// track; a rider who jumps on it in the air bursts it into a falling bag.
+		RunPrefab("_other/SheepBag", () =>
+		{
+			GameObject go = RunTagged(Obj("SheepBag", null, new Rigidbody(), new SphereCollider { radius = 0.5f }, RunPooled(new SheepBag(), 1), new SheepBagMoveLogic(), new SheepBagCollision()), "SheepBag");
+			exAtlas atlas = new exAtlas { elements = Enumerable.Range(1, 7).Select(i => new exAtlas.Element { name = "sheep_freefall_" + i }).ToArray() };
+			Obj("visual", go.transform, Fields(new exSprite(), "atlas_", atlas), new Cmp_SheepBagVisual());
+			return go;
+		});
+		RunPrefab("_other/SheepBagBang", () =>
+		{
+			GameObject go = Obj("SheepBagBang", null, new Rigidbody(), new BoxCollider(), RunPooled(new SheepBagBang(), 1), new SheepBagBangCollision());
+			exSpriteAnimation anim = new exSpriteAnimation();
+			anim.animations.Add(SheepClip("anim_sheep_bang_bag", WrapMode.Once));
+			Obj("visual", go.transform, anim, new Cmp_SheepBagBangVisual());
+			return go;
+		});
+		// The sheepocabra on the hero's head: its model with the node it sits on, its two sound sources, the burst it dies in and the
+		// coins it then pays.
+		s_SheepocabraOnHead = StandIn.Asset(() =>
+		{
+			ModelSheme model = new ModelSheme();
+			GameObject go = Obj("SheepocabraOnHead", null, new BoxCollider(), new AudioSource(), new AudioSource());
+			GameObject visual = Obj("visual", go.transform, model);
+			model.namedObjects = new[] { Obj("body", visual.transform).transform };
+			CoinControl coin = StandIn.Asset(() => Obj("SheepocabraCoin", null, new CoinControl())).GetComponent<CoinControl>();
+			StandIn.Add(go, Fields(new SheepocabraOnHead { sheepocabraModel = model, visualTrans = visual.transform }, "pEffect", Obj("burst", go.transform, new ParticleSystem()).GetComponent<ParticleSystem>(), "coinGermesPrefab", coin));
+			return go;
+		}).GetComponent<SheepocabraOnHead>();
+		// The sheepocabra the night sends ahead of the hero: it hops at him, chases him once he is past it, is stomped from above
+		// or else sits on his head. Its two sound sources; its collider under it, above the ground at the height it comes in at.
+		RunPrefab("_obstacles/Sheepocabra", () =>
+		{
+			ModelSheme model = new ModelSheme();
+			GameObject go = RunTagged(Obj("Sheepocabra", null, new Rigidbody(), new CapsuleCollider { height = 1.6f, radius = 0.5f, center = new Vector3(0f, -0.9f, 0f) }, new AudioSource(), new AudioSource(), RunPooled(new Sheepocabra { sheepocabraModel = model }, 2), new CheepocabraCollision()), "Sheepocabra");
+			Obj("visual", go.transform, model);
+			return go;
+		});
 	}
 }

@@ -79,7 +79,7 @@ public class MarketTests
 		HeadlessPlayer.Command("click LevelPlayButton");
 		Run.UntilLoading();
 		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
+		Run.TapLoading();
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal("_outfit/HELMET/Antique", GameInfo.GetInstance().Player.GetComponentInChildren<OutfitLinker>().Instance.outfitPath);
 	}

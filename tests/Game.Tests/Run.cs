@@ -115,8 +115,8 @@ public static class Run
 	// there also make the hero jump).
 	public static void TapToStart()
 	{
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
+		TapLoading();
+		HeadlessPlayer.Command("wait 2.5");
 		if (GameTutorial.Instance.enabled)
 			HeadlessPlayer.Command("tap 200 400");
 	}
@@ -130,8 +130,20 @@ public static class Run
 		HeadlessPlayer.Command("click LevelPlayButton");
 		UntilLoading();
 		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		StandIn.Run(1f);
+		TapLoading();
+		StandIn.Run(0.5f);
+	}
+
+	// The loading screen takes its tap once the level's pool is built (a tap before that goes unheard, so the player taps again);
+	// it goes when the run starts.
+	public static void TapLoading()
+	{
+		Until(() =>
+		{
+			HeadlessPlayer.Command("tap 400 240");
+			StandIn.Run(0.5f);
+			return LoadingHints.Instance == null;
+		});
 	}
 
 	// Runs frames until done, as a player who jumps each barrier the hero comes near, onto each sheep, and into Hermes when he comes to be caught.

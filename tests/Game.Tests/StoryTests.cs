@@ -116,8 +116,8 @@ public class StoryTests
 		HeadlessPlayer.Command("click LevelPlayButton");
 		Run.UntilLoading();
 		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 5.5");
+		Run.TapLoading();
+		HeadlessPlayer.Command("wait 5");
 		Assert.True(GameInfo.GetInstance().GetRun() > 15f);
 		Assert.Null(HeadlessPlayer.Command("click InGamePauseButton"));
 		HeadlessPlayer.Command("wait 1");
