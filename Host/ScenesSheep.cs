@@ -38,7 +38,7 @@ public static partial class Scenes
 			ModelSheme body = new ModelSheme { clips = new[] { new AnimationClip { name = "Run1", length = 1f }, new AnimationClip { name = "Run2", length = 1f }, new AnimationClip { name = "Jump1", length = 1f }, new AnimationClip { name = "Jump2", length = 1f } } };
 			Obj("body", visual.transform, body);
 			StandIn.Add(visual, new Cmp_PlayerSheepRiderExVisual());
-			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
+			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "followSpeed", 2f, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 			return go;
 		});
 		// The sheep killed under the hero or left behind when the ride ends.
