@@ -156,11 +156,11 @@ public class MarketTests
 		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
 		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
-		Run.RunOn(() => !(GameInfo.GetInstance().Player is PlayerBullRider));
+		BullFalled bull = null;
+		Run.RunOn(() => (bull = bull ?? Object.FindObjectOfType<BullFalled>()) != null);
+		float landed = bull.transform.position.x;
 		Assert.IsType<Player>(GameInfo.GetInstance().Player);
 		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
-		BullFalled bull = Object.FindObjectOfType<BullFalled>();
-		float landed = bull.transform.position.x;
 		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.True(bull.transform.position.x > landed);
