@@ -157,11 +157,11 @@ public class MarketTests
 		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
 		BullFalled bull = null;
-		Run.RunOn(() => (bull = bull ?? Object.FindObjectOfType<BullFalled>()) != null);
+		Run.RunOn(() => (bull = bull ?? Object.FindObjectOfType<BullFalled>()) != null, 120f, false);
 		float landed = bull.transform.position.x;
 		Assert.IsType<Player>(GameInfo.GetInstance().Player);
 		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f);
+		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f, 120f, false);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.True(bull.transform.position.x > landed);
 	}

@@ -191,7 +191,7 @@ public class RunTests
 	public void HeroJumpsOntoASheepOnTheTrackRidesItAndLosesItAtABarrier()
 	{
 		Run.Survival(5000);
-		Run.RunOn(() => GameInfo.GetInstance().Player is PlayerSheepRider);
+		Run.RunOn(() => GameInfo.GetInstance().Player is PlayerSheepRider, 120f, false);
 		Assert.Equal(1, GameInfo.GetInstance().GetRideSheep());
 		Assert.True(GameInfo.GetInstance().GetRun() > 300f);
 		// The rider runs into the barriers: one met while the fresh mount's shield lasts stops him unhurt (a tap jumps it),

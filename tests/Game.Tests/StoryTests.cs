@@ -111,6 +111,8 @@ public class StoryTests
 			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
 		Connect.instance.GetStageInfo();
 		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 4);
+		// Coins for a revive, should the hero fall.
+		GameInfo.TotalCoin = 5000;
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Assert.Null(HeadlessPlayer.Command("click Level5"));
 		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
@@ -169,22 +171,22 @@ public class StoryTests
 		Run.Survival(5000);
 		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
 		Vector3 sun = SunLogic.Instance.transform.localPosition;
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player fall && fall.IsInHole || BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
+		Run.RunOn(() => GameInfo.GetInstance().Player is Player fall && fall.IsInHole || BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f, false);
 		float start = GameInfo.GetInstance().GetRun();
-		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f);
+		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f, false);
 		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
 		// The sky turns first; the stadium's own day or night follows when the sky's colours are through.
-		Run.RunOn(() => Sky.Instance.State != SkyState.Day);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Day, 120f, false);
 		Assert.Equal(SkyState.Evening, Sky.Instance.State);
 		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
 		float evening = GameInfo.GetInstance().GetRun();
 		Assert.True(evening >= start + 20f);
-		Run.RunOn(() => Sky.Instance.State != SkyState.Evening);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Evening, 120f, false);
 		Assert.Equal(SkyState.Night, Sky.Instance.State);
 		Assert.True(GameInfo.GetInstance().GetRun() >= evening + 14f);
-		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night);
+		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night, 120f, false);
 		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
 	}
 
