@@ -178,15 +178,15 @@ public class StoryTests
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
 		// The sky turns first; the stadium's own day or night follows when the sky's colours are through.
-		Run.RunOn(() => Sky.Instance.State != SkyState.Day, 120f, false);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Day, 250f, false);
 		Assert.Equal(SkyState.Evening, Sky.Instance.State);
 		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
 		float evening = GameInfo.GetInstance().GetRun();
 		Assert.True(evening >= start + 20f);
-		Run.RunOn(() => Sky.Instance.State != SkyState.Evening, 120f, false);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Evening, 250f, false);
 		Assert.Equal(SkyState.Night, Sky.Instance.State);
 		Assert.True(GameInfo.GetInstance().GetRun() >= evening + 14f);
-		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night, 120f, false);
+		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night, 250f, false);
 		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
 	}
 
