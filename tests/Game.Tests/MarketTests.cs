@@ -114,11 +114,11 @@ public class MarketTests
 		Assert.Equal(1000, player.Coins);
 	}
 
-	[Fact]
-	public void PowerUpsBoughtAtTheLevelStartApplyToTheRun()
+	// An account with 5000 coins and the given power-ups that has cleared the five story stages (survival is open), through
+	// Play on the survival card to the start board's icons.
+	static void AtTheStartBoard(params Servers.GameServers.Item[] items)
 	{
-		// The account has cleared the five story stages (survival is open) and holds quick start level 1 and extra life level 2.
-		Servers.GameServers.Player player = SignedIn(5000, new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 }, new Servers.GameServers.Item { ItemId = "1001", Level = 2, Number = 1 });
+		Servers.GameServers.Player player = SignedIn(5000, items);
 		for (int i = 1; i <= 5; i++)
 			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
 		Connect.instance.GetStageInfo();
@@ -126,6 +126,13 @@ public class MarketTests
 		Run.PlaySurvival();
 		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
+	}
+
+	[Fact]
+	public void PowerUpsBoughtAtTheLevelStartApplyToTheRun()
+	{
+		// The account holds quick start level 1 and extra life level 2.
+		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 }, new Servers.GameServers.Item { ItemId = "1001", Level = 2, Number = 1 });
 		int lives = FM2_BonusLife.AdditionalLifes, coins = GameInfo.TotalCoin, lifeCost = FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().Cost;
 		HeadlessPlayer.Command("click ingame_icon_extra_life(Clone)");
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
@@ -145,14 +152,7 @@ public class MarketTests
 	[Fact]
 	public void QuickStartBullFliesItsDistanceThenFallsAndTheHeroRunsOn()
 	{
-		Servers.GameServers.Player player = SignedIn(5000, new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
-		for (int i = 1; i <= 5; i++)
-			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
-		Connect.instance.GetStageInfo();
-		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
-		Run.PlaySurvival();
-		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
-		StandIn.Run(0.5f);
+		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
 		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
 		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;

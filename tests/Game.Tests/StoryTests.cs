@@ -66,19 +66,25 @@ public class StoryTests
 		Assert.NotEqual(GermesState.Beaten, Cmp_GermesControl.State);
 	}
 
+	// A story level as the level screen opens it: its button, Play, the loading screen's tap.
+	static void PlayLevel(int level)
+	{
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		Assert.Null(HeadlessPlayer.Command("click Level" + level));
+		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
+		Run.UntilLoading();
+		StandIn.Run(8f);
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+	}
+
 	// Story level 1 as the level screen offers it: its fixed scenes, its tutorial stops (a tap goes on), the finish line at 399 m.
 	[Fact]
 	public void StoryLevelOneStopsForItsTutorialsEndsAtTheFinishLineWithStarsAndUnlocksTheNextLevel()
 	{
 		Run.From("MainMenu");
 		StandIn.Run(2f);
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Assert.Null(HeadlessPlayer.Command("click Level1"));
-		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
-		Run.UntilLoading();
-		StandIn.Run(8f);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
+		PlayLevel(1);
 		int stops = 0;
 		while (MainThread.GetInstance().IsLevelPlaying && Time.time < 60f)
 		{
@@ -113,13 +119,7 @@ public class StoryTests
 		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 4);
 		// Coins for a revive, should the hero fall.
 		GameInfo.TotalCoin = 5000;
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Assert.Null(HeadlessPlayer.Command("click Level5"));
-		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
-		Run.UntilLoading();
-		StandIn.Run(8f);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
+		PlayLevel(5);
 		Run.RunOn(() =>
 		{
 			if (Time.timeScale == 0f && GameObject.Find("tutorial").transform.localPosition.y == 0f)
