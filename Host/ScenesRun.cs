@@ -279,10 +279,10 @@ public static partial class Scenes
 		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
 		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also,
 		// more often than those, a sheep running ahead on an empty stretch, to jump onto and ride, and, in the opening backdrop
-		// only, coins and a hole 25 m in, with 35 m of track after it.
+		// only, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too).
 		for (int n = 1; n <= 4; n++)
 		{
-			bool sheepLine = n == 2;
+			bool sheepLine = n == 2 || n == 4;
 			int k = n == 3 ? 1 : 3;
 			string[] ids = n == 3 ? new[] { "_obstacles/Sheep" } : n == 4 ? new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Hole0" } : new[] { "_obstacles/Coin", "_obstacles/Coin", "_obstacles/Barrier" };
 			RunPrefab("_scenes/_survival/scene" + n, () =>

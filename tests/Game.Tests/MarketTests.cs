@@ -19,9 +19,7 @@ public class MarketTests
 	// the server starts the main menu; the token login brings the coins in.
 	static Servers.GameServers.Player SignedIn(long coins, params Servers.GameServers.Item[] items)
 	{
-		lock (StandIn.LogLines)
-			StandIn.LogLines.Clear();
-		HeadlessPlayer.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		Run.Fresh();
 		StringContent form = new StringContent("iemi=" + Guid.NewGuid().ToString("N") + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
 		JsonElement data = JsonDocument.Parse(new HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result).RootElement.GetProperty("data");
 		Servers.GameServers.Player player = HeadlessPlayer.GameServers.FindPlayer(data.GetProperty("uid").GetString());
@@ -156,11 +154,16 @@ public class MarketTests
 		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
 		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
-		BullFalled bull = null;
-		Run.RunOn(() => (bull = bull ?? Object.FindObjectOfType<BullFalled>()) != null, 120f, false);
-		float landed = bull.transform.position.x;
-		Assert.IsType<Player>(GameInfo.GetInstance().Player);
+		Run.RunOn(() => GameInfo.GetInstance().Player is Player, 120f, false);
 		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
+		// Where the flight ends over a hole in the track, the hero drops into it and the stadium's new track leaves no bull.
+		BullFalled bull = Object.FindObjectOfType<BullFalled>();
+		if (bull == null)
+		{
+			Assert.True(((Player)GameInfo.GetInstance().Player).IsInHole);
+			return;
+		}
+		float landed = bull.transform.position.x;
 		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f, 120f, false);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.True(bull.transform.position.x > landed);
