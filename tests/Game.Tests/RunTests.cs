@@ -200,7 +200,8 @@ public class RunTests
 		while (!(GameInfo.GetInstance().Player is Player))
 		{
 			Assert.True(Time.time < 200f, "timed out at " + Time.time);
-			if (GameInfo.GetInstance().Player.rigidbody.velocity.x == 0f)
+			// (No hero for a moment while a hole switches the backdrop.)
+			if (GameInfo.GetInstance().Player != null && GameInfo.GetInstance().Player.rigidbody.velocity.x == 0f)
 				HeadlessPlayer.Command("tap 200 400");
 			else
 				StandIn.Frame();

@@ -104,32 +104,48 @@ public class StoryTests
 		Assert.Equal(1, PlayerPrefs.GetInt("playinglevel"));
 		Assert.True(Run.Logged("onEvent(LevelPassed, 过关到：1)"));
 		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).Stages.ContainsKey(1));
+
+		// Next opens level 2: a tap starts it, then its mission card (本关任务) holds the start until resumed.
+		HeadlessPlayer.Command("wait 3");
+		Assert.Null(HeadlessPlayer.Command("click LevelNextButton"));
+		HeadlessPlayer.Command("wait 8");
+		HeadlessPlayer.Command("tap 400 240");
+		HeadlessPlayer.Command("wait 3");
+		Assert.Contains("本关任务", HeadlessPlayer.Command("screen"));
+		Assert.Null(HeadlessPlayer.Command("click InGameResume"));
+		HeadlessPlayer.Command("wait 5");
+		Assert.Equal(2, LevelControl.Instance.currentLevel);
+		Assert.True(MainThread.GetInstance().IsLevelPlaying && Time.timeScale > 0f && GameInfo.GetInstance().GetRun() > 10f, "run " + GameInfo.GetInstance().GetRun());
 	}
 
-	// Story level 5 from the level screen once the first four are cleared on the server: its fixed scenes in their order (the
-	// last one the 290th of the story scenes), its lessons (a tap goes on), to the finish line, with its stars saved.
-	[Fact]
-	public void StoryLevelFivePlaysItsFixedScenesToTheFinishLineAndSavesItsStars()
+	// Story levels from the level screen once the ones before are cleared on the server: their lessons (a tap on the lesson's
+	// button goes on), to the finish line, with the stars saved. Level 2's battle is followed by a hole into the stadium, where
+	// the finish is; level 4 ends on the bull; level 5 plays its fixed scenes in their order (the last one the 290th story scene).
+	[Theory]
+	[InlineData(2)]
+	[InlineData(4)]
+	[InlineData(5)]
+	public void StoryLevelPlaysFromTheLevelScreenToItsFinishLineAndSavesItsStars(int level)
 	{
 		Run.From("MainMenu");
 		Servers.GameServers.Player player = HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", ""));
-		for (int i = 1; i <= 4; i++)
+		for (int i = 1; i < level; i++)
 			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
 		Connect.instance.GetStageInfo();
-		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 4);
+		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == level - 1);
 		// Coins for a revive, should the hero fall.
 		GameInfo.TotalCoin = 5000;
-		PlayLevel(5);
+		PlayLevel(level);
 		Run.RunOn(() =>
 		{
 			if (Time.timeScale == 0f && GameObject.Find("tutorial").transform.localPosition.y == 0f)
-				Assert.Null(HeadlessPlayer.Command("click ButtonMid"));
+				Assert.Contains(null, new[] { "ButtonMid", "ButtonLeft", "ButtonRight" }.Select(b => HeadlessPlayer.Command("click " + b)).ToArray());
 			return !MainThread.GetInstance().IsLevelPlaying;
 		}, 200f);
 		Assert.True(GameOverMenu.Showed);
-		Assert.Equal(3, PlayerPrefs.GetInt("levelstars5"));
+		Assert.Equal(3, PlayerPrefs.GetInt("levelstars" + level));
 		Assert.False(Run.Logged("ArgumentOutOfRangeException"));
-		Run.Until(() => player.Stages.ContainsKey(5));
+		Run.Until(() => player.Stages.ContainsKey(level));
 	}
 
 	// Retry from the pause menu in level 1 starts the level again from its start, its lessons with it.
