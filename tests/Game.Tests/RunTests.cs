@@ -186,29 +186,39 @@ public class RunTests
 	}
 
 	// Past 300 m the track puts sheep in the hero's way: he jumps onto one and rides it until a barrier met without the
-	// mount's shield throws him off and leaves the dead sheep behind.
+	// mount's shield throws him off and leaves the dead sheep behind. (The track is random, from the clock: a run where no
+	// sheep is met while the cloak lasts, or where Hermes takes the rider into a battle, is run again.)
 	[Fact]
 	public void HeroJumpsOntoASheepOnTheTrackRidesItAndLosesItAtABarrier()
 	{
-		Run.Survival(5000);
-		Run.RunOn(() => GameInfo.GetInstance().Player is PlayerSheepRider, 120f, false);
-		Assert.Equal(1, GameInfo.GetInstance().GetRideSheep());
-		Assert.True(GameInfo.GetInstance().GetRun() > 300f);
-		// The rider runs into the barriers: one met while the fresh mount's shield lasts stops him unhurt (a tap jumps it),
-		// one met without it throws him off.
-		int hits = GameInfo.GetInstance().BarrierCollision;
-		while (!(GameInfo.GetInstance().Player is Player))
+		for (int attempt = 1; ; attempt++)
 		{
-			Assert.True(Time.time < 200f, "timed out at " + Time.time);
-			// (No hero for a moment while a hole switches the backdrop.)
-			if (GameInfo.GetInstance().Player != null && GameInfo.GetInstance().Player.rigidbody.velocity.x == 0f)
-				HeadlessPlayer.Command("tap 200 400");
-			else
-				StandIn.Frame();
+			Assert.True(attempt <= 3, "no ride ended at a barrier in three runs");
+			Run.Survival(5000);
+			while (!(GameInfo.GetInstance().Player is PlayerSheepRider) && Time.time < 120f)
+				Run.Step(false);
+			if (!(GameInfo.GetInstance().Player is PlayerSheepRider))
+				continue;
+			Assert.Equal(1, GameInfo.GetInstance().GetRideSheep());
+			Assert.True(GameInfo.GetInstance().GetRun() > 300f);
+			// The rider runs into the barriers: one met while the fresh mount's shield lasts stops him unhurt (a tap jumps it),
+			// one met without it throws him off.
+			int hits = GameInfo.GetInstance().BarrierCollision;
+			while (GameInfo.GetInstance().Player is PlayerSheepRider rider)
+			{
+				Assert.True(Time.time < 200f, "timed out at " + Time.time);
+				if (rider.rigidbody.velocity.x == 0f)
+					HeadlessPlayer.Command("tap 200 400");
+				else
+					StandIn.Frame();
+			}
+			if (!(GameInfo.GetInstance().Player is Player))
+				continue;
+			Assert.True(GameInfo.GetInstance().BarrierCollision > hits);
+			Assert.True(MainThread.GetInstance().IsLevelPlaying);
+			Assert.True(GameInfo.GetInstance().SheepMeters > 10f, "ridden " + GameInfo.GetInstance().SheepMeters);
+			Assert.NotEmpty(Object.FindObjectsOfType(typeof(SheepCorpse)));
+			return;
 		}
-		Assert.True(GameInfo.GetInstance().BarrierCollision > hits);
-		Assert.True(MainThread.GetInstance().IsLevelPlaying);
-		Assert.True(GameInfo.GetInstance().SheepMeters > 10f, "ridden " + GameInfo.GetInstance().SheepMeters);
-		Assert.NotEmpty(Object.FindObjectsOfType(typeof(SheepCorpse)));
 	}
 }
