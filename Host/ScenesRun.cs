@@ -275,11 +275,11 @@ public static partial class Scenes
 			StandIn.Add(go, cloak);
 			return go;
 		});
-		// The hole in the track that drops the run into the other backdrop (the stadium first).
+		// The hole in the track that drops the run into the other backdrop (from the stadium into hell, from the frozen world back).
 		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
 		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also,
-		// more often than those, a sheep running ahead on an empty stretch, to jump onto and ride, and, in the opening backdrop
-		// only, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too).
+		// more often than those, a sheep running ahead on an empty stretch, to jump onto and ride, and, in the stadium and the
+		// frozen world, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too).
 		for (int n = 1; n <= 4; n++)
 		{
 			bool sheepLine = n == 2 || n == 4;
@@ -299,7 +299,7 @@ public static partial class Scenes
 					"priority", n == 4 ? 3 : n == 3 ? 2 : 1,
 					"sheepRider", sheepLine);
 				if (n == 4)
-					info.BGType = BackgroundType.NONE;
+					info.BGType = BackgroundType.STADION | BackgroundType.FROZEN;
 				return Obj(sheepLine ? "sheepLine" : "ground", null, info);
 			});
 		}
@@ -540,7 +540,6 @@ public static partial class Scenes
 			backgrounds[i] = new BgBase { bgType = bgTypes[i] };
 			Obj("Background" + bgTypes[i], null, Fields(new MaterialColorController(), "matArray", new[] { new Material(Shader.Find("Custom/Atlas/Flat")) }), backgrounds[i]);
 		}
-		Obj("BackgroundController", null, Fields(new BackgroundController(), "backgroundArray", backgrounds));
 		Obj("ObjectiveController", null, new ObjectiveController());
 		Obj("ComboManager", null, new ComboManager());
 		Obj("SheepocabraOnHeadController", null, Fields(new SheepocabraOnHeadController(), "sheepocabraOnHead", s_SheepocabraOnHead));
@@ -555,6 +554,8 @@ public static partial class Scenes
 		LevelGenerator generator = new LevelGenerator();
 		Obj("LevelGenerator", null, generator);
 		Obj("LevelController", null, Fields(new LevelController(), "levelGenerator", generator));
+		// After the level's controller: a run starts in the stadium, whose switch clears the pool the generator holds.
+		Obj("BackgroundController", null, Fields(new BackgroundController(), "backgroundArray", backgrounds, "startBackground", BackgroundType.STADION));
 		// The falling statue tells this scene's generator to open the game over.
 		Fields(((GameObject)Resources.Load("_obstacles/HighScoreStatueFall")).GetComponent<StatueFall>(), "levelGenerator", generator);
 		Obj("PlayerSpawner", null, new PlayerSpawner());

@@ -161,7 +161,7 @@ public static partial class Scenes
 		StandIn.Add(go, Fields(new MaterialColorController(), "matArray", new[] { new Material(Shader.Find("Custom/Atlas/Flat")) { name = "StadionAtlas" } }));
 		StandIn.Add(go, new StateCheckOpertator());
 		StandIn.Add(go, background);
-		StandIn.Add(go, Fields(stadium, "nychEveningFirst", 20, "nychEveningRandom", new[] { 300 }, "nychEveningMin", 300, "nychNigth", 15, "nychSunrise", 300, "nychDay", 200, "changeTimeNych", new[] { 1f, 1f, 1f, 1f }));
+		StandIn.Add(go, Fields(stadium, "nychEveningFirst", 300, "nychEveningRandom", new[] { 300 }, "nychEveningMin", 300, "nychNigth", 15, "nychSunrise", 300, "nychDay", 200, "changeTimeNych", new[] { 1f, 1f, 1f, 1f }));
 		BackgroundController controller = Object.FindObjectOfType<BackgroundController>();
 		BgBase[] backgrounds = (BgBase[])typeof(BackgroundController).GetField("backgroundArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
 		backgrounds[0] = stadium;

@@ -119,10 +119,12 @@ public class StoryTests
 	}
 
 	// Story levels from the level screen once the ones before are cleared on the server: their lessons (a tap on the lesson's
-	// button goes on), to the finish line, with the stars saved. Level 2's battle is followed by a hole into the stadium, where
-	// the finish is; level 4 ends on the bull; level 5 plays its fixed scenes in their order (the last one the 290th story scene).
+	// button goes on), to the finish line, with the stars saved. Levels start in the stadium: level 2's battle there turns it
+	// to the frozen world, whose hole returns to the stadium, where the finish is; level 3's turns it to hell, where the finish
+	// is; level 4 ends on the bull; level 5 plays its fixed scenes in their order (the last one the 290th story scene).
 	[Theory]
 	[InlineData(2)]
+	[InlineData(3)]
 	[InlineData(4)]
 	[InlineData(5)]
 	public void StoryLevelPlaysFromTheLevelScreenToItsFinishLineAndSavesItsStars(int level)
@@ -179,32 +181,30 @@ public class StoryTests
 		Assert.DoesNotContain("tutorialText", HeadlessPlayer.Command("screen"));
 	}
 
-	// In a survival run a fall into a hole in the track switches to the stadium, by day; 20 m on the sky turns to evening,
-	// 15 m later night falls and the sun has set.
+	// A survival run starts in the stadium by day; 300 m on the sky turns to evening, 15 m later night falls and the sun has
+	// set. From 300 m on a fall into a hole in the track drops the run into hell.
 	[Fact]
-	public void HoleSwitchesTheRunToTheStadiumByDayAndEveningThenNightFollowByDistance()
+	public void SurvivalStartsInTheStadiumWhoseEveningAndNightFollowByDistanceAndAHoleDropsIntoHell()
 	{
 		Run.Survival(5000);
-		Assert.Equal(BackgroundType.NONE, BackgroundController.Instance.CurrentBG);
-		Vector3 sun = SunLogic.Instance.transform.localPosition;
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player fall && fall.IsInHole || BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f, false);
-		float start = GameInfo.GetInstance().GetRun();
-		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.NONE, 200f, false);
 		Assert.Equal(BackgroundType.STADION, BackgroundController.Instance.CurrentBG);
 		Assert.True(GameObject.Find("BackgroundSTADION").activeInHierarchy);
 		Assert.Equal(SkyState.Day, BackgroundController.Instance.CurrentNychthemeron());
+		Vector3 sun = SunLogic.Instance.transform.localPosition;
 		// The sky turns first; the stadium's own day or night follows when the sky's colours are through.
-		Run.RunOn(() => Sky.Instance.State != SkyState.Day, 250f, false);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Day, 200f, false);
 		Assert.Equal(SkyState.Evening, Sky.Instance.State);
-		Assert.False(GameInfo.GetInstance().Player is Player back && back.IsInHole);
 		float evening = GameInfo.GetInstance().GetRun();
-		// (The stadium counts from its switch, within the frame the hero drops.)
-		Assert.True(evening >= start + 19.5f, evening + " from " + start);
-		Run.RunOn(() => Sky.Instance.State != SkyState.Evening, 250f, false);
+		Assert.True(evening >= 300f, "evening at " + evening);
+		Run.RunOn(() => Sky.Instance.State != SkyState.Evening, 200f, false);
 		Assert.Equal(SkyState.Night, Sky.Instance.State);
 		Assert.True(GameInfo.GetInstance().GetRun() >= evening + 14f);
-		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night, 250f, false);
+		Run.RunOn(() => BackgroundController.Instance.CurrentNychthemeron() == SkyState.Night, 200f, false);
 		Assert.True(SunLogic.Instance.transform.localPosition.y < sun.y);
+
+		Run.RunOn(() => BackgroundController.Instance.CurrentBG != BackgroundType.STADION, 300f, false);
+		Assert.Equal(BackgroundType.INFERNO, BackgroundController.Instance.CurrentBG);
+		Assert.True(GameObject.Find("BackgroundINFERNO").activeInHierarchy);
 	}
 
 	// Hermes' states as his control reports them to its listeners (the distance reports left out).
