@@ -1,6 +1,5 @@
 // The market's jobs (JOBS.md 16-21) and the rules they rest on: upgrade costs and levels, helmets saved and restored, store purchases.
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -156,7 +155,7 @@ public class MarketTests
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
 		Run.RunOn(() => GameInfo.GetInstance().Player is Player, 120f, false);
 		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
-		// Where the flight ends over a hole in the track, the hero drops into it and the stadium's new track leaves no bull.
+		// Where the flight ends over a hole in the track, the hero drops into it and the new backdrop's track leaves no bull.
 		BullFalled bull = Object.FindObjectOfType<BullFalled>();
 		if (bull == null)
 		{
