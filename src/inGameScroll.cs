@@ -189,6 +189,8 @@ public class inGameScroll : MonoBehaviour, IMainThread
             Hide();
             return;
         }
+        // The scroll's buy-out button takes taps from the time the scroll is given its mission.
+        GetComponentInChildren<InGameCancelMissionButton>().Show();
         SetMissionText();
         icon.SetIcon(currentObjective.Icon);
         icon.SetStarsByDifficult(currentObjective.Difficult);
@@ -207,8 +209,6 @@ public class inGameScroll : MonoBehaviour, IMainThread
             Debug.LogWarning("Petya, Objective = null!");
             return;
         }
-        // The scroll's buy-out button takes taps while the scroll shows.
-        GetComponentInChildren<InGameCancelMissionButton>().Show();
 
         // A finished objective moves to Success unless it was bought (ThankYou), so a bought
         // mission is not stamped.

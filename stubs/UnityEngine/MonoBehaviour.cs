@@ -20,7 +20,7 @@ namespace UnityEngine
 		}
 		public void StopAllCoroutines() { StandIn.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { StandIn.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { StandIn.AddInvoke(this, methodName, time); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -29,7 +29,6 @@ namespace UnityEngine
 	{
 		internal IEnumerator m_Routine;
 		internal MonoBehaviour m_Owner;
-		internal string m_MethodName;
 		internal object m_Wait;
 		internal float m_WaitUntil;
 		internal int m_MinFrame;

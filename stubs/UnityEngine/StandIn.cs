@@ -35,7 +35,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public float time;
-			public float repeat;
 		}
 
 		// ---- scenes and assets, for the host ----
@@ -411,7 +410,7 @@ namespace UnityEngine
 				Call(mb, "OnDestroy", null, out bool found2);
 			}
 			StopCoroutines(mb, co => true);
-			CancelInvoke(mb, null);
+			CancelInvoke(mb);
 			s_Behaviours.Remove(mb);
 		}
 
@@ -582,16 +581,10 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_Routine = routine, m_Owner = owner, m_MethodName = MethodName(routine) };
+			Coroutine c = new Coroutine { m_Routine = routine, m_Owner = owner };
 			s_Coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-
-		static string MethodName(IEnumerator routine)
-		{
-			string n = routine.GetType().Name;
-			return n.StartsWith("<") && n.IndexOf('>') > 1 ? n.Substring(1, n.IndexOf('>') - 1) : n;
 		}
 
 		static void Step(Coroutine c)
@@ -638,14 +631,14 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour target, string method, float time)
 		{
-			s_Invokes.Add(new Invocation { target = target, method = method, time = Time.time + time, repeat = repeat });
+			s_Invokes.Add(new Invocation { target = target, method = method, time = Time.time + time });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target, string method)
+		internal static void CancelInvoke(MonoBehaviour target)
 		{
-			s_Invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+			s_Invokes.RemoveAll(i => i.target == (object)target);
 		}
 
 		static void RunInvokes()
@@ -659,12 +652,8 @@ namespace UnityEngine
 				}
 				if (Time.time < i.time || !s_Invokes.Contains(i))
 					continue;
-				if (i.repeat > 0f)
-					i.time += i.repeat;
-				else
-					s_Invokes.Remove(i);
-				if (i.target.isActiveAndEnabled || i.repeat <= 0f)
-					Call(i.target, i.method, null, out bool found);
+				s_Invokes.Remove(i);
+				Call(i.target, i.method, null, out bool found);
 			}
 		}
 

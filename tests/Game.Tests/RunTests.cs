@@ -86,6 +86,9 @@ public class RunTests
 		for (int tap = 0; tap < 3; tap++)
 			Assert.Null(HeadlessPlayer.Command("click InGameScroll1Cancel"));
 		Assert.Equal("谢谢!", GameObject.Find("InGameScroll1Text").GetComponent<exSpriteFont>().text);
+		// The button went with the buy-out: a further tap in this pause leaves the thanks.
+		HeadlessPlayer.Command("click InGameScroll1Cancel");
+		Assert.Equal("谢谢!", GameObject.Find("InGameScroll1Text").GetComponent<exSpriteFont>().text);
 		Assert.True(second.Comleated);
 		Assert.NotSame(second, ObjectiveController.Instance.Slots[1]);
 		Assert.Equal(coins - second.Ransom, GameInfo.TotalCoin);

@@ -6,7 +6,6 @@ public static class EtceteraAndroid
 {
 	// Title, message and button labels of the alert on screen; null when none is open.
 	public static string[] StandInOpenAlert;
-	public static bool StandInProgressDialogShown;
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
@@ -27,13 +26,11 @@ public static class EtceteraAndroid
 
 	public static void showProgressDialog(string title, string message)
 	{
-		StandInProgressDialogShown = true;
 		Debug.Log("[EtceteraAndroid] progress dialog \"" + title + "\": " + message);
 	}
 
 	public static void hideProgressDialog()
 	{
-		StandInProgressDialogShown = false;
 		Debug.Log("[EtceteraAndroid] progress dialog hidden");
 	}
 
