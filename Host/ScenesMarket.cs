@@ -283,19 +283,10 @@ public static partial class Scenes
 		return StandIn.Add(go, new PanelOfPay { ButtonApay = apay, ButtonSMS = sms, AllToggleBtn = toggles, PayText = text });
 	}
 
-	// The popups' manager with its gift and paper popups, and the gift manager (first gift a helmet, later ones coin packs by chance).
-	static void GiftPopups()
+	// The popups' manager with its paper popup, and the gift manager the debug build's event helmets go through (special
+	// gifts are off in this version: EventTimer.IsEvent is false).
+	static void Popups()
 	{
-		GameObject gift = StandIn.Asset(() =>
-		{
-			TextGenerator text = Obj("PopupTextGenerator", null, Fields(new TextGenerator(), "material", Mat())).GetComponent<TextGenerator>();
-			GameObject go = Obj("PopupGift", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() });
-			go.layer = LayerMask.NameToLayer("UI_Components");
-			Transform textParent = Obj("Text", go.transform).transform;
-			Transform rays = Obj("Rays", go.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
-			StandIn.Add(go, Fields(new PopupGift(), "prefabTextGen", text, "textParent", textParent, "rays", rays, "boundSize", new Vector2(1.2f, 0.8f) * UISize));
-			return go;
-		});
 		// The paper popup: its text and up to three buttons (OK, No, Cancel), each with its label and the label's shadow.
 		GameObject paper = StandIn.Asset(() =>
 		{
@@ -314,21 +305,15 @@ public static partial class Scenes
 				"bOK", Button("PopupOK", -0.3f, -0.25f), "bNo", Button("PopupNo", 0.3f, -0.25f), "bCancel", Button("PopupCancel", 0f, -0.4f)));
 			return go;
 		});
-		Obj("PopupManager", null, Fields(new PopupManager(), "prefabPopupGift", gift, "prefabPopupPaper", paper));
-		GameObject coin = StandIn.Asset(() => Obj("GiftCoin", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }));
-		Type giftType = typeof(PopupGiftManager).GetNestedType("CoinsGift", BindingFlags.NonPublic);
-		int[][] packs = { new[] { 1000, 60 }, new[] { 3000, 30 }, new[] { 10000, 10 } };
-		Array chances = Array.CreateInstance(giftType, packs.Length);
-		for (int i = 0; i < packs.Length; i++)
-			chances.SetValue(Fields(Activator.CreateInstance(giftType), "coinsCount", packs[i][0], "chance", packs[i][1]), i);
-		Obj("PopupGiftManager", null, Fields(new PopupGiftManager(), "giftCoinPrefab", coin, "coinPacksChances", chances));
+		Obj("PopupManager", null, Fields(new PopupManager(), "prefabPopupPaper", paper));
+		Obj("PopupGiftManager", null, new PopupGiftManager());
 	}
 
 	static partial void RunMarket(Transform ui)
 	{
 		Market(ui, false);
 		CoinPlate(ui);
-		GiftPopups();
+		Popups();
 		// The level-start board offers the market's own extra life and quick start (their levels are children there).
 		FM2_LevelStartMarket start = UnityEngine.Object.FindObjectOfType(typeof(FM2_LevelStartMarket)) as FM2_LevelStartMarket;
 		if (start != null)

@@ -128,19 +128,14 @@ public class MarketTests
 	[Fact]
 	public void PowerUpsBoughtAtTheLevelStartApplyToTheRun()
 	{
-		// The account holds quick start level 1 and extra life level 2.
-		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 }, new Servers.GameServers.Item { ItemId = "1001", Level = 2, Number = 1 });
+		// The account holds extra life level 2.
+		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1001", Level = 2, Number = 1 });
 		int lives = FM2_BonusLife.AdditionalLifes, coins = GameInfo.TotalCoin, lifeCost = FM2_PowerUpBase.GetPowerUp<FM2_BonusLife>().Cost;
 		HeadlessPlayer.Command("click ingame_icon_extra_life(Clone)");
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 		Assert.Equal(coins - lifeCost, GameInfo.TotalCoin);
-		Assert.False(FM_QuickStart.NeedExecute);
-		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
-		Assert.True(FM_QuickStart.NeedExecute);
-		Assert.Equal(coins - lifeCost - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
-		// The hero comes out and the armed quick start puts him on the bull for its flight.
-		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
-		Assert.False(FM_QuickStart.NeedExecute);
+		// The hero comes out and runs with the extra life.
+		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 	}
 
@@ -150,8 +145,13 @@ public class MarketTests
 	public void QuickStartBullFliesItsDistanceThenFallsAndTheHeroRunsOn()
 	{
 		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
+		int coins = GameInfo.TotalCoin;
 		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
+		Assert.True(FM_QuickStart.NeedExecute);
+		Assert.Equal(coins - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
+		// The hero comes out and the armed quick start puts him on the bull for its flight.
 		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
+		Assert.False(FM_QuickStart.NeedExecute);
 		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
 		Run.RunOn(() => GameInfo.GetInstance().Player is Player, 120f, false);
 		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
@@ -208,41 +208,6 @@ public class MarketTests
 	{
 		exSprite icon = GameObject.Find("RestoreIcon").GetComponent<exSprite>();
 		return icon.atlas.elements[icon.index].name;
-	}
-
-	[Fact]
-	public void ASpecialGiftIsGrantedOnceWhenItsPopupCloses()
-	{
-		Run.From("MainMenu");
-		PlayerPrefs.SetInt("playinglevel", 0);
-		StandIn.Frames(5);
-		Run.PlaySurvival();
-		Assert.Equal("DefaultScene", Application.loadedLevelName);
-		OutfitItem wing = OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET].First(h => h.outfitName == "金色飞贼");
-		// A special bonus placed on the track starts the rewards; each one picked up counts.
-		SpecialRewards.Initialize();
-		for (int i = SpecialRewards.Instance.COUNT_TO_GIFT; i > 0; i--)
-			BonusSpecial.AddBonus();
-		StandIn.Frames(2);
-		Assert.NotNull(GameObject.Find("PopupGift(Clone)"));
-		Assert.False(OutfitManager.IsBought(wing));
-		HeadlessPlayer.Command("key Escape");
-		StandIn.Run(1f);
-		Assert.Null(GameObject.Find("PopupGift(Clone)"));
-		Assert.True(OutfitManager.IsBought(wing));
-		Assert.Equal(0, BonusSpecial.Collected);
-		Assert.Equal(1, PlayerPrefsWrapper.GetInt("SpecialCount"));
-		// The next gift can't be that helmet again: with no gift helmet left it is coins, added once to the run's coins.
-		int coins = GameInfo.GetInstance().GetCoin();
-		for (int i = SpecialRewards.Instance.COUNT_TO_GIFT; i > 0; i--)
-			BonusSpecial.AddBonus();
-		StandIn.Frames(2);
-		HeadlessPlayer.Command("key Escape");
-		StandIn.Run(1f);
-		int gift = GameInfo.GetInstance().GetCoin() - coins;
-		Assert.Contains(gift, new[] { 1000, 3000, 10000 });
-		StandIn.Run(1f);
-		Assert.Equal(coins + gift, GameInfo.GetInstance().GetCoin());
 	}
 
 	[Fact]

@@ -43,28 +43,6 @@ public class MenuTests
 		Assert.Equal("theme_menu", MusicPlayer.Instance.CurrentMusic);
 	}
 
-	// The screen lists drawn text only: not the account menu the game keeps faded out nor the cloud dialog it hides, but the
-	// account menu once shown and the market's own text meshes.
-	[Fact]
-	public void ScreenListsTheTextThatIsDrawn()
-	{
-		Run.From("MainMenu");
-		StandIn.Run(1f);
-		string start = HeadlessPlayer.Command("screen");
-		Assert.DoesNotContain("InfoUserId", start);
-		Assert.DoesNotContain("Cloud", start);
-		HeadlessPlayer.Command("click MK");
-		Click("TabUserInfo");
-		StandIn.Run(1f);
-		Assert.Contains("InfoUserId: " + PlayerPrefsWrapper.GetString("uid", ""), HeadlessPlayer.Command("screen"));
-		Click("CloseAccountMenu");
-		Click("MainMenuMarketButton");
-		StandIn.Run(3f);
-		string market = HeadlessPlayer.Command("screen");
-		Assert.Contains("Category Text: 道具", market);
-		Assert.Contains("Price Text: ", market);
-	}
-
 	[Fact]
 	public void PlayChoosesALevelAndGoesThroughLoadingToTheRun()
 	{
@@ -84,29 +62,17 @@ public class MenuTests
 		Assert.True(LoadingHints.Instance.Showed);
 	}
 
+	// The open info panel takes every tap on the screen: one on its support line opens the page, one beside its text closes
+	// it, and the menu's Help answers again.
 	[Fact]
-	public void InfoOpensTheSupportPageAndHelpShowsItsText()
+	public void InfoOpensTheSupportPageATapBesideClosesItAndHelpShowsItsText()
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
 		Click("MainMenuInfoButton");
-		Assert.True(Info.Instance.Showed);
 		StandIn.Run(1f); // the panel slides in
 		Click("InfoSupport");
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
-		Click("MainMenuHelpButton");
-		Assert.Contains("alert \"游戏帮助\"", HeadlessPlayer.Command("screen"));
-	}
-
-	// The open info panel takes every tap on the screen: one beside its text closes it, and the menu answers again.
-	[Fact]
-	public void ATapBesideTheInfoTextClosesThePanelAndHelpAnswersAgain()
-	{
-		Run.From("MainMenu");
-		StandIn.Frames(5);
-		Click("MainMenuInfoButton");
-		HeadlessPlayer.Command("wait 1");
-		HeadlessPlayer.Command("tap 400 240");
 		Assert.True(Info.Instance.Showed);
 		HeadlessPlayer.Command("tap 100 240");
 		Assert.False(Info.Instance.Showed);

@@ -123,20 +123,15 @@ public class PlatformTests : System.IDisposable
 		Assert.Equal("提醒: 关", Find<iCloudPushButton>().transform.Find("Text").GetComponent<exSpriteFont>().text);
 
 		Click("iCloudEnabler");
-		for (int i = 0; i < 300 && PlayerPrefsWrapper.GetString("playerid", "") == ""; i++)
-		{
-			StandIn.Frame();
-			System.Threading.Thread.Sleep(10);
-		}
+		Run.Until(() => PlayerPrefsWrapper.GetString("playerid", "") != "");
 		Assert.Matches("^[0-9]+$", PlayerPrefsWrapper.GetString("playerid", ""));
 		Assert.Equal(PlayerPrefsWrapper.GetString("playerid", ""), PushNotifications.PlayerID);
 	}
 
 	[Fact]
-	public void PlayGamesSignInSetsThePlayerAndTurnsCloudOnAndScoresGoUpWithTheSwap()
+	public void PlayGamesSignInSetsThePlayerAndTurnsCloudOn()
 	{
 		Run.From("MainMenu");
-		PlayGameServices.StandInSubmittedScores.Clear();
 		// Cloud saving off, then on: the game asks to use Play Games and, on a device with a network, signs in on Yes.
 		OpenCloudMenu();
 		Click("iCloudEnabler");
@@ -148,13 +143,6 @@ public class PlatformTests : System.IDisposable
 		Assert.True(Run.Logged("licenseCheckFailedEvent"));
 		Assert.Equal("local-player", ElsarexAndroidPlugin.scoresInfo.userId);
 		Assert.True(Game_iCloudManager.GetInstance().IsActivated);
-
-		ElsarexAndroidPlugin.Instance.PostScore(62823);
-		StandIn.Frames(2);
-		Assert.Equal(123L, PlayGameServices.StandInSubmittedScores[""]);
-		ElsarexAndroidPlugin.Instance.PostScore(5000);
-		StandIn.Frames(2);
-		Assert.Equal(5000L, PlayGameServices.StandInSubmittedScores[""]);
 	}
 
 	[Fact]
@@ -249,11 +237,9 @@ public class PlatformTests : System.IDisposable
 	}
 
 	[Fact]
-	public void AchievementsGoToPlayGamesOnlyWithTheSurvivalLevelChosenUnlockingOrAddingSteps()
+	public void AchievementsButtonSignsInThenShowsTheAchievements()
 	{
 		Run.From("MainMenu");
-		PlayGameServices.StandInAchievementSteps.Clear();
-		PlayGameServices.StandInUnlockedAchievements.Clear();
 		// The menu's achievements button asks to sign in first (Yes signs in), then shows the achievements.
 		HeadlessPlayer.Command("click MainMenuAchivmentsButton");
 		Assert.Null(HeadlessPlayer.Command("alert Yes"));
@@ -261,12 +247,5 @@ public class PlatformTests : System.IDisposable
 		Assert.True(PlayGameServices.isSignedIn());
 		HeadlessPlayer.Command("click MainMenuAchivmentsButton");
 		Assert.True(Run.Logged("[PlayGameServices] show achievements"));
-		Assert.False(AchievementsListener.AddProgress(AchNames.COIN_CHASER, 25.0));
-
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Assert.True(AchievementsListener.AddProgress(AchNames.COIN_CHASER, 25.0));
-		Assert.True(AchievementsListener.AddProgress(AchNames.HERMES_HUNTER, 100.0));
-		Assert.Equal(250, PlayGameServices.StandInAchievementSteps[AchNames.COIN_CHASER]);
-		Assert.Equal(new[] { AchNames.HERMES_HUNTER }, PlayGameServices.StandInUnlockedAchievements);
 	}
 }

@@ -77,15 +77,13 @@ public static class Run
 		return v;
 	}
 
-	// Replies arrive in wall-clock time, so frames run until the game shows the awaited result.
+	// Frames run until the game shows the awaited result (a server's reply comes by the frame that asks for it).
 	public static void Until(Func<bool> done)
 	{
-		System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
-		while (!done())
+		for (int frame = 0; !done(); frame++)
 		{
-			Assert.True(sw.Elapsed.TotalSeconds < 60, "timed out");
+			Assert.True(frame < 20000, "timed out");
 			StandIn.Frame();
-			System.Threading.Thread.Sleep(2);
 		}
 	}
 

@@ -73,8 +73,7 @@ public class StoryTests
 		Assert.Null(HeadlessPlayer.Command("click Level" + level));
 		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
 		Run.UntilLoading();
-		StandIn.Run(8f);
-		HeadlessPlayer.Command("tap 400 240");
+		Run.TapLoading();
 		HeadlessPlayer.Command("wait 3");
 	}
 
@@ -108,7 +107,7 @@ public class StoryTests
 		// Next opens level 2: a tap starts it, then its mission card (本关任务) holds the start until resumed.
 		HeadlessPlayer.Command("wait 3");
 		Assert.Null(HeadlessPlayer.Command("click LevelNextButton"));
-		HeadlessPlayer.Command("wait 8");
+		Run.Until(() => GameTutorial.Instance.enabled);
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");
 		Assert.Contains("本关任务", HeadlessPlayer.Command("screen"));
