@@ -1,8 +1,5 @@
 // The market's jobs (JOBS.md 16-21) and the rules they rest on: upgrade costs and levels, helmets saved and restored, store purchases.
-using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text.Json;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
@@ -12,25 +9,6 @@ public class MarketTests
 	static string CategoryText()
 	{
 		return Object.FindObjectsOfType(typeof(FontDrawer)).Cast<FontDrawer>().First(f => f.name == "Category Text").Text;
-	}
-
-	// A device registered through the servers' route, as its first start does, whose account holds the given coins on
-	// the server starts the main menu; the token login brings the coins in.
-	static Servers.GameServers.Player SignedIn(long coins, params Servers.GameServers.Item[] items)
-	{
-		Run.Fresh();
-		StringContent form = new StringContent("iemi=" + Guid.NewGuid().ToString("N") + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
-		JsonElement data = JsonDocument.Parse(new HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result).RootElement.GetProperty("data");
-		Servers.GameServers.Player player = HeadlessPlayer.GameServers.FindPlayer(data.GetProperty("uid").GetString());
-		player.Coins = coins;
-		foreach (Servers.GameServers.Item item in items)
-			player.Items[item.ItemId] = item;
-		PlayerPrefsWrapper.SetString("uid", player.Uid);
-		PlayerPrefsWrapper.SetString("token", player.Token);
-		PlayerPrefsWrapper.SetString("HavePlayed", "UnityGames");
-		HeadlessPlayer.Start("MainMenu");
-		Run.Until(() => GameInfo.TotalCoin == coins);
-		return player;
 	}
 
 	// The market from its menu button, then a tap on the category (the pixel where the category's tap centre is).
@@ -60,7 +38,7 @@ public class MarketTests
 	[Fact]
 	public void BuyingAHelmetGoesToTheServerThenItIsOwnedEquippedAndWorn()
 	{
-		Servers.GameServers.Player player = SignedIn(60000);
+		Servers.GameServers.Player player = Run.SignedIn(60000);
 		MarketGUI_Cell_Helmet cell = OpenMarket(MarketVisualModel.PageOpened.HELMET).ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
 		Assert.True(cell.Earn());
 		Run.Until(() => OutfitManager.IsBought(cell.OutfitItem));
@@ -71,12 +49,7 @@ public class MarketTests
 		Run.Until(() => player.Items["2006"].Equipped);
 		Assert.True(OutfitManager.IsEquped(cell.OutfitItem));
 		// The hero wears it in the run, in his head's helmet slot.
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		HeadlessPlayer.Command("click Level1");
-		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.UntilLoading();
-		StandIn.Run(3f);
-		Run.TapLoading();
+		Run.PlayLevel(1);
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal("_outfit/HELMET/Antique", GameInfo.GetInstance().Player.GetComponentInChildren<OutfitLinker>().Instance.outfitPath);
 	}
@@ -85,7 +58,7 @@ public class MarketTests
 	public void BuyingAnUpgradeGoesToTheServerThenTheLevelRises()
 	{
 		// The extra life (every account starts at its level 1), ninth of the upgrades: four show, the rest are scrolled to.
-		Servers.GameServers.Player player = SignedIn(8000);
+		Servers.GameServers.Player player = Run.SignedIn(8000);
 		OpenMarket(MarketVisualModel.PageOpened.HEART);
 		BuyTheLastLeftCell();
 		Run.Until(() => !Connect.instance.IsBuying);
@@ -98,7 +71,7 @@ public class MarketTests
 	[Fact]
 	public void TooFewCoinsOfferTheGoldMarket()
 	{
-		Servers.GameServers.Player player = SignedIn(1000);
+		Servers.GameServers.Player player = Run.SignedIn(1000);
 		MarketVisualModel market = OpenMarket(MarketVisualModel.PageOpened.HELMET);
 		MarketGUI_Cell_Helmet cell = market.ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
 		Assert.False(cell.Earn());
@@ -115,11 +88,7 @@ public class MarketTests
 	// Play on the survival card to the start board's icons.
 	static void AtTheStartBoard(params Servers.GameServers.Item[] items)
 	{
-		Servers.GameServers.Player player = SignedIn(5000, items);
-		for (int i = 1; i <= 5; i++)
-			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
-		Connect.instance.GetStageInfo();
-		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == 0);
+		Run.SignedIn(5000, 5, items);
 		Run.PlaySurvival();
 		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
@@ -171,7 +140,7 @@ public class MarketTests
 	[Fact]
 	public void PayPanelSmsAndAlipayAnswerUnpaidAndGrantNothing()
 	{
-		Servers.GameServers.Player player = SignedIn(1000);
+		Servers.GameServers.Player player = Run.SignedIn(1000);
 		HeadlessPlayer.Command("click Pay12");
 		Assert.Equal("10000", GameObject.Find("PayCoins").GetComponent<UILabel>().text);
 		// SMS billing answers unpaid (its answer goes to the object named TweensAndMethods).

@@ -15,11 +15,6 @@ public class MenuTests
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	static void Click(string name)
-	{
-		Assert.Null(HeadlessPlayer.Command("click " + name));
-	}
-
 	static exSprite Sprite(string name)
 	{
 		return GameObject.Find(name).GetComponent<exSprite>();
@@ -30,14 +25,14 @@ public class MenuTests
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
-		Click("MainMenuMusicButton");
+		Run.Click("MainMenuMusicButton");
 		Assert.Equal(0, PlayerPrefs.GetInt("Music_On"));
 		Assert.All(MusicPlayer.Instance.GetComponents<AudioSource>(), s => Assert.Equal(0f, s.volume));
-		Click("MainMenuSoundButton");
+		Run.Click("MainMenuSoundButton");
 		Assert.Equal(0, PlayerPrefs.GetInt("SoundsOn"));
 		Assert.Equal(0f, AudioListener.volume);
-		Click("MainMenuMusicButton");
-		Click("MainMenuSoundButton");
+		Run.Click("MainMenuMusicButton");
+		Run.Click("MainMenuSoundButton");
 		Assert.Equal(1, PlayerPrefs.GetInt("Music_On"));
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.Equal("theme_menu", MusicPlayer.Instance.CurrentMusic);
@@ -48,13 +43,13 @@ public class MenuTests
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
-		Click("MainMenuPlayButton");
+		Run.Click("MainMenuPlayButton");
 		StandIn.Run(2f);
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
-		Click("Level1");
+		Run.Click("Level1");
 		Assert.Equal("第 1 关", GameObject.Find("LevelInfoTitle").GetComponent<exSpriteFont>().text);
 		// Play asks the server for the rivals first (up to five seconds), then loads.
-		Click("LevelPlayButton");
+		Run.Click("LevelPlayButton");
 		Run.UntilLoading();
 		StandIn.Run(3f);
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
@@ -69,15 +64,15 @@ public class MenuTests
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
-		Click("MainMenuInfoButton");
+		Run.Click("MainMenuInfoButton");
 		StandIn.Run(1f); // the panel slides in
-		Click("InfoSupport");
+		Run.Click("InfoSupport");
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
 		Assert.True(Info.Instance.Showed);
 		HeadlessPlayer.Command("tap 100 240");
 		Assert.False(Info.Instance.Showed);
 		HeadlessPlayer.Command("wait 1");
-		Click("MainMenuHelpButton");
+		Run.Click("MainMenuHelpButton");
 		Assert.Equal("游戏帮助", EtceteraAndroid.StandInOpenAlert?[0]);
 	}
 
@@ -89,26 +84,17 @@ public class MenuTests
 		PlayerPrefs.SetInt("levelstars3", 2);
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		exSpriteFont title = GameObject.Find("LevelInfoTitle").GetComponent<exSpriteFont>();
-		Click("Level4");
+		Run.Click("Level4");
 		Assert.True(string.IsNullOrEmpty(title.text));
-		Click("Level3");
+		Run.Click("Level3");
 		Assert.Equal("第 3 关", title.text);
 		Assert.True(Sprite("LevelInfoStar1").enabled);
 		Assert.False(Sprite("LevelInfoStar2").enabled);
 		Assert.Equal("star_yin", Sprite("LevelInfoStar0").atlas.elements[Sprite("LevelInfoStar0").index].name);
 		Assert.Equal("statue_yin", Sprite("Level3").atlas.elements[Sprite("Level3").index].name);
 		// While the card shows, the pixel plate (high priority) takes a tap on a statue below it.
-		Click("Level1");
+		Run.Click("Level1");
 		Assert.Equal("第 3 关", title.text);
-	}
-
-	// From the main menu to a survival run as the game goes there (survival unlocked by "playinglevel" 0).
-	static void ToSurvivalRun()
-	{
-		Run.From("MainMenu");
-		PlayerPrefs.SetInt("playinglevel", 0);
-		StandIn.Frames(5);
-		Run.PlaySurvival();
 	}
 
 	// The pause button is offered once the run's start (start animation, power-up offer) is over and the hero runs; a lesson that stops the run
@@ -127,36 +113,36 @@ public class MenuTests
 	[Fact]
 	public void PauseStopsTheRunAndResumesRetriesOrQuits()
 	{
-		ToSurvivalRun();
+		Run.Survival();
 		Assert.Equal("T_Jump", PlayerPrefs.GetString("LastTutor")); // the loading screen's lesson, chosen by TutorialChooser
 		WaitForPauseButton();
-		Click("InGamePauseButton");
+		Run.Click("InGamePauseButton");
 		Assert.True(InGamePauseMenu.GetInstance().Paused);
 		Assert.Equal(0f, Time.timeScale);
 		float run = GameInfo.GetInstance().GetRun();
 		StandIn.Run(1f);
 		Assert.Equal(run, GameInfo.GetInstance().GetRun());
 		Assert.Equal("暂停", GameObject.Find("InGameTooltipText").GetComponent<exSpriteFont>().text);
-		Click("InGameResume");
+		Run.Click("InGameResume");
 		Assert.False(InGamePauseMenu.GetInstance().Paused);
 		Assert.Equal(1f, Time.timeScale);
-		Click("InGamePauseButton");
+		Run.Click("InGamePauseButton");
 		StandIn.Run(1f); // the menu's buttons slide in
-		Click("InGameRetry");
+		Run.Click("InGameRetry");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GameInfo.GetInstance().GetRun() < run);
 		StandIn.Run(1f);
 		WaitForPauseButton();
-		Click("InGamePauseButton");
+		Run.Click("InGamePauseButton");
 		StandIn.Run(1f);
-		Click("InGameQuit");
+		Run.Click("InGameQuit");
 		StandIn.Run(3f);
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 	}
 
 	static void ToResultScreen()
 	{
-		ToSurvivalRun();
+		Run.Survival();
 		MainThread.GetInstance().EndLevel();
 		StandIn.Run(1f);
 		Assert.True(GameOverMenu.Showed);
@@ -169,17 +155,17 @@ public class MenuTests
 		ToResultScreen();
 		Assert.Equal("任务", GameObject.Find("RSTooltipHeadText").GetComponent<exSpriteFont>().text);
 		Assert.Equal("爬起来再跑!", GameObject.Find("RSTooltipText").GetComponent<exSpriteFont>().text);
-		Click("RSShareButton");
+		Run.Click("RSShareButton");
 		StandIn.Frames(2);
 		Assert.Single(System.IO.Directory.GetFiles(Application.persistentDataPath, "SHSS*.png"));
 		// The side button switches to the leaderboard once the missions have slid in.
 		Run.Until(() => BoxButtonListener.GetInstance().ContaintsButton(RSSideButton.Instance));
-		Click("RSSideButton");
+		Run.Click("RSSideButton");
 		Run.Until(() => LeaderboardManager.Instance.Showed);
 		StandIn.Run(1f); // it slides in
-		Click("MKWeixinButton");
+		Run.Click("MKWeixinButton");
 		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是0！来挑战我吧！"));
-		Click("RSReplayButton");
+		Run.Click("RSReplayButton");
 		Assert.False(Sprite("RSReplayButton").enabled);
 		Assert.False(Sprite("RSShareButton").enabled);
 	}
@@ -189,16 +175,16 @@ public class MenuTests
 	public void QuitAtTheResultScreenAsksFirstAndGoesBackToTheLevels()
 	{
 		ToResultScreen();
-		Click("RSQuitButton");
+		Run.Click("RSQuitButton");
 		StandIn.Frames(30); // the popup grows in
 		Assert.Contains("PopupNoText: 取消", HeadlessPlayer.Command("screen"));
-		Click("PopupNo");
+		Run.Click("PopupNo");
 		StandIn.Run(1f);
 		Assert.DoesNotContain("PopupNoText", HeadlessPlayer.Command("screen"));
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
-		Click("RSQuitButton");
+		Run.Click("RSQuitButton");
 		StandIn.Frames(30);
-		Click("PopupOK");
+		Run.Click("PopupOK");
 		StandIn.Run(3f);
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 	}

@@ -4,33 +4,28 @@ using Xunit;
 
 public class PlatformTests : System.IDisposable
 {
-	// What outlives a test here: the developer menu's flag (it keeps best distances from being saved) and the cloud slot.
+	// What outlives a test here: the debug build (an engine setting, which a new start does not reset).
 	public void Dispose()
 	{
-		DeveloperMenu.Activated = false;
 		StandIn.DebugBuild = false;
-		PlayGameServices.setStateData(null, 0);
 	}
 
 	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
 	static string Cloud { get { return PlayGameServices.stateDataForKey(0); } }
 
-	static void Click(string name) { Assert.Null(HeadlessPlayer.Command("click " + name)); }
-
 	static void OpenCloudMenu()
 	{
 		StandIn.Frames(5);
-		Click("MainMenuIcloudButton");
+		Run.Click("MainMenuIcloudButton");
 		HeadlessPlayer.Command("wait 1");
 		Assert.True(iCloudMenu.Instance.Showed);
 	}
 
-	// A fresh main menu with an empty cloud slot, signed in to Play Games with cloud saving on.
+	// A fresh main menu (its cloud slot empty), signed in to Play Games with cloud saving on.
 	static Game_iCloudManager SignedIn()
 	{
 		Run.From("MainMenu");
-		PlayGameServices.setStateData(null, 0);
 		PlayGameServices.authenticate();
 		StandIn.Frames(2);
 		return Game_iCloudManager.GetInstance();
@@ -40,7 +35,6 @@ public class PlatformTests : System.IDisposable
 	public void CloudSaveTurnsOffSignsInSavesToSlotZeroAndResetKeepsFirstPlayDateAndGamesPlayed()
 	{
 		Run.From("MainMenu");
-		PlayGameServices.setStateData(null, 0);
 		PlayerPrefsWrapper.SetString("firstplaydate", "2015-01-02 03:04:05");
 		PlayerPrefsWrapper.SetInt("games_played", 7);
 		GameInfo.SetTotalCoin(250);
@@ -48,12 +42,12 @@ public class PlatformTests : System.IDisposable
 
 		// The menu's cloud button opens the cloud menu.
 		OpenCloudMenu();
-		Click("iCloudEnabler");
+		Run.Click("iCloudEnabler");
 		Assert.Equal(0, PlayerPrefsWrapper.GetInt("iCLoudActivated", 1));
 		Assert.Equal("启用Cloud: 关", label.text);
 
 		// Turning it on asks to use Play Games; the player says Yes and, the device being on a network, is signed in.
-		Click("iCloudEnabler");
+		Run.Click("iCloudEnabler");
 		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
 		Assert.Equal("启用Cloud: 开", label.text);
@@ -118,11 +112,11 @@ public class PlatformTests : System.IDisposable
 	{
 		Run.From("MainMenu");
 		OpenCloudMenu();
-		Click("iCloudPush");
+		Run.Click("iCloudPush");
 		Assert.Equal(0, PlayerPrefsWrapper.GetInt("notify", 1));
 		Assert.Equal("提醒: 关", Find<iCloudPushButton>().transform.Find("Text").GetComponent<exSpriteFont>().text);
 
-		Click("iCloudEnabler");
+		Run.Click("iCloudEnabler");
 		Run.Until(() => PlayerPrefsWrapper.GetString("playerid", "") != "");
 		Assert.Matches("^[0-9]+$", PlayerPrefsWrapper.GetString("playerid", ""));
 		Assert.Equal(PlayerPrefsWrapper.GetString("playerid", ""), PushNotifications.PlayerID);
@@ -134,8 +128,8 @@ public class PlatformTests : System.IDisposable
 		Run.From("MainMenu");
 		// Cloud saving off, then on: the game asks to use Play Games and, on a device with a network, signs in on Yes.
 		OpenCloudMenu();
-		Click("iCloudEnabler");
-		Click("iCloudEnabler");
+		Run.Click("iCloudEnabler");
+		Run.Click("iCloudEnabler");
 		Assert.False(PlayGameServices.isSignedIn());
 		Assert.Null(HeadlessPlayer.Command("alert Yes"));
 		StandIn.Frames(2);
@@ -173,13 +167,7 @@ public class PlatformTests : System.IDisposable
 	{
 		// A debug build (the host's --debug start) has the debug screens in the run scene.
 		StandIn.DebugBuild = true;
-		Run.From("MainMenu");
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Run.UntilRivals();
-		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
-		StandIn.Run(3f);
-		HeadlessPlayer.Command("tap 400 240");
-		HeadlessPlayer.Command("wait 3");
+		Run.Survival();
 		HeadlessPlayer.Command("tap 780 20");
 		HeadlessPlayer.Command("wait 1");
 
@@ -220,7 +208,6 @@ public class PlatformTests : System.IDisposable
 	public void SceneChooseScreensShowTheMultiplierListResourcesAndSaveToTheCloud()
 	{
 		Run.From("SceneChoose");
-		PlayGameServices.setStateData(null, 0);
 		PlayGameServices.authenticate();
 		GameInfo.SetTotalCoin(321);
 		StandIn.Frames(2);

@@ -4,7 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +15,7 @@ using Xunit;
 public static class Run
 {
 	static List<KeyValuePair<FieldInfo, object>> s_Statics;
+	static readonly HttpClient s_Http = new HttpClient();
 
 	public static void From(string scene, string data = null)
 	{
@@ -100,30 +103,63 @@ public static class Run
 		UntilRivals();
 	}
 
-	// The way the level screen starts a survival run: the loading scene, then a tap on it.
-	public static void Survival(int coins = 0)
+	// An account registered through the servers' route, as a device's first start registers one.
+	public static Servers.GameServers.Player Account(string iemi = null)
 	{
-		From("MainMenu");
-		if (coins > 0)
-			GameInfo.TotalCoin = coins;
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		UntilRivals();
-		// As the level screen's play button (not practice) opens the survival level.
-		LevelControl.isParctice = false;
-		LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
-		StandIn.Run(3f);
-		Assert.Equal("DefaultScene", Application.loadedLevelName);
-		TapToStart();
+		StringContent form = new StringContent("iemi=" + (iemi ?? Guid.NewGuid().ToString("N")) + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
+		string reply = s_Http.PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result;
+		return HeadlessPlayer.GameServers.FindPlayer(JsonDocument.Parse(reply).RootElement.GetProperty("data").GetProperty("uid").GetString());
 	}
 
-	// The loading screen's tap starts the run; the first run's tutorial card goes with a tap where no button is (taps
-	// there also make the hero jump).
-	public static void TapToStart()
+	// The device that holds the account (its uid and token kept) starts the main menu, used once the token login has brought
+	// the account, its game and its stages in.
+	public static void SignIn(Servers.GameServers.Player player)
 	{
-		TapLoading();
-		HeadlessPlayer.Command("wait 2.5");
+		PlayerPrefsWrapper.SetString("uid", player.Uid);
+		PlayerPrefsWrapper.SetString("token", player.Token);
+		PlayerPrefsWrapper.SetString("HavePlayed", "UnityGames");
+		lock (StandIn.LogLines)
+			StandIn.LogLines.Clear();
+		HeadlessPlayer.Start("MainMenu");
+		Until(() => Logged("StageInfo:"));
+	}
+
+	// A new machine signed in to an account that holds the given coins and items on the server and has cleared the first
+	// story stages (all five open survival).
+	public static Servers.GameServers.Player SignedIn(long coins = 0, int cleared = 0, params Servers.GameServers.Item[] items)
+	{
+		Fresh();
+		Servers.GameServers.Player player = Account();
+		player.Coins = coins;
+		for (int i = 1; i <= cleared; i++)
+			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
+		foreach (Servers.GameServers.Item item in items)
+			player.Items[item.ItemId] = item;
+		SignIn(player);
+		return player;
+	}
+
+	// A survival run as a player with survival open starts it; the first run's tutorial card goes with a tap where no button
+	// is (taps there also make the hero jump).
+	public static void Survival(int coins = 0, Action beforePlay = null)
+	{
+		SignedIn(coins, 5);
+		beforePlay?.Invoke();
+		PlaySurvival();
+		HeadlessPlayer.Command("wait 2");
 		if (GameTutorial.Instance.enabled)
 			HeadlessPlayer.Command("tap 200 400");
+	}
+
+	// A story level as the level screen opens it: its button, Play, the loading screen's tap.
+	public static void PlayLevel(int level)
+	{
+		HeadlessPlayer.Command("scene LevelSelectScene");
+		Assert.Null(HeadlessPlayer.Command("click Level" + level));
+		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
+		UntilLoading();
+		TapLoading();
+		HeadlessPlayer.Command("wait 3");
 	}
 
 	// From the main menu through Play on the survival card and the loading screen into the run.
@@ -134,7 +170,6 @@ public static class Run
 		HeadlessPlayer.Command("click LevelSurvival");
 		HeadlessPlayer.Command("click LevelPlayButton");
 		UntilLoading();
-		StandIn.Run(3f);
 		TapLoading();
 		StandIn.Run(0.5f);
 	}
@@ -182,6 +217,8 @@ public static class Run
 		float dx = t.position.x - hero.transform.position.x;
 		return dx > from && dx < to;
 	}
+
+	public static void Click(string name) { Assert.Null(HeadlessPlayer.Command("click " + name)); }
 
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }
 }

@@ -106,22 +106,17 @@ public class RunTests
 	[Fact]
 	public void RivalsAheadFromTheServerShowTheNextOneAndRunAsGhosts()
 	{
-		Run.From("MainMenu");
 		string[] names = { "Rival", "Leader", "Ghost" };
 		int[] scores = { 400, 900, 190 };
-		for (int i = 0; i < names.Length; i++)
+		Run.Survival(0, () =>
 		{
-			System.Net.Http.StringContent form = new System.Net.Http.StringContent("iemi=rival" + i + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
-			string reply = new System.Net.Http.HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result;
-			Servers.GameServers.Player rival = HeadlessPlayer.GameServers.FindPlayer(System.Text.Json.JsonDocument.Parse(reply).RootElement.GetProperty("data").GetProperty("uid").GetString());
-			rival.Username = names[i];
-			rival.BestScore = scores[i];
-		}
-		PlayerPrefs.SetInt("playinglevel", 0);
-		Run.PlaySurvival();
-		HeadlessPlayer.Command("wait 2");
-		if (GameTutorial.Instance.enabled)
-			HeadlessPlayer.Command("tap 200 400");
+			for (int i = 0; i < names.Length; i++)
+			{
+				Servers.GameServers.Player rival = Run.Account();
+				rival.Username = names[i];
+				rival.BestScore = scores[i];
+			}
+		});
 		Assert.Equal(3, HighscoresStorage.Count);
 		HeadlessPlayer.Command("wait 5");
 		Assert.True(Avatar.Instance.Showed);

@@ -66,24 +66,13 @@ public class StoryTests
 		Assert.NotEqual(GermesState.Beaten, Cmp_GermesControl.State);
 	}
 
-	// A story level as the level screen opens it: its button, Play, the loading screen's tap.
-	static void PlayLevel(int level)
-	{
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		Assert.Null(HeadlessPlayer.Command("click Level" + level));
-		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
-		Run.UntilLoading();
-		Run.TapLoading();
-		HeadlessPlayer.Command("wait 3");
-	}
-
 	// Story level 1 as the level screen offers it: its fixed scenes, its tutorial stops (a tap goes on), the finish line at 399 m.
 	[Fact]
 	public void StoryLevelOneStopsForItsTutorialsEndsAtTheFinishLineWithStarsAndUnlocksTheNextLevel()
 	{
 		Run.From("MainMenu");
 		StandIn.Run(2f);
-		PlayLevel(1);
+		Run.PlayLevel(1);
 		int stops = 0;
 		while (MainThread.GetInstance().IsLevelPlaying && Time.time < 60f)
 		{
@@ -128,15 +117,9 @@ public class StoryTests
 	[InlineData(5)]
 	public void StoryLevelPlaysFromTheLevelScreenToItsFinishLineAndSavesItsStars(int level)
 	{
-		Run.From("MainMenu");
-		Servers.GameServers.Player player = HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", ""));
-		for (int i = 1; i < level; i++)
-			player.Stages[i] = new Servers.GameServers.Stage { StageId = i, Clear = true, Stars = 3 };
-		Connect.instance.GetStageInfo();
-		Run.Until(() => PlayerPrefs.GetInt("playinglevel") == level - 1);
 		// Coins for a revive, should the hero fall.
-		GameInfo.TotalCoin = 5000;
-		PlayLevel(level);
+		Servers.GameServers.Player player = Run.SignedIn(5000, level - 1);
+		Run.PlayLevel(level);
 		Run.RunOn(() =>
 		{
 			if (Time.timeScale == 0f && GameObject.Find("tutorial").transform.localPosition.y == 0f)
@@ -154,13 +137,8 @@ public class StoryTests
 	public void RetryFromThePauseMenuStartsTheLevelAgainWithItsLessons()
 	{
 		Run.From("MainMenu");
-		HeadlessPlayer.Command("scene LevelSelectScene");
-		HeadlessPlayer.Command("click Level1");
-		HeadlessPlayer.Command("click LevelPlayButton");
-		Run.UntilLoading();
-		StandIn.Run(3f);
-		Run.TapLoading();
-		HeadlessPlayer.Command("wait 5");
+		Run.PlayLevel(1);
+		HeadlessPlayer.Command("wait 2");
 		Assert.True(GameInfo.GetInstance().GetRun() > 15f);
 		Assert.Null(HeadlessPlayer.Command("click InGamePauseButton"));
 		HeadlessPlayer.Command("wait 1");
