@@ -294,26 +294,35 @@ public static partial class Scenes
 		GameObject friendInGame = Obj("FriendInfoInGame", ui);
 		LevelUserInfo levelUser = new LevelUserInfo { FreindInfoInGame = friendInGame, OtherUserPannel = OtherUserCard("LevelOtherUser", friendInGame.transform), PanelOfStoreHint = Obj("StoreHint", ui) };
 		GameObject levelUserGo = Obj("LevelUserInfo", ui);
-		levelUser.BackAndCloseBtn = OnlineButton("LevelUserClose", levelUserGo.transform, levelUser, "CloseOnce");
+		levelUser.BackAndCloseBtn = OnlineButton("LevelUserClose", levelUserGo.transform, levelUserGo.transform, "CloseOnce");
 		friendInGame.transform.parent = levelUserGo.transform;
 		levelUser.PanelOfStoreHint.transform.parent = levelUserGo.transform;
 		Obj("StoreHintGold", levelUser.PanelOfStoreHint.transform, new UIButtonMessage { target = levelUserGo, functionName = "GoToGoldMarket" }, new BoxCollider());
 		StandIn.Add(levelUserGo, levelUser);
 
-		// The no-connection overlay: its title, text and the panels for each place it warns.
+		// The no-connection overlay: its title and text on the background that each warning shows, and for each place it warns
+		// a panel of the buttons its methods answer: at the first start retry or close, in the shop close, before a run retry,
+		// practise or go back to the levels, after a run (with the run's metres and coins) retry, play on without them or close.
 		NoConnectMenu noConnect = new NoConnectMenu();
 		GameObject ncGo = Obj("NoConnectMenu", ui);
 		Transform nt = ncGo.transform;
-		noConnect.ConnectTittle = OnlineLabel("NoConnectTitle", nt);
-		noConnect.ConnectWord = OnlineLabel("NoConnectText", nt);
-		noConnect.LoseMeter = OnlineLabel("NoConnectLoseMeter", nt);
-		noConnect.LoseCoin = OnlineLabel("NoConnectLoseCoin", nt, "0");
 		noConnect.BackGround = Obj("NoConnectBackground", nt);
+		noConnect.ConnectTittle = OnlineLabel("NoConnectTitle", noConnect.BackGround.transform);
+		noConnect.ConnectWord = OnlineLabel("NoConnectText", noConnect.BackGround.transform);
 		noConnect.NoConnectPanel = Obj("NoConnectPanel", nt);
-		noConnect.NoFirstConnect = OnlineButton("NoConnectRetry", nt, noConnect, "ConnectAgain");
-		noConnect.NoShopConnect = OnlineButton("NoConnectShopClose", nt, noConnect, "CloseConnect");
-		noConnect.NoStartConnect = OnlineButton("NoConnectStartRetry", nt, noConnect, "ConnectStart");
-		noConnect.NoEndConnect = OnlineButton("NoConnectEndRetry", nt, noConnect, "ConnectEnd");
+		GameObject NoConnectButtons(string name, params string[] buttonFunctions)
+		{
+			GameObject panel = Obj(name, nt);
+			for (int i = 0; i < buttonFunctions.Length; i += 2)
+				OnlineButton(buttonFunctions[i], panel.transform, nt, buttonFunctions[i + 1]);
+			return panel;
+		}
+		noConnect.NoFirstConnect = NoConnectButtons("NoConnectFirst", "NoConnectRetry", "ConnectAgain", "NoConnectClose", "CloseConnect");
+		noConnect.NoShopConnect = NoConnectButtons("NoConnectShop", "NoConnectShopClose", "CloseConnect");
+		noConnect.NoStartConnect = NoConnectButtons("NoConnectStart", "NoConnectStartRetry", "ConnectStart", "NoConnectPractice", "CloseConnectStart", "NoConnectBack", "GoBackToSelect");
+		noConnect.NoEndConnect = NoConnectButtons("NoConnectEnd", "NoConnectEndRetry", "ConnectEnd", "NoConnectPlayOn", "CloseEndConnect", "NoConnectEndClose", "CloseEndAndCloseWindow");
+		noConnect.LoseMeter = OnlineLabel("NoConnectLoseMeter", noConnect.NoEndConnect.transform);
+		noConnect.LoseCoin = OnlineLabel("NoConnectLoseCoin", noConnect.NoEndConnect.transform, "0");
 		StandIn.Add(ncGo, noConnect);
 
 		connect.MySDKFunctions = methods;

@@ -103,6 +103,10 @@ public class MarketTests
 		MarketGUI_Cell_Helmet cell = market.ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
 		Assert.False(cell.Earn());
 		Assert.True(GameObject.Find("StoreHint").activeInHierarchy);
+		// Closed, the hint goes; asked again, it offers the gold market.
+		Assert.Null(HeadlessPlayer.Command("click LevelUserClose"));
+		Assert.Null(GameObject.Find("StoreHint"));
+		Assert.False(cell.Earn());
 		HeadlessPlayer.Command("click StoreHintGold");
 		StandIn.Run(2f);
 		Assert.Equal(MarketVisualModel.PageOpened.GOLD, market.Page);

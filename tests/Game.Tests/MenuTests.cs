@@ -84,6 +84,31 @@ public class MenuTests
 		Assert.True(LoadingHints.Instance.Showed);
 	}
 
+	// With the servers gone, a device that has played before is told so at the start; the warning closes, and the level card
+	// offers the practice run in Play's stead, which plays.
+	[Fact]
+	public void OfflineTheWarningClosesAndTheLevelCardOffersAPracticeRun()
+	{
+		Run.Fresh();
+		PlayerPrefsWrapper.SetString("HavePlayed", "UnityGames");
+		HeadlessPlayer.GameServers.Stop();
+		HeadlessPlayer.Start("MainMenu");
+		// The game's info and the token login both fail, each showing the warning.
+		Run.Until(() => { lock (StandIn.LogLines) return StandIn.LogLines.FindAll(l => l.Contains("Connection refused")).Count == 2; });
+		Assert.Contains("NoConnectTitle: 您当前无网络连接，是否尝试连接？", HeadlessPlayer.Command("screen"));
+		Click("NoConnectClose");
+		Assert.DoesNotContain("NoConnectTitle", HeadlessPlayer.Command("screen"));
+		Click("MainMenuPlayButton");
+		StandIn.Run(2f);
+		Click("Level1");
+		Assert.False(GameObject.Find("LevelPlayButton").GetComponent<LevelPlayButton>().enabled);
+		Click("LevelPracticeButton");
+		StandIn.Run(3f);
+		Run.TapLoading();
+		Assert.True(LevelControl.isParctice);
+		Assert.True(MainThread.GetInstance().IsLevelPlaying);
+	}
+
 	[Fact]
 	public void InfoOpensTheSupportPageAndHelpShowsItsText()
 	{
