@@ -16,14 +16,36 @@ public static partial class Scenes
 	static Font s_Font;
 	static exAtlas s_MarketAtlas;
 
-	// The helmets: name, save path (as the server's item ids map to them), coin price (0: owned from the start), and
-	// whether a special gift (event) can also give it.
+	// The helmets as the game's code names them (MarketGUI_Cell_Helmet, Connect's items 2001-2025): name, save path, coin
+	// price (0: owned from the start), whether a special gift (event) can also give it, and its power: the helmet class
+	// of src/ named as the prefab is (none for a helmet that only looks).
 	static readonly object[][] Helmets =
 	{
-		new object[] { "斯巴达头盔", "_outfit/HELMET/!default", 0f, false },
-		new object[] { "寻宝头盔", "_outfit/HELMET/Antique", 50000f, false },
-		new object[] { "磁力头盔", "_outfit/HELMET/Magnet", 100000f, false },
-		new object[] { "金色飞贼", "_outfit/HELMET/GoldenWing", 140000f, true },
+		new object[] { "斯巴达头盔", "_outfit/HELMET/!default", 0f, false, null },
+		new object[] { "金色飞贼", "_outfit/HELMET/GoldenWing", 140000f, true, typeof(HelmetGoldenWing) },
+		new object[] { "磁力头盔", "_outfit/HELMET/Magnet", 100000f, false, typeof(HelmetMagnet) },
+		new object[] { "奶牛至尊", "_outfit/HELMET/Minotaur", 80000f, false, null },
+		new object[] { "土豪头盔", "_outfit/HELMET/Xhelmet", 60000f, false, typeof(HelmetX) },
+		new object[] { "寻宝头盔", "_outfit/HELMET/Antique", 50000f, false, typeof(HelmetAntique) },
+		new object[] { "骑士头盔", "_outfit/HELMET/Tournament", 40000f, false, null },
+		new object[] { "维京海盗头盔", "_outfit/HELMET/Viking", 36000f, false, typeof(HelmetViking) },
+		new object[] { "杰克船长帽", "_outfit/HELMET/Pirate", 32000f, false, typeof(HelmetPirate) },
+		new object[] { "绵羊帽", "_outfit/HELMET/Sheephat", 30000f, false, typeof(HelmetSheep) },
+		new object[] { "小猪存钱罐", "_outfit/HELMET/Piggy_cap", 28000f, false, typeof(HelmetPiggyBank) },
+		new object[] { "爱尔兰风情帽", "_outfit/HELMET/Irish", 22000f, false, typeof(HelmetIrish) },
+		new object[] { "螺旋桨帽", "_outfit/HELMET/Propeller", 20000f, false, typeof(HelmetPropeller) },
+		new object[] { "印第安头饰", "_outfit/HELMET/WarBonnet", 18000f, false, null },
+		new object[] { "美式足球运动员", "_outfit/HELMET/Footbull", 16000f, false, typeof(HelmetFootbull) },
+		new object[] { "山姆大叔帽", "_outfit/HELMET/Uncle", 10000f, false, null },
+		new object[] { "猛犸象帽", "_outfit/HELMET/Mammoth", 6000f, false, null },
+		new object[] { "火星人大脑", "_outfit/HELMET/Brain", 5000f, false, null },
+		new object[] { "书呆子头饰", "_outfit/HELMET/NerdProfessor", 3400f, false, null },
+		new object[] { "爆炸头", "_outfit/HELMET/Disco", 3000f, false, null },
+		new object[] { "猫王头饰", "_outfit/HELMET/Elvis", 2600f, false, null },
+		new object[] { "非主流头饰", "_outfit/HELMET/Stylish", 2400f, false, null },
+		new object[] { "罗宾汉头饰", "_outfit/HELMET/Robin", 1500f, false, null },
+		new object[] { "毕业生头饰", "_outfit/HELMET/Graduation", 1200f, false, null },
+		new object[] { "小丑帽", "_outfit/HELMET/Joker", 1000f, false, null },
 	};
 
 	// The upgradable power-ups, in the market's order: type, upgrade type, name, coin cost of each level (level 0 is the
@@ -95,7 +117,11 @@ public static partial class Scenes
 			s_Badge = Model("Badge", null, 0);
 			s_Hand = Model("Hand", null, 0, new MarketHandButton());
 			GameObject info = Obj("Item Info", null, new MarketUI_ItemInfo());
-			Fields(info.GetComponent<MarketUI_ItemInfo>(), "title", Text("Title", info.transform), "lines", new[] { Text("Line0", info.transform), Text("Line1", info.transform) }, "count", Text("Count", info.transform));
+			// The manikin wears the chosen helmet in its head's slot.
+			ModelSheme manikin = Model("Manikin", info.transform, 1);
+			OutfitLinker head = StandIn.Add(manikin.namedObjects[0].gameObject, new OutfitLinker());
+			Fields(info.GetComponent<MarketUI_ItemInfo>(), "title", Text("Title", info.transform), "lines", new[] { Text("Line0", info.transform), Text("Line1", info.transform) }, "count", Text("Count", info.transform),
+				"manikin", StandIn.Add(manikin.gameObject, Fields(new SolrizoManikin(), "manikinModel", manikin, "outfitHelmetLinker", head)));
 			s_Info = info.transform;
 			GameObject gold = Obj("Gold Pack Info", null);
 			Transform coin = Obj("Coin", gold.transform, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }).transform;
@@ -117,12 +143,17 @@ public static partial class Scenes
 			Fields(new FM2_Icon(), "powerup", powerUp))).GetComponent<FM2_Icon>();
 	}
 
-	static OutfitItem Helmet(Transform parent, string name, string path, float price, bool gift)
+	// A helmet with its power acting whatever the hero rides (all of HelmetBase's player modes), and its market icon, a blank
+	// model without the power.
+	static OutfitItem Helmet(Transform parent, string name, string path, float price, bool gift, Type power)
 	{
 		OutfitItem item = new OutfitItem { outfitName = name, outfitPath = path, outfitType = OutfitType.HELMET, outfitDescList = new[] { name },
 			outfitAchiveType = gift ? new[] { OutfitItemAchieveType.GOLD, OutfitItemAchieveType.EVENT } : new[] { OutfitItemAchieveType.GOLD },
 			outfitAchiveData = gift ? new[] { price, 0f } : new[] { price } };
-		GameObject go = StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }, item));
+		GameObject go = StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() },
+			Fields(item, "uiIcon", Obj(name + " icon", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }))));
+		if (power != null)
+			StandIn.Add(go, Fields((Component)Activator.CreateInstance(power), "playerModes", Enum.GetValues(typeof(HelmetBase).GetNestedType("PlayerMode", BindingFlags.NonPublic))));
 		return item;
 	}
 
@@ -167,7 +198,7 @@ public static partial class Scenes
 		GameObject manager = Obj("OutfitManager", null);
 		OutfitItem[] helmets = new OutfitItem[Helmets.Length];
 		for (int i = 0; i < Helmets.Length; i++)
-			helmets[i] = Helmet(manager.transform, (string)Helmets[i][0], (string)Helmets[i][1], (float)Helmets[i][2], (bool)Helmets[i][3]);
+			helmets[i] = Helmet(manager.transform, (string)Helmets[i][0], (string)Helmets[i][1], (float)Helmets[i][2], (bool)Helmets[i][3], (Type)Helmets[i][4]);
 		StandIn.Add(manager, Fields(new OutfitManager(), "outfitItems", helmets));
 
 		GameObject powerUps = Obj("PowerUps", null);

@@ -79,6 +79,9 @@ public class MarketTests
 		Run.TapLoading();
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal("_outfit/HELMET/Antique", GameInfo.GetInstance().Player.GetComponentInChildren<OutfitLinker>().Instance.outfitPath);
+		// Its power acts in the run: the Hermes battle drops helmets twice as often.
+		StandIn.Run(0.1f);
+		Assert.Equal(2f, PropertiesResolverHermes.ValueHelmetsChanceCoefTotal);
 	}
 
 	[Fact]
@@ -263,7 +266,7 @@ public class MarketTests
 		HeadlessPlayer.Command("tap 408 331");
 		StandIn.Run(3f);
 		Assert.Equal("头盔", CategoryText());
-		Assert.Equal(4, market.ActivePage.Cells.Count);
+		Assert.Equal(25, market.ActivePage.Cells.Count);
 	}
 
 	[Fact]
