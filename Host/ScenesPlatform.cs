@@ -14,7 +14,7 @@ public static partial class Scenes
 		GameObject menu = Obj("iCloudMenu", ui, new exSprite());
 		iCloudEnablerButton enabler = CloudButton<iCloudEnablerButton>("iCloudEnabler", menu.transform);
 		iCloudResetButton reset = CloudButton<iCloudResetButton>("iCloudReset", menu.transform);
-		iCloudCancelButton cancel = CloudButton<iCloudCancelButton>("iCloudCancel", menu.transform);
+		iCloudCancelButton cancel = CloudButton<iCloudCancelButton>("iCloudCancel", menu.transform, "取消");
 		iCloudPushButton push = CloudButton<iCloudPushButton>("iCloudPush", menu.transform);
 		exSpriteFont head = Obj("HeadText", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
 		exSpriteFont text = Obj("Text", menu.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
@@ -24,7 +24,7 @@ public static partial class Scenes
 
 		// The dialog asking whether the device or the cloud copy is kept; it hides itself in Awake.
 		GameObject question = Obj("iCloudQuestion", ui, new exSprite());
-		iCloudDeviceButton device = CloudButton<iCloudDeviceButton>("iCloudDevice", question.transform);
+		iCloudDeviceButton device = CloudButton<iCloudDeviceButton>("iCloudDevice", question.transform, "Device");
 		iCloudiCloudButton cloud = CloudButton<iCloudiCloudButton>("iCloudCloud", question.transform);
 		iCloudOffButton off = CloudButton<iCloudOffButton>("iCloudOff", question.transform);
 		LBButtonPlate plate = Obj("Plate", question.transform, new exSprite(), new LBButtonPlate()).GetComponent<LBButtonPlate>();
@@ -64,13 +64,15 @@ public static partial class Scenes
 		Obj("FM2_Test_GUI", null, Fields(new FM2_Test_GUI(), "powerUps", powerUps, "animCurve", curve));
 	}
 
-	// A cloud menu button: its centre sprite, the left and right caps and the label.
-	static T CloudButton<T>(string name, Transform parent) where T : iCloudButton, new()
+	// A cloud menu button: its centre sprite, the left and right caps and the label (set here for the buttons whose code
+	// leaves it). The centre is 10 wide, as SetScale stretches it (with the right cap to 155), and 64 high: the dialogs scale
+	// the buttons by its height so that ten fill the screen's height.
+	static T CloudButton<T>(string name, Transform parent, string label = "") where T : iCloudButton, new()
 	{
-		GameObject go = Obj(name, parent, new exSprite());
+		GameObject go = Obj(name, parent, new exSprite { width = 10f, height = 64f });
 		exSprite left = Obj("Left", go.transform, new exSprite()).GetComponent<exSprite>();
 		exSprite right = Obj("Right", go.transform, new exSprite()).GetComponent<exSprite>();
-		exSpriteFont text = Obj("Text", go.transform, new exSpriteFont()).GetComponent<exSpriteFont>();
+		exSpriteFont text = Obj("Text", go.transform, new exSpriteFont { text = label }).GetComponent<exSpriteFont>();
 		return StandIn.Add(go, Fields(new T(), "left", left, "right", right, "text", text));
 	}
 }

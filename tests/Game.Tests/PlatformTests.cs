@@ -90,7 +90,7 @@ public class PlatformTests : System.IDisposable
 		Assert.Contains("金币: 100", GameObject.Find("iCloudText").GetComponent<exSpriteFont>().text);
 		Assert.Contains("金币: 500", GameObject.Find("DeviceText").GetComponent<exSpriteFont>().text);
 		Assert.False(cloud.SaveState());
-		Find<iCloudiCloudButton>().Click();
+		Click("iCloudCloud");
 		Assert.False(iCloudQuestion.Instance.Showed);
 		Assert.Equal(100, GameInfo.GetTotalCoin());
 		Assert.Equal(0, magnet.CurrentUpgradeIndex);
@@ -98,7 +98,7 @@ public class PlatformTests : System.IDisposable
 		// Device: the device copy stays and is saved over the cloud's a little later.
 		GameInfo.SetTotalCoin(700);
 		Assert.False(cloud.LoadState());
-		Find<iCloudDeviceButton>().Click();
+		Click("iCloudDevice");
 		Assert.Equal(700, GameInfo.GetTotalCoin());
 		StandIn.Run(3.5f);
 		Assert.Equal(700, (int)new JSONObject(Cloud).GetField("coins").n);
@@ -106,7 +106,7 @@ public class PlatformTests : System.IDisposable
 		// Disable cloud: nothing is applied and saving stops.
 		GameInfo.SetTotalCoin(900);
 		Assert.False(cloud.LoadState());
-		Find<iCloudOffButton>().Click();
+		Click("iCloudOff");
 		Assert.False(cloud.IsActivated);
 		Assert.Equal(900, GameInfo.GetTotalCoin());
 		Assert.False(cloud.SaveState());
