@@ -52,6 +52,9 @@ public class MarketTests
 		Run.PlayLevel(1);
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal("_outfit/HELMET/Antique", GameInfo.GetInstance().Player.GetComponentInChildren<OutfitLinker>().Instance.outfitPath);
+		// Its power acts in the run: the Hermes battle drops helmets twice as often.
+		StandIn.Run(0.1f);
+		Assert.Equal(2f, PropertiesResolverHermes.ValueHelmetsChanceCoefTotal);
 	}
 
 	[Fact]
@@ -76,6 +79,10 @@ public class MarketTests
 		MarketGUI_Cell_Helmet cell = market.ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
 		Assert.False(cell.Earn());
 		Assert.True(GameObject.Find("StoreHint").activeInHierarchy);
+		// Closed, the hint goes; asked again, it offers the gold market.
+		Assert.Null(HeadlessPlayer.Command("click LevelUserClose"));
+		Assert.Null(GameObject.Find("StoreHint"));
+		Assert.False(cell.Earn());
 		HeadlessPlayer.Command("click StoreHintGold");
 		StandIn.Run(2f);
 		Assert.Equal(MarketVisualModel.PageOpened.GOLD, market.Page);
@@ -193,7 +200,7 @@ public class MarketTests
 		HeadlessPlayer.Command("tap 408 331");
 		StandIn.Run(3f);
 		Assert.Equal("头盔", CategoryText());
-		Assert.Equal(4, market.ActivePage.Cells.Count);
+		Assert.Equal(25, market.ActivePage.Cells.Count);
 	}
 
 	[Fact]

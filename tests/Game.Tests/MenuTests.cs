@@ -57,6 +57,31 @@ public class MenuTests
 		Assert.True(LoadingHints.Instance.Showed);
 	}
 
+	// With the servers gone, a device that has played before is told so at the start; the warning closes, and the level card
+	// offers the practice run in Play's stead, which plays.
+	[Fact]
+	public void OfflineTheWarningClosesAndTheLevelCardOffersAPracticeRun()
+	{
+		Run.Fresh();
+		PlayerPrefsWrapper.SetString("HavePlayed", "UnityGames");
+		HeadlessPlayer.GameServers.Stop();
+		HeadlessPlayer.Start("MainMenu");
+		// The game's info and the token login both fail, each showing the warning.
+		Run.Until(() => { lock (StandIn.LogLines) return StandIn.LogLines.FindAll(l => l.Contains("Connection refused")).Count == 2; });
+		Assert.Contains("NoConnectTitle: 您当前无网络连接，是否尝试连接？", HeadlessPlayer.Command("screen"));
+		Run.Click("NoConnectClose");
+		Assert.DoesNotContain("NoConnectTitle", HeadlessPlayer.Command("screen"));
+		Run.Click("MainMenuPlayButton");
+		StandIn.Run(2f);
+		Run.Click("Level1");
+		Assert.False(GameObject.Find("LevelPlayButton").GetComponent<LevelPlayButton>().enabled);
+		Run.Click("LevelPracticeButton");
+		StandIn.Run(3f);
+		Run.TapLoading();
+		Assert.True(LevelControl.isParctice);
+		Assert.True(MainThread.GetInstance().IsLevelPlaying);
+	}
+
 	// The open info panel takes every tap on the screen: one on its support line opens the page, one beside its text closes
 	// it, and the menu's Help answers again.
 	[Fact]
