@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -121,10 +122,13 @@ public static class HeadlessPlayer
 		return cam != null ? cam.WorldToScreenPoint(go.transform.position) : (Vector3?)null;
 	}
 
-	/// <summary>A tap at the screen position of the named active object (saying so when that is off the screen), and NGUI's OnClick to it.</summary>
+	/// <summary>A tap at the screen position of the named active object that takes taps (no collider, or one that is on) as a touch
+	/// picks it, else the first of that name (saying so when that is off the screen), and NGUI's OnClick to it.</summary>
 	static string Click(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		string[] path = name.TrimStart('/').Split('/');
+		GameObject go = StandIn.Roots().SelectMany(StandIn.Tree).FirstOrDefault(g => g.activeInHierarchy && g.name == path[path.Length - 1]
+			&& StandIn.PathEndsWith(g, path) && (g.collider == null || g.collider.enabled)) ?? GameObject.Find(name);
 		if (go == null)
 			return "no active object named " + name + "\n";
 		string said = null;
@@ -167,14 +171,17 @@ public static class HeadlessPlayer
 		return null;
 	}
 
-	/// <summary>Types text into the named NGUI input field as the device keyboard does, or chooses an item of a popup list.</summary>
+	/// <summary>Types text into the named NGUI input field as the device keyboard does (the field selected first), or chooses an item of a popup list.</summary>
 	static string Enter(string command, string name, string text)
 	{
 		GameObject go = GameObject.Find(name);
 		UIInput input = go?.GetComponent<UIInput>();
 		UIPopupList list = go?.GetComponent<UIPopupList>();
 		if (command == "type" && input != null)
+		{
+			go.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
 			input.value = text;
+		}
 		else if (command == "choose" && list != null && list.items.Contains(text))
 			list.value = text;
 		else

@@ -73,8 +73,12 @@ public static class InAppPurchase
 			AppStoreItem item;
 			if (!items.TryGetValue(sku.productId, out item) || item == null)
 				continue;
-			item.formattedPrice = PriceNumber(sku.price);
-			item.currencyCode = sku.priceCurrencyCode;
+			// A product the store gives no price for keeps the price it holds.
+			if (!string.IsNullOrEmpty(sku.price))
+			{
+				item.formattedPrice = PriceNumber(sku.price);
+				item.currencyCode = sku.priceCurrencyCode;
+			}
 			IsProductsReceived = true;
 		}
 		if (restoring)

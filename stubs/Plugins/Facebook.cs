@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Facebook Android plug-in: signed out until the host completes a login; Graph requests, reauthorization and dialogs fail next frame as offline.
+// Stand-in for Prime31's Facebook Android plug-in: signed out, a login asked for is never answered; Graph requests, reauthorization and dialogs fail next frame as offline.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,8 +56,6 @@ public static class FacebookAndroid
 	private static string accessToken = string.Empty;
 	private static List<object> permissions = new List<object>();
 	private static List<object> requestedPermissions = new List<object>();
-	// True while a login waits for the host to complete or fail it.
-	public static bool StandInLoginPending;
 
 	public static void init(bool printDebugLog)
 	{
@@ -78,7 +76,6 @@ public static class FacebookAndroid
 	{
 		Debug.Log("[FacebookAndroid] login requested (" + string.Join(",", readPermissions) + ")");
 		requestedPermissions = new List<object>(readPermissions);
-		StandInLoginPending = true;
 	}
 
 	public static void logout()
@@ -116,13 +113,6 @@ public static class FacebookAndroid
 		Debug.Log("[FacebookAndroid] dialog " + dialogType + " failed: offline");
 		PluginAnswers.Post(delegate { FacebookManager.dialogFailed(Facebook.OfflineError); });
 	}
-
-	// The host (or a test) fails the pending login with this error text: loginFailedEvent is raised.
-	public static void StandInFailLogin(string error)
-	{
-		StandInLoginPending = false;
-		FacebookManager.loginFailed(error);
-	}
 }
 
 // The answers the plug-in gives; each method raises its event.
@@ -141,14 +131,6 @@ public static class FacebookManager
 		if (sessionOpenedEvent != null)
 		{
 			sessionOpenedEvent();
-		}
-	}
-
-	internal static void loginFailed(string error)
-	{
-		if (loginFailedEvent != null)
-		{
-			loginFailedEvent(error);
 		}
 	}
 

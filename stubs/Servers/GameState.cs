@@ -72,7 +72,6 @@ namespace Servers
 			public string OrderId;
 			public string Uid;
 			public string ItemId;
-			public bool Paid;
 		}
 
 		private readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
@@ -154,6 +153,13 @@ namespace Servers
 			p.Token = NewToken();
 			p.Username = "游客" + p.Uid;
 			p.Device = device;
+			// A new player owns the starter helmet, worn.
+			Item helmet = new Item();
+			helmet.ItemId = "2001";
+			helmet.Level = 1;
+			helmet.Number = 1;
+			helmet.Equipped = true;
+			p.Items[helmet.ItemId] = helmet;
 			players[p.Uid] = p;
 			return p;
 		}

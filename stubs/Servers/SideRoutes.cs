@@ -112,8 +112,7 @@ namespace Servers
 			return Text(o.OrderId);
 		}
 
-		// type=checkorder: a paid order answers {"result":"10000","itemid":"NNN"} (the item id sits at
-		// character 28, where the game reads it); an unpaid or unknown one answers a "faild" result.
+		// type=checkorder: no payment can be made here, so every order, known or not, answers unpaid (a "faild" result).
 		private Reply Zone(Request req)
 		{
 			if (req["type"] != "checkorder")
@@ -122,12 +121,7 @@ namespace Servers
 				r.Status = 404;
 				return r;
 			}
-			Order o;
-			if (!orders.TryGetValue(req["orderid"], out o) || !o.Paid)
-			{
-				return Text("{\"result\":\"faild\",\"orderid\":\"" + req["orderid"] + "\"}");
-			}
-			return Text("{\"result\":\"10000\",\"itemid\":\"" + o.ItemId + "\"}");
+			return Text("{\"result\":\"faild\",\"orderid\":\"" + req["orderid"] + "\"}");
 		}
 
 		// The pay page the game opens in a web view: no payment can be made here, so the order stays unpaid.

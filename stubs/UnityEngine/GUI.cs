@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI: records what each OnGUI pass draws and lets the host press a button by its text.
+// Stand-in for Unity's immediate-mode GUI: records what each OnGUI pass draws; a button is pressed by a tap released over it or by the host by its text.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,6 +33,8 @@ namespace UnityEngine
 		static List<string> s_Presses = new List<string>();
 		static List<string> s_Pending = new List<string>();
 		static List<string> s_Frame = new List<string>();
+		static Vector2? s_Tap;
+		static Vector2 s_Window;
 
 		// What the latest OnGUI pass drew, e.g. "button: Play", "box: points: 3".
 		public static List<string> Drawn = new List<string>();
@@ -52,9 +54,15 @@ namespace UnityEngine
 			s_Frame = new List<string>();
 			s_Presses = s_Pending;
 			s_Pending = new List<string>();
-			matrix = Matrix4x4.Scale(Vector3.one);
+			s_Tap = Input.GetMouseButtonUp(0) ? new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) : (Vector2?)null;
 			color = Color.white;
 			backgroundColor = Color.white;
+		}
+
+		// Each script's OnGUI starts from the identity matrix: a matrix one script sets does not carry into the next.
+		internal static void BeginOnGUI()
+		{
+			matrix = Matrix4x4.Scale(Vector3.one);
 		}
 
 		internal static void EndFrame()
@@ -65,6 +73,12 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text)
 		{
 			s_Frame.Add("button: " + text);
+			// The first button under a released tap (GUI space: y down, through the matrix, inside the window drawn) takes it.
+			if (s_Tap is Vector2 tap && position.Contains((Vector2)matrix.inverse.MultiplyPoint(tap) - s_Window))
+			{
+				s_Tap = null;
+				return true;
+			}
 			return s_Presses.Remove(text);
 		}
 
@@ -75,7 +89,9 @@ namespace UnityEngine
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
 			s_Frame.Add("window: " + text);
+			s_Window = new Vector2(clientRect.x, clientRect.y);
 			func(id);
+			s_Window = Vector2.zero;
 			return clientRect;
 		}
 

@@ -132,7 +132,7 @@ namespace UnityEngine
 				: c.m_Wait is AsyncOperation op && op.isDone);
 			Each("LateUpdate", true);
 			GUI.BeginFrame();
-			Each("OnGUI", false);
+			Each("OnGUI", false, GUI.BeginOnGUI);
 			GUI.EndFrame();
 			Resume(c => c.m_Wait is WaitForEndOfFrame);
 			Input.EndFrame();
@@ -152,14 +152,17 @@ namespace UnityEngine
 			PlayerPrefs.Flush();
 		}
 
-		static void Each(string method, bool needStart)
+		static void Each(string method, bool needStart, Action before = null)
 		{
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if ((mb.m_Started || !needStart) && mb.m_Awoken && !mb.m_Destroyed && mb.isActiveAndEnabled)
 				{
 					MethodInfo m = Find(mb.GetType(), method, 0);
 					if (m != null)
+					{
+						before?.Invoke();
 						Invoke(mb, m, null);
+					}
 				}
 		}
 
@@ -241,7 +244,7 @@ namespace UnityEngine
 				AddTree(c, list);
 		}
 
-		internal static bool PathEndsWith(GameObject g, string[] path)
+		public static bool PathEndsWith(GameObject g, string[] path)
 		{
 			Transform t = g.transform;
 			for (int i = path.Length - 1; i >= 0; i--, t = t.m_Parent)

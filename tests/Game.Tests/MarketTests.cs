@@ -202,6 +202,10 @@ public class MarketTests
 		Assert.True(InAppPurchase.RestorePurchaseCompeted);
 		Assert.Equal("restore_2", RestoreIcon());
 		Assert.Equal(before, GameInfo.TotalCoin);
+		// The packs keep their prices: a pack tapped after the restore answers unpaid.
+		HeadlessPlayer.Command("tap 340 260");
+		StandIn.Run(1f);
+		Assert.True(Run.Logged("purchase failed: unpaid"));
 	}
 
 	static string RestoreIcon()

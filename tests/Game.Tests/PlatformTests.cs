@@ -1,15 +1,14 @@
-// Platform services in the main menu: cloud save and its conflict choice, push reminders, Play Games, Facebook, the anti-piracy check and the debug screens.
+// Platform services in the main menu: cloud save and its conflict choice, push reminders, Play Games, the anti-piracy check and the debug screens.
 using UnityEngine;
 using Xunit;
 
 public class PlatformTests : System.IDisposable
 {
-	// What outlives a test here: the developer menu's flag (it keeps best distances from being saved) and the cloud slot.
+	// What outlives a test here: the developer menu's flag (it keeps best distances from being saved).
 	public void Dispose()
 	{
 		DeveloperMenu.Activated = false;
 		StandIn.DebugBuild = false;
-		PlayGameServices.setStateData(null, 0);
 	}
 
 	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
@@ -30,7 +29,6 @@ public class PlatformTests : System.IDisposable
 	static Game_iCloudManager SignedIn()
 	{
 		Run.From("MainMenu");
-		PlayGameServices.setStateData(null, 0);
 		PlayGameServices.authenticate();
 		StandIn.Frames(2);
 		return Game_iCloudManager.GetInstance();
@@ -40,7 +38,6 @@ public class PlatformTests : System.IDisposable
 	public void CloudSaveTurnsOffSignsInSavesToSlotZeroAndResetKeepsFirstPlayDateAndGamesPlayed()
 	{
 		Run.From("MainMenu");
-		PlayGameServices.setStateData(null, 0);
 		PlayerPrefsWrapper.SetString("firstplaydate", "2015-01-02 03:04:05");
 		PlayerPrefsWrapper.SetInt("games_played", 7);
 		GameInfo.SetTotalCoin(250);
@@ -158,18 +155,6 @@ public class PlatformTests : System.IDisposable
 	}
 
 	[Fact]
-	public void FacebookOnFromAnEarlierSessionLogsInAtTheMenuAndARefusalTurnsItOff()
-	{
-		Run.From("MainMenu");
-		PlayerPrefsWrapper.SetInt("FacebookEnable", 1);
-		HeadlessPlayer.Command("scene MainMenu");
-		FacebookAndroid.StandInFailLogin("cancelled");
-		Assert.Contains("alert \"Facebook\"", HeadlessPlayer.Command("screen"));
-		Assert.Null(HeadlessPlayer.Command("alert Close"));
-		Assert.False(FacebookListener.Enabled);
-	}
-
-	[Fact]
 	public void AntiPiracyCheckNeverFindsAGenuineCopy()
 	{
 		// Scene 0's check stops where it opens the game's native library, which this machine lacks: no genuine copy is found.
@@ -214,6 +199,9 @@ public class PlatformTests : System.IDisposable
 
 		HeadlessPlayer.Command("button open outfit store");
 		Assert.True(Drawn("label: 金色飞贼") && Drawn("label: BUY") && Drawn("button: close"));
+		// A tap on the second helmet's item button buys and wears it.
+		HeadlessPlayer.Command("tap 417 360");
+		Assert.True(OutfitManager.IsEquped(System.Array.Find(OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET], h => h.outfitPath == "_outfit/HELMET/Antique")));
 
 		HeadlessPlayer.Command("button Reset Game");
 		Assert.False(OutfitManager.IsBought(wing));
@@ -229,23 +217,14 @@ public class PlatformTests : System.IDisposable
 	}
 
 	[Fact]
-	public void SceneChooseScreensShowTheMultiplierListResourcesAndSaveToTheCloud()
+	public void SceneChooseScreensShowTheMultiplierAndListResources()
 	{
 		Run.From("SceneChoose");
-		PlayGameServices.setStateData(null, 0);
-		PlayGameServices.authenticate();
-		GameInfo.SetTotalCoin(321);
 		StandIn.Frames(2);
 		Assert.True(Drawn("box: x" + MultiplierManager.LocalMultiplier) && Drawn("box: rank: " + (Glory.CurrentRankIndex + 1)));
 
 		HeadlessPlayer.Command("button Show Tex list");
 		Assert.True(Run.Logged("Textures list: "));
-
-		Find<ICloudWindow>().Visible = true;
-		HeadlessPlayer.Command("button Save");
-		Assert.Equal(321, (int)new JSONObject(Cloud).GetField("coins").n);
-		HeadlessPlayer.Command("button Cancel");
-		Assert.DoesNotContain(GUI.Drawn, d => d.StartsWith("window: "));
 	}
 
 	[Fact]

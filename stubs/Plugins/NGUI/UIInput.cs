@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: keeps the typed value and shows it on its label, or the label's starting text when empty.
+// Stand-in for NGUI's UIInput: keeps the typed value and shows it on its label (again when a tap selects the field), or the label's starting text when empty.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -37,6 +37,12 @@ public class UIInput : MonoBehaviour
 	void Awake()
 	{
 		Init();
+	}
+
+	void OnSelect(bool isSelected)
+	{
+		if (isSelected)
+			UpdateLabel();
 	}
 
 	void Init()

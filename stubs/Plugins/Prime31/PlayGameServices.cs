@@ -1,6 +1,7 @@
-// Stand-in for Prime31's Google Play Game Services plug-in: signs in on authenticate, where its licence check (standing in for a licence server) always fails, records achievements and scores, keeps cloud state slots in memory; answers arrive next frame through GPGManager.
+// Stand-in for Prime31's Google Play Game Services plug-in: signs in on authenticate, where its licence check (standing in for a licence server) always fails, records achievements and scores, keeps the cloud state slots in the data folder (a file a slot, beside the servers' state); answers arrive next frame through GPGManager.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class GPGPlayerInfo
@@ -36,7 +37,6 @@ public static class PlayGameServices
 	public static readonly HashSet<string> StandInUnlockedAchievements = new HashSet<string>();
 	public static readonly Dictionary<string, int> StandInAchievementSteps = new Dictionary<string, int>();
 	public static readonly Dictionary<string, long> StandInSubmittedScores = new Dictionary<string, long>();
-	private static readonly Dictionary<int, string> stateSlots = new Dictionary<int, string>();
 	private static bool signedIn;
 
 	public static void enableDebugLog(bool shouldEnable)
@@ -122,16 +122,20 @@ public static class PlayGameServices
 		Debug.Log("[PlayGameServices] show achievements");
 	}
 
+	// A slot's file, so a later start with the same data folder meets what an earlier one saved.
+	private static string Slot(int key)
+	{
+		return Path.Combine(Application.persistentDataPath, "playgames-slot" + key + ".txt");
+	}
+
 	public static void setStateData(string data, int key)
 	{
-		stateSlots[key] = data;
+		File.WriteAllText(Slot(key), data);
 	}
 
 	public static string stateDataForKey(int key)
 	{
-		string data;
-		stateSlots.TryGetValue(key, out data);
-		return data;
+		return File.Exists(Slot(key)) ? File.ReadAllText(Slot(key)) : null;
 	}
 
 	// The slots are the cloud copy: loading answers with the slot's contents (null when the slot was never written).
