@@ -178,9 +178,9 @@ public class PlatformTests : System.IDisposable
 
 		HeadlessPlayer.Command("button open outfit store");
 		Assert.True(Drawn("label: 金色飞贼") && Drawn("label: BUY") && Drawn("button: close"));
-		// A tap on the second helmet's item button buys and wears it.
+		// A tap on the second helmet's item button (the wing, owned now) wears it.
 		HeadlessPlayer.Command("tap 417 360");
-		Assert.True(OutfitManager.IsEquped(System.Array.Find(OutfitManager.GetAllItemsPrefab()[OutfitType.HELMET], h => h.outfitPath == "_outfit/HELMET/Antique")));
+		Assert.True(OutfitManager.IsEquped(wing));
 
 		HeadlessPlayer.Command("button Reset Game");
 		Assert.False(OutfitManager.IsBought(wing));
