@@ -16,7 +16,8 @@ namespace UnityEngine
 
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient s_Client = new HttpClient();
+		// A connection per request: one kept from a server since restarted on the same address would fail the next request.
+		static readonly HttpClient s_Client = new HttpClient { DefaultRequestHeaders = { ConnectionClose = true } };
 
 		readonly string m_Url;
 		volatile bool m_Done;

@@ -15,7 +15,6 @@ using Xunit;
 public static class Run
 {
 	static List<KeyValuePair<FieldInfo, object>> s_Statics;
-	static readonly HttpClient s_Http = new HttpClient();
 
 	public static void From(string scene, string data = null)
 	{
@@ -107,7 +106,7 @@ public static class Run
 	public static Servers.GameServers.Player Account(string iemi = null)
 	{
 		StringContent form = new StringContent("iemi=" + (iemi ?? Guid.NewGuid().ToString("N")) + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
-		string reply = s_Http.PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result;
+		string reply = new HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", form).Result.Content.ReadAsStringAsync().Result;
 		return HeadlessPlayer.GameServers.FindPlayer(JsonDocument.Parse(reply).RootElement.GetProperty("data").GetProperty("uid").GetString());
 	}
 
