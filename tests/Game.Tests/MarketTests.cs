@@ -35,17 +35,34 @@ public class MarketTests
 		StandIn.Run(1f);
 	}
 
+	// The helmet page scrolled by a finger down to 寻宝头盔, the sixth helmet, and a first tap on it, which chooses it.
+	static MarketGUI_Cell_Helmet ChooseAntique()
+	{
+		MarketGUI_Cell_Helmet cell = OpenMarket(MarketVisualModel.PageOpened.HELMET).ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
+		HeadlessPlayer.Command("drag Scroll 0 100");
+		StandIn.Run(3f);
+		TapAntique();
+		return cell;
+	}
+
+	// A tap on the chosen helmet buys it, or wears it once bought.
+	static void TapAntique()
+	{
+		HeadlessPlayer.Command("tap 480 260");
+		StandIn.Run(1f);
+	}
+
 	[Fact]
 	public void BuyingAHelmetGoesToTheServerThenItIsOwnedEquippedAndWorn()
 	{
 		Servers.GameServers.Player player = Run.SignedIn(60000);
-		MarketGUI_Cell_Helmet cell = OpenMarket(MarketVisualModel.PageOpened.HELMET).ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
-		Assert.True(cell.Earn());
+		MarketGUI_Cell_Helmet cell = ChooseAntique();
+		TapAntique();
 		Run.Until(() => OutfitManager.IsBought(cell.OutfitItem));
 		Assert.Equal(10000, player.Coins);
 		Assert.Equal(10000, GameInfo.TotalCoin);
 		Assert.Equal(1, player.Items["2006"].Number);
-		Assert.True(cell.Earn());
+		TapAntique();
 		Run.Until(() => player.Items["2006"].Equipped);
 		Assert.True(OutfitManager.IsEquped(cell.OutfitItem));
 		// The hero wears it in the run, in his head's helmet slot.
@@ -75,14 +92,14 @@ public class MarketTests
 	public void TooFewCoinsOfferTheGoldMarket()
 	{
 		Servers.GameServers.Player player = Run.SignedIn(1000);
-		MarketVisualModel market = OpenMarket(MarketVisualModel.PageOpened.HELMET);
-		MarketGUI_Cell_Helmet cell = market.ActivePage.Cells.OfType<MarketGUI_Cell_Helmet>().First(c => c.OutfitItem.outfitName == "寻宝头盔");
-		Assert.False(cell.Earn());
+		MarketGUI_Cell_Helmet cell = ChooseAntique();
+		MarketVisualModel market = MarketVisualModel.Instance;
+		TapAntique();
 		Assert.True(GameObject.Find("StoreHint").activeInHierarchy);
 		// Closed, the hint goes; asked again, it offers the gold market.
 		Assert.Null(HeadlessPlayer.Command("click LevelUserClose"));
 		Assert.Null(GameObject.Find("StoreHint"));
-		Assert.False(cell.Earn());
+		TapAntique();
 		HeadlessPlayer.Command("click StoreHintGold");
 		StandIn.Run(2f);
 		Assert.Equal(MarketVisualModel.PageOpened.GOLD, market.Page);
