@@ -223,9 +223,10 @@ public static partial class Scenes
 	static MarketPlace CoinPlate(Transform ui)
 	{
 		GameObject plate = Obj("MarketPlace", ui);
+		// The stick first: the plate's first sprite gives the fade its alpha, and Show recolours the icon and the plate.
+		exSprite stick = MarketSprite("Stick", plate.transform);
 		exSprite icon = MarketSprite("Icon", plate.transform);
 		exSprite buttonPlate = MarketSprite("Plate", plate.transform);
-		exSprite stick = MarketSprite("Stick", plate.transform);
 		exSprite arch = MarketSprite("Arch", plate.transform);
 		exSprite up = MarketSprite("Up", plate.transform);
 		exSprite down = MarketSprite("Down", plate.transform);

@@ -55,7 +55,7 @@ public static partial class Scenes
 			"statueSurvivalUnlock", "statueSurvivalLock", "music_on", "music_off",
 			"menu", "menu_pushed", "shared_sreen", "shared_sreen_pushed", "retry", "retry_pushed", "gameover_next_lvl", "gameover_next_lvl_pushed", "gameover_retry", "gameover_retry_pushed",
 			"endless_button", "endless_button_pushed", "leaderboard_on", "leaderboard_off", "big_star", "big_starGray", "mk", "unlink", "a0pixel",
-			"button_animation_1", "button_animation_2", "button_animation_3", "button_animation_4", "button_animation_5", "levelpic0", "levelpic1", "levelpic2", "levelpic3", "levelpic4", "levelpic5" };
+			"button_animation_1", "button_animation_2", "button_animation_3", "button_animation_4", "button_animation_5", "levelpic0", "levelpic1", "levelpic2", "levelpic3", "levelpic4", "levelpic5", "fb", "fb_pushed" };
 		s_MenuAtlas = new exAtlas { elements = Array.ConvertAll(names, n => new exAtlas.Element { name = n }) };
 		// The level packs' level lists (the missions each level plays), unless the run has them.
 		int[] sizes = { 1, 5, 5, 5, 7, 7, 7, 7 };
@@ -117,7 +117,8 @@ public static partial class Scenes
 		MainMenuInfoButton info = MenuButton("MainMenuInfoButton", b, new Vector3(1.2f, 0f, -1f), 0.4f, 0.4f, new MainMenuInfoButton());
 		MenuButton("MainMenuMoreGameButton", b, new Vector3(1.2f, -0.35f, -1f), 0.4f, 0.4f, new MainMenuMoreGameButton());
 		MenuButton("MainMenuFullscreenButton", b, new Vector3(1.2f, -0.7f, -1f), 0.4f, 0.4f, new MainMenuFullscreenButton());
-		StandIn.Add(bg, Fields(new MainMenuBackground(), "musicButton", music, "soundButton", sound, "infoButton", info, "anim", anim));
+		MainMenuFacebookButton facebook = MenuButton("MainMenuFacebookButton", b, new Vector3(-1.2f, -0.35f, -1f), 0.4f, 0.4f, new MainMenuFacebookButton());
+		StandIn.Add(bg, Fields(new MainMenuBackground(), "musicButton", music, "soundButton", sound, "infoButton", info, "facebookButton", facebook, "anim", anim));
 		// Exit and help place themselves along the bottom edge in Start.
 		MenuButton("MainMenuExitButton", ui, new Vector3(0f, -0.85f, -1f), 0.3f, 0.2f, new MainMenuExitButton(), new exSpriteFont());
 		MenuButton("MainMenuHelpButton", ui, new Vector3(0f, -0.85f, -1f), 0.3f, 0.2f, new MainMenuHelpButton(), new exSpriteFont());
@@ -127,6 +128,13 @@ public static partial class Scenes
 		InfoPlate plate = MenuButton("InfoPlate", infoGo.transform, Vector3.zero, 1f, 1f, new InfoPlate());
 		InfoTooltipPlate tooltip = MenuButton("InfoTooltipPlate", infoGo.transform, Vector3.zero, 1f, 1f, new InfoTooltipPlate());
 		MenuButton("InfoSupport", infoGo.transform, new Vector3(0f, 0.5f, -1f), 1f, 0.3f, new InfoSupport());
+		// The version over it; the terms and privacy links under it, then the makers' and the social pages, which scroll into view.
+		StandIn.Add(MenuText("InfoVersion", infoGo.transform, new Vector3(0f, 0.85f, -1f)).gameObject, new InfoVersion());
+		MenuButton("InfoEULA", infoGo.transform, new Vector3(0f, 0.25f, -1f), 1f, 0.3f, new InfoEULA());
+		MenuButton("InfoPrivacy", infoGo.transform, new Vector3(0f, -0.35f, -1f), 1f, 0.3f, new InfoPrivacy());
+		InfoButton[] credits = { new InfoElsaRex(), new InfoKongregate(), new InfoUnity(), new InfoZalrivik(), new InfoFacebook(), new InfoTwitter() };
+		for (int i = 0; i < credits.Length; i++)
+			MenuButton(credits[i].GetType().Name, infoGo.transform, new Vector3(0f, -0.6f - 0.2f * i, -1f), 0.6f, 0.1f, credits[i]);
 		StandIn.Add(infoGo, Fields(new Info(), "plate", plate, "tooltipPlate", tooltip));
 	}
 
@@ -152,6 +160,12 @@ public static partial class Scenes
 			flags[i] = StandIn.Add(flag, new FlagPlayer { FlagBg = flag.GetComponent<exSprite>(), Avatar = flag.GetComponent<MeshRenderer>() });
 		}
 		Obj("FlagStatics", null, new FlagStatics { TenFlag = flags });
+		// Back to the menu (it places itself in the top left corner, left of the coin plate's button), the account button, and
+		// the market with its coin plate, which opens over the statues.
+		MenuButton("LevelBackBtn", ui, new Vector3(-1.5f, 0.85f, -1f), 0.2f, 0.2f, Fields(new LevelBackBtn(), "CameraUI", ui.GetComponent<Camera>()));
+		MenuAccountButton(ui);
+		Market(ui, false);
+		CoinPlate(ui);
 		LevelSelected[] levels = new LevelSelected[5];
 		for (int i = 0; i < levels.Length; i++)
 			levels[i] = MenuLevel(ui, i + 1, new Vector3(-1.35f + 0.5f * i, 0.35f, 0f));
@@ -159,8 +173,11 @@ public static partial class Scenes
 		// The level's info card: title, missions, stars, picture and its buttons; while it shows, the pixel plate over the
 		// statues' row takes their taps.
 		MenuSprite("LevelPixel", ui, new Vector3(0f, 0.35f, -0.5f), 3.4f, 0.6f, new LevelPixel());
-		GameObject card = Obj("LevelInfo", ui, new LevelIntroInterpolator());
-		card.transform.localPosition = new Vector3(0f, 0f, -6f);
+		// The card waits below the screen and slides up to its middle.
+		Vector3 cardOff = new Vector3(0f, -2.2f * UISize, -6f);
+		GameObject card = Obj("LevelInfo", ui);
+		card.transform.localPosition = cardOff;
+		StandIn.Add(card, Fields(new LevelIntroInterpolator(), "positionFrom", cardOff, "positionTo", new Vector3(0f, 0f, -6f)));
 		Transform c = card.transform;
 		exSprite[] stars = new exSprite[3];
 		exSpriteFont[] missions = new exSpriteFont[3];
@@ -287,10 +304,35 @@ public static partial class Scenes
 	{
 		GameObject mk = MenuSprite("MK", ui, new Vector3(-1.4f, 0.85f, -1f), 0.25f, 0.25f);
 		GameObject badge = Obj("MKBadge", mk.transform);
+		badge.transform.localPosition = Vector3.zero;
 		MenuSprite("MKBadgeSprite", badge.transform, new Vector3(0.1f, 0.1f, -0.1f), 0.1f, 0.1f);
 		exSpriteFont badgeText = MenuText("MKBadgeText", badge.transform, new Vector3(0.1f, 0.1f, -0.2f));
 		exSprite plate = MenuSprite("MKPlate", mk.transform, Vector3.zero, 0.25f, 0.25f).GetComponent<exSprite>();
 		StandIn.Add(mk, Fields(new MainMenuMKButton { badge = badge, badgeText = badgeText }, "plate", plate, "CameraUI", ui.GetComponent<Camera>()));
+	}
+
+	// The rows a leaderboard list pages through: a blank row above, the six its 9-unit view holds (1.5 units each, the view
+	// 3.7 down to -5.3 in world units) and one below. Each: its plate (the row's sprite), avatar, rank, name and score, the top
+	// three's crown and frame, the arrow and the current player's shine.
+	static LeaderboardRecord[] MenuRecords(string name, Transform parent)
+	{
+		LeaderboardRecord[] rows = new LeaderboardRecord[8];
+		for (int i = 0; i < rows.Length; i++)
+		{
+			string row = name + i;
+			Material mat = Mat();
+			GameObject go = MenuSprite(row, parent, new Vector3(0f, (4.5f - 1.5f * i) / UISize, 0f), 2f, 1.5f / UISize);
+			go.renderer.sharedMaterial = mat;
+			Transform t = go.transform;
+			exSprite Part(string part, Transform under, float x) { return MenuSprite(row + part, under, new Vector3(x, 0f, -0.1f), 0.15f, 0.15f).GetComponent<exSprite>(); }
+			exSpriteFont Label(string part, float x) { exSpriteFont f = MenuText(row + part, t, new Vector3(x, 0f, -0.1f)); f.renderer.sharedMaterial = mat; return f; }
+			exSprite up = Part("FrameUp", t, -0.5f);
+			rows[i] = StandIn.Add(go, Fields(new LeaderboardRecord(), "avatarRenderer", Obj(row + "Avatar", t, new MeshFilter(), new MeshRenderer()).renderer, "positionText", Label("Rank", -0.8f),
+				"nameText", Label("Name", -0.2f), "recordText", Label("Score", 0.6f), "avatarPlate", Part("AvatarPlate", t, -0.5f), "crown", Part("Crown", t, -0.65f), "avatarFrameUp", up,
+				"avatarFrameDown", Part("FrameDown", up.transform, 0f), "avatarFrameLeft", Part("FrameLeft", up.transform, 0f), "avatarFrameRight", Part("FrameRight", up.transform, 0f),
+				"arrow", Part("Arrow", t, 0.9f), "shine", Part("Shine", t, 0f).transform));
+		}
+		return rows;
 	}
 
 	// The leaderboard panel: its tooltip plate, the scroll of records with its share button, the empty screen, the plate and the close button.
@@ -300,8 +342,9 @@ public static partial class Scenes
 		lb.transform.localPosition = new Vector3(0f, 0f, -6f);
 		GameObject tooltip = MenuSprite("LeaderboardTooltip", lb.transform, Vector3.zero, 2.4f, 1.6f);
 		GameObject scroll = Obj("LeaderboardScroll", lb.transform);
-		StandIn.Add(scroll, Fields(new LBScrollManager(), "recordsWorldParent", Obj("RecordsWorld", scroll.transform).transform, "recordsFriendParent", Obj("RecordsFriend", scroll.transform).transform,
-			"recordsWorld", new LeaderboardRecord[0], "recordsFriend", new LeaderboardRecord[0]));
+		Transform world = Obj("RecordsWorld", scroll.transform).transform, friend = Obj("RecordsFriend", scroll.transform).transform;
+		StandIn.Add(scroll, Fields(new LBScrollManager(), "recordsWorldParent", world, "recordsFriendParent", friend,
+			"recordsWorld", MenuRecords("RecordWorld", world), "recordsFriend", MenuRecords("RecordFriend", friend)));
 		MenuSprite("LeaderboardEmpty", lb.transform, new Vector3(0f, 0f, -0.1f), 2f, 1f, new LBEmptyScreen());
 		MenuButton("LeaderboardPlate", lb.transform, new Vector3(0f, -0.9f, -0.1f), 1f, 0.2f, new LBButtonPlate());
 		MenuButton("LeaderboardClose", lb.transform, new Vector3(1.1f, 0.7f, -0.1f), 0.2f, 0.2f, new LBCloseButton());
@@ -311,15 +354,15 @@ public static partial class Scenes
 	}
 
 	// A star of the level-end screen: the star sprite with its eyes, happy and sad faces and two wings.
-	static GameOverStar MenuStar(Transform parent, int i)
+	static GameOverStar MenuStar(Transform parent, string name, Vector3 pos)
 	{
-		GameObject go = MenuSprite("GameOverStar" + i, parent, new Vector3(-0.5f + 0.5f * i, 0.5f, 0f), 0.3f, 0.3f, MenuSlide());
+		GameObject go = MenuSprite(name, parent, pos, 0.3f, 0.3f, MenuSlide());
 		Transform t = go.transform;
-		exSprite[] wings = { MenuSprite("GameOverStar" + i + "WingL", t, new Vector3(-0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>(),
-			MenuSprite("GameOverStar" + i + "WingR", t, new Vector3(0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>() };
-		return StandIn.Add(go, Fields(new GameOverStar(), "Eyes", new[] { Obj("GameOverStar" + i + "Eyes", t).transform },
-			"sadExSprites", new[] { MenuSprite("GameOverStar" + i + "Sad", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() },
-			"happeExSprites", new[] { MenuSprite("GameOverStar" + i + "Happy", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() }, "wings", wings));
+		exSprite[] wings = { MenuSprite(name + "WingL", t, new Vector3(-0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>(),
+			MenuSprite(name + "WingR", t, new Vector3(0.2f, 0.1f, 0.1f), 0.1f, 0.1f, new GameOverStarSheepWing()).GetComponent<exSprite>() };
+		return StandIn.Add(go, Fields(new GameOverStar(), "Eyes", new[] { Obj(name + "Eyes", t).transform },
+			"sadExSprites", new[] { MenuSprite(name + "Sad", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() },
+			"happeExSprites", new[] { MenuSprite(name + "Happy", t, new Vector3(0f, 0f, -0.1f), 0.2f, 0.1f).GetComponent<exSprite>() }, "wings", wings));
 	}
 
 	// A row of digits on the run's digit atlas.
@@ -345,12 +388,20 @@ public static partial class Scenes
 		GameObject levelTip = Obj("LevelInGameTooltip", ui, MenuSlide());
 		levelTip.transform.localPosition = UIPos(new Vector3(0.5f, 0f, -4f));
 		MenuTooltipParts(levelTip, out exSprite top, out exSprite middle, out exSprite bottom, out exSprite paper, out Transform sheeps, out exSpriteFont text);
+		// The story level's three missions: each scroll its mission's text, its star and the "well done" stamp.
+		LevelInGameScroll[] levelScrolls = new LevelInGameScroll[3];
+		for (int i = 0; i < 3; i++)
+		{
+			Transform scroll = MenuSprite("LevelScroll" + i, levelTip.transform, new Vector3(0f, 0.3f - 0.3f * i, -0.2f), 1.2f, 0.3f).transform;
+			levelScrolls[i] = StandIn.Add(scroll.gameObject, Fields(new LevelInGameScroll(), "scrollId", i, "starPic", MenuStar(scroll, "LevelScroll" + i + "Star", new Vector3(-0.5f, 0f, -0.1f)),
+				"text", MenuText("LevelScroll" + i + "Text", scroll, new Vector3(0f, 0f, -0.1f)), "wellDoneSprite", MenuSprite("LevelScroll" + i + "WellDone", scroll, new Vector3(0.4f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>()));
+		}
 		StandIn.Add(levelTip, Fields(new LevelInGameTooltip { headText = levelTip.transform.Find("LevelInGameTooltipHead/LevelInGameTooltipHeadText").GetComponent<exSpriteFont>() },
-			"paper", paper, "scrolls", new LevelInGameScroll[0], "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
+			"paper", paper, "scrolls", levelScrolls, "top", top, "bottom", bottom, "middle", middle, "sheeps", sheeps, "mainText", text));
 		// Pack levels' end: stars, coins, the tricks picture and the buttons.
 		GameObject stars = Obj("GameOverStars", ui);
 		stars.transform.localPosition = new Vector3(0f, 0f, -4f);
-		StandIn.Add(stars, Fields(new GameOverStars(), "starsSprites", new[] { MenuStar(stars.transform, 0), MenuStar(stars.transform, 1), MenuStar(stars.transform, 2) }));
+		StandIn.Add(stars, Fields(new GameOverStars(), "starsSprites", Array.ConvertAll(new[] { 0, 1, 2 }, i => MenuStar(stars.transform, "GameOverStar" + i, new Vector3(-0.5f + 0.5f * i, 0.5f, 0f)))));
 		GameObject coins = Obj("GameOverCoins", ui);
 		coins.transform.localPosition = UIPos(new Vector3(0f, 0.1f, -4f));
 		StandIn.Add(coins, Fields(new GameOverCoins(), "digits", MenuDigits("GameOverCoin", coins.transform, 5, 0f), "amountDigits", MenuDigits("GameOverCoinAmount", coins.transform, 5, -0.15f),
@@ -383,7 +434,17 @@ public static partial class Scenes
 			icons[i] = StandIn.Add(icon, Fields(new RSIconController(), "compleateSprite", MenuSprite("RSMissionIcon" + i + "Done", icon.transform, new Vector3(0f, 0f, -0.2f), 0.2f, 0.2f).GetComponent<exSprite>()));
 		}
 		StandIn.Add(iconsGo, Fields(new RSMissionIconManager(), "icons", icons));
-		Obj("RSAvatars", rs, Fields(new RSAvatarsManager(), "avatars", new RSAvatar[0]));
+		// The three rivals' avatars around the player's rank, each with its rank marker and text.
+		GameObject avatarsGo = Obj("RSAvatars", rs);
+		RSAvatar[] avatars = new RSAvatar[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject avatar = Obj("RSAvatar" + i, avatarsGo.transform, new MeshFilter(), new MeshRenderer());
+			avatar.transform.localPosition = UIPos(new Vector3(0f, 0.3f - 0.3f * i, -4f));
+			avatars[i] = StandIn.Add(avatar, Fields(new RSAvatar(), "positionMarker", MenuSprite("RSAvatar" + i + "Marker", avatar.transform, new Vector3(0.1f, 0f, -0.1f), 0.05f, 0.05f).GetComponent<exSprite>(),
+				"positionText", MenuText("RSAvatar" + i + "Place", avatar.transform, new Vector3(0.1f, -0.1f, -0.1f)), "facebookTexture", Blank("facebook")));
+		}
+		StandIn.Add(avatarsGo, Fields(new RSAvatarsManager(), "avatars", avatars));
 		GameObject rsTip = Obj("RSTooltip", rs, MenuSlide());
 		rsTip.transform.localPosition = new Vector3(0f, 0f, -4f);
 		MenuTooltipParts(rsTip, out top, out middle, out bottom, out paper, out sheeps, out text);

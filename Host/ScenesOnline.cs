@@ -178,6 +178,8 @@ public static partial class Scenes
 		UserInfoPanel info = new UserInfoPanel { MyMethods = methods };
 		GameObject infoGo = Obj("UserInfoPanel", m, new UIPanel(), info);
 		Transform it = infoGo.transform;
+		// Up and left of the menu's middle, so the edit button the game sets at (250, -240) or (500, -240) from it is on the screen.
+		it.localPosition = new Vector3(-200f, 120f, 0f);
 		info.UserId = OnlineLabel("InfoUserId", it);
 		info.UserName = OnlineLabel("InfoUserName", it);
 		info.UserEmail = OnlineLabel("InfoEmail", it);

@@ -24,7 +24,10 @@ public class Interpolator : MonoBehaviour
 
 	public bool isPlaying;
 
+	// The scene's path for the position; where it gives none (the two the same), Awake takes the object's own place.
+	[SerializeField]
 	protected Vector3 positionFrom;
+	[SerializeField]
 	protected Vector3 positionTo;
 	protected Vector3 rotationFrom;
 	protected Vector3 rotationTo;
@@ -70,7 +73,10 @@ public class Interpolator : MonoBehaviour
 
 	protected void Awake()
 	{
-		positionFrom = positionTo = transform.localPosition;
+		if (positionFrom == positionTo)
+		{
+			positionFrom = positionTo = transform.localPosition;
+		}
 		rotationFrom = rotationTo = transform.localEulerAngles;
 		scaleFrom = scaleTo = transform.localScale;
 	}

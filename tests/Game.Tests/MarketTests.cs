@@ -73,6 +73,7 @@ public class MarketTests
 		// The hero wears it in the run, in his head's helmet slot.
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		HeadlessPlayer.Command("click Level1");
+		HeadlessPlayer.Command("wait 1");
 		HeadlessPlayer.Command("click LevelPlayButton");
 		Run.UntilLoading();
 		StandIn.Run(3f);

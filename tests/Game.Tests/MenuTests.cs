@@ -75,6 +75,7 @@ public class MenuTests
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 		Click("Level1");
 		Assert.Equal("第 1 关", GameObject.Find("LevelInfoTitle").GetComponent<exSpriteFont>().text);
+		StandIn.Run(1f); // the card slides in
 		// Play asks the server for the rivals first (up to five seconds), then loads.
 		Click("LevelPlayButton");
 		Run.UntilLoading();
@@ -89,11 +90,16 @@ public class MenuTests
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
+		Click("MainMenuFacebookButton");
+		Assert.True(Run.Logged("OpenURL: https://m.facebook.com/"));
 		Click("MainMenuInfoButton");
 		Assert.True(Info.Instance.Showed);
 		StandIn.Run(1f); // the panel slides in
 		Click("InfoSupport");
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
+		Assert.Contains("InfoVersion: 版本 " + MenuScreenManager.VERSION, HeadlessPlayer.Command("screen"));
+		Click("InfoPrivacy");
+		Assert.True(Run.Logged("OpenURL: http://publisher.example/privacy_policy"));
 		Click("MainMenuHelpButton");
 		Assert.Contains("alert \"游戏帮助\"", HeadlessPlayer.Command("screen"));
 	}
@@ -118,7 +124,7 @@ public class MenuTests
 	[Fact]
 	public void LevelsUnlockByPlayingLevelAndShowTheirStars()
 	{
-		Run.From("LevelSelectScene");
+		Run.From("MainMenu");
 		PlayerPrefs.SetInt("playinglevel", 2);
 		PlayerPrefs.SetInt("levelstars3", 2);
 		HeadlessPlayer.Command("scene LevelSelectScene");
@@ -134,6 +140,20 @@ public class MenuTests
 		// While the card shows, the pixel plate (high priority) takes a tap on a statue below it.
 		Click("Level1");
 		Assert.Equal("第 3 关", title.text);
+		// Close slides the card off the screen; Back goes to the menu.
+		StandIn.Run(1f);
+		Click("LevelCloseButton");
+		StandIn.Run(1f);
+		Assert.DoesNotContain("LevelInfoTitle", HeadlessPlayer.Command("screen"));
+		// The coin plate's button opens the market over the statues, and its back button closes it.
+		Click("InGameMarketButton");
+		StandIn.Run(3f);
+		Assert.True(MarketVisualModel.Instance.Showed);
+		Click("Back node0");
+		StandIn.Run(3f);
+		Assert.False(MarketVisualModel.Instance.Showed);
+		Click("LevelBackBtn");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	// From the main menu to a survival run as the game goes there (survival unlocked by "playinglevel" 0).
@@ -196,11 +216,17 @@ public class MenuTests
 		Assert.True(GameOverMenu.Showed);
 	}
 
-	// The missions show first; the side button switches to the leaderboard with its WeiXin share.
+	// The missions show first; the side button switches to the leaderboard with its WeiXin share. With eight more players on
+	// the server (the run's new best asks for the ranking again) its rows list the first seven.
 	[Fact]
 	public void RunEndShowsTheResultScreenWhoseButtonsShareAndReplay()
 	{
-		ToResultScreen();
+		ToSurvivalRun();
+		for (int i = 0; i < 8; i++)
+			new System.Net.Http.HttpClient().PostAsync("http://" + ServerAddress.Host + "/index.php/user/active", new System.Net.Http.StringContent("iemi=other" + i + "&mac=", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Wait();
+		HeadlessPlayer.Command("wait 3"); // the hero runs: a new best
+		MainThread.GetInstance().EndLevel();
+		StandIn.Run(1f);
 		Assert.Equal("任务", GameObject.Find("RSTooltipHeadText").GetComponent<exSpriteFont>().text);
 		Assert.Equal("爬起来再跑!", GameObject.Find("RSTooltipText").GetComponent<exSpriteFont>().text);
 		Click("RSShareButton");
@@ -211,8 +237,9 @@ public class MenuTests
 		Click("RSSideButton");
 		Run.Until(() => LeaderboardManager.Instance.Showed);
 		StandIn.Run(1f); // it slides in
+		Assert.Contains("RecordWorld7Rank: 7", HeadlessPlayer.Command("screen"));
 		Click("MKWeixinButton");
-		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是0！来挑战我吧！"));
+		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是" + PlayerPrefs.GetInt("0/0") + "！来挑战我吧！"));
 		Click("RSReplayButton");
 		Assert.False(Sprite("RSReplayButton").enabled);
 		Assert.False(Sprite("RSShareButton").enabled);

@@ -134,6 +134,7 @@ public static class Run
 		HeadlessPlayer.Command("click MainMenuPlayButton");
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("click LevelSurvival");
+		StandIn.Run(1f); // the card slides in
 		HeadlessPlayer.Command("click LevelPlayButton");
 		UntilLoading();
 		StandIn.Run(3f);

@@ -71,6 +71,7 @@ public class StoryTests
 	{
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Assert.Null(HeadlessPlayer.Command("click Level" + level));
+		HeadlessPlayer.Command("wait 1"); // the card slides in
 		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
 		Run.UntilLoading();
 		StandIn.Run(8f);
@@ -105,13 +106,20 @@ public class StoryTests
 		Assert.True(Run.Logged("onEvent(LevelPassed, 过关到：1)"));
 		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).Stages.ContainsKey(1));
 
-		// Next opens level 2: a tap starts it, then its mission card (本关任务) holds the start until resumed.
+		// The result lists the level's three missions, each with its star won.
 		HeadlessPlayer.Command("wait 3");
+		string result = HeadlessPlayer.Command("screen");
+		Assert.All(new[] { 1, 2, 3 }, i => Assert.Contains("LevelScroll" + (i - 1) + "Text: Level1 mission " + i, result));
+		exSprite star = GameObject.Find("LevelScroll2Star").GetComponent<exSprite>();
+		Assert.Equal("big_star", star.atlas.elements[star.index].name);
+		// Next opens level 2: a tap starts it, then its mission card (本关任务) holds the start until resumed.
 		Assert.Null(HeadlessPlayer.Command("click LevelNextButton"));
 		HeadlessPlayer.Command("wait 8");
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");
-		Assert.Contains("本关任务", HeadlessPlayer.Command("screen"));
+		string card = HeadlessPlayer.Command("screen");
+		Assert.Contains("本关任务", card);
+		Assert.Contains("LevelScroll0Text: Level2 mission 1", card);
 		Assert.Null(HeadlessPlayer.Command("click InGameResume"));
 		HeadlessPlayer.Command("wait 5");
 		Assert.Equal(2, LevelControl.Instance.currentLevel);
@@ -157,6 +165,7 @@ public class StoryTests
 		Run.From("MainMenu");
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		HeadlessPlayer.Command("click Level1");
+		HeadlessPlayer.Command("wait 1");
 		HeadlessPlayer.Command("click LevelPlayButton");
 		Run.UntilLoading();
 		StandIn.Run(3f);
