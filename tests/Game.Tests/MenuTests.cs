@@ -48,6 +48,7 @@ public class MenuTests
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 		Run.Click("Level1");
 		Assert.Equal("第 1 关", GameObject.Find("LevelInfoTitle").GetComponent<exSpriteFont>().text);
+		StandIn.Run(1f); // the card slides in
 		// Play asks the server for the rivals first (up to five seconds), then loads.
 		Run.Click("LevelPlayButton");
 		Run.UntilLoading();
@@ -89,11 +90,16 @@ public class MenuTests
 	{
 		Run.From("MainMenu");
 		StandIn.Frames(5);
+		Run.Click("MainMenuFacebookButton");
+		Assert.True(Run.Logged("OpenURL: https://m.facebook.com/"));
 		Run.Click("MainMenuInfoButton");
 		StandIn.Run(1f); // the panel slides in
 		Run.Click("InfoSupport");
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
+		Assert.Contains("InfoVersion: 版本 " + MenuScreenManager.VERSION, HeadlessPlayer.Command("screen"));
 		Assert.True(Info.Instance.Showed);
+		Run.Click("InfoPrivacy");
+		Assert.True(Run.Logged("OpenURL: http://publisher.example/privacy_policy"));
 		HeadlessPlayer.Command("tap 100 240");
 		Assert.False(Info.Instance.Showed);
 		HeadlessPlayer.Command("wait 1");
@@ -104,7 +110,7 @@ public class MenuTests
 	[Fact]
 	public void LevelsUnlockByPlayingLevelAndShowTheirStars()
 	{
-		Run.From("LevelSelectScene");
+		Run.From("MainMenu");
 		PlayerPrefs.SetInt("playinglevel", 2);
 		PlayerPrefs.SetInt("levelstars3", 2);
 		HeadlessPlayer.Command("scene LevelSelectScene");
@@ -120,6 +126,20 @@ public class MenuTests
 		// While the card shows, the pixel plate (high priority) takes a tap on a statue below it.
 		Run.Click("Level1");
 		Assert.Equal("第 3 关", title.text);
+		// Close slides the card off the screen; Back goes to the menu.
+		StandIn.Run(1f);
+		Run.Click("LevelCloseButton");
+		StandIn.Run(1f);
+		Assert.DoesNotContain("LevelInfoTitle", HeadlessPlayer.Command("screen"));
+		// The coin plate's button opens the market over the statues, and its back button closes it.
+		Run.Click("InGameMarketButton");
+		StandIn.Run(3f);
+		Assert.True(MarketVisualModel.Instance.Showed);
+		Run.Click("Back node0");
+		StandIn.Run(3f);
+		Assert.False(MarketVisualModel.Instance.Showed);
+		Run.Click("LevelBackBtn");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	// The pause button is offered once the run's start (start animation, power-up offer) is over and the hero runs; a lesson that stops the run
@@ -173,11 +193,17 @@ public class MenuTests
 		Assert.True(GameOverMenu.Showed);
 	}
 
-	// The missions show first; the side button switches to the leaderboard with its WeiXin share.
+	// The missions show first; the side button switches to the leaderboard with its WeiXin share. With eight more players on
+	// the server (the run's new best asks for the ranking again) its rows list the first seven.
 	[Fact]
 	public void RunEndShowsTheResultScreenWhoseButtonsShareAndReplay()
 	{
-		ToResultScreen();
+		Run.Survival();
+		for (int i = 0; i < 8; i++)
+			Run.Account();
+		HeadlessPlayer.Command("wait 3"); // the hero runs: a new best
+		MainThread.GetInstance().EndLevel();
+		StandIn.Run(1f);
 		Assert.Equal("任务", GameObject.Find("RSTooltipHeadText").GetComponent<exSpriteFont>().text);
 		Assert.Equal("爬起来再跑!", GameObject.Find("RSTooltipText").GetComponent<exSpriteFont>().text);
 		Run.Click("RSShareButton");
@@ -188,8 +214,9 @@ public class MenuTests
 		Run.Click("RSSideButton");
 		Run.Until(() => LeaderboardManager.Instance.Showed);
 		StandIn.Run(1f); // it slides in
+		Assert.Contains("RecordWorld7Rank: 7", HeadlessPlayer.Command("screen"));
 		Run.Click("MKWeixinButton");
-		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是0！来挑战我吧！"));
+		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是" + PlayerPrefs.GetInt("0/0") + "！来挑战我吧！"));
 		Run.Click("RSReplayButton");
 		Assert.False(Sprite("RSReplayButton").enabled);
 		Assert.False(Sprite("RSShareButton").enabled);

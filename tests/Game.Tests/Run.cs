@@ -155,6 +155,7 @@ public static class Run
 	{
 		HeadlessPlayer.Command("scene LevelSelectScene");
 		Assert.Null(HeadlessPlayer.Command("click Level" + level));
+		StandIn.Run(1f); // the card slides in
 		Assert.Null(HeadlessPlayer.Command("click LevelPlayButton"));
 		UntilLoading();
 		TapLoading();
@@ -167,6 +168,7 @@ public static class Run
 		HeadlessPlayer.Command("click MainMenuPlayButton");
 		StandIn.Run(2f);
 		HeadlessPlayer.Command("click LevelSurvival");
+		StandIn.Run(1f); // the card slides in
 		HeadlessPlayer.Command("click LevelPlayButton");
 		UntilLoading();
 		TapLoading();
