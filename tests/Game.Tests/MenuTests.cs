@@ -75,6 +75,7 @@ public class MenuTests
 		Run.Click("MainMenuPlayButton");
 		StandIn.Run(2f);
 		Run.Click("Level1");
+		StandIn.Run(1f); // the card slides in
 		Assert.False(GameObject.Find("LevelPlayButton").GetComponent<LevelPlayButton>().enabled);
 		Run.Click("LevelPracticeButton");
 		StandIn.Run(3f);

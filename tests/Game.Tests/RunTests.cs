@@ -47,7 +47,7 @@ public class RunTests
 		Assert.Equal(run, PlayerPrefs.GetInt("0/0"));
 		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).BestScore == run);
 		// The coin plate shows the coin total again, and in the market its button opens.
-		Assert.True(Shows("Coins: " + GameInfo.TotalCoin));
+		Run.Until(() => Shows("Coins: " + GameInfo.TotalCoin));
 		Assert.Null(HeadlessPlayer.Command("click InGameMarketButton"));
 		HeadlessPlayer.Command("wait 3");
 		Assert.True(MarketVisualModel.Instance.Showed && Shows("Coins: " + GameInfo.TotalCoin));
