@@ -362,5 +362,9 @@ public static partial class Scenes
 			}).GetComponent<ModelSheme>();
 			Fields(start, "lifeIconPrefab", s_PowerUpIcons[typeof(FM2_BonusLife)], "quickStartIconPrefab", s_PowerUpIcons[typeof(FM2_QuickStart)], "startBonusPrefab", board);
 		}
+		// The market's power-ups follow the level's start and end (a run starts with no quick start armed or used); a won battle
+		// may pay the extra life.
+		Obj("FM2_PassiveController", null, Fields(new FM2_PassiveController(), "passivePowerUps", Array.ConvertAll(PowerUps, row => s_PowerUpIcons[(Type)row[0]].PowerUp)));
+		Fields(((GameObject)Resources.Load("_minigame/BattleGermes")).GetComponent<Cmp_BattleBonus>(), "powerUps", new[] { s_PowerUpIcons[typeof(FM2_BonusLife)] });
 	}
 }

@@ -7,11 +7,17 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The pooled prefabs PlayObjectStorage binds, by their path under Resources.
-	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Hole0", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse", "_other/SheepBag", "_other/SheepBagBang", "_obstacles/Sheepocabra" };
+	static readonly string[] RunBindArray = { "_solrizo/_solrizo/StartAnim", "_minigame/BattleGermes", "_other/Germes", "_solrizo/Player", "_solrizo/PlayerFall", "_other/Helmet", "_obstacles/Coin", "_obstacles/Barrier", "_obstacles/Hole0", "_obstacles/bonusCloak", "_minigame/SacrificeDevilSheep", "_minigame/DevilSheepBoom", "_minigame/DevilSheep", "revivalLightning", "_solrizo/StartRevival", "revivalSmoke", "_obstacles/HighScoreStatue", "_obstacles/HighScoreStatueFall", "_solrizo/PlayerBullRider", "_other/BullFalled", "_obstacles/RunnerBot", "_obstacles/Sheep", "_solrizo/PlayerSheepRider", "_other/SheepCorpse", "_other/SheepBag", "_other/SheepBagBang", "_obstacles/Sheepocabra", "_obstacles/Runner", "_obstacles/Giant", "_obstacles/PowerLifter", "_obstacles/BullMan", "_other/BullTimer", "_other/Bull", "_obstacles/Ropers5", "_other/SheepRope", "_obstacles/SheepHappy", "_solrizo/PlayerHappyRider", "_obstacles/bonusMagnet", "_obstacles/bonusShield", "_obstacles/bonusTime", "_obstacles/bonusX", "_obstacles/MegaCoin", "_effects/Combo" };
 
 	static GameObject RunTagged(GameObject go, string tag)
 	{
 		go.tag = tag;
+		return go;
+	}
+
+	static GameObject RunCoinLayer(GameObject go)
+	{
+		go.layer = LayerMask.NameToLayer("_obstacles/Coin");
 		return go;
 	}
 
@@ -52,16 +58,23 @@ public static partial class Scenes
 		if (Resources.Load("SoundsManager") == null)
 			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, Fields(new SoundsManager(), "names", new string[0], "folders", new string[0], "foldersFileCount", new int[0], "folderOffset", new int[0], "foldersSounds", new AudioClip[0])));
 		RunPrefab("PrefabsManager", () => Obj("PrefabsManager", null, new PrefabsManager()));
-		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", new[] { "_survival/scene1", "_survival/scene2", "_survival/scene3", "_survival/scene4" })));
+		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", Enumerable.Range(1, 8).Select(n => "_survival/scene" + n).ToArray())));
 		s_RunnerHead = StandIn.Asset(() => Obj("RunnerHead", null, new exSpriteFont(), new Cmp_Follower()));
 		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, Fields(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
-		// Hermes as the survival run keeps him: far ahead until the run reaches his start distance.
+		// Hermes as the survival run keeps him: he flies off from the start dropping coins, comes back to tease at ~700 m (the
+		// game's own show-up distance) and, between battles, 500 to 1000 m after the last.
 		Cmp_GermesControl germesControl = null;
 		StandIn.Asset(() =>
 		{
 			germesControl = new Cmp_GermesControl();
-			// Three teases before the catch, at half the runner's speed (so the hero closes in), flying off faster; the first 300 m into the run.
-			Fields(germesControl, "startDistance", 300,
+			// Three teases before the catch, at half the runner's speed (or the rider's) so the hero closes in, flying off faster;
+			// a sheep thrown at him pushes him back about 5 m.
+			Fields(germesControl, "showUpAfterBattleMin", 500f,
+				"showUpAfterBattleMax", 1000f,
+				"sheepFactor", 1f,
+				"bullFactor", 1f,
+				"sheppHitFactor", 10f,
+				"coinStartDistance", 3f,
 				"teaserNumber", 3,
 				"speedCoefTeaser", 0.5f,
 				"speedCoefCatch", 0.5f,
@@ -154,15 +167,17 @@ public static partial class Scenes
 			return go;
 		});
 		RunPrefab("_other/BullFalled", () => Obj("BullFalled", null, RunPooled(new BullFalled(), 1)));
-		// The ghost runner a friend's record sends ahead of the hero: a bot runner with the fake run that takes it to
-		// the record's place; its model has the head and face nodes the crazy face moves.
-		RunPrefab("_obstacles/RunnerBot", () =>
+		// The runners: the track's runner, the giant (three times its size, in the same pool) and the ghost runner a friend's
+		// record sends ahead of the hero, a bot runner with the fake run that takes it to the record's place; the model has the
+		// head and face nodes the crazy face moves.
+		foreach (string path in new[] { "_obstacles/Runner", "_obstacles/Giant", "_obstacles/RunnerBot" })
+			RunPrefab(path, () =>
 		{
 			ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "run", length = 1f }, new AnimationClip { name = "jump", length = 1f }, new AnimationClip { name = "fall", length = 1f } } };
 			Cmp_RunnerVisual visual = new Cmp_RunnerVisual();
 			Cmp_SplashEffect splash = new Cmp_SplashEffect();
-			Runner runner = Fields(RunPooled(new Runner(), 1), "isBot", true, "modelSheme", model, "visual", visual, "splashEffect", splash, "splitLine", 0.5f);
-			GameObject go = RunTagged(Obj("RunnerBot", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, runner, new Cmp_FakeRun(), new Cmp_RunnerMoveLogic(), new RunnerCollision(), splash), "Runner");
+			Runner runner = Fields(RunPooled(new Runner(), path.EndsWith("Runner") ? 3 : 1), "isBot", path.EndsWith("Bot"), "giantRunner", path.EndsWith("Giant"), "modelSheme", model, "visual", visual, "splashEffect", splash, "splitLine", 0.5f);
+			GameObject go = RunTagged(Obj(path.Substring(11), null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, runner, new Cmp_FakeRun(), new Cmp_RunnerMoveLogic(), new RunnerCollision(), splash), "Runner");
 			GameObject visualGo = Obj("visual", go.transform, visual);
 			GameObject modelGo = Obj("runner", visualGo.transform, model);
 			Transform head = Obj("head", modelGo.transform).transform;
@@ -246,8 +261,51 @@ public static partial class Scenes
 		// The best distance's statue that falls in when a run beats it, and then opens the game over.
 		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, Fields(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));
-		RunPrefab("_obstacles/Coin", () => Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision()));
+		// The coins on their layer (the magnet's, which runners pass through).
+		RunPrefab("_obstacles/Coin", () => RunCoinLayer(Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision())));
 		RunPrefab("_obstacles/Barrier", () => RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, Fields(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"));
+		// The weightlifter with his bar and its two bags over his head.
+		RunPrefab("_obstacles/PowerLifter", () =>
+		{
+			GameObject go = RunTagged(Obj("PowerLifter", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, RunPooled(new PowerLifter(), 1), new Cmp_PowerLifterSounds()), "PowerLifter");
+			RunTagged(Obj("Stick", go.transform, new BoxCollider { size = new Vector3(2f, 0.2f, 2f) }, new PowerLifterStick()), "PowerLifterStick").transform.localPosition = new Vector3(0f, 1.3f, 0f);
+			for (int i = -1; i <= 1; i += 2)
+				RunTagged(Obj("Bag", go.transform, new BoxCollider { size = new Vector3(0.6f, 0.8f, 2f) }, new PowerLifterBag()), "PowerLifterBag").transform.localPosition = new Vector3(1.3f * i, 1.3f, 0f);
+			return go;
+		});
+		// The bull-man, who stomped sends the bull: its timer and the bull flying in behind the hero, to be ridden (made when
+		// first wanted: the bull keeps its place by the hero's).
+		RunPrefab("_obstacles/BullMan", () => RunTagged(Obj("BullMan", null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, RunPooled(new BullMan(), 1), new BullManCollision(), new BullManSounds()), "BullMan"));
+		RunPrefab("_other/BullTimer", () => Obj("BullTimer", null, new BullTimer()));
+		RunPrefab("_other/Bull", () => RunTagged(Obj("Bull", null, new BoxCollider { size = new Vector3(3f, 2f, 2f) }, new Bull()), "Bull"));
+		// The rope holders (a collider at each) with the rope between them that throws the hero up.
+		RunPrefab("_obstacles/Ropers5", () =>
+		{
+			GameObject go = RunTagged(Obj("Ropers", null, new BoxCollider { center = new Vector3(-2.5f, 0f, 0f), size = new Vector3(1f, 2f, 2f) }, new BoxCollider { center = new Vector3(2.5f, 0f, 0f), size = new Vector3(1f, 2f, 2f) }, RunPooled(new Ropers(), 1)), "Ropers");
+			for (int i = -1; i <= 1; i += 2)
+				Obj("Roper", go.transform, new Roper()).transform.localPosition = new Vector3(2.5f * i, 0f, 0f);
+			return go;
+		});
+		RunPrefab("_other/SheepRope", () => RunTagged(Obj("SheepRope", null, new BoxCollider { size = new Vector3(4f, 0.4f, 2f) }, RunPooled(new SheepRope(), 1), new SheepRopeCollision()), "SheepRope"));
+		// The bonuses the track and the drops hand out, each a sprite with the trigger that collects it; the mega coin.
+		foreach (string path in new[] { "_obstacles/bonusMagnet", "_obstacles/bonusShield", "_obstacles/bonusTime", "_obstacles/bonusX" })
+			RunPrefab(path, () =>
+			{
+				Bonus bonus = path.EndsWith("Magnet") ? new BonusMagnet() : path.EndsWith("Shield") ? new BonusShield() : path.EndsWith("Time") ? (Bonus)new BonusTime() : new BonusX();
+				GameObject go = Obj(path.Substring(11), null, RunPooled(bonus, 1), new Cmp_BonusVisual());
+				Obj("Sprite", go.transform, new exSprite(), new BoxCollider { isTrigger = true }, new Cmp_BonusCollision());
+				return go;
+			});
+		// The combo counter on the HUD: the combo's number, then the coins it paid.
+		RunPrefab("_effects/Combo", () =>
+		{
+			GameObject go = Obj("Combo", null, RunPooled(new Combo(), 1));
+			go.layer = LayerMask.NameToLayer("UI_Components");
+			Obj("ComboNumber", go.transform, new exSpriteFont());
+			Obj("ComboCoins", go.transform, new exSpriteFont());
+			return go;
+		});
+		RunPrefab("_obstacles/MegaCoin", () => RunCoinLayer(Obj("MegaCoin", null, new Rigidbody { isKinematic = true }, new BoxCollider(), RunPooled(new MegaCoin(), 1), new Cmp_MegaCoinCollision())));
 		// The cloak that flies off when a hit takes it, and comes back after the player as a bonus.
 		GameObject wingFx = StandIn.Asset(() =>
 		{
@@ -279,7 +337,9 @@ public static partial class Scenes
 		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
 		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also,
 		// more often than those, a sheep running ahead on an empty stretch, to jump onto and ride, and, in the stadium and the
-		// frozen world, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too).
+		// frozen world, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too). The scenes'
+		// contents, distances and priorities (how often each comes) are the host's own choice: the game's level data is not
+		// part of the project.
 		for (int n = 1; n <= 4; n++)
 		{
 			bool sheepLine = n == 2 || n == 4;
@@ -302,6 +362,16 @@ public static partial class Scenes
 					info.BGType = BackgroundType.STADION | BackgroundType.FROZEN;
 				return Obj(sheepLine ? "sheepLine" : "ground", null, info);
 			});
+		}
+		// From 800 m on (past Hermes' first catch) the line with the cloak also has, each as often as the barrier, the other
+		// obstacles (a runner may come as the giant), 5 m in, with 55 m of track after them (a runner runs on ahead) and a bonus or
+		// the mega coin 45 m in. They sort after the story scenes, whose levels pick theirs by index.
+		string[][] obstacles = { new[] { "_obstacles/Runner", "_obstacles/bonusMagnet" }, new[] { "_obstacles/PowerLifter", "_obstacles/bonusShield" }, new[] { "_obstacles/BullMan", "_obstacles/bonusTime" }, new[] { "_obstacles/Ropers5", "_obstacles/MegaCoin" } };
+		for (int n = 0; n < obstacles.Length; n++)
+		{
+			string[] ids = obstacles[n];
+			RunPrefab("_scenes/_survival/scene" + (n + 5), () => Obj(ids[0].Substring(11), null, Fields(new SceneInfo(), "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(45f, 2f) }, "preprocessedTrg", new float[2], "preprocessedIDs", ids,
+				"preprocessedSpd", new float[2], "preprocessedFrz", new bool[2], "size", new Vector3(60f, 10f, 1f), "solrizoSpeed", 0.01f, "solrizoSpeed2", 10000f, "createFromDistance", 800f, "priority", 1)));
 		}
 	}
 
@@ -545,8 +615,6 @@ public static partial class Scenes
 		Obj("SheepocabraOnHeadController", null, Fields(new SheepocabraOnHeadController(), "sheepocabraOnHead", s_SheepocabraOnHead));
 		Obj("TimeCounter", null, new TimeCounter());
 		Obj("DropBonus", null, new DropBonus());
-		// The shield bonus, whose state the drops and the Hermes battle ask after.
-		Obj("BonusShield", null, new BonusShield());
 		Obj("EffectManager", null, new EffectManager());
 		Obj("LusterManager", null, Fields(new LusterManager(), "matToChangeStadion", new Material(Shader.Find("Custom/Atlas/Flat")), "matToChangeInfernal", new Material(Shader.Find("Custom/Atlas/Flat"))));
 		RunRevive(ui);

@@ -46,9 +46,15 @@ public static partial class Scenes
 			for (int i = 0; i < sheeps.Length; i++)
 				sheeps[i] = StoryNested(game, "SheepParameters", "pathGuides", new[] { Obj("PathGuide" + i, go.transform, new PathGuideBase()).GetComponent<PathGuideBase>() }, "startPosition", starts[i]);
 			object level = StoryNested(game, "BattleLevel", "sheeps", StoryArray(game, "SheepParameters", sheeps));
-			StandIn.Add(go, Fields(new Cmp_BattleGermesGame(), "m_battle_visual", hermes, "m_lifeBar", lifeBar, "m_battle_control", control, "cameraStriker", sticker,
+			// The hero's head rotator, where the sheepocabras he brings in sit.
+			ModelSheme head = new ModelSheme();
+			head.namedObjects = new[] { Obj("headNode", Obj("HeroHeadRotator", go.transform, head).transform).transform };
+			StandIn.Add(go, Fields(new Cmp_BattleGermesGame { HeadRotator = head }, "m_battle_visual", hermes, "m_lifeBar", lifeBar, "m_battle_control", control, "cameraStriker", sticker,
 				"battleLevels", StoryArray(game, "BattleLevel", level), "startGameDelay", 2f, "regionMaxChangeInterval", 0.5f, "firstTapInterval", 3f, "maxTapInterval", 2f,
 				"minTapInterval", 1f, "tapDivider", 1f, "globalMinTapInterval", 0.5f, "maxCointPerTap", 10, "cointFactor", 2, "finalHitSeqWin", 1, "finalHitSeqLose", 1, "TapDelay", 0.3f));
+			// The reward for a won battle (a magnet or shield, a power-up the run's scene gives it, or the cloak back) on its text.
+			StandIn.Add(go, Fields(new Cmp_BattleBonus(), "chanceBonus", 2f, "chancePowerUp", 1f, "chanceHelmet", 1f, "chanceCloak", 1f, "crvShowUp", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)),
+				"crvHide", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)), "crvCycle", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 			return go;
 		}));
 		Resources.Register("_minigame/DevilSheep", StandIn.Asset(() =>
@@ -118,7 +124,8 @@ public static partial class Scenes
 	}
 
 	// The run's first backdrop, the stadium: its scroll layers, the buildings behind it and its props (each a blank object to show or hide),
-	// put first in the background switcher (in place of the blank one), where a fall into a hole switches to it. Sky phases: first evening after 20 m (later ones 300), night 15 m on, sunrise 300 m after that, one-second fades.
+	// put first in the background switcher (in place of the blank one); a hole drops from it into hell, and from the frozen world back to
+	// it. Sky phases: first evening after 300 m (later ones 300 m apart), night 15 m on, sunrise 300 m after that, one-second fades.
 	static void Stadium()
 	{
 		GameObject go = Obj("BackgroundSTADION", null);

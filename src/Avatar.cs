@@ -99,8 +99,10 @@ public class Avatar : MonoBehaviour
 		StartMove(transform.localPosition, shownPos + hiddenOffset, Motion.Out);
 	}
 
+	// Hidden, it hands its record back, so the manager sends that rival's ghost runner when the run comes near.
 	public void Hide()
 	{
+		HighscoreManager.Instance.RemoveShowed(CurrentScore);
 		motion = Motion.None;
 		Showed = false;
 		AnimatingDown = false;
@@ -155,6 +157,8 @@ public class Avatar : MonoBehaviour
 			Hide();
 			return;
 		}
+		// Down, it may be told to go.
+		AnimatingDown = false;
 		motion = Motion.None;
 	}
 }

@@ -13,8 +13,8 @@ public class FM2_QuickStart : FM2_PowerUpBase
 		return typeof(FM2_QuickStartUpgrade);
 	}
 
-	// One quick start a run.
-	public override bool CanBuy { get { return !FM_QuickStart.NeedExecute && !FM_QuickStart.ExecuteForUpgrade && base.CanBuy; } }
+	// One quick start a run, while the hero is still in the castle.
+	public override bool CanBuy { get { return !FM_QuickStart.NeedExecute && !FM_QuickStart.ExecuteForUpgrade && GameInfo.GetInstance().Player is SolrizoStart && base.CanBuy; } }
 
 	public override void Execute()
 	{

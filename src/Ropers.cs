@@ -16,8 +16,14 @@ public class Ropers : PlayObject
 		return keyName;
 	}
 
-	public override void InitializeComplete()
+	// The rope is made on the first frame out, so the storage lists it after these ropers and a clear of the track, going
+	// back through that list, takes the rope first and then the ropers, whose Deactivate finds it gone.
+	private void Update()
 	{
+		if (rope != null)
+		{
+			return;
+		}
 		Roper[] ropers = GetComponentsInChildren<Roper>();
 		Vector3 pos = PlayTransform.position;
 		if (ropers.Length >= 2)

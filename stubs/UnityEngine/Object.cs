@@ -65,7 +65,14 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return StandIn.FindAll(type, false).ToArray(); }
+		// As in Unity, the array is of the type asked for, so callers may cast it to that type's array.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> all = StandIn.FindAll(type, false);
+			Object[] found = (Object[])Array.CreateInstance(type, all.Count);
+			all.CopyTo(found);
+			return found;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return StandIn.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
 	}
 

@@ -113,6 +113,8 @@ public class MarketTests
 	static void AtTheStartBoard(params Servers.GameServers.Item[] items)
 	{
 		Run.SignedIn(5000, 5, items);
+		// As story level 4's free flight on the bull leaves it.
+		FM_QuickStart.ExecuteForUpgrade = true;
 		Run.PlaySurvival();
 		Run.Until(() => FM2_LevelStartMarket.Instance.IconsInScreen);
 		StandIn.Run(0.5f);
@@ -130,6 +132,18 @@ public class MarketTests
 		// The hero comes out and runs with the extra life.
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
+	}
+
+	// The board still shows while the hero leaves the castle; a quick start tapped once he is out takes nothing.
+	[Fact]
+	public void AQuickStartTappedOnceTheHeroIsOutKeepsTheCoins()
+	{
+		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
+		int coins = GameInfo.TotalCoin;
+		Run.Until(() => GameInfo.GetInstance().Player is Player);
+		Assert.Null(HeadlessPlayer.Command("click ingame_quick_start(Clone)"));
+		Assert.Equal(coins, GameInfo.TotalCoin);
+		Assert.False(FM_QuickStart.NeedExecute);
 	}
 
 	// Job 8's bull: the quick start bought on the board carries the hero on the bull over its distance; then the bull

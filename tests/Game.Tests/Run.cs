@@ -187,7 +187,7 @@ public static class Run
 		});
 	}
 
-	// Runs frames until done, as a player who jumps each barrier the hero (or his sheep) comes near, onto each sheep, into
+	// Runs frames until done, as a player who jumps each barrier or other obstacle the hero (or his sheep) comes near, onto each sheep, into
 	// Hermes when he comes to be caught (unless told not to), and buys a revive when he falls.
 	public static void RunOn(Func<bool> done, float timeout = 120f, bool catchHermes = true)
 	{
@@ -205,7 +205,7 @@ public static class Run
 		if (hero is PlayerFall && HeadlessPlayer.Command("screen").Contains("CountDown: "))
 			HeadlessPlayer.Command("click SaveMeButton");
 		bool running = (hero is Player || hero is PlayerSheepRider) && hero.rigidbody.velocity.y == 0f;
-		bool ahead = running && (UnityEngine.Object.FindObjectsOfType<BigBarrier>().Any(b => Near(hero, b.transform, 0.5f, 0.6f * hero.rigidbody.velocity.x))
+		bool ahead = running && (UnityEngine.Object.FindObjectsOfType<PlayObject>().Any(b => (b is BigBarrier || b is Runner || b is PowerLifter || b is BullMan || b is Ropers) && Near(hero, b.transform, 0.5f, 0.6f * hero.rigidbody.velocity.x))
 			|| hero is Player && UnityEngine.Object.FindObjectsOfType<Sheep>().Any(s => Near(hero, s.transform, 0.5f, 2f)) || catchHermes && Cmp_GermesControl.State == GermesState.CatchFly && Near(hero, Germes.Instance.transform, -1f, 2f));
 		if (ahead)
 			HeadlessPlayer.Command("tap 200 400");

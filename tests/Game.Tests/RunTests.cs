@@ -1,4 +1,5 @@
 // The run: a survival run from the loading tap to the game over, revive for coins, objectives, and the rules they rest on.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,21 @@ public class RunTests
 	static bool Shows(string text)
 	{
 		return HeadlessPlayer.Command("screen").Contains(text);
+	}
+
+	// A frame of a player who runs up to the nearest runner ahead and jumps just as he reaches it, so that he comes onto it from
+	// above; with none near, as Run.Step.
+	static void StepOntoRunner()
+	{
+		PlayObject hero = GameInfo.GetInstance().Player;
+		Runner runner = Object.FindObjectsOfType<Runner>().Where(r => !r.IsDead() && !r.GiantRunner && r.transform.position.x > hero.transform.position.x + 1f).OrderBy(r => r.transform.position.x).FirstOrDefault();
+		float gap = runner != null ? runner.transform.position.x - hero.transform.position.x - 1f : 100f;
+		if (gap > 10f || !(hero is Player))
+			Run.Step();
+		else if (hero.rigidbody.velocity.y == 0f && gap < (hero.rigidbody.velocity.x - runner.rigidbody.velocity.x) * 0.07f)
+			HeadlessPlayer.Command("tap 200 400");
+		else
+			StandIn.Frame();
 	}
 
 	[Fact]
@@ -71,7 +87,7 @@ public class RunTests
 	[Fact]
 	public void ObjectivesFillThreeSlotsCountInTheRunPayAtGameOverAndCanBeBoughtOut()
 	{
-		Run.Survival(1000);
+		Run.Survival(5000);
 		HeadlessPlayer.Command("wait 3");
 		Objective[] slots = ObjectiveController.Instance.Slots;
 		Assert.Equal(3, slots.Length);
@@ -105,6 +121,7 @@ public class RunTests
 		HeadlessPlayer.Command("wait 14");
 		Assert.True(GameOverMenu.Showed);
 		Assert.True(GameInfo.TotalCoin >= coins + first.Award);
+
 	}
 
 	// Rivals come from the server: the players whose best distance is ahead of this one's run on the track.
@@ -132,13 +149,29 @@ public class RunTests
 		Runner ghost = Object.FindObjectsOfType(typeof(Runner)).Cast<Runner>().Single(r => r.AnotherPlayer);
 		Assert.Equal("Ghost", ghost.Avatar.GetComponent<exSpriteFont>().text);
 		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);
+		// The hero comes up to the ghost and lands on it: it falls and drops a bonus.
+		while (!ghost.IsDead())
+		{
+			Assert.True(Time.time < 120f, "the ghost still runs at " + GameInfo.GetInstance().GetRun() + " m");
+			StepOntoRunner();
+		}
+		Assert.False(Run.Logged("at DropBonus."));
+		// The avatar, gone as the hero nears the record it announced, hands it back: that rival runs ahead as a ghost too.
+		Run.RunOn(() => Object.FindObjectsOfType<Runner>().Any(r => r.AnotherPlayer && r.Avatar != null && r.Avatar.GetComponent<exSpriteFont>().text == "Rival"));
+		// At the run's end the result screen shows the rivals' pictures around this player's place.
+		MainThread.GetInstance().EndLevel();
+		HeadlessPlayer.Command("wait 3");
+		Texture[] pictures = HighscoresStorage.FriendsScores.Select(h => (Texture)h.Avatar).ToArray();
+		RSAvatar[] avatars = Object.FindObjectsOfType<RSAvatar>();
+		Assert.Equal(3, avatars.Length);
+		Assert.All(avatars, a => Assert.True(a.renderer.enabled && pictures.Contains(a.renderer.sharedMaterial.mainTexture)));
 	}
 
 	// The result screen's replay starts the next run, where the best distance's statue stands; passing it is a new record.
 	[Fact]
 	public void TheNextRunMeetsTheStatueAtTheBestDistanceAndPassingItIsANewRecord()
 	{
-		Run.Survival();
+		Run.Survival(5000);
 		RunToDeath();
 		Run.Until(() => GameOverMenu.Showed);
 		HeadlessPlayer.Command("wait 3");
@@ -154,6 +187,10 @@ public class RunTests
 		Run.RunOn(() => GameInfo.GetInstance().GetRun() > best + 1);
 		Assert.True(Shows("新纪录!"));
 		Assert.False(Run.Logged("STATUE ERROR"));
+		// From 800 m on the track also puts runners, weightlifters, bull-men, rope holders and bonuses in the hero's way.
+		HashSet<System.Type> met = new HashSet<System.Type>();
+		System.Type[] kinds = { typeof(Runner), typeof(PowerLifter), typeof(BullMan), typeof(Ropers), typeof(BonusMagnet), typeof(BonusShield), typeof(BonusTime), typeof(MegaCoin) };
+		Run.RunOn(() => kinds.Count(k => met.Contains(k) || Object.FindObjectsOfType(k).Length > 0 && met.Add(k)) == kinds.Length, 600f);
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class StoryTests
 	{
 		Cmp_BattleGermesGame battle = ToTheBattle();
 		StandIn.Run(4f);
-		int coins = GameInfo.GetInstance().HermesCoinCount;
+		int coins = GameInfo.GetInstance().HermesCoinCount, lives = FM2_BonusLife.AdditionalLifes;
 		for (int hit = 1; hit <= 9; hit++)
 		{
 			StandIn.Run(1.2f);
@@ -49,6 +49,11 @@ public class StoryTests
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal(GermesState.Beaten, Cmp_GermesControl.State);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
+		// The won battle pays its bonus (the first one, an extra life), and Hermes keeps away for 500 m at least.
+		Run.Until(() => FM2_BonusLife.AdditionalLifes == lives + 1);
+		float end = GameInfo.GetInstance().GetRun();
+		Run.RunOn(() => GameInfo.GetInstance().GetRun() > end + 450f, 300f);
+		Assert.Equal(GermesState.Hidden, Cmp_GermesControl.State);
 	}
 
 	[Fact]
@@ -203,8 +208,9 @@ public class StoryTests
 		}
 	}
 
-	// A survival run: a tap on the teasing Hermes in the corner pays a coin; he teases 60 m in (comes in, flies off ahead),
-	// again after 700 m, then comes to be caught: the hero jumps into him and the touch starts the battle.
+	// A survival run: a tap on the teasing Hermes in the corner pays a coin; Hermes flies off from the start, comes back after
+	// 700 m to tease twice (comes in, flies off ahead), then comes to be caught: the hero jumps into him and the touch starts
+	// the battle.
 	[Fact]
 	public void HermesTeasesTwiceThenHisTouchStartsTheBattleAndATapOnHimPaysACoin()
 	{
