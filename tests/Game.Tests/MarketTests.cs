@@ -1,4 +1,4 @@
-// The market's jobs (JOBS.md 16-21) and the rules they rest on: upgrade costs and levels, helmets saved and restored, store purchases.
+// The market's jobs (JOBS.md 16-21).
 using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -11,7 +11,7 @@ public class MarketTests
 		return Object.FindObjectsOfType(typeof(FontDrawer)).Cast<FontDrawer>().First(f => f.name == "Category Text").Text;
 	}
 
-	// The market from its menu button, then a tap on the category (the pixel where the category's tap centre is).
+	// The market from its menu button, then a tap on the category.
 	static MarketVisualModel OpenMarket(MarketVisualModel.PageOpened page)
 	{
 		StandIn.Run(1f);
@@ -134,7 +134,7 @@ public class MarketTests
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
 	}
 
-	// The board still shows while the hero leaves the castle; a quick start tapped once he is out takes nothing.
+	// A quick start tapped once the hero is out of the castle takes nothing.
 	[Fact]
 	public void AQuickStartTappedOnceTheHeroIsOutKeepsTheCoins()
 	{
@@ -181,7 +181,7 @@ public class MarketTests
 		Servers.GameServers.Player player = Run.SignedIn(1000);
 		HeadlessPlayer.Command("click Pay12");
 		Assert.Equal("10000", GameObject.Find("PayCoins").GetComponent<UILabel>().text);
-		// SMS billing answers unpaid (its answer goes to the object named TweensAndMethods).
+		// SMS billing answers unpaid.
 		HeadlessPlayer.Command("click PaySMS");
 		StandIn.Frames(3);
 		Assert.True(Run.Logged("BillingResult=") && MainmenuMethods.canbill);
@@ -241,7 +241,7 @@ public class MarketTests
 	[Fact]
 	public void GoldPackIsGrantedOnlyWhenTheStoreSaysPaid()
 	{
-		// The first pack, chosen as the gold page opens: its first tap reaches the store; a second finds it unpaid.
+		// The first pack's first tap reaches the store; a second finds it unpaid.
 		Run.From("MainMenu");
 		OpenMarket(MarketVisualModel.PageOpened.GOLD);
 		int before = GameInfo.TotalCoin;

@@ -143,8 +143,7 @@ public class MenuTests
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	// The pause button is offered once the run's start (start animation, power-up offer) is over and the hero runs; a lesson that stops the run
-	// goes at a tap, as a player would tap it away.
+	// The pause button is offered once the run's start is over; a lesson that stops the run goes at a tap.
 	static void WaitForPauseButton()
 	{
 		BoxButtonListener listener = BoxButtonListener.GetInstance();

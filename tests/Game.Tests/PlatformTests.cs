@@ -1,4 +1,4 @@
-// Platform services in the main menu: cloud save and its conflict choice, push reminders, Play Games, the anti-piracy check and the debug screens.
+// Platform services: cloud save, push reminders, Play Games, the anti-piracy check and the debug screens.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// The run: a survival run from the loading tap to the game over, revive for coins, objectives, and the rules they rest on.
+// The run's jobs (JOBS.md 8, 13-15).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -93,7 +93,7 @@ public class RunTests
 		Assert.Equal(3, slots.Length);
 		Assert.All(slots, s => Assert.False(s.Comleated));
 
-		// The first slot completes through its own group's progress, as the run's events report it.
+		// The first slot completes through its own group's progress.
 		Objective first = slots[0];
 		ObjectiveController.Instance.ChangeProgressByGroup(first.GroupID, first.ProgressMaxValue);
 		Assert.True(first.Comleated);
@@ -124,7 +124,7 @@ public class RunTests
 
 	}
 
-	// Rivals come from the server: the players whose best distance is ahead of this one's run on the track.
+	// Rivals come from the server.
 	[Fact]
 	public void RivalsAheadFromTheServerShowTheNextOneAndRunAsGhosts()
 	{
@@ -145,7 +145,7 @@ public class RunTests
 		Assert.Equal(400, Avatar.Instance.CurrentScore);
 		Assert.True(Shows("AvatarName: Rival"));
 		Assert.True(Shows("AvatarScore: 400 m"));
-		// The record 190 m ahead at the start runs as a ghost runner with its name over its head, ahead of the hero.
+		// The record 190 m ahead runs as a named ghost runner ahead of the hero.
 		Runner ghost = Object.FindObjectsOfType(typeof(Runner)).Cast<Runner>().Single(r => r.AnotherPlayer);
 		Assert.Equal("Ghost", ghost.Avatar.GetComponent<exSpriteFont>().text);
 		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);

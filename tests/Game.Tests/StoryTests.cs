@@ -5,16 +5,22 @@ using Xunit;
 
 public class StoryTests
 {
-	// A survival run until Hermes, caught by a jump, starts the battle (he comes back to be caught after 700 m).
-	static void RunToHermes()
-	{
-		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes, 240f);
-	}
-
+	// A survival run: a tap on the teasing Hermes in the corner pays a coin (it flies to the coin counter); Hermes flies off
+	// from the start, comes back after 700 m to tease twice (comes in, flies off ahead), then comes to be caught: the hero
+	// jumps into him and the touch starts the battle.
 	static Cmp_BattleGermesGame ToTheBattle()
 	{
 		Run.Survival(5000);
-		RunToHermes();
+		HermesStates states = new HermesStates();
+		Cmp_GermesControl.AddListener(states);
+		int coins = GameInfo.GetInstance().GetCoin();
+		Assert.Null(HeadlessPlayer.Command("click GermesTap"));
+		Run.Until(() => Object.FindObjectOfType(typeof(CoinControl)) == null);
+		Assert.Equal(coins + 1, GameInfo.GetInstance().GetCoin());
+		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes, 240f);
+		Assert.True(GameInfo.GetInstance().GetRun() > 700f);
+		Assert.Equal(2, states.States.Count(s => s == GermesState.TeaseAway));
+		Assert.Equal(new[] { GermesState.TeaseAway, GermesState.Hidden, GermesState.CatchFly }, states.States.Skip(states.States.Count - 3));
 		Cmp_BattleGermesGame battle = Cmp_BattleGermesGame.Instance;
 		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Ready, battle.curState);
 		return battle;
@@ -71,7 +77,7 @@ public class StoryTests
 		Assert.NotEqual(GermesState.Beaten, Cmp_GermesControl.State);
 	}
 
-	// Story level 1 as the level screen offers it: its fixed scenes, its tutorial stops (a tap goes on), the finish line at 399 m.
+	// Story level 1: its tutorial stops (a tap goes on), the finish line at 399 m.
 	[Fact]
 	public void StoryLevelOneStopsForItsTutorialsEndsAtTheFinishLineWithStarsAndUnlocksTheNextLevel()
 	{
@@ -119,9 +125,7 @@ public class StoryTests
 	}
 
 	// Story levels from the level screen once the ones before are cleared on the server: their lessons (a tap on the lesson's
-	// button goes on), to the finish line, with the stars saved. Levels start in the stadium: level 2's battle there turns it
-	// to the frozen world, whose hole returns to the stadium, where the finish is; level 3's turns it to hell, where the finish
-	// is; level 4 ends on the bull; level 5 plays its fixed scenes in their order (the last one the 290th story scene).
+	// button goes on), to the finish line, with the stars saved.
 	[Theory]
 	[InlineData(2)]
 	[InlineData(3)]
@@ -170,8 +174,7 @@ public class StoryTests
 		Assert.DoesNotContain("tutorialText", HeadlessPlayer.Command("screen"));
 	}
 
-	// A survival run starts in the stadium by day; 300 m on the sky turns to evening, 15 m later night falls and the sun has
-	// set. From 300 m on a fall into a hole in the track drops the run into hell.
+	// The stadium by day, evening at 300 m, night 15 m later; a hole drops the run into hell.
 	[Fact]
 	public void SurvivalStartsInTheStadiumWhoseEveningAndNightFollowByDistanceAndAHoleDropsIntoHell()
 	{
@@ -206,27 +209,5 @@ public class StoryTests
 			if (state != GermesState.Distance)
 				States.Add(state);
 		}
-	}
-
-	// A survival run: a tap on the teasing Hermes in the corner pays a coin; Hermes flies off from the start, comes back after
-	// 700 m to tease twice (comes in, flies off ahead), then comes to be caught: the hero jumps into him and the touch starts
-	// the battle.
-	[Fact]
-	public void HermesTeasesTwiceThenHisTouchStartsTheBattleAndATapOnHimPaysACoin()
-	{
-		Run.Survival(5000);
-		HermesStates states = new HermesStates();
-		Cmp_GermesControl.AddListener(states);
-		// The coin he drops flies to the coin counter and is counted there.
-		int coins = GameInfo.GetInstance().GetCoin();
-		Assert.Null(HeadlessPlayer.Command("click GermesTap"));
-		Run.Until(() => Object.FindObjectOfType(typeof(CoinControl)) == null);
-		Assert.Equal(coins + 1, GameInfo.GetInstance().GetCoin());
-		RunToHermes();
-		Assert.True(GameInfo.GetInstance().GetRun() > 700f);
-		// He teased (came in, flew off ahead) twice, then came back to be caught.
-		Assert.Equal(2, states.States.Count(s => s == GermesState.TeaseAway));
-		Assert.Equal(new[] { GermesState.TeaseAway, GermesState.Hidden, GermesState.CatchFly }, states.States.Skip(states.States.Count - 3));
-		Assert.Equal(Cmp_BattleGermesGame.BattleEvent.Ready, Cmp_BattleGermesGame.Instance.curState);
 	}
 }
