@@ -15,9 +15,9 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject RunCoinLayer(GameObject go)
+	static GameObject RunLayer(GameObject go, string layer = "_obstacles/Coin")
 	{
-		go.layer = LayerMask.NameToLayer("_obstacles/Coin");
+		go.layer = LayerMask.NameToLayer(layer);
 		return go;
 	}
 
@@ -262,8 +262,8 @@ public static partial class Scenes
 		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, Fields(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));
 		// The coins on their layer (the magnet's, which runners pass through).
-		RunPrefab("_obstacles/Coin", () => RunCoinLayer(Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision())));
-		RunPrefab("_obstacles/Barrier", () => RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, Fields(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"));
+		RunPrefab("_obstacles/Coin", () => RunLayer(Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision())));
+		RunPrefab("_obstacles/Barrier", () => RunLayer(RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, Fields(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"), "_obstacles/Barrier"));
 		// The weightlifter with his bar and its two bags over his head.
 		RunPrefab("_obstacles/PowerLifter", () =>
 		{
@@ -305,7 +305,7 @@ public static partial class Scenes
 			Obj("ComboCoins", go.transform, new exSpriteFont());
 			return go;
 		});
-		RunPrefab("_obstacles/MegaCoin", () => RunCoinLayer(Obj("MegaCoin", null, new Rigidbody { isKinematic = true }, new BoxCollider(), RunPooled(new MegaCoin(), 1), new Cmp_MegaCoinCollision())));
+		RunPrefab("_obstacles/MegaCoin", () => RunLayer(Obj("MegaCoin", null, new Rigidbody { isKinematic = true }, new BoxCollider(), RunPooled(new MegaCoin(), 1), new Cmp_MegaCoinCollision())));
 		// The cloak that flies off when a hit takes it, and comes back after the player as a bonus.
 		GameObject wingFx = StandIn.Asset(() =>
 		{

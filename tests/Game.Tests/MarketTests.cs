@@ -147,32 +147,34 @@ public class MarketTests
 	}
 
 	// Job 8's bull: the quick start bought on the board carries the hero on the bull over its distance; then the bull
-	// comes down, runs off on its own and the hero runs on.
+	// comes down, runs off on its own and the hero runs on. (The track is random, from the clock: a flight that ends
+	// over a hole drops the hero into it, and the new backdrop's track leaves no bull; that run is played again.)
 	[Fact]
 	public void QuickStartBullFliesItsDistanceThenFallsAndTheHeroRunsOn()
 	{
-		AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
-		int coins = GameInfo.TotalCoin;
-		HeadlessPlayer.Command("click ingame_quick_start(Clone)");
-		Assert.True(FM_QuickStart.NeedExecute);
-		Assert.Equal(coins - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
-		// The hero comes out and the armed quick start puts him on the bull for its flight.
-		Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
-		Assert.False(FM_QuickStart.NeedExecute);
-		float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player, 120f, false);
-		Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
-		// Where the flight ends over a hole in the track, the hero drops into it and the new backdrop's track leaves no bull.
-		BullFalled bull = Object.FindObjectOfType<BullFalled>();
-		if (bull == null)
+		for (int attempt = 1; ; attempt++)
 		{
-			Assert.True(((Player)GameInfo.GetInstance().Player).IsInHole);
+			Assert.True(attempt <= 3, "every flight ended over a hole");
+			AtTheStartBoard(new Servers.GameServers.Item { ItemId = "1002", Level = 1, Number = 1 });
+			int coins = GameInfo.TotalCoin;
+			HeadlessPlayer.Command("click ingame_quick_start(Clone)");
+			Assert.True(FM_QuickStart.NeedExecute);
+			Assert.Equal(coins - FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().Cost, GameInfo.TotalCoin);
+			// The hero comes out and the armed quick start puts him on the bull for its flight.
+			Run.Until(() => GameInfo.GetInstance().Player is PlayerBullRider);
+			Assert.False(FM_QuickStart.NeedExecute);
+			float distance = FM2_PowerUpBase.GetPowerUp<FM2_QuickStart>().GetCurrentUpgrade<FM2_QuickStartUpgrade>().Distance;
+			Run.RunOn(() => GameInfo.GetInstance().Player is Player, 120f, false);
+			Assert.True(GameInfo.GetInstance().GetRun() > distance, "run " + GameInfo.GetInstance().GetRun());
+			BullFalled bull = Object.FindObjectOfType<BullFalled>();
+			if (bull == null && ((Player)GameInfo.GetInstance().Player).IsInHole)
+				continue;
+			float landed = bull.transform.position.x;
+			Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f, 120f, false);
+			Assert.True(MainThread.GetInstance().IsLevelPlaying);
+			Assert.True(bull.transform.position.x > landed);
 			return;
 		}
-		float landed = bull.transform.position.x;
-		Run.RunOn(() => GameInfo.GetInstance().Player is Player hero && hero.transform.position.x > landed + 20f, 120f, false);
-		Assert.True(MainThread.GetInstance().IsLevelPlaying);
-		Assert.True(bull.transform.position.x > landed);
 	}
 
 	[Fact]

@@ -187,7 +187,8 @@ public class PlatformTests : System.IDisposable
 		Assert.Equal(0, GameInfo.TotalCoin);
 		Assert.Equal("DefaultScene", Application.loadedLevelName);
 
-		// In the restarted run, Quit leaves for the scene-choice screens.
+		// In the restarted run (its first-run card goes with a tap), Quit leaves for the scene-choice screens.
+		Run.Until(() => GameTutorial.Instance.enabled);
 		HeadlessPlayer.Command("tap 400 240");
 		HeadlessPlayer.Command("wait 3");
 		HeadlessPlayer.Command("button DevMode");

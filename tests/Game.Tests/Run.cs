@@ -175,16 +175,13 @@ public static class Run
 		StandIn.Run(0.5f);
 	}
 
-	// The loading screen takes its tap once the level's pool is built (a tap before that goes unheard, so the player taps again);
-	// it goes when the run starts.
+	// The loading screen shows its tap prompt once the level is loaded and its pool built; the player taps then, and the
+	// screen goes when the run starts.
 	public static void TapLoading()
 	{
-		Until(() =>
-		{
-			HeadlessPlayer.Command("tap 400 240");
-			StandIn.Run(0.5f);
-			return LoadingHints.Instance == null;
-		});
+		Until(() => Application.loadedLevelName == "DefaultScene" && GameObject.Find("Tap") != null);
+		HeadlessPlayer.Command("tap 400 240");
+		Until(() => LoadingHints.Instance == null);
 	}
 
 	// Runs frames until done, as a player who jumps each barrier or other obstacle the hero (or his sheep) comes near, onto each sheep, into

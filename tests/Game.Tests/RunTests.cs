@@ -44,14 +44,13 @@ public class RunTests
 	public void SurvivalRunsCollectsCoinsLosesTheCloakThenDiesAndSavesTheBestDistance()
 	{
 		Run.Survival();
-		HeadlessPlayer.Command("wait 7");
+		// The hero takes the track's two coins, then runs into its first barrier: the cloak takes the hit.
+		Run.Until(() => PlayerCloakLife.CloakLost);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying);
 		Assert.IsType<Player>(GameInfo.GetInstance().Player);
 		Assert.True(GameInfo.GetInstance().GetRun() > 30f, "run " + GameInfo.GetInstance().GetRun() + " at " + Time.time);
 		Assert.True(Shows("失去披风"));
-		HeadlessPlayer.Command("wait 4");
 		Assert.Equal(2, GameInfo.GetInstance().GetCoin());
-		Assert.True(PlayerCloakLife.CloakLost);
 
 		RunToDeath();
 		HeadlessPlayer.Command("wait 11");
@@ -138,6 +137,8 @@ public class RunTests
 				rival.Username = names[i];
 				rival.BestScore = scores[i];
 			}
+			// The mission this player was given last time: stomp runners in one run.
+			PlayerPrefsWrapper.SetString("Slot_0", "1_1");
 		});
 		Assert.Equal(3, HighscoresStorage.Count);
 		HeadlessPlayer.Command("wait 5");
@@ -149,13 +150,14 @@ public class RunTests
 		Runner ghost = Object.FindObjectsOfType(typeof(Runner)).Cast<Runner>().Single(r => r.AnotherPlayer);
 		Assert.Equal("Ghost", ghost.Avatar.GetComponent<exSpriteFont>().text);
 		Assert.True(ghost.transform.position.x > GameInfo.GetInstance().Player.transform.position.x);
-		// The hero comes up to the ghost and lands on it: it falls and drops a bonus.
+		// The hero comes up to the ghost and lands on it: it falls, drops a bonus and counts for the mission.
 		while (!ghost.IsDead())
 		{
 			Assert.True(Time.time < 120f, "the ghost still runs at " + GameInfo.GetInstance().GetRun() + " m");
 			StepOntoRunner();
 		}
 		Assert.False(Run.Logged("at DropBonus."));
+		Assert.Equal(1f, ObjectiveController.Instance.Slots[0].Progress);
 		// The avatar, gone as the hero nears the record it announced, hands it back: that rival runs ahead as a ghost too.
 		Run.RunOn(() => Object.FindObjectsOfType<Runner>().Any(r => r.AnotherPlayer && r.Avatar != null && r.Avatar.GetComponent<exSpriteFont>().text == "Rival"));
 		// At the run's end the result screen shows the rivals' pictures around this player's place.
