@@ -15,7 +15,7 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject RunLayer(GameObject go, string layer = "_obstacles/Coin")
+	static GameObject RunLayer(GameObject go, string layer)
 	{
 		go.layer = LayerMask.NameToLayer(layer);
 		return go;
@@ -262,7 +262,7 @@ public static partial class Scenes
 		RunPrefab("_obstacles/HighScoreStatueFall", () => Obj("HighScoreStatueFall", null, Fields(RunPooled(new StatueFall(), 1), "velocityCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)))));
 		RunPrefab("_other/Helmet", () => Obj("Helmet", null, new Rigidbody(), new BoxCollider(), RunPooled(new Helmet(), 1)));
 		// The coins on their layer (the magnet's, which runners pass through).
-		RunPrefab("_obstacles/Coin", () => RunLayer(Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision())));
+		RunPrefab("_obstacles/Coin", () => RunLayer(Obj("Coin", null, new Rigidbody { isKinematic = true, useGravity = false }, new BoxCollider(), RunPooled(new Coin(), 10), new Cmp_CoinCollision()), "_obstacles/Coin"));
 		RunPrefab("_obstacles/Barrier", () => RunLayer(RunTagged(Obj("Barrier", null, new BoxCollider { size = new Vector3(1f, 2f, 2f) }, Fields(RunPooled(new BigBarrier(), 3), "keyName", "_obstacles/Barrier")), "Barrier"), "_obstacles/Barrier"));
 		// The weightlifter with his bar and its two bags over his head.
 		RunPrefab("_obstacles/PowerLifter", () =>
@@ -299,13 +299,12 @@ public static partial class Scenes
 		// The combo counter on the HUD: the combo's number, then the coins it paid.
 		RunPrefab("_effects/Combo", () =>
 		{
-			GameObject go = Obj("Combo", null, RunPooled(new Combo(), 1));
-			go.layer = LayerMask.NameToLayer("UI_Components");
+			GameObject go = RunLayer(Obj("Combo", null, RunPooled(new Combo(), 1)), "UI_Components");
 			Obj("ComboNumber", go.transform, new exSpriteFont());
 			Obj("ComboCoins", go.transform, new exSpriteFont());
 			return go;
 		});
-		RunPrefab("_obstacles/MegaCoin", () => RunLayer(Obj("MegaCoin", null, new Rigidbody { isKinematic = true }, new BoxCollider(), RunPooled(new MegaCoin(), 1), new Cmp_MegaCoinCollision())));
+		RunPrefab("_obstacles/MegaCoin", () => RunLayer(Obj("MegaCoin", null, new Rigidbody { isKinematic = true }, new BoxCollider(), RunPooled(new MegaCoin(), 1), new Cmp_MegaCoinCollision()), "_obstacles/Coin"));
 		// The cloak that flies off when a hit takes it, and comes back after the player as a bonus.
 		GameObject wingFx = StandIn.Asset(() =>
 		{

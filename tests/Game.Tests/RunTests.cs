@@ -120,7 +120,6 @@ public class RunTests
 		HeadlessPlayer.Command("wait 14");
 		Assert.True(GameOverMenu.Showed);
 		Assert.True(GameInfo.TotalCoin >= coins + first.Award);
-
 	}
 
 	// Rivals come from the server.
@@ -192,7 +191,7 @@ public class RunTests
 		// From 800 m on the track also puts runners, weightlifters, bull-men, rope holders and bonuses in the hero's way.
 		HashSet<System.Type> met = new HashSet<System.Type>();
 		System.Type[] kinds = { typeof(Runner), typeof(PowerLifter), typeof(BullMan), typeof(Ropers), typeof(BonusMagnet), typeof(BonusShield), typeof(BonusTime), typeof(MegaCoin) };
-		Run.RunOn(() => kinds.Count(k => met.Contains(k) || Object.FindObjectsOfType(k).Length > 0 && met.Add(k)) == kinds.Length, 600f);
+		Run.RunOn(() => { met.UnionWith(kinds.Where(k => Object.FindObjectsOfType(k).Length > 0)); return met.Count == kinds.Length; }, 600f);
 	}
 
 	[Fact]
