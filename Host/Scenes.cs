@@ -7,8 +7,8 @@ public static partial class Scenes
 {
 	public static readonly string[] Layers = { "Default", "TransparentFX", "Ignore Raycast", "NGUI", "Water", "UI_Components", "", "", "Ground", "Casper", "DeadBarrier", "Shadow", "SheepCorpse", "_obstacles/Barrier", "_obstacles/BullMan", "_obstacles/Coin", "_obstacles/Giant", "_obstacles/PowerLifter", "_obstacles/Ropers", "_obstacles/Runner", "_obstacles/Sheep", "_other/Bull", "_other/Germes", "_other/SheepBag", "_other/SheepBagBang", "_other/SheepFly", "_solrizo/Player", "_solrizo/PlayerBullRider" };
 
-	// The layers a coin passes through, as the project's physics settings have it: the hero takes it, runners (near, far
-	// ahead or fallen) do not.
+	// The layers a coin passes through, the host's choice (the project holds no physics settings): the hero takes it,
+	// runners (near, far ahead or fallen) do not.
 	static readonly string[] CoinIgnores = { "_obstacles/Runner", "Casper", "Shadow" };
 
 	public static void Register()

@@ -153,7 +153,13 @@ public static partial class Scenes
 		GameObject go = StandIn.Asset(() => Obj(name, null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() },
 			Fields(item, "uiIcon", Obj(name + " icon", null, new MeshFilter { sharedMesh = Quad() }, new MeshRenderer { sharedMaterial = Mat() }))));
 		if (power != null)
-			StandIn.Add(go, Fields((Component)Activator.CreateInstance(power), "playerModes", Enum.GetValues(typeof(HelmetBase).GetNestedType("PlayerMode", BindingFlags.NonPublic))));
+		{
+			Component helmet = Fields((Component)Activator.CreateInstance(power), "playerModes", Enum.GetValues(typeof(HelmetBase).GetNestedType("PlayerMode", BindingFlags.NonPublic)));
+			// The pirate's discount, a value the game's prefab held, is the host's choice: the revive costs 10 coins less.
+			if (helmet is HelmetPirate)
+				Fields(helmet, "discountPercent", 10);
+			StandIn.Add(go, helmet);
+		}
 		return item;
 	}
 

@@ -172,19 +172,19 @@ public static partial class Scenes
 		// head and face nodes the crazy face moves.
 		foreach (string path in new[] { "_obstacles/Runner", "_obstacles/Giant", "_obstacles/RunnerBot" })
 			RunPrefab(path, () =>
-		{
-			ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "run", length = 1f }, new AnimationClip { name = "jump", length = 1f }, new AnimationClip { name = "fall", length = 1f } } };
-			Cmp_RunnerVisual visual = new Cmp_RunnerVisual();
-			Cmp_SplashEffect splash = new Cmp_SplashEffect();
-			Runner runner = Fields(RunPooled(new Runner(), path.EndsWith("Runner") ? 3 : 1), "isBot", path.EndsWith("Bot"), "giantRunner", path.EndsWith("Giant"), "modelSheme", model, "visual", visual, "splashEffect", splash, "splitLine", 0.5f);
-			GameObject go = RunTagged(Obj(path.Substring(11), null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, runner, new Cmp_FakeRun(), new Cmp_RunnerMoveLogic(), new RunnerCollision(), splash), "Runner");
-			GameObject visualGo = Obj("visual", go.transform, visual);
-			GameObject modelGo = Obj("runner", visualGo.transform, model);
-			Transform head = Obj("head", modelGo.transform).transform;
-			model.namedObjects = new[] { head, Obj("body", modelGo.transform).transform, Obj("face", head).transform };
-			Obj("headPoint", go.transform, new SphereCollider { isTrigger = true, radius = 0.1f });
-			return go;
-		});
+			{
+				ModelSheme model = new ModelSheme { clips = new[] { new AnimationClip { name = "run", length = 1f }, new AnimationClip { name = "jump", length = 1f }, new AnimationClip { name = "fall", length = 1f } } };
+				Cmp_RunnerVisual visual = new Cmp_RunnerVisual();
+				Cmp_SplashEffect splash = new Cmp_SplashEffect();
+				Runner runner = Fields(RunPooled(new Runner(), path.EndsWith("Runner") ? 3 : 1), "isBot", path.EndsWith("Bot"), "giantRunner", path.EndsWith("Giant"), "modelSheme", model, "visual", visual, "splashEffect", splash, "splitLine", 0.5f);
+				GameObject go = RunTagged(Obj(path.Substring(11), null, new Rigidbody(), new CapsuleCollider { height = 2f, radius = 0.5f }, runner, new Cmp_FakeRun(), new Cmp_RunnerMoveLogic(), new RunnerCollision(), splash), "Runner");
+				GameObject visualGo = Obj("visual", go.transform, visual);
+				GameObject modelGo = Obj("runner", visualGo.transform, model);
+				Transform head = Obj("head", modelGo.transform).transform;
+				model.namedObjects = new[] { head, Obj("body", modelGo.transform).transform, Obj("face", head).transform };
+				Obj("headPoint", go.transform, new SphereCollider { isTrigger = true, radius = 0.1f });
+				return go;
+			});
 		// The fall after death: its clip's events (first phase end, hitting the ground, second phase end) drive the
 		// revive window.
 		RunPrefab("_solrizo/PlayerFall", () =>
@@ -336,7 +336,8 @@ public static partial class Scenes
 		RunPrefab("_obstacles/Hole0", () => RunTagged(Obj("Hole", null, new BoxCollider { isTrigger = true, size = new Vector3(4f, 1f, 2f) }, RunPooled(new Hole(), 2)), "Hole"));
 		// Survival scenes, 30 m each: coins then a barrier (the second is the line run without the cloak); from 300 m on also,
 		// more often than those, a sheep running ahead on an empty stretch, to jump onto and ride, and, in the stadium and the
-		// frozen world, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too). The scenes'
+		// frozen world, coins and a hole 25 m in, with 35 m of track after it (on the line without the cloak too), only in a
+		// backdrop's first 900 m (story level 4 runs on these scenes: none lies past its finish at 1000 m). The scenes'
 		// contents, distances and priorities (how often each comes) are the host's own choice: the game's level data is not
 		// part of the project.
 		for (int n = 1; n <= 4; n++)
@@ -355,6 +356,7 @@ public static partial class Scenes
 					"size", new Vector3(n == 4 ? 60f : 30f, 10f, 1f),
 					"solrizoSpeed2", 10000f,
 					"createFromDistance", n > 2 ? 300f : 0f,
+					"localMetersMax", n == 4 ? 900f : 0f,
 					"priority", n == 4 ? 3 : n == 3 ? 2 : 1,
 					"sheepRider", sheepLine);
 				if (n == 4)
@@ -362,15 +364,15 @@ public static partial class Scenes
 				return Obj(sheepLine ? "sheepLine" : "ground", null, info);
 			});
 		}
-		// From 800 m on (past Hermes' first catch) the line with the cloak also has, each as often as the barrier, the other
-		// obstacles (a runner may come as the giant), 5 m in, with 55 m of track after them (a runner runs on ahead) and a bonus or
-		// the mega coin 45 m in. They sort after the story scenes, whose levels pick theirs by index.
+		// From 800 m on (past Hermes' first catch) both lines, with the cloak and without it, also have, each as often as the
+		// barrier, the other obstacles (a runner may come as the giant), 5 m in, with 55 m of track after them (a runner runs on
+		// ahead) and a bonus or the mega coin 45 m in. They sort after the story scenes, whose levels pick theirs by index.
 		string[][] obstacles = { new[] { "_obstacles/Runner", "_obstacles/bonusMagnet" }, new[] { "_obstacles/PowerLifter", "_obstacles/bonusShield" }, new[] { "_obstacles/BullMan", "_obstacles/bonusTime" }, new[] { "_obstacles/Ropers5", "_obstacles/MegaCoin" } };
 		for (int n = 0; n < obstacles.Length; n++)
 		{
 			string[] ids = obstacles[n];
 			RunPrefab("_scenes/_survival/scene" + (n + 5), () => Obj(ids[0].Substring(11), null, Fields(new SceneInfo(), "preprocessedPos", new[] { new Vector2(5f, 1f), new Vector2(45f, 2f) }, "preprocessedTrg", new float[2], "preprocessedIDs", ids,
-				"preprocessedSpd", new float[2], "preprocessedFrz", new bool[2], "size", new Vector3(60f, 10f, 1f), "solrizoSpeed", 0.01f, "solrizoSpeed2", 10000f, "createFromDistance", 800f, "priority", 1)));
+				"preprocessedSpd", new float[2], "preprocessedFrz", new bool[2], "size", new Vector3(60f, 10f, 1f), "solrizoSpeed", 0.01f, "solrizoSpeed2", 10000f, "createFromDistance", 800f, "priority", 1, "sheepRider", true)));
 		}
 	}
 

@@ -33,16 +33,16 @@ public static partial class Scenes
 		// The hero on the sheep (and on the happy sheep): the rider's body model on its visual, and the camera that follows it.
 		foreach (bool happy in new[] { false, true })
 			RunPrefab(happy ? "_solrizo/PlayerHappyRider" : "_solrizo/PlayerSheepRider", () =>
-		{
-			PlayerSheepRider rider = RunPooled(happy ? new PlayerHappySheepRider() : (PlayerSheepRider)new PlayerSheepRiderEx(), 1);
-			GameObject go = RunTagged(Obj(happy ? "PlayerHappyRider" : "PlayerSheepRider", null, new Rigidbody(), new CapsuleCollider { height = 2.34f, radius = 0.5f, center = new Vector3(-0.04f, 0.09f, 0f) }, rider, happy ? new Cmp_PlayerHappySheepRiderControl() : (Component)new Cmp_PlayerSheepRiderExControl(), new PlayerSheepRiderCollision(), new PlayerSheepRiderSounds(), new Cmp_RunMetersCounter()), "PlayerSheepRider");
-			GameObject visual = Obj("visual", go.transform);
-			ModelSheme body = new ModelSheme { clips = new[] { new AnimationClip { name = "Run1", length = 1f }, new AnimationClip { name = "Run2", length = 1f }, new AnimationClip { name = "Jump1", length = 1f }, new AnimationClip { name = "Jump2", length = 1f } } };
-			Obj("body", visual.transform, body);
-			StandIn.Add(visual, happy ? new Cmp_PlayerHappySheepRiderVisual() : (Component)new Cmp_PlayerSheepRiderExVisual());
-			Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "followSpeed", 2f, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
-			return go;
-		});
+			{
+				PlayerSheepRider rider = RunPooled(happy ? new PlayerHappySheepRider() : (PlayerSheepRider)new PlayerSheepRiderEx(), 1);
+				GameObject go = RunTagged(Obj(happy ? "PlayerHappyRider" : "PlayerSheepRider", null, new Rigidbody(), new CapsuleCollider { height = 2.34f, radius = 0.5f, center = new Vector3(-0.04f, 0.09f, 0f) }, rider, happy ? new Cmp_PlayerHappySheepRiderControl() : (Component)new Cmp_PlayerSheepRiderExControl(), new PlayerSheepRiderCollision(), new PlayerSheepRiderSounds(), new Cmp_RunMetersCounter()), "PlayerSheepRider");
+				GameObject visual = Obj("visual", go.transform);
+				ModelSheme body = new ModelSheme { clips = new[] { new AnimationClip { name = "Run1", length = 1f }, new AnimationClip { name = "Run2", length = 1f }, new AnimationClip { name = "Jump1", length = 1f }, new AnimationClip { name = "Jump2", length = 1f } } };
+				Obj("body", visual.transform, body);
+				StandIn.Add(visual, happy ? new Cmp_PlayerHappySheepRiderVisual() : (Component)new Cmp_PlayerSheepRiderExVisual());
+				Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "followSpeed", 2f, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
+				return go;
+			});
 		// The happy sheep (the happy sheep helmet's): it bounces along the ground and is ridden when the hero lands on it.
 		RunPrefab("_obstacles/SheepHappy", () =>
 		{

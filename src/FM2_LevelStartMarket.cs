@@ -561,6 +561,7 @@ public class FM2_LevelStartMarket : MonoBehaviour, IMainThread {
 
 					if( Vector2.Distance( touchPosition, iconPosition ) <= tapRadius ) {
 						if( icon.PowerUp.Buy() ) {
+							GameInfo.GetInstance().LevelUseCoins += icon.PowerUp.Cost;
 							// Saves the new balance as the level's starting coins after the
 							// purchase.
 							GameInfo.GetInstance().SetTotalCoinInStart( GameInfo.TotalCoin );

@@ -444,6 +444,7 @@ public class ObjectiveController : MonoBehaviour, IMainThread
 		if (!GameInfo.PurchaseForCoin(m_slots[slotId].Ransom)) {
 			return false;
 		}
+		GameInfo.GetInstance().LevelUseCoins += m_slots[slotId].Ransom;
 
 		// Мгновенное завершение задания
 		m_slots[slotId].ForceSetComplete();

@@ -55,7 +55,6 @@ public static class FacebookAndroid
 	private static bool sessionValid;
 	private static string accessToken = string.Empty;
 	private static List<object> permissions = new List<object>();
-	private static List<object> requestedPermissions = new List<object>();
 
 	public static void init(bool printDebugLog)
 	{
@@ -75,7 +74,6 @@ public static class FacebookAndroid
 	public static void loginWithReadPermissions(string[] readPermissions)
 	{
 		Debug.Log("[FacebookAndroid] login requested (" + string.Join(",", readPermissions) + ")");
-		requestedPermissions = new List<object>(readPermissions);
 	}
 
 	public static void logout()
@@ -125,14 +123,6 @@ public static class FacebookManager
 	public static event Action<Dictionary<string, object>> shareDialogSucceededEvent;
 	public static event Action<string> dialogCompletedWithUrlEvent;
 	public static event Action<string> dialogFailedEvent;
-
-	internal static void sessionOpened()
-	{
-		if (sessionOpenedEvent != null)
-		{
-			sessionOpenedEvent();
-		}
-	}
 
 	internal static void reauthorizationFailed(string error)
 	{

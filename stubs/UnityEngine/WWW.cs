@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm: real HTTP requests (or file reads for file:// addresses) started on construction; isDone flips when they finish.
+// Stand-in for Unity's WWW and WWWForm: real HTTP requests (or file reads for file:// addresses) queued on construction; isDone flips when they finish.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -29,10 +29,14 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.m_Fields)) { }
 		public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0])) { }
 
+		// The game's requests go out one after another, in the order it made them (a rank asked in the frame of an upload comes after it).
+		static Task s_Last = Task.CompletedTask;
+
 		WWW(string url, HttpContent content)
 		{
 			m_Url = url;
-			m_Task = Task.Run(() => Fetch(content));
+			lock (s_Client)
+				m_Task = s_Last = s_Last.ContinueWith(_ => Fetch(content)).Unwrap();
 		}
 
 		async Task Fetch(HttpContent content)

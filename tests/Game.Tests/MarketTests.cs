@@ -1,4 +1,5 @@
-// The market's jobs (JOBS.md 16-21).
+// The market's jobs: opening it and its tabs, helmets and upgrades bought for coins, gold packs and the pay panel, the
+// level start's power-ups and the quick start, and too few coins.
 using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -132,6 +133,8 @@ public class MarketTests
 		// The hero comes out and runs with the extra life.
 		Run.Until(() => GameInfo.GetInstance().Player is Player);
 		Assert.Equal(lives + 1, FM2_BonusLife.AdditionalLifes);
+		// The run counts the price as spent, as its upload tells the server.
+		Assert.Equal(lifeCost, GameInfo.GetInstance().LevelUseCoins);
 	}
 
 	// A quick start tapped once the hero is out of the castle takes nothing.

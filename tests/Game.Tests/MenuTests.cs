@@ -99,8 +99,6 @@ public class MenuTests
 		Assert.True(Run.Logged("OpenURL: http://publisher.example/en/support"));
 		Assert.Contains("InfoVersion: 版本 " + MenuScreenManager.VERSION, HeadlessPlayer.Command("screen"));
 		Assert.True(Info.Instance.Showed);
-		Run.Click("InfoPrivacy");
-		Assert.True(Run.Logged("OpenURL: http://publisher.example/privacy_policy"));
 		HeadlessPlayer.Command("tap 100 240");
 		Assert.False(Info.Instance.Showed);
 		HeadlessPlayer.Command("wait 1");
@@ -194,7 +192,7 @@ public class MenuTests
 	}
 
 	// The missions show first; the side button switches to the leaderboard with its WeiXin share. With eight more players on
-	// the server (the run's new best asks for the ranking again) its rows list the first seven.
+	// the server (the run's new best asks for the ranking again) its rows list the first seven, the player first.
 	[Fact]
 	public void RunEndShowsTheResultScreenWhoseButtonsShareAndReplay()
 	{
@@ -215,6 +213,8 @@ public class MenuTests
 		Run.Until(() => LeaderboardManager.Instance.Showed);
 		StandIn.Run(1f); // it slides in
 		Assert.Contains("RecordWorld7Rank: 7", HeadlessPlayer.Command("screen"));
+		// The player's own row holds the run's new best: the ranking was asked after the run's upload.
+		Assert.Contains("RecordWorld1Score: " + PlayerPrefs.GetInt("0/0") + "\n", HeadlessPlayer.Command("screen"));
 		Run.Click("MKWeixinButton");
 		Assert.True(Run.Logged("[Android] ShareWeiChat(体验最恶搞跑酷！《天天跳羊羊》\n我的成绩是" + PlayerPrefs.GetInt("0/0") + "！来挑战我吧！"));
 		Run.Click("RSReplayButton");

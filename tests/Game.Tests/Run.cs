@@ -16,23 +16,22 @@ public static class Run
 {
 	static List<KeyValuePair<FieldInfo, object>> s_Statics;
 
-	public static void From(string scene, string data = null)
+	public static void From(string scene)
 	{
-		Fresh(data);
+		Fresh();
 		HeadlessPlayer.Start(scene);
 		// The main menu signs the machine's guest in; the menu is used once its account, game and stage info are in.
 		if (scene == "MainMenu")
 			Until(() => Logged("StageInfo:"));
 	}
 
-	// A new machine for the test: a fresh data folder (or the given one) and the game's statics as at the first start.
-	// The servers start afresh too (from the state kept in a given data folder), as every test's machine registers the
-	// same guest device, unless the test's devices share them.
-	public static void Fresh(string data = null, bool sameServers = false)
+	// A new machine for the test: a fresh data folder and the game's statics as at the first start. The servers start
+	// afresh too, as every test's machine registers the same guest device, unless the test's devices share them.
+	public static void Fresh(bool sameServers = false)
 	{
 		if (!sameServers)
 			HeadlessPlayer.Stop();
-		HeadlessPlayer.Setup(data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		HeadlessPlayer.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		FreshProcess();
 		lock (StandIn.LogLines)
 			StandIn.LogLines.Clear();

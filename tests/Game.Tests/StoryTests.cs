@@ -13,10 +13,11 @@ public class StoryTests
 		Run.Survival(5000);
 		HermesStates states = new HermesStates();
 		Cmp_GermesControl.AddListener(states);
-		int coins = GameInfo.GetInstance().GetCoin();
+		int coins = GameInfo.GetInstance().GetCoin(), trackCoins = GameInfo.GetInstance().CoinCount;
 		Assert.Null(HeadlessPlayer.Command("click GermesTap"));
 		Run.Until(() => Object.FindObjectOfType(typeof(CoinControl)) == null);
-		Assert.Equal(coins + 1, GameInfo.GetInstance().GetCoin());
+		// One coin more than the hero took on the track meanwhile.
+		Assert.Equal(coins + 1 + GameInfo.GetInstance().CoinCount - trackCoins, GameInfo.GetInstance().GetCoin());
 		Run.RunOn(() => GameInfo.GetInstance().Player is BattleGermes, 240f);
 		Assert.True(GameInfo.GetInstance().GetRun() > 700f);
 		Assert.Equal(2, states.States.Count(s => s == GermesState.TeaseAway));

@@ -35,7 +35,6 @@ public static class PlayGameServices
 	// The player authenticate signs in as; the host may replace it before signing in.
 	public static GPGPlayerInfo StandInLocalPlayer = new GPGPlayerInfo { playerId = "local-player", name = "Player" };
 	public static readonly HashSet<string> StandInUnlockedAchievements = new HashSet<string>();
-	public static readonly Dictionary<string, int> StandInAchievementSteps = new Dictionary<string, int>();
 	public static readonly Dictionary<string, long> StandInSubmittedScores = new Dictionary<string, long>();
 	private static bool signedIn;
 
@@ -84,9 +83,6 @@ public static class PlayGameServices
 			PluginAnswers.Post(delegate { GPGManager.incrementAchievementFailed(achievementId, NotSignedIn); });
 			return;
 		}
-		int steps;
-		StandInAchievementSteps.TryGetValue(achievementId, out steps);
-		StandInAchievementSteps[achievementId] = steps + numSteps;
 		PluginAnswers.Post(delegate { GPGManager.incrementAchievementSucceeded(achievementId, false); });
 	}
 
