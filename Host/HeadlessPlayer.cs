@@ -43,6 +43,7 @@ public static class HeadlessPlayer
 	public static void Stop()
 	{
 		PlayerPrefs.Save();
+		WWW.StandInWaitAll();
 		s_Servers?.Stop();
 		s_Servers = null;
 	}

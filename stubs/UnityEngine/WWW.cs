@@ -39,6 +39,16 @@ namespace UnityEngine
 				m_Task = s_Last = s_Last.ContinueWith(_ => Fetch(content)).Unwrap();
 		}
 
+		// Waits for the requests made so far: the host lets them finish before it stops the servers' stand-in, so none is left
+		// to knock at its closed port.
+		public static void StandInWaitAll()
+		{
+			Task last;
+			lock (s_Client)
+				last = s_Last;
+			last.Wait();
+		}
+
 		async Task Fetch(HttpContent content)
 		{
 			try

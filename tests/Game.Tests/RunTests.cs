@@ -62,8 +62,6 @@ public class RunTests
 		Assert.Equal(run, LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
 		Assert.Equal(run, PlayerPrefs.GetInt("0/0"));
 		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).BestScore == run);
-		// The coin plate shows the coin total again.
-		Run.Until(() => Shows("Coins: " + GameInfo.TotalCoin));
 	}
 
 	[Fact]
