@@ -31,11 +31,12 @@ namespace UnityEngine
 
 		// The game's requests go out one after another, in the order it made them (a rank asked in the frame of an upload comes after it).
 		static Task s_Last = Task.CompletedTask;
+		static readonly object s_LastLock = new object();
 
 		WWW(string url, HttpContent content)
 		{
 			m_Url = url;
-			lock (s_Client)
+			lock (s_LastLock)
 				m_Task = s_Last = s_Last.ContinueWith(_ => Fetch(content)).Unwrap();
 		}
 
@@ -44,7 +45,7 @@ namespace UnityEngine
 		public static void StandInWaitAll()
 		{
 			Task last;
-			lock (s_Client)
+			lock (s_LastLock)
 				last = s_Last;
 			last.Wait();
 		}

@@ -215,6 +215,9 @@ public static class Run
 		return dx > from && dx < to;
 	}
 
+	// The signed-in player as the servers' stand-in holds it.
+	public static Servers.GameServers.Player ServerPlayer() { return HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")); }
+
 	public static void Click(string name) { Assert.Null(HeadlessPlayer.Command("click " + name)); }
 
 	public static bool Logged(string text) { lock (StandIn.LogLines) return StandIn.LogLines.Exists(l => l.Contains(text)); }

@@ -61,7 +61,7 @@ public class RunTests
 		Assert.True(run > 60, "run " + run);
 		Assert.Equal(run, LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
 		Assert.Equal(run, PlayerPrefs.GetInt("0/0"));
-		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).BestScore == run);
+		Run.Until(() => Run.ServerPlayer().BestScore == run);
 	}
 
 	[Fact]
@@ -117,7 +117,7 @@ public class RunTests
 		Assert.True(GameOverMenu.Showed);
 		Assert.True(GameInfo.TotalCoin >= coins + first.Award);
 		// The run's upload counts the buy-out as spent: the server's total is the game's.
-		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).Coins == GameInfo.TotalCoin);
+		Run.Until(() => Run.ServerPlayer().Coins == GameInfo.TotalCoin);
 	}
 
 	// Rivals come from the server.

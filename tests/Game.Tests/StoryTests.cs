@@ -103,7 +103,7 @@ public class StoryTests
 		Assert.Equal(3, PlayerPrefs.GetInt("levelstars1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("playinglevel"));
 		Assert.True(Run.Logged("onEvent(LevelPassed, 过关到：1)"));
-		Run.Until(() => HeadlessPlayer.GameServers.FindPlayer(PlayerPrefsWrapper.GetString("uid", "")).Stages.ContainsKey(1));
+		Run.Until(() => Run.ServerPlayer().Stages.ContainsKey(1));
 
 		// The result lists the level's three missions, each with its star won.
 		HeadlessPlayer.Command("wait 3");
