@@ -58,7 +58,7 @@ public static partial class Scenes
 		if (Resources.Load("SoundsManager") == null)
 			RunPrefab("SoundsManager", () => Obj("SoundsManager", null, Fields(new SoundsManager(), "names", new string[0], "folders", new string[0], "foldersFileCount", new int[0], "folderOffset", new int[0], "foldersSounds", new AudioClip[0])));
 		RunPrefab("PrefabsManager", () => Obj("PrefabsManager", null, new PrefabsManager()));
-		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", Enumerable.Range(1, 8).Select(n => "_survival/scene" + n).ToArray())));
+		RunPrefab("ScenesManager", () => Obj("ScenesManager", null, Fields(new ScenesManager(), "resourcesNames", Enumerable.Range(1, 9).Select(n => "_survival/scene" + n).ToArray())));
 		s_RunnerHead = StandIn.Asset(() => Obj("RunnerHead", null, new exSpriteFont(), new Cmp_Follower()));
 		RunPrefab("_bulletObjects/HandBulletManager", () => Obj("HandBulletManager", null, Fields(new HandBulletManager(), "handBulletModelPrefabs", new HandBulletModel[0])));
 		// Hermes as the survival run keeps him: he flies off from the start dropping coins, comes back to tease at ~700 m (the
@@ -366,8 +366,9 @@ public static partial class Scenes
 		}
 		// From 800 m on (past Hermes' first catch) both lines, with the cloak and without it, also have, each as often as the
 		// barrier, the other obstacles (a runner may come as the giant), 5 m in, with 55 m of track after them (a runner runs on
-		// ahead) and a bonus or the mega coin 45 m in. They sort after the story scenes, whose levels pick theirs by index.
-		string[][] obstacles = { new[] { "_obstacles/Runner", "_obstacles/bonusMagnet" }, new[] { "_obstacles/PowerLifter", "_obstacles/bonusShield" }, new[] { "_obstacles/BullMan", "_obstacles/bonusTime" }, new[] { "_obstacles/Ropers5", "_obstacles/MegaCoin" } };
+		// ahead) and a bonus or the mega coin 45 m in; or two happy sheep, 5 and 45 m in (a hero on foot or on a sheep who runs
+		// into one rides it as the happy rider). They sort after the story scenes, whose levels pick theirs by index.
+		string[][] obstacles = { new[] { "_obstacles/Runner", "_obstacles/bonusMagnet" }, new[] { "_obstacles/PowerLifter", "_obstacles/bonusShield" }, new[] { "_obstacles/BullMan", "_obstacles/bonusTime" }, new[] { "_obstacles/Ropers5", "_obstacles/MegaCoin" }, new[] { "_obstacles/SheepHappy", "_obstacles/SheepHappy" } };
 		for (int n = 0; n < obstacles.Length; n++)
 		{
 			string[] ids = obstacles[n];

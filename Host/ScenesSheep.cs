@@ -43,10 +43,11 @@ public static partial class Scenes
 				Obj("camera", go.transform, Fields(new Cmp_CameraSticker(), "offset", CameraControllerNew.OFFSET_FROM_SOLRIZO, "followSpeed", 2f, "interpolation", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f))));
 				return go;
 			});
-		// The happy sheep (the happy sheep helmet's): it bounces along the ground and is ridden when the hero lands on it.
+		// The happy sheep (on the track from 800 m, and the happy sheep helmet's): it bounces along the ground, low enough (the
+		// host's choice) that a hero running by meets it, and is ridden when the hero runs into it.
 		RunPrefab("_obstacles/SheepHappy", () =>
 		{
-			GameObject go = RunTagged(Obj("SheepHappy", null, new Rigidbody(), new CapsuleCollider { height = 1.2f, radius = 0.5f }, RunPooled(new SheepHappy(), 1)), "SheepHappy");
+			GameObject go = RunTagged(Obj("SheepHappy", null, new Rigidbody(), new CapsuleCollider { height = 1.2f, radius = 0.5f }, Fields(RunPooled(new SheepHappy(), 1), "jumpSpeed", 5f)), "SheepHappy");
 			Obj("visual", go.transform, new ModelSheme(), new SheepHappyVisual());
 			return go;
 		});

@@ -80,6 +80,13 @@ public class Ground : MonoBehaviour
 		}
 		float left = cam.ViewportToWorldPoint(new Vector3(0f, 0f, cam.nearClipPlane)).x;
 		GroundPart first = parts[0];
+		// The whole strip lies past the screen's right edge when a new run starts back at the spawn point: it is laid
+		// afresh from the screen's left edge.
+		if (first.selfTransform.position.x - first.Width * 0.5f > cam.ViewportToWorldPoint(new Vector3(1f, 0f, cam.nearClipPlane)).x)
+		{
+			InitPos(left);
+			return;
+		}
 		// A piece wholly behind the screen's left edge moves to the right end of the strip.
 		if (first.selfTransform.position.x + first.Width * 0.5f < left)
 		{

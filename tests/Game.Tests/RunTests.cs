@@ -186,10 +186,12 @@ public class RunTests
 		Run.RunOn(() => GameInfo.GetInstance().GetRun() > best + 1);
 		Assert.True(Shows("新纪录!"));
 		Assert.False(Run.Logged("STATUE ERROR"));
-		// From 800 m on the track also puts runners, weightlifters, bull-men, rope holders and bonuses in the hero's way.
+		// From 800 m on the track also puts runners, weightlifters, bull-men, rope holders, happy sheep and bonuses in the hero's
+		// way; the hero, on foot or on a sheep, who runs into a happy sheep rides it as the happy rider.
 		HashSet<System.Type> met = new HashSet<System.Type>();
-		System.Type[] kinds = { typeof(Runner), typeof(PowerLifter), typeof(BullMan), typeof(Ropers), typeof(BonusMagnet), typeof(BonusShield), typeof(BonusTime), typeof(MegaCoin) };
+		System.Type[] kinds = { typeof(Runner), typeof(PowerLifter), typeof(BullMan), typeof(Ropers), typeof(SheepHappy), typeof(PlayerHappySheepRider), typeof(BonusMagnet), typeof(BonusShield), typeof(BonusTime), typeof(MegaCoin) };
 		Run.RunOn(() => { met.UnionWith(kinds.Where(k => Object.FindObjectsOfType(k).Length > 0)); return met.Count == kinds.Length; }, 600f);
+		lock (StandIn.LogLines) Assert.False(Run.Logged("Exception"), string.Join("\n", StandIn.LogLines.Where(l => l.Contains("Exception"))));
 	}
 
 	[Fact]
