@@ -191,7 +191,7 @@ public class RunTests
 		HashSet<System.Type> met = new HashSet<System.Type>();
 		System.Type[] kinds = { typeof(Runner), typeof(PowerLifter), typeof(BullMan), typeof(Ropers), typeof(SheepHappy), typeof(PlayerHappySheepRider), typeof(BonusMagnet), typeof(BonusShield), typeof(BonusTime), typeof(MegaCoin) };
 		Run.RunOn(() => { met.UnionWith(kinds.Where(k => Object.FindObjectsOfType(k).Length > 0)); return met.Count == kinds.Length; }, 600f);
-		lock (StandIn.LogLines) Assert.False(Run.Logged("Exception"), string.Join("\n", StandIn.LogLines.Where(l => l.Contains("Exception"))));
+		Assert.False(Run.Logged("Exception"));
 	}
 
 	[Fact]
