@@ -113,6 +113,16 @@ public class AchNames
 			double result = 30.0;
 			return result;
 		}
+		case ULTRA_COMBO:
+		{
+			double result = 300.0;
+			return result;
+		}
+		case HEADS_WILL_ROLL:
+		{
+			double result = 15.0;
+			return result;
+		}
 		case "CgkIqOmT8awIEAIQDA":
 		{
 			double result = 100.0;
