@@ -120,6 +120,16 @@ public class AssetBundleLoader : MonoBehaviour
         if (www.isDone)
         {
             AssetBundle bundle = www.assetBundle;
+            if (bundle == null)
+            {
+                www.Dispose();
+                if (receiver.LoadingNeed)
+                {
+                    receiver.LoadingNeed = false;
+                    receiver.OnDone();
+                }
+                yield break;
+            }
             yield return StartCoroutine(LoadBundle(receiver, bundle));
             www.Dispose();
 		}
