@@ -163,10 +163,10 @@ public class BackgroundController : MonoBehaviour, IMainThread {
                 StadionFinish.Instance.SetFinishLineInferno(GameInfo.GetInstance().Player.transform.position.x + 300.0f);
             }
         }
-        // A type that is not loaded yet becomes the current one, so the current backdrop fades out
-        // and back in.
+        // A type that is not loaded yet becomes the current one (entry 0 while none is current),
+        // so the current backdrop fades out and back in.
         if(!this.backgroundDic.ContainsKey(type)){
-            type = this.bgCurrent.BgType;
+            type = this.bgCurrent != null ? this.bgCurrent.BgType : backgroundArray[0].BgType;
         }
         if (bgListener != null) {
             // A one-shot listener gets every event of this switch and is dropped when Showed is
