@@ -60,7 +60,7 @@ public class BonusSpecial : Bonus
     public static void AddBonus(int count = 1)
     {
         // This saves the new count and refreshes the bag before any listener is told.
-        Collected++;
+        Collected += count;
 
         // Null entries are removed first, so the loop below calls OnCollect only on non-null
         // listeners.
