@@ -80,6 +80,11 @@ public class BonusSpecialBag : MonoBehaviour, IMainThread
         }
         else
         {
+            foreach (var item in GetComponentsInChildren<exSpriteBase>())
+            {
+                item.enabled = true;
+            }
+            if (!enabled) enabled = true;
             BonusSpecialUI.Instance.Enable();
         }
     }
