@@ -10,15 +10,15 @@ public class CameraManager
     private bool[] isCameraEnabled;
     private float[] orthoSize;
     private bool stored;
+    private Camera[] storedCameras;
 
     public void RevertCameras()
     {
         // Does nothing before the first StoreCameras.
         if (this.stored)
         {
-            Camera[] allCameras = Camera.allCameras;
-            // Restores by index, so the saved arrays assume Camera.allCameras has the same cameras
-            // in the same order.
+            Camera[] allCameras = this.storedCameras;
+            // Restores by index into the cameras captured by StoreCameras, including ones disabled since.
             for (int i = 0; i < allCameras.Length; i++)
             {
                 Camera camera = allCameras[i];
@@ -53,6 +53,7 @@ public class CameraManager
     public void StoreCameras()
     {
         Camera[] allCameras = Camera.allCameras;
+        this.storedCameras = allCameras;
         this.normalCamMask = new int[allCameras.Length];
         this.isCameraEnabled = new bool[this.normalCamMask.Length];
         this.orthoSize = new float[this.normalCamMask.Length];
