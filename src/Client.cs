@@ -409,6 +409,8 @@ public class Client : MonoBehaviour
             server.SetPlayerId(pid, secret);
 
         };
+
+        LoadStoredData();
     }
 
     private void Start()
