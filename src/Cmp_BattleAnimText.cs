@@ -197,7 +197,7 @@ public class Cmp_BattleAnimText : ComponentBase, IAnimEventListener, IBattleGerm
 		Transform transform = base.transform;
 		int i = 0;
 		int num = this.textModels.Length;
-		// The three loose objects are reparented once per text model; doing it repeatedly has the
+		// The four loose objects are reparented once per text model; doing it repeatedly has the
 		// same result as doing it once.
 		while (i < num)
 		{
@@ -205,6 +205,7 @@ public class Cmp_BattleAnimText : ComponentBase, IAnimEventListener, IBattleGerm
 			this.zhandou.transform.parent = transform;
 			this.yingle.transform.parent = transform;
 			this.shule.transform.parent = transform;
+			this.dianji.transform.parent = transform;
 			i++;
 		}
 	}
