@@ -157,7 +157,7 @@ public class Cmp_BattleControl : ComponentBase, IBattleGermesListener
         flySpeed = playerSpeed + Mathf.Lerp(flySpeedMin * (0.5f + 0.25f * normHermesSpeedMul), 
             flySpeedMax * (0.5f + 1 * normHermesSpeedMul), t);
         // Credit is added only while the meters multiplier is positive.
-        if (metersCounter.MeterMult > 0)
+        if (metersCounter != null && metersCounter.MeterMult > 0)
         {
             // Run credit grows with the upgrade: 12 with none, 32 at the top, 22 at half.
             GameInfo.GetInstance().AddRun(12f + 20f * normHermesSpeedMul);
