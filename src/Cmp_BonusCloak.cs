@@ -155,10 +155,16 @@ public class Cmp_BonusCloak : PlayObject
 		Cmp_BonusWingFX component = ((GameObject)Object.Instantiate(fxPrefab, leftWing.transform.position, leftWing.transform.rotation)).GetComponent<Cmp_BonusWingFX>();
 		component.SetRotationVelocity(leftWing.DeltaAngle);
 		component.SetLeft();
-		component.transform.parent = t;
+		if (setParent)
+		{
+			component.transform.parent = t;
+		}
 		component = ((GameObject)Object.Instantiate(fxPrefab, rightWing.transform.position, rightWing.transform.rotation)).GetComponent<Cmp_BonusWingFX>();
 		component.SetRotationVelocity(rightWing.DeltaAngle);
-		component.transform.parent = t;
+		if (setParent)
+		{
+			component.transform.parent = t;
+		}
 	}
 
 	public override void Deactivate()
