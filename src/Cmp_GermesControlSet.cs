@@ -43,7 +43,7 @@ public class Cmp_GermesControlSet : ComponentBase
                 int levelPack, level;
                 levelPack = level = -1;
                 // With no mission pack found, both stay -1 and no control is made here. In that
-                // case, currentGermesControl must already exist or the lines below throw.
+                // case, the survival control is used below when none exists yet.
                 LevelController.GetLevelPackLevel(out levelPack, out level);
 
                 if (levelPack > 0)
@@ -62,7 +62,7 @@ public class Cmp_GermesControlSet : ComponentBase
                     }
                 }
             }
-            else if (!currentGermesControl)
+            if (!currentGermesControl)
             {
                 InstantiateControl(germesSurvival);
             }
