@@ -34,7 +34,7 @@ public class Cmp_PlayerHappySheepRiderControl : Cmp_PlayerSheepRiderControl {
     /// has not happened yet.
     /// </summary>
     protected float happySheepDelayCurrent = 0;
-    protected bool happySheepHitDoes = false;
+    protected bool happySheepHitDoes = true;
     
     
 
