@@ -49,6 +49,7 @@ public class ComboManager : MonoBehaviour
 			return;
 		}
 
+		this.endComboTimeOut = -1f;
 		this.counter++;
 		// The first jump starts a chain but scores nothing, so point is always one less than
 		// counter; two jumps make a combo of 1.
