@@ -2005,7 +2005,11 @@ public class Connect : MonoBehaviour
                 yield return new WaitForSeconds(0.1f);
             }
 
-            StartCoroutine(MsgSwitch(JsonReader.uid, JsonReader.token, type, status));
+            if (SayYes)
+            {
+                SayYes = false;
+                StartCoroutine(MsgSwitch(JsonReader.uid, JsonReader.token, type, status));
+            }
             Debug.Log(getData.error);
         }
         else
