@@ -135,6 +135,7 @@ public class DeveloperMenu : MonoBehaviour, IMainThread
 	private bool dead;
     		
 	private float lastCoef;
+	private float chosenTimeScale = 1f;
 	private const string MAIN_LEVEL_NAME = "SceneChoose";
 
 	private List< ButtonInfo > devButtons;
@@ -198,11 +199,12 @@ public class DeveloperMenu : MonoBehaviour, IMainThread
         // so they never stay highlighted.
         button.activated = !button.activated;
 
-        // While the DevMode toggle is off, any click restores normal time. While it is on,
+        // While the DevMode toggle is off, any click restores the time scale chosen with the Time
+        // buttons. While it is on,
         // LateUpdate forces timeScale to 0 each frame, so this reset only matters once the panel
         // is closed.
         if (!devModeButtonInfo.activated)
-            Time.timeScale = 1;
+            Time.timeScale = chosenTimeScale;
        
         switch (button.type)
         {
@@ -301,7 +303,8 @@ public class DeveloperMenu : MonoBehaviour, IMainThread
 				// whatever the other's highlight shows.
 				if ( button is GameButtonInfo )
 				{
-					Time.timeScale = button.activated ? (button as GameButtonInfo).time : 1;
+					chosenTimeScale = button.activated ? (button as GameButtonInfo).time : 1;
+					Time.timeScale = chosenTimeScale;
 				}
 
 				break;
@@ -835,6 +838,7 @@ public class DeveloperMenu : MonoBehaviour, IMainThread
         // Clears the death flag so spawning and syncing in Process resume for the new level.
         dead = false;
 	    Activated = false;
+	    chosenTimeScale = 1f;
 
 		enabledGodMode = false;
 		enabledDropBonus = false;
