@@ -217,7 +217,7 @@ public class DropBonus : MonoBehaviour
 		if (player != null)
 			playerX = player.transform.position.x;
 		
-		Rigidbody playerRigidBody = GameInfo.GetInstance().Player.rigidbody;
+		Rigidbody playerRigidBody = (player != null) ? player.rigidbody : null;
 		if (playerRigidBody != null)
 			playerVelocity = playerRigidBody.velocity.x;
 		        
