@@ -236,8 +236,8 @@ public class EditsAndSubmitofUserAccount : MonoBehaviour {
     /// </summary>
     public void EidtAccount()//编辑账户，界面随之改变界面，（从上次注销失败关闭游戏开始的）这部分数据就不用做了。
     {
-        // Clean empties the name input, so submitting without typing a name makes it differ from
-        // the label and counts as a change.
+        // Clean empties the name input, so, while the name can be set, submitting without typing a
+        // name makes it differ from the label and counts as a change.
         Clean();
         foreach (GameObject OriLabels in OriLabels)
         {
@@ -254,6 +254,7 @@ public class EditsAndSubmitofUserAccount : MonoBehaviour {
         {
             EditInputs[0].SetActiveRecursively(false);
             OriLabels[0].active = true;
+            UserNameInput.label.text = UserNameLabel.text;
         }
     }
     /// <summary>
