@@ -22,9 +22,9 @@ public sealed class FM2_ManagerStart : FM2_Manager {
 	public override void BuildIcons() {
 		base.BuildIcons();
 		
-		// Example: with 3 icons and spacing 1, x starts at (3 - 1) * 0.5 = 1.0, since the product
-		// is computed before the subtraction.
-		float x = (distanceBetweenIcons*icons.Count - 1) * 0.5f;
+		// Example: with 3 icons and spacing 1, x starts at -1 * (3 - 1) * 0.5 = -1.0, so the row
+		// is centred on zero.
+		float x = -distanceBetweenIcons * (icons.Count - 1) * 0.5f;
 		
 		for( int i=0; i < icons.Count; ++i ) {
 			FM2_Icon icon			= icons[i];
@@ -36,8 +36,10 @@ public sealed class FM2_ManagerStart : FM2_Manager {
 			x += distanceBetweenIcons;
 			
 			// Stocked power-ups take effect as soon as the level starts, without a tap.
-			if( icon.PowerUp.InStock )
+			if( icon.PowerUp.InStock ) {
 				icon.PowerUp.Execute();
+				icon.Transparency = 0.5f;
+			}
 		}
 		
 		enabled = true;
