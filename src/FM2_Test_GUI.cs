@@ -184,6 +184,7 @@ public class FM2_Test_GUI : MonoBehaviour
             timeWeight = Mathf.Max(-1f, (timeWeight - Time.fixedDeltaTime * 2f));
         }
 
+        float previousAnimationW = guiAnimationW;
         guiAnimationW = Mathf.Max(0f, Mathf.Min(1f, guiAnimationW + 2f * Time.fixedDeltaTime * timeWeight));
 
         // Rotation goes from -360 to 0 and scale from 0.0001 to 1 along the curve. Scale never
@@ -192,8 +193,8 @@ public class FM2_Test_GUI : MonoBehaviour
         guiScale = Mathf.Lerp(0.0001f, 1f, animCurve.Evaluate(guiAnimationW));
 
         // The game slows as the shop opens. At guiAnimationW 0.5 the time scale is 0.5, and when
-        // fully open it is 0. Nothing here sets it back to 1 after the shop fully closes.
-        if (guiAnimationW > 0f)
+        // fully open it is 0. It is set back to 1 once, on the frame the shop fully closes.
+        if (guiAnimationW > 0f || previousAnimationW > 0f)
         {
             Time.timeScale = 1f - guiAnimationW;
         }
