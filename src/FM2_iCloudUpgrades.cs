@@ -71,8 +71,9 @@ public class FM2_iCloudUpgrades : MonoBehaviour
 
             int p = start + 1;
 
-            // Reads one field for each configured power-up, in the array order used when saving.
-            for (; i < upgrades.Length; i++)
+            // Reads one field for each configured power-up while fields remain, in the array order
+            // used when saving.
+            for (; i < upgrades.Length && p < icloud.Length; i++)
             {
                 word = string.Empty;
 
