@@ -307,6 +307,8 @@ public static class FacebookListener
                     SelfRecord = -1;
                 }
                 
+                bool postLocal = false;
+                
                 // An error reply also reaches this check. The shape of result decides what happens
                 // next.
                 if (!(result is IDictionary) || (result as IDictionary).Count == 0)
@@ -341,12 +343,14 @@ public static class FacebookListener
                         }
                         else
                         {
+                            postLocal = SelfRecord < LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
                             SetRecord(LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
                         }
                     }
                     else 
                     {
                         SelfRecord = - 1;
+                        postLocal = SelfRecord < LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
                         SetRecord(LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0));
                     }
                 }
@@ -355,7 +359,7 @@ public static class FacebookListener
                 // still posted while Enabled holds.
                 int meters = LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
                 
-                if (Enabled && SelfRecord < meters)
+                if (Enabled && (postLocal || SelfRecord < meters))
                 {
                     SetRecord(meters);
                     ElsarexAndroidPlugin.Instance.PostScore(meters);
@@ -502,12 +506,12 @@ public static class FacebookListener
                 
                 IList dataList = (result as IDictionary)["data"] as IList;
     
+                Client.Instance.ClearFriendList(EvreRio.Net.Protocol.FriendType.FB);
+                
                 foreach (var item in dataList)
                 {
                     Dictionary<string, object> userEntry = item as Dictionary<string, object>;
                          
-                    Client.Instance.ClearFriendList(EvreRio.Net.Protocol.FriendType.FB);
-                    
                     if (userEntry.ContainsKey("user") && userEntry.ContainsKey("score"))
                     {
                         var user = ((item as IDictionary)["user"] as IDictionary);
