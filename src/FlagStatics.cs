@@ -73,7 +73,8 @@ public class FlagStatics : MonoBehaviour{
 				TenFlag[i].IsFriend = bool.Parse(FlagPlayers[i].isFriend);
 				TenFlag[i].Name = FlagPlayers[i].username;
 				TenFlag[i].Meters = FlagPlayers[i].score;
-				Points[i] = int.Parse(FlagPlayers[i].score);
+				if(FlagPlayers[i].score != null)
+					Points[i] = int.Parse(FlagPlayers[i].score);
 				exSprite sprite = TenFlag[i].FlagBg;
 				if(FlagPlayers[i].IsFemale == 1)
 				{
@@ -123,11 +124,12 @@ public class FlagStatics : MonoBehaviour{
 		
 		// Flags spread over x from -3 to 10 with jitter; for example, with 3 players, the second
 		// sits near -3 + 6.5 = 3.5. z follows y so lower flags draw in front.
-		for(int i=0;i<FlagPlayers.Count;i++)
+		int flagCount = Mathf.Min(FlagPlayers.Count, 8);
+		for(int i=0;i<flagCount;i++)
 		{
 			float yPath = Random.Range(-0.47f, 0.38f);
 			// A single player would divide by zero, so it is placed at the start.
-			float spread = FlagPlayers.Count > 1 ? i * 13f / (FlagPlayers.Count - 1) : 0f;
+			float spread = flagCount > 1 ? i * 13f / (flagCount - 1) : 0f;
 			float xPath = -3f + spread + Random.Range(-0.5f, 0.5f);
 			TenFlag[i].transform.localPosition = new Vector3(xPath, yPath, 2f+yPath);
 		}
