@@ -23,6 +23,8 @@ public abstract class GameButton : MonoBehaviour
     #endregion
 	
     #region ClassMethods
+    private bool pressedInside;
+
     /// <summary>
     /// Определяет, находится ли точка в границах кнопки или нет.
     /// </summary>
@@ -88,10 +90,12 @@ public abstract class GameButton : MonoBehaviour
         {
             if (this.InRect(InputSwitcher.GetPointerPosition(0)))
             {
+                this.pressedInside = true;
                 this.ChangeSprite(true);
             }
             else
             {
+                this.pressedInside = false;
                 this.ChangeSprite(false);
             }
         }
@@ -102,10 +106,11 @@ public abstract class GameButton : MonoBehaviour
         {
             this.ChangeSprite(false);
 
-            if (this.InRect(InputSwitcher.GetPointerPosition(0)))
+            if (this.pressedInside && this.InRect(InputSwitcher.GetPointerPosition(0)))
             {
                 this.OnClick();
             }
+            this.pressedInside = false;
         }
     }
 
