@@ -282,16 +282,16 @@ public class GameInfo : IMainThread
 	}
 
 	/// <summary>
-	/// ResetStats runs after OldRecord is read, which zeroes it again; coinInStart is then taken
+	/// OldRecord is read after ResetStats so the saved record is kept; coinInStart is then taken
 	/// from the saved total so the run's coins can be measured against it.
 	/// </summary>
 	public void LevelStart()
 	{
-		OldRecord = LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
 		int gamesPlayed = PlayerPrefsWrapper.GetInt("games_played", 0);
 		gamesPlayed++;
 		PlayerPrefsWrapper.SetInt("games_played", gamesPlayed);
 		ResetStats();
+		OldRecord = LevelLoader.Instance.GetLevelProgress(Constants.LevelPack.SURVIVAL, 0);
 		isWin = false;
 		LevelGoal = PlayerPrefsWrapper.GetFloat("LevelGoal", 0f);
 		Debug.Log("LevelGoal --- " + LevelGoal);
@@ -336,6 +336,8 @@ public class GameInfo : IMainThread
 		deadBull = 0;
 		deadPowerLifter = 0;
 		rideSheep = 0;
+		flySheep = 0;
+		combo.Clear();
 		additionalLifes = 0;
 		bullMeters = 0f;
 		sheepMeters = 0f;
