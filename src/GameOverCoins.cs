@@ -58,7 +58,7 @@ public class GameOverCoins : MonoBehaviour {
         // reversed relative to SetCoins.
         int remains = count, currentDigitIndex = amountDigits.Length - count.ToString().Length, maxDigits = amountDigits.Length;
 
-        while (remains > 0 && currentDigitIndex < maxDigits) {
+        while ((remains > 0 || count == 0) && currentDigitIndex < maxDigits) {
             int currentDigit = remains % 10;
             remains /= 10;
 
