@@ -78,7 +78,7 @@ public class GameOverStar : MonoBehaviour
 		}
 		starSprite.enabled = true;
 		
-		if (! isPass)
+		if (isPass)
 		{
 			foreach (Transform eye in Eyes)
 			{	
