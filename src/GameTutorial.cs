@@ -65,6 +65,11 @@ public class GameTutorial : MonoBehaviour
         // The tutorial object is built before enabling this component, because Update assumes
         // button is set.
         this.Show(this.curType);
+        if (this.curType == GameTutorialType.Hide)
+        {
+            return;
+        }
+
         this.enabled = true;
 
         // Saved so Hide can restore the speed that Update forces to zero.
