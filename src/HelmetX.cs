@@ -37,6 +37,7 @@ public class HelmetX : HelmetBase
         base.OnDestroy();
 
         PropertiesResolverMagnet.ValueActiveTimeBonusIncreasePersent = 0;
+        PropertiesResolverTime.ValueActiveTimeBonusIncreasePersent = 0;
     }
 
     public void Update()
