@@ -150,7 +150,7 @@ public class HighscoreManager : MonoBehaviour, IMainThread
                             retValue = middleIndex - 1;
                             break;
                         }
-                        upper = middleIndex + 1;
+                        upper = middleIndex - 1;
                     }
                 }
                 catch
