@@ -52,8 +52,8 @@ public class Info : MonoBehaviour, IInterpolationListener
 	
 	public void Show()
 	{
-		// Active state is the guard, so repeated Show calls do not replay the slide-in.
-		if (gameObject.active)
+		// Active and shown state is the guard, so repeated Show calls do not replay the slide-in.
+		if (gameObject.active && Showed)
 		{
 			return;
 		}
