@@ -725,7 +725,7 @@ public class JsonReader : MonoBehaviour {
 					});
 					itemWord[i].GetField("avatar", delegate(MJWJSONObject dataWord) {
 						string  avatar = string.Empty;
-						if (dataWord.str != string.Empty) {
+						if (!string.IsNullOrEmpty(dataWord.str)) {
 							avatar = dataWord.str;
 							avatar = avatar.Replace("\\/", "/");
 							avatar = avatar.Replace("\\\\", "/");
