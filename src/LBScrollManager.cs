@@ -14,6 +14,8 @@ public class LBScrollManager : MonoBehaviour
 
 	private Vector3 normalPos;
 
+	private Vector3 normalFriendPos;
+
 	private bool lastOffset;
 
 	private Camera cam;
@@ -133,6 +135,7 @@ public class LBScrollManager : MonoBehaviour
 		// at the start.
 		botIndex = recordsWorld.Length - 1;
 		recordsWorldParent.localPosition = normalPos;
+		recordsFriendParent.localPosition = normalFriendPos;
 		velocity = 0f;
 		offset = 0;
 		lastOffset = false;
@@ -296,8 +299,9 @@ public class LBScrollManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// The world parent's starting position becomes the rest position that Refresh restores.
+		// Each parent's starting position becomes the rest position that Refresh restores.
 		normalPos = recordsWorldParent.localPosition;
+		normalFriendPos = recordsFriendParent.localPosition;
 		cam = GameObject.FindGameObjectWithTag("UI_Camera").camera;
 		Showed = false;
 		Instance = this;
