@@ -209,7 +209,7 @@ public sealed class LevelController : MonoBehaviour, IMainThread {
 
         if (CameraControllerNew.Instance.Camera != null && QualityEnabler.EnableNight)
             CameraControllerNew.Instance.Camera.clearFlags = CameraClearFlags.SolidColor;
-        else if (!QualityEnabler.EnableNight)
+        else if (CameraControllerNew.Instance.Camera != null && !QualityEnabler.EnableNight)
             CameraControllerNew.Instance.Camera.clearFlags = CameraClearFlags.SolidColor;
 
         MultiplierManager.NewLevel();
