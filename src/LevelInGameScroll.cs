@@ -75,7 +75,7 @@ public class LevelInGameScroll : MonoBehaviour, IMainThread
         {
             if (delayBeforeShowWellDoneValue > 0)
             {
-                delayBeforeShowWellDoneValue -= Time.deltaTime; 
+                delayBeforeShowWellDoneValue -= Time.deltaTime == 0 ? Time.fixedDeltaTime : Time.deltaTime; 
                 return;
             }
             // When time is frozen (timeScale 0) deltaTime is 0, so fixedDeltaTime is used to keep
@@ -84,7 +84,7 @@ public class LevelInGameScroll : MonoBehaviour, IMainThread
             int completedSlots = 0;
             for (int i = 0; i < slotId; i++)
             {
-                if (ObjectiveController.Instance.Slots[i].Comleated)
+                if (ObjectiveController.Instance.Slots[i] != null && ObjectiveController.Instance.Slots[i].Comleated)
                 {
                     completedSlots++;
                 }
