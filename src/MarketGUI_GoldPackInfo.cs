@@ -117,7 +117,7 @@ public class MarketGUI_GoldPackInfo : MonoBehaviour
 		float posWidth = scaleWidth * 0.5f;
 		float beginWidth = -posWidth;
 
-        localPosition1.x = beginWidth + bounds1.size.x * 0.5f + bounds1.center.x + x_offset;
+        localPosition1.x = beginWidth + bounds1.size.x * 0.5f - bounds1.center.x + x_offset;
         localPosition2.x = posWidth - bounds2.size.x * 0.5f - bounds2.center.x + x_offset;
 
         t1.localPosition = localPosition1;
