@@ -547,7 +547,7 @@ public class MarketPlace : MonoBehaviour, MarketVisualModel.MarketPlaceBadge
 			// fade-out keeps sprites drawn until it reaches 0.
 			if(spritesAlpha > 0.0f != sprites[0].enabled)
 			{
-				bool enabled = spritesTargetAlpha == 1.0f;
+				bool enabled = spritesTargetAlpha > 0.0f;
 				foreach(exSprite sprite in sprites) 
 				{
 					if(sprite != null)
