@@ -67,9 +67,9 @@ public class MarketUI_RestoreButton : MonoBehaviour {
 		
 	void Update () {
 		if(time <= 1f) {
-			// time runs 0..1 but is divided by animationTime, so with the default 0.5 the curve is
-			// sampled from 0 to 2.
-			float t = animationCurve.Evaluate(time / animationTime);
+			// time runs 0..1 but is divided by animationTime (capped at 1), so with the default 0.5
+			// the curve is sampled from 0 to 2.
+			float t = animationCurve.Evaluate(time / Mathf.Min(animationTime, 1f));
 			transform.localPosition = startPos + (finishPos - startPos) * t;
 			transform.localScale = startScale + (finishScale - startScale) * t;
 			if(time < 1f) {
