@@ -94,7 +94,7 @@ public static class MarketUI_WrapText {
 		{
 			// width[k] is the limit for line k; lines past the array reuse the last entry. A piece
 			// always fits an empty line, so an overlong word still gets its own line.
-			if((pieceWidths[i] + currentWidth) <= width[Mathf.Min(lines.Count, width.Length - 1)] || currentWidth == 0) {
+			if((pieceWidths[i] + currentWidth) <= width[Mathf.Min(lines.Count, width.Length - 1)] || currentWidth == 0 || pieceWidths[i] < 0) {
 				if (pieceWidths [i] > -1) {
 					if (i < pieces.Count) {
 						currentText += pieces[i] + ' ';
