@@ -26,6 +26,8 @@ public static class MaterialChanger
         {
             foreach (Material m in item.sharedMaterials)
             {
+                if (m == null || m.mainTexture == null)
+                    continue;
                 // Materials are grouped by main texture, so a second material with the same
                 // texture reuses the first one's copy.
                 if (textDico.ContainsKey(m.mainTexture))
@@ -62,7 +64,7 @@ public static class MaterialChanger
                 Material[] mArray = r.sharedMaterials;
                 for (int i = 0; i < mArray.Length; i++)
                 {
-                    if (mArray[i].mainTexture == m.mainTexture)
+                    if (mArray[i] != null && mArray[i].mainTexture == m.mainTexture)
                     {
                         mArray[i] = newMaterial;
                         r.sharedMaterials = mArray;
