@@ -14,6 +14,8 @@ public class MenuBgAnim : MonoBehaviour, IAnimEventListener
     [SerializeField] private Digit recordText;
     [SerializeField] private exSprite recordMLetter;
     private Mesh recordBorderMesh;
+    private Mesh borderBaseMesh;
+    private Material[] borderBaseMaterials;
 
     private bool firstPlay = true;
 
@@ -181,7 +183,12 @@ public class MenuBgAnim : MonoBehaviour, IAnimEventListener
 
         BoneWeight[] boneWeights = new BoneWeight[verticeList.Count];
 
-        Mesh bottomBaseCH = skinMeshRenderer.sharedMesh;
+        if (borderBaseMesh == null)
+        {
+            borderBaseMesh = skinMeshRenderer.sharedMesh;
+            borderBaseMaterials = skinMeshRenderer.GetComponent<Renderer>().sharedMaterials;
+        }
+        Mesh bottomBaseCH = borderBaseMesh;
         Matrix4x4[] bindposes = bottomBaseCH.bindposes;
         // The copy takes the border's bindposes so the digits can be skinned to the border's
         // bones.
@@ -245,7 +252,7 @@ public class MenuBgAnim : MonoBehaviour, IAnimEventListener
         Mesh[] mesharray = { bottomBaseCH, newMeshDigit };
 
         List<Material> matList = new List<Material>();
-        matList.AddRange(skinMeshRenderer.GetComponent<Renderer>().sharedMaterials);
+        matList.AddRange(borderBaseMaterials);
         matList.AddRange(rBaseMat);
         List<Vector3> lstVertice = new List<Vector3>();
         List<Vector2> lstUV = new List<Vector2>();
