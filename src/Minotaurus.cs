@@ -138,7 +138,7 @@ public class Minotaurus : PlayObject
         {
             SetLayer(layerCasper);
         }
-        else if (p.PlayTransform.position.x > PlayTransform.position.x && hitFromPlayer)
+        else if (p != null && p.PlayTransform.position.x > PlayTransform.position.x && hitFromPlayer)
         {
             SetLayer(layerEvil);
         }
