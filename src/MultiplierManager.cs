@@ -98,9 +98,10 @@ public static class MultiplierManager
 		// target 9 after one level-up.
 		if (LocalPoints + points >= LocalPointsTarget)
 		{
+			LocalPoints += points;
 			do
 			{
-				LocalPoints = LocalPoints + points - LocalPointsTarget;
+				LocalPoints -= LocalPointsTarget;
 				LocalPointsTarget += 6;
 				LocalMultiplier += 0.1f;
 				RemoveDeadListeners();
@@ -111,7 +112,7 @@ public static class MultiplierManager
 					listeners[i].OnMultiplierLevelUp();
 				}
 			}
-			while (LocalPoints + points >= LocalPointsTarget);
+			while (LocalPoints >= LocalPointsTarget);
 			if (MultiplierSounds.Instance != null)
 			{
 				MultiplierSounds.Instance.AddMulty();
