@@ -197,7 +197,7 @@ public class MusicPlayer : MonoBehaviour
 
     /// <summary>
     /// Turning music off saves current volumes and silences both sources; turning it back on
-    /// restores them. Any fade in progress is cancelled.
+    /// restores them. Any fade in progress is finished at once.
     /// </summary>
     public bool MusicOn
     { // Используется GameManagerPanel
@@ -206,6 +206,11 @@ public class MusicPlayer : MonoBehaviour
         }
         set {
             musicOn = value;
+            if (isChanging && sources != null) {
+                sources[1 - index].Stop();
+                sources[1 - index].volume = 0;
+                sources[index].volume = musicVolume;
+            }
             isChanging = false;
             needVolumeUpdate = false;
             PlayerPrefs.SetInt("Music_On", (value) ? 1 : 0);
