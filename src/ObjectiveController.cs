@@ -39,7 +39,7 @@ public class ObjectiveController : MonoBehaviour, IMainThread
 	/// </summary>
 	private static readonly int[] awardHit = new int[] { 100, 250, 500, 1000 };
 	private static readonly int[] awardHitTrial = new int[] { 50, 100, 250, 500 };
-	private static readonly int[] ransomHit = new int[] { 200, 500, 100, 2000 };
+	private static readonly int[] ransomHit = new int[] { 200, 500, 1000, 2000 };
 	private static readonly int[] ransomHitTrial = new int[] { 100, 200, 500, 1000 };
 
 	#region Accessors
