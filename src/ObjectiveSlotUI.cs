@@ -105,7 +105,7 @@ public class ObjectiveSlotUI : MonoBehaviour {
                 completSprite.enabled = currentObjective.Comleated;
 
             if (icon.Scale != currentScale)
-                icon.Scale = Vector2.MoveTowards(icon.Scale, currentScale, Time.deltaTime * 0.001f);
+                icon.Scale = Vector2.MoveTowards(icon.Scale, currentScale, Time.deltaTime * (maxScale - normalScale).magnitude);
         } catch {
         }
     }
