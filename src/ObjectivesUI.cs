@@ -45,11 +45,11 @@ public class ObjectivesUI : MonoBehaviour, IInterpolationListener, IMainThread {
 
         movedBack = true;
 
-        // Saves world positions, while Normolize writes them back as local positions.
+        // Saves local positions, which Normolize writes back as local positions.
         normalPos = new Vector3[transform.GetChildCount()];
 
         for (int i = 0; i < normalPos.Length; ++i) {
-            normalPos[i] = transform.GetChild(i).position;
+            normalPos[i] = transform.GetChild(i).localPosition;
         }
 
         for (int i = 0; i < transform.GetChildCount(); ++i) {
