@@ -76,7 +76,7 @@ namespace ObteTix.Net
         private void NetworkHandlerOnErrorOccured(object sender, NetworkErrorEventArgs networkErrorEventArgs)
         {
             // Uses Exception, which may be null when an error is raised without an exception.
-            Debug.LogError("Shit! " + networkErrorEventArgs.Exception.ToString());
+            Debug.LogError("Shit! " + networkErrorEventArgs.Exception);
         }
 
         private void NetworkHandlerOnPresentsSentToMeReceived(object sender, PresentsSentToMeReceivedEventArgs presentsSentToMeReceivedEventArgs)
