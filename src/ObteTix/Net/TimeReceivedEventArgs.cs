@@ -13,9 +13,9 @@ namespace ObteTix.Net
         /// <param name="timestamp">Unix time stamp in seconds</param>
         public TimeReceivedEventArgs(long timestamp)
         {
-            // Ticks are 100 ns, so seconds * 10,000,000; adding 1969 years moves year 1 to the
+            // Ticks are 100 ns, so seconds * 10,000,000 are added to the
             // 1970 epoch, e.g. 0 gives 1970-01-01 UTC.
-            ReceivedTime = new DateTime(timestamp * 10000000, DateTimeKind.Utc).AddYears(1969);
+            ReceivedTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddTicks(timestamp * 10000000);
         }
 
         /// <summary>
