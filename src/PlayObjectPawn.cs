@@ -13,7 +13,9 @@ public class PlayObjectPawn : MonoBehaviour {
     private void Update() {
         if (frmCnt == 4) {
             PlayObject plobj = PlayObjectStorage.GetInstance().CreatePlayObjectByName(keyName, transform.position, transform.rotation, null);
-            plobj.transform.parent = transform.parent;
+            if (plobj != null) {
+                plobj.transform.parent = transform.parent;
+            }
             Object.Destroy(gameObject);
         }
         ++frmCnt;
