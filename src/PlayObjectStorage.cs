@@ -116,14 +116,6 @@ public class PlayObjectStorage : MonoBehaviour, IBackgroundListener
 		return initObjectCounter >= m_bindArray.Length;
 	}
 
-	/// <summary>
-	/// Random comparison used only to shuffle the runner pool so reuse order varies.
-	/// </summary>
-	private static int ComparePlayObjects(object a, object b)
-	{
-		return UnityEngine.Random.Range(-80, 80);
-	}
-
 	public void CompleteInitialization()
 	{
 		initialization = false;
@@ -134,7 +126,13 @@ public class PlayObjectStorage : MonoBehaviour, IBackgroundListener
 		List<PlayObject> value = null;
 		if (m_storage.TryGetValue("_obstacles/Runner", out value))
 		{
-			value.Sort(ComparePlayObjects);
+			for (int i = value.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				PlayObject swap = value[i];
+				value[i] = value[j];
+				value[j] = swap;
+			}
 		}
 		Germes.StartGermes();
 		Germes.ForceDisable();
