@@ -541,7 +541,7 @@ public class Player : PlayerExtenser, IBackgroundListener{
 			RaycastHit hitInfo;
 	           // Sweeps along the vertical for this step's distance; landing counts only on a
 	           // Ground-tagged hit.
-	           bool raycast = body.SweepTest(new Vector3(0f, 1f), out hitInfo, body.velocity.y * Time.deltaTime);
+	           bool raycast = body.SweepTest(new Vector3(0f, Mathf.Sign(body.velocity.y)), out hitInfo, Mathf.Abs(body.velocity.y * Time.deltaTime));
 			if(raycast && hitInfo.transform.CompareTag("Ground")) {
 				m_isFly = false;
 				LandGround();
