@@ -27,6 +27,15 @@ public class PlayerExtenser : PlayObject
 
     protected void CancelBulletSheep()
     {
+        if (touchBegined)
+        {
+            Time.timeScale = 1f;
+            if (playerArrow != null)
+            {
+                playerArrow.SetSpriteEnabled(false);
+            }
+        }
+        touchDownId = -1;
         touchBegined = false;
     }
 
@@ -99,7 +108,7 @@ public class PlayerExtenser : PlayObject
         {
             if (touch.phase == TouchPhase.Moved && touchDownId == touch.fingerId)
             {
-                // Only moves on the right half are remembered; they are used for the timeout shot.
+                // Only moves on the right half are remembered.
                 if (touch.position.x > Screen.width / 2f)
                 {
                     touchCurrent = touch.position;
@@ -187,7 +196,7 @@ public class PlayerExtenser : PlayObject
 
         int currentTick = Environment.TickCount & Int32.MaxValue;
         // More than 1000 ms of real time after the touch began, the shot fires on its own, using
-        // the last right-half move position.
+        // the current position of the aiming finger.
         bool isTouchedForwardForTimeover = ((currentTick - lastTick) > 1000) && touchBegined;
 
         touchEvent = false;
@@ -209,7 +218,7 @@ public class PlayerExtenser : PlayObject
         {
             if (isTouchedForwardForTimeover)
             {
-                touchPosition = touchCurrent;
+                touchPosition = touchBeginedPosition;
             }
 
             if (playerArrow != null)
