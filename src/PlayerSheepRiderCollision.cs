@@ -141,8 +141,8 @@ public class PlayerSheepRiderCollision : ComponentBase
 
 			ContactPoint[] contacts = other.contacts;
 
-			// Each contact point is checked on its own, judged by which of this rider's colliders
-			// was touched, so one bull collision can run the handlers once per contact.
+			// The first contact point decides, judged by which of this rider's colliders was
+			// touched, so one bull collision runs a handler only once.
 			for( int i = 0; i < contacts.Length; ++i )
 			{
 				GameObject contactObj = contacts[i].thisCollider.gameObject;
@@ -157,6 +157,7 @@ public class PlayerSheepRiderCollision : ComponentBase
 				{
 					PlayerSheepRider_Bull(otherObject);
 				}
+				break;
 			}
 
 		}
