@@ -270,7 +270,7 @@ public class PlayerSounds : ComponentBase, IPlayer, IPlayerHeadListener
 						} else {
 							switch (currentEmotion) {
 							case PlayerEmotions.HAPPY:
-								index = soundJumpOn;
+								index = soundJumpOnHappy;
 								break;	
 								
 							case PlayerEmotions.SUSPICIOUS:
