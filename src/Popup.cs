@@ -32,8 +32,9 @@ public class Popup : MonoBehaviour
 
 
     #region Gameplay variables
-    private float storedTimeScale = 1.0f;
-    private bool storedBoxButtonListenerState = true;
+    // Shared by all popups: the state from before the first popup was shown.
+    private static float storedTimeScale = 1.0f;
+    private static bool storedBoxButtonListenerState = true;
 
     private int id = -1;
     protected int Id { get { return id; } }
@@ -99,18 +100,27 @@ public class Popup : MonoBehaviour
         showed = true;
 
         //store time scale
-        storedTimeScale = Time.timeScale;
+        if (tonerShowCounter == 0)
+        {
+            storedTimeScale = Time.timeScale;
+        }
         Time.timeScale = 0.0f;
 
         //store some box button listener state
         if (BoxButtonListener.GetInstance().gameObject != uiCamera.gameObject)
         {
-            storedBoxButtonListenerState = BoxButtonListener.GetInstance().gameObject.active;
+            if (tonerShowCounter == 0)
+            {
+                storedBoxButtonListenerState = BoxButtonListener.GetInstance().gameObject.active;
+            }
             BoxButtonListener.GetInstance().gameObject.active = false;
         }
         else
         {
-            storedBoxButtonListenerState = BoxButtonListener.GetInstance().enabled;
+            if (tonerShowCounter == 0)
+            {
+                storedBoxButtonListenerState = BoxButtonListener.GetInstance().enabled;
+            }
             BoxButtonListener.GetInstance().enabled = false;
         }
 
@@ -204,17 +214,20 @@ public class Popup : MonoBehaviour
     }
     public virtual void HideEnd()
     {
-        //restore time scale
-        Time.timeScale = storedTimeScale;
+        if (tonerShowCounter <= 1)
+        {
+            //restore time scale
+            Time.timeScale = storedTimeScale;
 
-        //restore some box button state
-        if (BoxButtonListener.GetInstance().gameObject != uiCamera.gameObject)
-        {
-            BoxButtonListener.GetInstance().gameObject.active = storedBoxButtonListenerState;
-        }
-        else
-        {
-            BoxButtonListener.GetInstance().enabled = storedBoxButtonListenerState;
+            //restore some box button state
+            if (BoxButtonListener.GetInstance().gameObject != uiCamera.gameObject)
+            {
+                BoxButtonListener.GetInstance().gameObject.active = storedBoxButtonListenerState;
+            }
+            else
+            {
+                BoxButtonListener.GetInstance().enabled = storedBoxButtonListenerState;
+            }
         }
 
         #region Toner
