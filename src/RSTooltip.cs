@@ -370,7 +370,7 @@ public class RSTooltip : MonoBehaviour, IInterpolationListener, IMainThread {
 
             if (hided[0] && time >= showIntervals[0]) {
                 if (headerInterpolator) {
-                    headerInterpolator.SetState(InterpolationState.ShowUp);
+                    headerInterpolator.SetState(InterpolationState.Hide);
                     headerInterpolator.Play();
                 }
                 hided[0] = false;
