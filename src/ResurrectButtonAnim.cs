@@ -79,14 +79,14 @@ public class ResurrectButtonAnim : MonoBehaviour, IAnimEventListener
 	// Нужно для прозрачности кнопки
 	public void SetOpacity( float a )
 	{
-		if ( mf != null && mesh != null )
+		if ( mf != null && mf.mesh != null )
 		{
-			Color32[] colors32 = mesh.colors32;
+			Color32[] colors32 = mf.mesh.colors32;
 			
 			for (int i = 0, c = colors32.Length; i < c; i++)
 				colors32[i] = new Color32(255, 255, 255, (byte)(255 * a));
 			
-			mesh.colors32 = colors32;
+			mf.mesh.colors32 = colors32;
 			
 		}
 		if ( mfCoin != null && mesh != null )
