@@ -129,9 +129,13 @@ public class SheepocabraOnHead : MonoBehaviour, IAnimEventListener
 	public void Die(bool coin = true)
 	{
 		// A second Die while not in the death animation removes the object at once.
-		if (isDead && !sheepocabraModel.IsPlaying(ANIM_DEAD_POON))
+		if (isDead)
 		{
-			forceDie();
+			if (!sheepocabraModel.IsPlaying(ANIM_DEAD_POON))
+			{
+				forceDie();
+			}
+			return;
 		}
         SoundsPlayer.Instance.PlayFolder(audioSource, SheepocabraOnHead.soundSheepocabraDead, QueueType.NotEnqueueForce);
         SoundsPlayer.Instance.PlayFolder(audioSource2, SheepocabraOnHead.soundSheepocabraDead2, QueueType.NotEnqueueForce);
