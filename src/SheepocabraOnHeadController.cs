@@ -278,9 +278,11 @@ public class SheepocabraOnHeadController : MonoBehaviour, IMainThread
     {
         for (int i = start; i < sheepocabras.Count; i++)
         {
-            if (!sheepocabras[sheepocabras.Count-1].enabled)
+            if (sheepocabras[i].isDead)
+                continue;
+            if (!sheepocabras[i].enabled)
             {
-                sheepocabras[sheepocabras.Count - 1].forceDie();
+                sheepocabras[i].forceDie();
                 CountOfLive--;
                 i--;
             }
