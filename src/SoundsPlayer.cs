@@ -309,7 +309,7 @@ public class SoundsPlayer : MonoBehaviour
 
 	private void Play(AudioSource source, SoundsQueue<AudioClip> queue)
 	{
-		if (queue.Count > 0 && (!source.isPlaying || (source.pitch == 0f && Time.timeScale != 0f)))
+		if (source != null && queue.Count > 0 && (!source.isPlaying || (source.pitch == 0f && Time.timeScale != 0f)))
 		{
 			Play(source, queue.Dequeue());
 		}
@@ -317,7 +317,7 @@ public class SoundsPlayer : MonoBehaviour
 
 	private void PlayLoop(AudioSource source, SoundsQueue<AudioClip> queue)
 	{
-		if (!source.isPlaying && queue.Count > 0)
+		if (source != null && !source.isPlaying && queue.Count > 0)
 		{
 			AudioClip audioClip = queue.Dequeue();
 			Play(source, audioClip);
