@@ -33,11 +33,14 @@ public class SpectatorManager : MonoBehaviour {
         float rand = (float)Spectator.random.NextDouble();
         float sum = 0f;
         SpectatorScene spectatorScene = null;
+        SpectatorScene lastEligible = null;
         foreach (SpectatorScene scene in scenes) {
             if(unique || !scene.IsUnique())
             {
+                if (lastEligible == null || scene.points > 0)
+                    lastEligible = scene;
                 float rd = scene.points / allSum;
-                if(sum < rand && rand < sum + rd)
+                if(sum <= rand && rand < sum + rd)
                 {
                     spectatorScene = scene;
                     break;
@@ -45,8 +48,10 @@ public class SpectatorManager : MonoBehaviour {
                 sum += rd;
             }
         }
-        // If no scene matched, for example with no eligible scenes or zero total points,
-        // spectatorScene is still null here.
+        // If no scene matched, for example from rounding or zero total points, the last eligible
+        // scene is used; with no eligible scenes spectatorScene is still null here.
+        if (spectatorScene == null)
+            spectatorScene = lastEligible;
         spectatorScene.Show();
         return spectatorScene;
     }
