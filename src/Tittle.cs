@@ -194,7 +194,7 @@ public class Tittle : MonoBehaviour, IInterpolationListener {
 			// edge, the banner is pushed right to stay visible.
 			if (tPos == TittlePos.Left || tPos == TittlePos.LeftTop) {
 				if ((left.transform.position.x - left.width * left.scale.x) < thisCamera.transform.position.x - thisCamera.orthographicSize * thisCamera.aspect + 0.5f) {
-					transform.localPosition += new Vector3(-(left.transform.position.x - left.width * left.scale.x * -1 - thisCamera.transform.position.x + thisCamera.orthographicSize * thisCamera.aspect) + 0.5f, 0, 0);
+					transform.localPosition += new Vector3(-(left.transform.position.x - left.width * left.scale.x - thisCamera.transform.position.x + thisCamera.orthographicSize * thisCamera.aspect) + 0.5f, 0, 0);
 				}
 			}
 
