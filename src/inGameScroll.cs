@@ -111,7 +111,7 @@ public class inGameScroll : MonoBehaviour, IMainThread
 
             if (delayBeforeShowWellDoneValue > 0)
             {
-                delayBeforeShowWellDoneValue -= Time.deltaTime;
+                delayBeforeShowWellDoneValue -= Time.deltaTime == 0 ? Time.fixedDeltaTime : Time.deltaTime;
                 return;
             }
             // If deltaTime is zero (for example while paused), the fixed step is used so the stamp
@@ -120,7 +120,7 @@ public class inGameScroll : MonoBehaviour, IMainThread
 
             int completedCount = 0;
             for (int i = 0; i < slotId; i++)
-                if (ObjectiveController.Instance.Slots[i].Comleated)
+                if (ObjectiveController.Instance.Slots[i] != null && ObjectiveController.Instance.Slots[i].Comleated)
                     completedCount++;
             // The stamps go off one after another: each finished slot before this one adds 0.12 s.
             // Example: slot 2 with two finished slots before it starts at 0.5 + 0.24 = 0.74 s
