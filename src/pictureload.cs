@@ -138,7 +138,7 @@ public class pictureload : MonoBehaviour
 
 			// The file name is built from the current date and Time.time, so saves within one
 			// session get different names.
-			File.WriteAllBytes(Application.persistentDataPath + "/com.pelvitec.game/" + System.DateTime.Today.ToString()
+			File.WriteAllBytes(Application.persistentDataPath + "/com.pelvitec.game/" + System.DateTime.Today.ToString("yyyyMMdd")
 				                         + "time" + Time.time + ".png", byt);
 				
 		}
