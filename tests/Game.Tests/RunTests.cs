@@ -64,6 +64,19 @@ public class RunTests
 		Run.Until(() => Run.ServerPlayer().BestScore == run);
 	}
 
+	// With the servers gone the run's result cannot be sent; playing on without it puts back the best distance from before
+	// the run.
+	[Fact]
+	public void AnUnsentRunPlayedOnWithoutKeepsTheBestDistanceFromBefore()
+	{
+		Run.Survival(0, () => PlayerPrefsWrapper.SetInt("0/0", 1000));
+		RunToDeath();
+		HeadlessPlayer.GameServers.Stop();
+		Run.Until(() => Shows("NoConnectLoseMeter: "));
+		Run.Click("NoConnectPlayOn");
+		Assert.Equal(1000, PlayerPrefs.GetInt("0/0"));
+	}
+
 	[Fact]
 	public void SaveMeForCoinsPaysTheReviveCostAndTheHeroRunsOn()
 	{
