@@ -32,8 +32,7 @@ public class AchNames
 	public const string HELMET_CHASER = "CgkIqOmT8awIEAIQHQ";
 	public const string ALL_EQUIPED = "CgkIqOmT8awIEAIQHg";
 	/// <summary>
-	/// COUNT_ values are target counts. MaxValueByName repeats them as literals, so a changed
-	/// target must be changed in both places.
+	/// COUNT_ values are target counts, which MaxValueByName returns for their identifiers.
 	/// </summary>
 	public const double COUNT_BIG_CATCH = 10.0;
 	public const double COUNT_COIN_CHASER = 1000.0;
@@ -74,149 +73,66 @@ public class AchNames
 	/// </summary>
 	public static double MaxValueByName(string name)
 	{
-		// Case labels are literals equal to the identifier constants, so a renamed or added
-		// identifier needs a matching case here.
+		// An added identifier needs a matching case here.
 		switch (name)
 		{
-		case "CgkIqOmT8awIEAIQBA":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQBQ":
-		{
-			double result = 1000.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQBg":
-		{
-			double result = 10000.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQBw":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQCA":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQCQ":
-		{
-			double result = 3.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQCg":
-		{
-			double result = 30.0;
-			return result;
-		}
+		case BIG_CATCH:
+			return COUNT_BIG_CATCH;
+		case COIN_CHASER:
+			return COUNT_COIN_CHASER;
+		case YOU_ARE_BOSS:
+			return COUNT_YOU_ARE_BOSS;
+		case MAGNET:
+			return COUNT_MAGNET;
+		case SHIELD:
+			return COUNT_SHIELD;
+		case SUPER_COMBO:
+			return COUNT_SUPER_COMBO;
+		case MEGA_COMBO:
+			return COUNT_MEGA_COMBO;
 		case ULTRA_COMBO:
-		{
-			double result = 300.0;
-			return result;
-		}
+			return COUNT_ULTRA_COMBO;
 		case HEADS_WILL_ROLL:
-		{
-			double result = 15.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQDA":
-		{
-			double result = 100.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQDQ":
-		{
-			double result = 30.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQDw":
-		{
-			double result = 30.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQEA":
-		{
-			double result = 250.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQEQ":
-		{
-			double result = 10000.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQEg":
-		{
-			double result = 1000.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQEw":
-		{
-			double result = 10000.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQFA":
-		{
-			double result = 1.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQFQ":
-		{
-			double result = 1.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQFg":
-		{
-			double result = 100.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQFw":
-		{
-			double result = 3.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQGA":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQGQ":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQGg":
-		{
-			double result = 5.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQHA":
-		{
-			double result = 3.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQGw":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQHQ":
-		{
-			double result = 10.0;
-			return result;
-		}
-		case "CgkIqOmT8awIEAIQHg":
-		{
-			double result = 1.0;
-			return result;
-		}
+			return COUNT_HEADS_WILL_ROLL;
+		case STRIKER:
+			return COUNT_STRIKER;
+		case WHEN_BULL_FLY:
+			return COUNT_WHEN_BULL_FLY;
+		case NO_CAPE_NO_LIFE:
+			return COUNT_NO_CAPE_NO_LIFE;
+		case SHEEP_RIDER:
+			return COUNT_SHEEP_RIDER;
+		case RACERMAN:
+			return COUNT_RACERMAN;
+		case SPRINTER:
+			return COUNT_SPRINTER;
+		case WELLTRAINED:
+			return COUNT_WELLTRAINED;
+		case HERMES_HUNTER:
+			return COUNT_HERMES_HUNTER;
+		case GOOD_JOB:
+			return COUNT_GOOD_JOB;
+		case TERMINATOR:
+			return COUNT_TERMINATOR;
+		case HELM_HUNTER:
+			return COUNT_HELM_HUNTER;
+		case SOCIALLIZER:
+			return COUNT_SOCIALLIZER;
+		case RECORDER:
+			return COUNT_RECORDER;
+		case CHEAT_BIT:
+			return COUNT_CHEAT_BIT;
+		case HEARTH_KEEPER:
+			return COUNT_HEARTH_KEEPER;
+		case CHEAT_DEATH:
+			return COUNT_CHEAT_DEATH;
+		case HELMET_CHASER:
+			return COUNT_HELMET_CHASER;
+		case ALL_EQUIPED:
+			return COUNT_ALL_EQUIPED;
 		}
 		// Any identifier without a case, null included, gets 1.0. A percentage of 100 then becomes
 		// a single step.
-		double result2 = 1.0;
-		return result2;
+		return 1.0;
 	}
 }
