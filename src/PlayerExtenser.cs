@@ -84,7 +84,6 @@ public class PlayerExtenser : PlayObject
     private Vector3 touchDown = Vector3.zero;
     private bool touchBegined = false;
     private int lastTick = 0;
-    private Vector3 touchCurrent = Vector3.zero;
     private float power = 10f;
     private int touchDownId = -1;
 
@@ -102,19 +101,6 @@ public class PlayerExtenser : PlayObject
         if (Time.timeScale < 0.01f||GameInfo.GetInstance().SheepBulletCount < 1)
         {
             return false;
-        }
-
-        foreach (Touch touch in Input.touches)
-        {
-            if (touch.phase == TouchPhase.Moved && touchDownId == touch.fingerId)
-            {
-                // Only moves on the right half are remembered.
-                if (touch.position.x > Screen.width / 2f)
-                {
-                    touchCurrent = touch.position;
-                    break;
-                }
-            }
         }
 
         foreach (Touch touch in Input.touches)
