@@ -152,6 +152,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 	static public HighscoreInfo scoresInfo = new HighscoreInfo();
 	static public bool needToAuthorizateInGPG = false;
 	static private bool isFirstCloudLoading = true;
+	static private bool isCloudLoadRetried = false;
 
 	static private AndroidJavaClass javaClass = null;
 	static private AndroidJavaObject javaInstance = null;
@@ -715,7 +716,13 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 		if(PlayGameServices.isSignedIn())
 		{
 			// When signed in, empty state is written to the slot, and then the load is issued
-			// again.
+			// again, once: a second failure in a row ends this load.
+			if(isCloudLoadRetried)
+			{
+				isCloudLoadRetried = false;
+				return;
+			}
+			isCloudLoadRetried = true;
 			PlayGameServices.setStateData(string.Empty, 0);
 		}
 
@@ -735,6 +742,7 @@ public class ElsarexAndroidPlugin : MonoBehaviour
 
 		isFirstAuth = false;
 		isFirstCloudLoading = true;
+		isCloudLoadRetried = false;
 		iCloudEnablerButton.NeedRefresh();
 
 	}
