@@ -238,13 +238,12 @@ public sealed class LevelGenerator : BaseSceneGenerator, IBackgroundListener
 
 		FindSuitableScenes( v, m , isDay );  // ищем подходящую сцену
 
-		// If the sheep line finds nothing, the search is run again on the normal line, but this
-		// frame ends without spawning; the links it fills are cleared before the next spawn.
+		// If the sheep line finds nothing, the search is run again on the normal line, and a scene
+		// it finds is spawned.
 		if( isSheepLine && links.Count == 0 )
 		{
 			isSheepLine = false;
 			FindSuitableScenes( v, m , isDay );
-			return;
 		}
 		if( links.Count > 0 )
 		{
