@@ -116,8 +116,8 @@ public class LevelInGameMenu : MonoBehaviour
 	}
 
     /// <summary>
-    /// Mission-only pause: shows just the resume button and leaves music volume untouched, so
-    /// musicVolume keeps whatever the last ShowMenu stored.
+    /// Mission-only pause: shows just the resume button and leaves music volume untouched; the
+    /// volume is kept for HideMenu to restore.
     /// </summary>
     public void ShowMissionMenu()
     {
@@ -129,6 +129,7 @@ public class LevelInGameMenu : MonoBehaviour
         LevelInGameTooltip.Instance.Show(LevelController.IsSurvival);
 
         GameInfo.GetInstance().TimeScale = Time.timeScale;
+        musicVolume = MusicPlayer.Instance.MusicVolume;
 
         Time.timeScale = 0;
         if (ObjectiveNotificator.Instance != null)
@@ -243,7 +244,7 @@ public class LevelInGameMenu : MonoBehaviour
         {
             Debug.Log("idle");
             var dict = new Dictionary<string, object>();
-            dict.Add("is_from_idle", false);
+            dict.Add("is_from_idle", true);
             Keen.Send("game_plays", dict);
             AdXTracking.Send("Launch", string.Empty, string.Empty);
         }

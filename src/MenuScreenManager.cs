@@ -55,7 +55,7 @@ public class MenuScreenManager : MonoBehaviour {
 			MainMenuStats.FirstStart = true;
 		    Keen.Send("game_plays", new Dictionary<string, object>
 		    {
-		    	{"is_from_idle", true}
+		    	{"is_from_idle", false}
 		    });
             AdXTracking.Send("Launch", string.Empty, string.Empty);
 		}
@@ -122,7 +122,7 @@ public class MenuScreenManager : MonoBehaviour {
 				Debug.Log("idle");
 		    	Keen.Send("game_plays", new Dictionary<string, object>
 		    	{
-		    		{"is_from_idle", false}
+		    		{"is_from_idle", true}
 		    	});
                 AdXTracking.Send("Launch", string.Empty, string.Empty);
 			}

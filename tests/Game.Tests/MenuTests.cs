@@ -13,6 +13,8 @@ public class MenuTests
 		Assert.True(GameObject.Find("Progress").activeSelf);
 		StandIn.Run(2f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		// A cold launch is reported as one that does not come back from idle.
+		Assert.True(Run.Logged("_keenAndroidSend(game_plays, {\"is_from_idle\":false,"));
 	}
 
 	static exSprite Sprite(string name)

@@ -120,6 +120,7 @@ public class StoryTests
 		Assert.Contains("本关任务", card);
 		Assert.Contains("LevelScroll0Text: Level2 mission 1", card);
 		Assert.Null(HeadlessPlayer.Command("click InGameResume"));
+		Assert.Equal(1f, MusicPlayer.Instance.MusicVolume); // the card left the music as it was
 		HeadlessPlayer.Command("wait 5");
 		Assert.Equal(2, LevelControl.Instance.currentLevel);
 		Assert.True(MainThread.GetInstance().IsLevelPlaying && Time.timeScale > 0f && GameInfo.GetInstance().GetRun() > 10f, "run " + GameInfo.GetInstance().GetRun());
