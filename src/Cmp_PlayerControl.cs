@@ -198,9 +198,9 @@ public class Cmp_PlayerControl : ComponentBase, IPlayer {
 			}
 		} else {
 			//начинаем прыжок
-			GameInfo.GetInstance().JumpCount++;
-			// Only a fresh touch (held under 0.2 s) starts a jump from the ground.
+			// Only a fresh touch (held under 0.2 s) starts a jump from the ground, and only that jump is counted.
 			if(keyPressedTime < TOUCH_DELAY_JUMP) {
+				GameInfo.GetInstance().JumpCount++;
 				m_player.Jump(MAX_JUMP_SPEED + PropertiesResolverJump.ValuePowerTotal );
 				jumpTime = 0f;
 				keyPressedTime = 100500; //чтобы не было двойного нажатия

@@ -80,13 +80,11 @@ public class Cmp_PlayerSheepRiderExControl  : Cmp_PlayerSheepRiderControl{
             }
         }
         else {
-            GameInfo.GetInstance().JumpCount += 1;
-
             // A ground jump fires only on a quick press. Setting keyPressedTime to a huge value
             // stops a long hold from jumping again after landing, until the button is released.
-            // The jump counter still goes up while the button is held on the ground, even when no
-            // jump fires.
+            // Only a jump that fires is counted.
             if (keyPressedTime < TOUCH_DELAY_JUMP) {
+                GameInfo.GetInstance().JumpCount += 1;
                 m_playerSheepRider.Jump(20 + PropertiesResolverJump.ValuePowerTotal);
                 jumpTime = 0;
                 keyPressedTime = 100500;

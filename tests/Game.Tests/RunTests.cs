@@ -77,6 +77,25 @@ public class RunTests
 		Assert.Equal(1000, PlayerPrefs.GetInt("0/0"));
 	}
 
+	// A touch held from the glide down onto the ground: the jump before it counts, the frames held on the ground start no
+	// jump and count none.
+	[Fact]
+	public void AHoldThatGlidesTheHeroDownCountsNoJumpOnTheGround()
+	{
+		Run.Survival();
+		Run.Until(() => GameInfo.GetInstance().Player is Player && GameInfo.GetInstance().Player.rigidbody.velocity.y == 0f);
+		PlayObject hero = GameInfo.GetInstance().Player;
+		float ground = hero.transform.position.y;
+		int jumps = GameInfo.GetInstance().JumpCount;
+		HeadlessPlayer.Command("tap 200 400");
+		Run.Until(() => hero.rigidbody.velocity.y < 0f && hero.transform.position.y - ground < 3f);
+		HeadlessPlayer.Command("drag " + hero.name + " 0 0");
+		Run.Until(() => hero.transform.position.y - ground < 0.75f);
+		HeadlessPlayer.Command("drag " + hero.name + " 0 0");
+		Assert.Equal(0f, hero.rigidbody.velocity.y);
+		Assert.Equal(jumps + 1, GameInfo.GetInstance().JumpCount);
+	}
+
 	[Fact]
 	public void SaveMeForCoinsPaysTheReviveCostAndTheHeroRunsOn()
 	{
