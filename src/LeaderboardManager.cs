@@ -41,8 +41,9 @@ public class LeaderboardManager : MonoBehaviour, IInterpolationListener
 		{
 			exSpriteBase2.enabled = true;
 		}
-		// The empty screen shows if either list is empty, even when the other has entries.
-		if (RankingSets.instance.FriendList.Count <= 0 || RankingSets.instance.WorldListInfo.Count <= 0)
+		// The empty screen shows when both lists are empty; else the scroll shows, with its own
+		// empty screen for an empty tab.
+		if (RankingSets.instance.FriendList.Count <= 0 && RankingSets.instance.WorldListInfo.Count <= 0)
 		{
 			emptyScreenManager.Show();
 			scrollManager.Hide();
