@@ -13,7 +13,7 @@ public class LevelConnectButton : LBButton
 			if(LevelControl.Instance.currentLevel == 0)
 				LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
 			else
-				LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, 0);
+				LevelLoader.Instance.OpenLevel(Constants.LevelPack.SURVIVAL, LevelControl.Instance.currentLevel);
     }
     
 	
