@@ -211,10 +211,9 @@ public class Objective
 	private const string KEY_RANSOM          = "r";
 	private const string KEY_DIFFICULT        = "df";
 	/// <summary>
-	/// Same key as KEY_ID, so the icon is read from the id field on load. KEY_PRIORYTY also shares
-	/// "pr" with KEY_PERIODICAL.
+	/// KEY_PRIORYTY shares "pr" with KEY_PERIODICAL.
 	/// </summary>
-	private const string KEY_ICON             = "i";
+	private const string KEY_ICON             = "ic";
     private const string KEY_PRIORYTY = "pr";
 
 	private string m_id;
