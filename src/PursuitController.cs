@@ -211,7 +211,7 @@ public class Objective
 	private const string KEY_RANSOM          = "r";
 	private const string KEY_DIFFICULT        = "df";
 	/// <summary>
-	/// KEY_PRIORYTY shares "pr" with KEY_PERIODICAL.
+	/// The icon's own key. KEY_PRIORYTY shares "pr" with KEY_PERIODICAL.
 	/// </summary>
 	private const string KEY_ICON             = "ic";
     private const string KEY_PRIORYTY = "pr";
